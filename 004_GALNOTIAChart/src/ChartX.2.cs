@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using GALNOTIA.Chart.CommonCode;
+using GALNOTIA.Chart.ChartDrawings;
+using GALNOTIA.Chart.Pages;
+using GALNOTIA.Chart.Properties;
+using GALNOTIA.Ids;
+using GALNOTIA.StockChartX;
+using GALNOTIA.StockChartX.LineStudies;
+using GALNOTIA.StockChartX.Scales;
+using NLog;
+using GALNOTIA.Interfaces.UserCode;
+
+namespace GALNOTIA.Chart
+{
+    public sealed partial class ChartX : StockChartX.StockChartX, IDisposable, IChart
+    {
+        #region stock chart x implementation
+
+        #region public methods
+        public void EditChartMarketEventObject(ChartObject chartObject)
+        {
+            var chartObjectFound = this.GetChartMarketEventObjectByName(chartObject.Name);
+            if (chartObjectFound == null)
+            {
+                return;
+            }
+            chartObjectFound.Description = chartObject.Description;
+            chartObjectFound.UpdateContent(this,chartObjectFound.Description);
+            chartObjectFound.UpdateMarketEventDataDrawingToChart(this);
+        }
+
+        public List<string> GetExistingMarketEventObject(string Type)
+        {
+            lock (NkULjT2SQx)
+            {
+                return NkULjT2SQx.Where(p => p.Description == Type).Select(p => p.MarketEventType).ToList();
+            }
+        }
+        /// <summary>
+        /// Removes the label from the base chart first, then drops its entry from the market-event
+        /// list under that list's lock.
+        /// </summary>
+        public override void RemoveChartMarketEventObject(string objectKey)
+        {
+            base.RemoveChartMarketEventObject(objectKey);
+            lock (NkULjT2SQx)
+            {
+                NkULjT2SQx.Remove(GetChartUserDataObjectByName(objectKey));
+            }
+        }
+        
+        private void ChartPropertiesChangingCallback(object sender, StockChartX.StockChartX.UserDrawingCompleteEventArgs e)
+        {
+            // Casting 10000 to the study type resets the drawing tool to a value outside the named
+            // members, so the next click starts no new study.
+            SelectedLineStudyType = (LineStudy.StudyTypeEnum) 10000;
+            UpArrowSelected = false;
+            DownArrowSelected = false;
+            BuySymbolSelected = false;
+            SellSymbolSelected = false;
+            // Only a drawing begun through the chart tools is adopted here; with none pending,
+            // only the tool selection is reset.
+            if (OVgL2B6nhR == null)
+            {
+                return;
+            }
+            OVgL2B6nhR.IsUserDrawn = true;
+            lock (yqvLX5UDJx)
+            {
+                yqvLX5UDJx.Add(OVgL2B6nhR);
+            }
+            OVgL2B6nhR.UpdateDrawingFromChart(this);
+            // Clearing the pending drawing keeps the next completed drawing from being added to
+            // the list a second time.
+            OVgL2B6nhR = null;
+        }
+
+        private string GetManagheableStudyName(Type type)
+        {
+            // Only studies of the same type are compared, so two different types may share a key.
+            List<string> studyKeys = this.LineStudiesCollection.Where(p => p.GetType() == type).Select(p => p.Key).ToList();
+            int x = 0;
+            string result = type.Name;
+            // Appends a growing counter until the key is free, e.g. with the plain name and suffix
+            // 1 already taken, the result gets suffix 2.
+            while (studyKeys.Contains(result))
+            {
+                x++;
+                result = type.Name + @"((Восстановлено))" + x;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Registers the drawing before drawing it, so a lookup by key made while it is being drawn
+        /// already finds it in the drawings list.
+        /// </summary>
+        public void AddChartObject(ChartObject drawing)
+        {
+            lock (yqvLX5UDJx)
+            {
+                yqvLX5UDJx.Add(drawing);
+            }
+            
+            drawing.Draw(this);
+        }
+
+        public void AddChartPositions(ChartObject drawing, int count)
+        {
+            lock (nGELT1hUOl)
+            {
+                nGELT1hUOl.Add(drawing);
+            }
+            
+            drawing.DrawUserData(this, count);
+        }
+
+        public void AddChartMarketEvent(ChartObject drawing)
+        {
+            lock (NkULjT2SQx)
+            {
+                NkULjT2SQx.Add(drawing);
+            }
+
+            drawing.DrawMarketEventData(this);
+        }
+
+        private void ChartSelectingCallback(object sender, StockChartX.StockChartX.LineStudyMouseEventArgs e)
+        {
+            ChartObject eventObject = GetChartObjectFromKey(e.LineStudy.Key);
+            if (eventObject != null)
+            {
+                ChartObjectHasBeenSelected(eventObject);
+            }
+        }
+
+        private void ChartObjectHasBeenSelected(ChartObject chartObject)
+        {
+            if (NIWL9TSd5X != null)
+            {
+                NIWL9TSd5X(this, new EventArgs<ChartObject>(chartObject));
+            }
+        }
+
+        private ChartObject GetChartObjectFromKey(string name)
+        {
+            lock (yqvLX5UDJx)
+            {
+                // Throws if two drawings share a name, because SingleOrDefault allows at most one
+                // match.
+                return yqvLX5UDJx.SingleOrDefault(p => p.Name == name);
+            }
+        }
+
+        private bool IsManageableObject(string name)
+        {
+            return this.GetChartObjectFromKey(name) != null;
+        }
+
+        protected override void OnMouseUp(MouseButtonEventArgs e)
+        {
+            // Copies the user-drawn drawings under the lock and updates them outside it, so the
+            // lock is not held while they read back their positions from the chart.
+            var obj = SelectedObjectsCollection.OfType<LineStudy>().ToList();
+            List<ChartObject> isUserDraw;
+            lock (yqvLX5UDJx)
+            {
+                isUserDraw = yqvLX5UDJx.Where(p => p.IsUserDrawn).ToList();
+            }
+
+            foreach (ChartObject chartObject in isUserDraw)
+            {
+                chartObject.UpdateDrawingFromChart(this);
+            }
+            base.OnMouseUp(e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            // Every selected line study is removed when Delete is pressed, and the key then still
+            // goes on to the base handler.
+            if (e.Key == Key.Delete)
+            {
+                var obj = SelectedObjectsCollection.OfType<LineStudy>().ToList();
+                foreach (var lineStudy in obj)
+                {
+                    this.RemoveChartObject(lineStudy.Key);
+                }
+            }
+            base.OnKeyDown(e);
+        }
+        #endregion
+
+        #endregion
+
+        #region expert advisor
+
+        public bool IsExpertsEnabled
+        {
+            get
+            {
+                lock (n2ALcrdseM)
+                {
+                    return n2ALcrdseM.Count > 0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// An advisor is listed only after its init succeeds; a failed start is logged but leaves
+        /// it listed and counted by IsExpertsEnabled.
+        /// </summary>
+        public void AddExpertAdvisor([NotNull]IExpertAdvisor ea)
+        {
+            if (ea == null)
+                throw new ArgumentNullException(@"ea");
+            ea.SetCore(imZLx6WmGS);
+            ea.SetChart(this); 
+            if (!TryToCallInit(ea)) return;
+            lock (n2ALcrdseM)
+            {
+                n2ALcrdseM.Add(ea);
+            }
+            TryToCallStart(ea);
+        }
+        /// <summary>
+        /// Throws if no listed advisor, or more than one, has this id. Deinit runs with reason 1
+        /// after the advisor leaves the list, so it gets no more quotes.
+        /// </summary>
+        public void DeleteExpertAdvisor(string id)
+        {
+            IExpertAdvisor expert;
+            lock (n2ALcrdseM)
+            {
+                expert = n2ALcrdseM.Single(p => p.Id == id);
+                n2ALcrdseM.Remove(expert);    
+            }
+            TryToCallDeinit(expert, 1);
+        }
+        /// <summary>
+        /// The old advisor with the same id is deinitialized with reason 2 and then replaced by the
+        /// given one, which goes through the full add path.
+        /// </summary>
+        public void EditExpertAdvisor(IExpertAdvisor ea)
+        {
+            IExpertAdvisor expert;
+            lock (n2ALcrdseM)
+            {
+                expert = n2ALcrdseM.Single(p => p.Id == ea.Id);
+                n2ALcrdseM.Remove(expert);     
+            }
+            TryToCallDeinit(expert, 2);
+            AddExpertAdvisor(ea);
+        }
+        /// <summary>
+        /// The advisors are picked under the lock, but their quote handlers run on a worker thread,
+        /// so one that throws stops the rest of that batch and the fault stays inside the task.
+        /// </summary>
+        public void NewQuoteIncome()
+        {
+            List<IExpertAdvisor> eaToUpdate;  
+            lock (n2ALcrdseM)
+            {
+                eaToUpdate = n2ALcrdseM.Where(p => p.IsSupportNewQuotes).ToList();    
+            }
+            Task.Factory.StartNew(() =>
+            {
+                eaToUpdate.ForEach(p => p.NewQuoteIncome());
+            });
+
+        }
+
+        /// <summary>
+        /// Each advisor is handed to AddExpertAdvisor while it is still listed, so the list holds
+        /// it once more for each successful call.
+        /// </summary>
+        public void InitializeAllExpertAdvisors()
+        {
+            List<IExpertAdvisor> eas;
+            lock (n2ALcrdseM)
+            {
+                eas = n2ALcrdseM.ToList();
+            }
+            eas.ForEach(InitializeExpert);
+        }
+
+        private void InitializeExpert(IExpertAdvisor ea)
+        {
+            AddExpertAdvisor(ea);
+        }
+
+        private void DeinitializeAllEas()
+        {
+            List<IExpertAdvisor> eas;
+            lock (n2ALcrdseM)
+            {
+                eas = n2ALcrdseM.ToList();
+            }
+            eas.ForEach(DeinitilizeExpert);
+        }
+
+        private void DeinitilizeExpert(IExpertAdvisor ea)
+        {
+            DeleteExpertAdvisor(ea.Id);
+        }
+
+        private void ProcessAllExperts()
+        {
+            List<IExpertAdvisor> eas;
+            lock (n2ALcrdseM)
+            {
+                eas = n2ALcrdseM.ToList();
+            }
+            eas.ForEach(IxnLAN8Dgb);
+        }
+
+        /// <summary>
+        /// Advisors are sorted by whether their type is still among the loaded advisers before all
+        /// of them are deinitialized. Advisors that remain are rebuilt as new instances with the
+        /// old settings copied over, and removed ones are only reported in the log.
+        /// </summary>
+        private void ReloadAllExperts()
+        {
+            List<IExpertAdvisor> currentExpertAdvisers;
+            lock (n2ALcrdseM)
+            {
+                currentExpertAdvisers = n2ALcrdseM.ToList();
+            }
+            var eaTypes = imZLx6WmGS.CodeManager.ExpertAdvisers.ToList();
+
+            var comparer = new IManageableObjectComparer();
+            var expertsToRemove = currentExpertAdvisers.Where(p => !eaTypes.Contains(p, comparer)).ToList();
+            var expertsToUpdate = currentExpertAdvisers.Where(p => eaTypes.Contains(p, comparer)).ToList();
+
+            DeinitializeAllEas();
+            foreach (var expert in expertsToRemove)
+            {
+                SoLLewVR64.Warn(string.Format(@"Советник: {0} был удален. Перезапустите наблюдение", expert.Name));
+            }
+            foreach (var oldExpert in expertsToUpdate)
+            {
+                // Single throws if the loaded advisers hold no match for this token, or more than
+                // one.
+                Type type = eaTypes.Single(p => p.Token == oldExpert.Token).GetType();
+                IExpertAdvisor ea;
+                try
+                {
+                    // A type that cannot be created is logged and skipped, so the rest of the
+                    // advisors still reload.
+                    ea = (IExpertAdvisor) Activator.CreateInstance(type);
+                }
+                catch (Exception ex)
+                {
+                    SoLLewVR64.Log(LogLevel.Error, ex, string.Format("Не удалось начать наблюдение за советником. {0}. {1}", type.Name, ex.Message), new object[0]);
+                    continue;
+                }
+                
+                ea.UpdateProperties(oldExpert);
+                AddExpertAdvisor(ea);
+            }
+        }
+
+        /// <summary>
+        /// Exceptions from advisor code are logged here and never reach the chart; only a failed
+        /// init blocks registration.
+        /// </summary>
+        private static bool TryToCallInit(IExpertAdvisor ea)
+        {
+            try
+            {
+                ea.BaseInit();
+            }
+            catch (Exception ex)
+            {
+                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
+                return false;
+            }
+            return true;
+        }
+        private static void TryToCallStart(IExpertAdvisor ea)
+        {
+            try
+            {
+                ea.BaseStart();
+            }
+            catch (Exception ex)
+            {
+                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при запуске советника " + ea.Name, new object[0]);
+            }
+        }
+        private static void TryToCallDeinit(IExpertAdvisor ea, int i)
+        {
+            try
+            {
+                ea.BaseDeInit(i);
+            }
+            catch (Exception ex)
+            {
+                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
+            }
+        }
+        #endregion
+    }
+}

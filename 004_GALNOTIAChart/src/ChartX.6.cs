@@ -1,0 +1,395 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using EventHandler = System.EventHandler;
+
+namespace GALNOTIA.Chart
+{
+    public sealed partial class ChartX : StockChartX.StockChartX, IDisposable, GALNOTIA.Interfaces.UserCode.IChart
+    {
+        /// <summary>
+        /// Explicit implementation, so the user-code interface exposes the chart's Symbol through
+        /// the same member.
+        /// </summary>
+        string Interfaces.UserCode.IChart.Symbol => Symbol;
+
+        #region ‘Опции изменения объектов на графике в коде'
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectBack(string name, bool value)
+            => SetChartObject(name, obj => obj.Back = value);
+
+        /// <summary>
+        /// The generic argument limits the change to one drawing type: here ChartRay. Untyped
+        /// setters such as SetObjectBack apply to any chart object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectRay(string name, bool value)
+            => SetChartObject<ChartDrawings.ChartRay>(name, obj => obj.Ray = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectEllipse(string name, bool value)
+            => SetChartObject<ChartDrawings.ChartFiboArc>(name, obj => obj.Ellipse = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectScale(string name, double value)
+            => SetChartObject(name, obj => obj.Scale = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectAngle(string name, double value)
+            => SetChartObject<ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectArrowCode(string name, int value)
+            => SetChartObject<ChartDrawings.ChartArrow>(name, obj => obj.SelectedArrowCode = value);
+
+        /// <summary>
+        /// The int is cast to TimeFramesMode unchanged. A C# enum cast accepts values that have no
+        /// named member, so no range check happens here.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectTimeFrames(string name, int value)
+            => SetChartObject(name, obj => obj.TimeFrames = (ChartDrawings.TimeFramesMode)value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectDeviation(string name, double value)
+            => SetChartObject<ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectFontSize(string name, float value)
+            => SetChartObject<ChartDrawings.ChartTextObject>(name, obj => obj.FontSize = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectCorner(string name, int value)
+            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.Corner = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectXDistance(string name, int value)
+            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.OffsetX = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectYDistance(string name, int value)
+            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.OffsetY = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectFiboLevels(string name, int value)
+            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.Levels = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectLevelColor(string name, Interfaces.UserCode.color value)
+            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor = value);
+
+        /// <summary>
+        /// The style is taken as a WPF DashStyle here, while GetObjectLevelStyle reports it as an
+        /// int.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectLevelStyle(string name, System.Windows.Media.DashStyle value)
+            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelStyle = value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectLevelWidth(string name, int value)
+            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth = value);
+
+        /// <summary>
+        /// This is the indexed setter for Fibonacci levels; GetObjectFirstLevel is its reader. Both
+        /// use the same 0 to 9 mapping.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.RunTimeErrors SetObjectFirstLevel(string name, int index, double value)
+            => SetChartObjectWithResult<ChartDrawings.ChartFiboObject>(name, obj =>
+            {
+                // Index 0 to 9 selects the first to tenth level. Any other index returns
+                // OBJSP_INVALID_INDEX and leaves the object unchanged.
+                switch (index)
+                {
+                    case 0:
+                        obj.FirstLevel = value;
+                        break;
+                    case 1:
+                        obj.SecondLevel = value;
+                        break;
+                    case 2:
+                        obj.ThirdLevel = value;
+                        break;
+                    case 3:
+                        obj.FourthLevel = value;
+                        break;
+                    case 4:
+                        obj.FifthLevel = value;
+                        break;
+                    case 5:
+                        obj.SixthLevel = value;
+                        break;
+                    case 6:
+                        obj.SeventhLevel = value;
+                        break;
+                    case 7:
+                        obj.EighthLevel = value;
+                        break;
+                    case 8:
+                        obj.NinthLevel = value;
+                        break;
+                    case 9:
+                        obj.Tenthlevel = value;
+                        break;
+                    default:
+                        return Interfaces.UserCode.RunTimeErrors.OBJSP_INVALID_INDEX;
+                }
+
+                // A null result means success. An error value is returned only for a bad index.
+                return null;
+            });
+
+        #endregion
+
+        #region ‘Опции выбора полей объектов в коде'
+
+        /// <summary>
+        /// Indices 0, 1 and 2 select an object's first, second and third anchor points. Time and
+        /// price for one point share the same index.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime1(string name)
+            => GetObjectSideTime(name, 0);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectPrice1(string name)
+            => GetObjectSidePrice(name, 0);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime2(string name)
+            => GetObjectSideTime(name, 1);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectPrice2(string name)
+            => GetObjectSidePrice(name, 1);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime3(string name)
+            => GetObjectSideTime(name, 2);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectPrice3(string name)
+            => GetObjectSidePrice(name, 2);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<Interfaces.UserCode.color> GetObjectColor(string name)
+            => GetChartObject<Interfaces.UserCode.color>(name, obj => obj.Stroke);
+
+        /// <summary>
+        /// Returns the pen's DashStyle as an int. The level style getter below casts LevelStyle the
+        /// same way.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectStyle(string name)
+            => GetChartObject<int>(name, obj => obj.PenFormat.DashStyle);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectWidth(string name)
+            => GetChartObject<double>(name, obj => obj.PenFormat.Width);
+
+        /// <summary>
+        /// The boolean is reported to user code as 1 for true and 0 for false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectBack(string name)
+            => GetChartObject<int>(name, obj => obj.Back ? 1 : 0);
+
+        /// <summary>
+        /// Uses the same 1/0 encoding as GetObjectBack. The object must be a ChartRay.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectRay(string name)
+            => GetChartObject<int, ChartDrawings.ChartRay>(name, obj => obj.Ray ? 1 : 0);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectEllipse(string name)
+            => GetChartObject<int, ChartDrawings.ChartFiboArc>(name, obj => obj.Ellipse ? 1 : 0);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectScale(string name)
+            => GetChartObject<double>(name, obj => obj.Scale);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectAngle(string name)
+            => GetChartObject<double, ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectArrowCode(string name)
+            => GetChartObject<int, ChartDrawings.ChartArrow>(name, obj => obj.SelectedArrowCode);
+
+        /// <summary>
+        /// This is the reverse of SetObjectTimeFrames: the enum's underlying int is returned
+        /// unchanged.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectTimeFrames(string name)
+            => GetChartObject<int>(name, obj => (int)obj.TimeFrames);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectDeviation(string name)
+            => GetChartObject<double, ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<float> GetObjectFontSize(string name)
+            => GetChartObject<float, ChartDrawings.ChartTextObject>(name, obj => obj.FontSize);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectCorner(string name)
+            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.Corner);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectXDistance(string name)
+            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.OffsetX);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectYDistance(string name)
+            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.OffsetY);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectFiboLevels(string name)
+            => GetChartObject<int, ChartDrawings.ChartFiboObject>(name, obj => obj.Levels);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<Interfaces.UserCode.color> GetObjectLevelColor(string name)
+            => GetChartObject<Interfaces.UserCode.color, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<int> GetObjectLevelStyle(string name)
+            => GetChartObject<int, ChartDrawings.ChartFiboObject>(name, obj => (int)obj.LevelStyle);
+
+        /// <summary>
+        /// LevelWidth is set from an int but read back as a double.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectLevelWidth(string name)
+            => GetChartObject<double, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Interfaces.UserCode.ChartResult<double> GetObjectFirstLevel(string name, int index)
+            => GetChartObjectResult<double, ChartDrawings.ChartFiboObject>(name, obj =>
+            {
+                // Index 0 to 9 reads the first to tenth level. Any other index yields 0, not an
+                // error.
+                switch (index)
+                {
+                    case 0:
+                        return obj.FirstLevel;
+                    case 1:
+                        return obj.SecondLevel;
+                    case 2:
+                        return obj.ThirdLevel;
+                    case 3:
+                        return obj.FourthLevel;
+                    case 4:
+                        return obj.FifthLevel;
+                    case 5:
+                        return obj.SixthLevel;
+                    case 6:
+                        return obj.SeventhLevel;
+                    case 7:
+                        return obj.EighthLevel;
+                    case 8:
+                        return obj.NinthLevel;
+                    case 9:
+                        return obj.Tenthlevel;
+                    default:
+                        return 0;
+                }
+            });
+
+        #endregion
+
+        /// <summary>
+        /// The chart counts as loaded only once both marks are set: the WPF Loaded event and the
+        /// StockChartX ChartLoaded event. They may arrive in either order.
+        /// </summary>
+        public bool IsChartLoaded => E8NLpbT4kU == ChartLoadingMark.Both;
+        public event EventHandler ChartLoaded;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitLoadTasks()
+        {
+            // The two readiness signals are independent, and each handler records its own mark in
+            // E8NLpbT4kU.
+            Loaded += OnLoaded;
+            base.ChartLoaded += OnChartInitialized;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            // WPF can raise Loaded again when the control re-enters the visual tree. Unsubscribing
+            // here means that later raises do not reach this handler again.
+            Loaded -= OnLoaded;
+            E8NLpbT4kU |= ChartLoadingMark.FrameworkControl;
+            // Whichever of the two handlers runs second sees both marks and raises ChartLoaded, so
+            // the event is raised at most once.
+            if (E8NLpbT4kU != ChartLoadingMark.Both) return;
+            RiseChartLoaded();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnChartInitialized(object sender, EventArgs e)
+        {
+            // Detached for the same reason as in OnLoaded, so the mark is set and checked only
+            // once.
+            base.ChartLoaded -= OnChartInitialized;
+            E8NLpbT4kU |= ChartLoadingMark.StockChart;
+            if (E8NLpbT4kU != ChartLoadingMark.Both) return;
+            RiseChartLoaded();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RiseChartLoaded()
+        {
+            // Subscribers that attach after both marks are set miss the event and must check
+            // IsChartLoaded instead.
+            ChartLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        #region T
+
+        /// <summary>
+        /// Runs until r6mLJRE07Z is cleared. It polls every 50 ms, so any number of layout requests
+        /// raised within one interval collapse into a single LayoutChart call.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RunChartLayoutTask()
+        {
+            while (r6mLJRE07Z)
+            {
+                Thread.Sleep(50);
+                if (!opVLD6FmQn) continue;
+                // The flag is cleared before the layout runs, so a request raised while the layout
+                // is running is kept and handled on the next pass.
+                opVLD6FmQn = false;
+                // LayoutChart works on the control, so it must run on the dispatcher thread.
+                // Dispatcher.Invoke blocks this loop until the pass finishes, so two passes never
+                // overlap.
+                if (Dispatcher.CheckAccess())
+                    LayoutChart();
+                else
+                    Dispatcher.Invoke(new Action(LayoutChart));
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LayoutChart()
+        {
+            base.Update();
+            // At most one ChartLayout task is started at a time. A new one starts only when none
+            // exists yet or the last one ran to completion; otherwise this pass does only
+            // base.Update.
+            if (nFOLd6mJrP == null || nFOLd6mJrP.Status == TaskStatus.RanToCompletion)
+            {
+                nFOLd6mJrP = Task.Factory.StartNew(ChartLayout);
+            }
+        }
+
+        #endregion
+    }
+}

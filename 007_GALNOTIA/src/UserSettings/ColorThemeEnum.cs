@@ -1,0 +1,11 @@
+namespace GALNOTIA.UserSettings
+{
+    /// <summary>
+    /// Numbering starts at one, so a zeroed field matches no named theme.
+    /// </summary>
+    public enum ColorThemeEnum
+    {
+        Theme1 = 1,
+        Theme2 = 2
+    }
+}

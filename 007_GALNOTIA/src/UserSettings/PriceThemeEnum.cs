@@ -1,0 +1,11 @@
+namespace GALNOTIA.UserSettings
+{
+    /// <summary>
+    /// Starts at one, so the default value zero is not a named theme.
+    /// </summary>
+    public enum PriceThemeEnum
+    {
+        Theme1 = 1,
+        Theme2 = 2
+    }
+}

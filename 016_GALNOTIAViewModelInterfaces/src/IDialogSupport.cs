@@ -1,0 +1,10 @@
+namespace GALNOTIA.ViewModelInterfaces
+{
+    /// <summary>
+    /// Dialog result: true for OK, false for cancel, null while still open.
+    /// </summary>
+    public interface IDialogSupport
+    {
+        bool? DialogResult { get; set; }
+    }
+}

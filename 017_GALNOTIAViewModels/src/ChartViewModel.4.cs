@@ -1,0 +1,615 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Threading;
+
+using zaldeMex.Languages;
+using zaldeMex.Settings;
+using GALNOTIA.ViewModelInterfaces;
+using GALNOTIA.ViewModelInterfaces.ChartContainer;
+using GALNOTIA.MVVM;
+
+using GALNOTIA.Chart.ChartDrawings;
+using GALNOTIA.Common.Classes;
+using GALNOTIA.Common.Enums;
+using GALNOTIA.Common.Extensions;
+using GALNOTIA.Interfaces.UserCode;
+using GALNOTIA.StockChartX;
+using GALNOTIA.StockChartX.StockChartXEventArgs;
+using GALNOTIA.UserSettings;
+using GALNOTIA.ViewModels.Helpers;
+using GALNOTIA.Interfaces.StockChartXInterfaces;
+
+using NLog;
+using GALNOTIA.ViewModelInterfaces.Common;
+using StockChartX.UserCode.Indicators;
+using GALNOTIA.Views.ChartWindow;
+using GALNOTIA.Common.Log;
+using GALNOTIA.Common;
+using M4.Broker;
+using GALNOTIA.Chart.Settings;
+
+using FxServerAdapter;
+
+namespace GALNOTIA.ViewModels
+{
+    public partial class ChartViewModel : LayoutElementViewModel, IChartViewModel
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddCommandText(string command, System.Windows.Media.Color getColor)
+        {
+            this.PrepareChartCommand();
+            // Without a buy or sell symbol selected, the command only clears the current line
+            // study and adds no text.
+            if (!this.ChartX.BuySymbolSelected && !this.ChartX.SellSymbolSelected)
+            {
+                this.ClearLineStudy();
+                return;
+            }
+            var text = new ChartText(24);
+            text.InitializeForDrawing();
+            text.Description = command;
+            // Outside the FractalCharts theme the colour is fixed, red for one command and green
+            // for all others, and the colour passed in is ignored.
+            if (this.okXT2HmORL.Settings.PriceTheme != PriceThemeEnum.FractalCharts)
+            {
+                if (command == IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5682))
+                {
+                    text.Color = (color)System.Windows.Media.Colors.Red;
+                }
+                else
+                {
+                    text.Color = (color)System.Windows.Media.Colors.Green;
+                }
+            }
+            else
+                text.Color = (color)getColor;
+            
+            this.ChartX.AddUserChartObject(text);
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private bool HasChartObjects()
+        {
+            return ChartX.ChartObjects.Count > 0;
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private bool HasIndicators()
+        {
+            return ChartX.Indicators.Count > 0;
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void OpenChartObjectsList()
+        {
+            this.PrepareChartCommand();
+            this.ShowChartObjectsList();
+        }
+
+        
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveSelectedLineStudies()
+        {
+            this.PrepareChartCommand();
+            // The selection is copied to a list first, because removing studies while iterating
+            // the live collection would change it mid-loop.
+            var b = ((System.Collections.Generic.List<object>)((GALNOTIA.StockChartX.StockChartX)ChartX).SelectedObjectsCollection).OfType<GALNOTIA.StockChartX.LineStudies.LineStudy>().ToList();
+            b.ForEach(this.RemoveLineStudy);
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveAllChartObjects()
+        {
+            this.PrepareChartCommand();
+            ChartX.RemoveAllChartObject();
+        }
+
+        #region Protected Methods
+
+        /// <summary>
+        /// Method that are called when the object should be disposed explicitly.
+        /// </summary>
+        /// <param name="disposing">If true Dispose was called explicitly, otherwise it was called by Finalizer.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+
+            if (disposing)
+            {
+                try
+                {
+                    // Queued actions are drained before the chart is disposed. An exception stops
+                    // the draining, and the actions still queued are dropped.
+                    Action action = Gy7TLkMSyV.Dequeue();
+                    while (action != null)
+                    {
+                        action();
+                        action = Gy7TLkMSyV.Dequeue();
+                    }
+                }
+                catch (Exception) { }
+
+                this.ChartX.Dispose();
+
+                // Provider and broker events are unhooked so that this disposed view model is not
+                // kept alive or called by them.
+                if (this.okXT2HmORL != null && (this.okXT2HmORL.DataProvider != null))
+                {
+                    if (this.XAAToe07xp != null)
+                    {
+                        this.okXT2HmORL.DataProvider
+                            .Unsubscribe(XAAToe07xp.Symbol);
+                    }
+
+                    this.okXT2HmORL.DataProvider
+                        .HistoryReady -= OnHistoryReady;
+
+                    this.okXT2HmORL.DataProvider
+                        .NewQuote -= OnNewQuote;
+
+                    this.okXT2HmORL.DataProvider
+                        .ConnectionStatusChanged -= onDataProviderConnectionChanged;
+
+                    this.okXT2HmORL.Settings
+                        .PriceThemeChanged -= QuoteWindow_OnPriceThemeChanged;
+                }
+
+                if (okXT2HmORL != null && okXT2HmORL.Broker != null)
+                {
+                    okXT2HmORL.Broker.ExistingOrdersUpdated -= OnExistingOrdersUpdated;
+
+                    okXT2HmORL.Broker.OpenPositionsUpdated -= OnOpenPositionsUpdated;
+
+                    this.okXT2HmORL.Broker.MarketEventRecordUpdateEvent -= BrokerOnMarketEventRecordUpdateEvent;
+                }
+            }
+        }
+
+
+
+        #endregion Protected Methods
+
+        #region Private Methods
+
+        /// <summary>
+        /// Invokes history download on dataserver.
+        /// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void DownloadHistory()
+        {
+            try
+            {
+                var dict = new Dictionary<DateTime, MarketEvent>();
+                string contractCode = null;
+                // The lambda captures contractCode by reference, so it sees the value chosen by
+                // the switch below, not the null it starts with.
+                Action<MarketEventRecord> addMarketEvent = record => this.AddMarketEvent(dict, record, contractCode);
+
+                // Guarantee that all initial actions are invoked prior to this one.
+                if (this.XLZT8hleiq == false)
+                {
+                    this.ck6T0eV6XU.Enqueue(this.DownloadHistory);
+                    return;
+                }
+
+                this.IsChartLoading = true;
+                // A fresh request id per download lets OnHistoryReady drop replies to earlier
+                // requests, such as one still in flight from before a reconnect or time frame
+                // change.
+                this.PiHT4WlIwP = Guid.NewGuid().ToString();
+
+                // With no instrument the chart is still finished with an empty bar set, so the
+                // loading state set above is always cleared.
+                if (this.Instrument == null)
+                {
+                    lybT7Pct8Y.Warn(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5762) + this.Symbol);
+                    this.OnCompleteHistoryDownload(Enumerable.Empty<Bar>());
+                    return;
+                }
+
+                contractCode = "";
+                switch (this.Instrument.CurrencyType)
+                {
+                    case 1:
+                        contractCode = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5848);
+                        break;
+                    case 2:
+                        contractCode = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5866);
+                        break;
+                    case 3:
+                        contractCode = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5888);
+                        break;
+                    case 4:
+                        contractCode = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5902);
+                        break;
+                    default:
+                        contractCode = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5834);
+                        break;
+                }
+
+                IList<MarketEventRecord> marketEvents = this.okXT2HmORL.Broker.GetMarketEvents(this.Instrument.Contract, false);
+
+                // Events are added in three passes: instrument, then contract, then common. All
+                // three write into one dictionary keyed by time, so AddMarketEvent decides what
+                // happens when two records share a time.
+                foreach (MarketEventRecord record in marketEvents.Where(this.IsInstrumentMarketEvent))
+                {
+                    addMarketEvent(record);
+                }
+
+                foreach (MarketEventRecord record in marketEvents.Where(r => this.IsContractMarketEvent(r, contractCode)))
+                {
+                    addMarketEvent(record);
+                }
+
+                foreach (MarketEventRecord record in marketEvents.Where(IsCommonMarketEvent))
+                {
+                    addMarketEvent(record);
+                }
+
+                this.paxTCE2UCk = dict.Values.ToList();
+
+                // The symbol is subscribed before history is requested, so live quotes arriving
+                // during the download are not missed.
+                okXT2HmORL.DataProvider.Subscribe(this.Instrument.Symbol);
+                okXT2HmORL.DataProvider.GetHistory(this.PiHT4WlIwP, this.Symbol, this.TimeFrame, StartBarsCount);
+                lybT7Pct8Y.Log(LogLevel.Trace, string.Format("GetHistory: {0} Count: {1}", Symbol, StartBarsCount));
+                this.RemoveOldMarketEvents();
+            }
+            catch (Exception exception)
+            {
+                Common.Log.Logger.Log(LogLevel.Error, exception);
+                MessageDialogViewModel.DisplayMessage(okXT2HmORL,
+                    ViewNamesTitles.MSGBOX_WarningMsg,
+                    Messages.CHART_SERVER_ERROR_DETECTED);
+                // The failure callback is posted only when the caller is off the UI thread; on the
+                // UI thread no failure callback is raised here.
+                if (!ChartX.Dispatcher.CheckAccess())
+                {
+                    ChartX.Dispatcher.BeginInvoke(new Action(this.OnHistoryDownloadFailed));
+                }
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void EditChartSettings()
+        {
+            this.PrepareChartCommand();
+            ClearLineStudy();
+
+            using (var p = new ChartSettingsViewModel(this.okXT2HmORL))
+            {
+                p.Settings.Update(this.ChartX.ChartSettings);
+
+                bool? dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(p);
+                // Settings are applied only on an explicit OK, and closing the dialog leaves the
+                // chart unchanged.
+                if (dialogResult != true)
+                    return;
+                this.ChartX.ChartSettings = p.Settings;
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void ExportChartReport()
+        {
+            this.PrepareChartCommand();
+            string fileName =
+                this.okXT2HmORL.ViewFactory.ShowSaveFileDialog(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5970),
+                    okXT2HmORL.FolderManager.ReportsDirectory);
+            if (string.IsNullOrEmpty(fileName))
+                return;
+
+            var indicatorsHeaders = new List<string>();
+            var indicatorsValues = new List<List<double?>>();
+            List<Helpers.ChartReportRow> barsInfo;
+            
+            try
+            {
+                foreach (IIndicator indicator in ChartX.Indicators)
+                {
+                    int i = 1;
+                    foreach (IndicatorSeries series in indicator.Series)
+                    {
+                        // The first series keeps the indicator name, and later series get a
+                        // suffix, for example "MACD", "MACD_2", "MACD_3".
+                        indicatorsHeaders.Add(i == 1 ? indicator.Name : indicator.Name + "_" + i);
+                        // Series values are reversed so that their order matches the bar rows they
+                        // are paired with by index below.
+                        indicatorsValues.Add(series.Values.Reverse().Select(dbl => dbl.FixDbl(true)).ToList());
+                        i++;
+                    }
+                }
+
+                barsInfo = this.ChartX.Bars.Select(b => new Helpers.ChartReportRow()
+                {
+                    DateTimeStamp = b.DateTimeStamp,
+                    Days = b.Days,
+                    TimeSpan = b.TimeSpan,
+                    Index = b.Index,
+                    Ask = b.AskClose,
+                    Bid = b.BidClose,
+                    Popularity = b.Popularity,
+                }).ToList();
+
+                for (int k = 0; k < barsInfo.Count; k++)
+                {
+                    List<double?> indValues = new List<double?>();
+                    foreach (List<double?> doubleses in indicatorsValues)
+                    {
+                        // A series shorter than the bar list adds nothing for the rows beyond its
+                        // end, so those rows hold fewer values than there are headers.
+                        if (k >= 0 && k < doubleses.Count)
+                            indValues.Add(doubleses[k]);
+                    }
+                    barsInfo[k].IndicatorsValues = indValues;
+                }
+            }
+            catch (Exception exception)
+            {
+                lybT7Pct8Y.Log(LogLevel.Error, exception, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6024));
+                MessageDialogViewModel.DisplayMessage(okXT2HmORL,
+                    ViewNamesTitles.MSGBOX_ErrorMsg,
+                    Messages.Internal_Error);
+                return;
+            }
+
+            // Writing the file runs off the UI thread; the rows are fully built beforehand, so the
+            // task does not read the chart.
+            Task.Factory.StartNew(() => this.SaveChartReport(fileName, indicatorsHeaders, barsInfo));
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void ChangePriceStyle(ChartPriceStyle style)
+        {
+            this.PrepareChartCommand();
+            ClearLineStudy();
+
+            // Picking the current style again does nothing and opens no dialog.
+            if (ChartX.PriceStyle.Style == style)
+            {
+                return;
+            }
+
+            if (PriceStyle.HasExtraProperties(style))
+            {
+                PriceStyleViewModel vm = new PriceStyleViewModel(okXT2HmORL,
+                    new PriceStyle(style, null, null)
+                    );
+
+                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(vm);
+                if (dialogResult != true)
+                {
+                    // Assigning the current style back to itself, for example after a cancelled
+                    // dialog, lets the chart refresh its style selection.
+                    ChartX.PriceStyle = ChartX.PriceStyle;
+                    return;
+                }
+
+                ChartX.PriceStyle = vm.Result;
+            }
+            else
+            {
+                ChartX.PriceStyle = new PriceStyle(style, null, null);
+            }
+
+            ChartX.Update();
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void EditPriceStyle()
+        {
+            this.PrepareChartCommand();
+            ClearLineStudy();
+
+            PriceStyle style = ChartX.PriceStyle;
+            var theStyle = style.Style;
+            if (PriceStyle.HasExtraProperties(theStyle))
+            {
+                var vm = new PriceStyleViewModel(okXT2HmORL,
+                    new PriceStyle(theStyle, ChartX.PriceStyle.Parameter1, ChartX.PriceStyle.Parameter2));
+
+                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(vm);
+                if (dialogResult != true)
+                {
+                    ChartX.PriceStyle = ChartX.PriceStyle;
+                    return;
+                }
+
+                ChartX.PriceStyle = vm.Result;
+            }
+            else
+            {
+                ChartX.PriceStyle = new PriceStyle(theStyle, null, null);
+            }
+
+            ChartX.Update();
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void ChangeTimeFrame(TimeFrame timeFrame)
+        {
+            this.PrepareChartCommand();
+            ClearLineStudy();
+            TimeFrame = timeFrame;
+            RaiseChangeBarSizeQueue();
+            // The reload runs on a worker task so the UI stays responsive, and the new time frame
+            // is set before the reload starts so it uses it.
+            var t = new Task(this.ReloadChartData);
+            t.Start();
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnNewQuote(Quote quote)
+        {
+            if (this.Instrument != null && quote.Symbol.EqualsSymbol(Instrument.Symbol))
+            {
+                #region server time
+
+                // With no previous quote the reference price is 0, so the first quote compares as
+                // a rise on both sides (for example 1.2345 against 0 gives 1).
+                decimal currentPrice = this.HNFXd60iQN == null ? 0 :
+                GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
+
+                decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, quote.BSD, quote.AskPriceAdjusted, quote.BidPriceAdjusted);
+
+                // CompareTo gives -1, 0 or 1, which marks a fall, no change or a rise; the brushes
+                // colour the price by this value.
+                int newSide = price.CompareTo(currentPrice);
+                var oldSide = this.dt3XPyPFjM;
+
+                decimal sellCurrentPrice = this.HNFXd60iQN == null ? 0 :
+                    GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
+
+                decimal sellPrice = TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, quote.BSD, quote.AskPriceAdjusted, quote.BidPriceAdjusted);
+
+                int newSide1 = sellPrice.CompareTo(sellCurrentPrice);
+                var oldSide1 = this.IAJXfvMGMs;
+
+                // The last quote and both directions are stored before the brush work below, so
+                // the next quote compares against this one.
+                this.HNFXd60iQN = quote;
+                this.dt3XPyPFjM = newSide;
+                this.IAJXfvMGMs = newSide1;
+
+
+                if (this.okXT2HmORL.Broker.IsFastTrading)
+                {
+                    this.OnPropertyChanged("BSD");
+                    this.OnPropertyChanged("SPD");
+                }
+                // Only a change of direction restarts the colour timer. The earlier timer is
+                // cancelled first so its reset cannot clear the new colour early. Cancel may throw
+                // if that source was already disposed, and that is ignored.
+                if (newSide != oldSide)
+                {
+                    if (this.bdiXy044xG != null)
+                    {
+                        try { this.bdiXy044xG.Cancel(); }
+                        catch (Exception) { }
+                    }
+                    this.bdiXy044xG = new CancellationTokenSource();
+
+                    // The reset runs on the app scheduler and only if the delay finished without
+                    // being cancelled.
+                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.bdiXy044xG.Token)
+                        .ContinueWith(t =>
+                        {
+                            this.ResetBuyPriceBrush();
+
+                        }, this.bdiXy044xG.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
+                        this.okXT2HmORL.Scheduler);
+
+                    OnPropertyChanged("BuyPriceBrush");
+                }
+
+                // The sell side keeps its own direction and timer, so buy and sell colours change
+                // and reset on their own.
+                if (newSide1 != oldSide1)
+                {
+                    if (this.zhYXZNV2nL != null)
+                    {
+                        try { this.zhYXZNV2nL.Cancel(); }
+                        catch (Exception) { }
+                    }
+                    this.zhYXZNV2nL = new CancellationTokenSource();
+
+                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.zhYXZNV2nL.Token)
+                        .ContinueWith(t =>
+                        {
+                            this.ResetPricePriceBrush();
+
+                        }, this.zhYXZNV2nL.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
+                        this.okXT2HmORL.Scheduler);
+
+                    OnPropertyChanged("SellPriceBrush");
+                }
+                #endregion
+            }
+            // Quotes that carry a time of day later than the broker server's current time are
+            // dropped. Only the time of day is compared, so the check ignores the date.
+            if (BaWT5bZZ61 && this.Instrument != null && quote.Symbol.EqualsSymbol(this.Instrument.Symbol))
+            {
+                var quoteTimeToProviderConvertedTime = quote.Time;
+                if (quoteTimeToProviderConvertedTime.TimeOfDay > okXT2HmORL.Broker.CurrentServerTime.TimeOfDay)
+                    return;
+                
+                // Quotes may arrive on a provider thread, so chart updates are marshalled to the
+                // chart's dispatcher.
+                if (!ChartX.Dispatcher.CheckAccess())
+                {
+                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.AddQuoteToChart(quote)));
+                }
+                else
+                {
+                    AddQuoteToChart(quote);
+                }
+
+                return;
+            }
+
+            if (BaWT5bZZ61 && this.SubInstrument != null && quote.Symbol.EqualsSymbol(this.SubInstrument.Symbol))
+            {
+                var quoteTimeToProviderConvertedTime = quote.Time;
+                if (quoteTimeToProviderConvertedTime.TimeOfDay > okXT2HmORL.Broker.CurrentServerTime.TimeOfDay)
+                    return;
+
+                if (!ChartX.Dispatcher.CheckAccess())
+                {
+                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.AddQuoteToSubChart(quote)));
+                }
+                else
+                {
+                    AddQuoteToSubChart(quote);
+                }
+
+                return;
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnHistoryReady(string requestId, IEnumerable<Bar> bars)
+        {
+            Common.Log.Logger.Log(LogLevel.Trace, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6242));
+
+            // A reply is matched by request id to the main or the sub download; replies to any
+            // other id are ignored.
+            if (requestId == this.PiHT4WlIwP)
+            {
+                OnCompleteHistoryDownload(bars);
+                return;
+            }
+            if (requestId == ffdTavIFY8)
+            {
+                OnComplete1HistoryDownload(bars);
+                return;
+            }
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        private void onDataProviderConnectionChanged(ConnectionStatus status, string reason)
+        {
+            switch (status)
+            {
+                case ConnectionStatus.Connected:
+                    // After a reconnect, history is reloaded only if the provider still lists this
+                    // symbol; a reconnect therefore reloads the whole chart.
+                    if (this.okXT2HmORL.DataProvider.Instruments.Any(i => i.Symbol == this.Symbol))
+                    {
+                        this.DownloadHistory();
+                    }
+                    break;
+            }
+        }
+
+        #endregion
+    }
+}

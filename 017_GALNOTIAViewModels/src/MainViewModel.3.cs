@@ -1,0 +1,570 @@
+namespace GALNOTIA.ViewModels
+{
+    #region Using
+
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Collections.Specialized;
+    using System.Diagnostics;
+    using System.Globalization;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Xml.Serialization;
+
+    using GalaSoft.MvvmLight;
+    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.Messaging;
+
+    using NLog;
+
+    using GALNOTIA.Common;
+    using GALNOTIA.Common.Classes;
+    using GALNOTIA.Common.Enums;
+    using GALNOTIA.IBroker;
+    using GALNOTIA.Interfaces;
+    using GALNOTIA.Interfaces.Compiler;
+    using GALNOTIA.Interfaces.Enums;
+    using GALNOTIA.Interfaces.UserCode;
+    using GALNOTIA.MVVM;
+    using GALNOTIA.UserSettings;
+    using GALNOTIA.ViewModelInterfaces;
+    using GALNOTIA.ViewModelInterfaces.Classes;
+    using GALNOTIA.Views;
+
+    using FxServerAdapter;
+
+    using zaldeMex.Languages;
+    using zaldeMex.Settings;
+    using zaldeMex.Xml;
+
+    using AvalonWizard;
+    using AvalonWizard.Mvvm;
+    using AvalonWizard.Views;
+
+    using GALNOTIA.ViewModels.Helpers;
+
+    #endregion
+
+    public partial class MainViewModel : GALNOTIA.MVVM.ViewModelBase, IMainViewModel, ILayoutProvider
+    {
+        #region Constructor
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MainViewModel(ICore core)
+        {
+            Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "#1");
+            // Any exception below is logged and swallowed. Commands, subscriptions and the timer
+            // set up after the failing step stay unassigned.
+            try
+            {
+                f5gt2X8laP = core;
+                this.TvhxTDsf4b = false;
+                this.CTyxVGe73W = false;
+
+                f5gt2X8laP.Settings.PriceThemeChanged += (sender, e) =>
+                    {
+                        // Reset on every theme change. A theme other than Std or Rds therefore
+                        // passes an empty string to LoadStyle instead of the previous style name.
+                        LH3tORReEO = string.Empty;
+
+                        if (CurrentPriceTheme == PriceThemeEnum.Std)
+                        {
+                            LH3tORReEO = __Res.AppTheme_Std;
+                        }
+
+                        if (CurrentPriceTheme == PriceThemeEnum.Rds)
+                        {
+                            LH3tORReEO = __Res.AppTheme_Rds;
+                        }
+
+                        f5gt2X8laP.LoadStyle(LH3tORReEO);
+                    };
+
+                this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture);
+                this.Yl1xNMDHDw = false;
+                this.yZ0t0dp7qq = false;
+                this.f8IxvBfgjT = false;
+                this.bhoxnrRe0t = false;
+
+                vDZxAD1NTa = new ObservableCollection<IMenuItemViewModel>();
+
+                this.XWRxS23L05 = false;
+
+                LoadedCommand = new RelayCommand(this.Loaded);
+
+                ClosingCommand = new RelayCommand(this.ApplicationClosing);
+
+                DoubleClickCommand = new RelayCommand(this.UnlockApp);
+
+                LoginCommand = new RelayCommand(this.LoginAction);
+
+                this.ActivateChartCommand = new RelayCommand(this.ActivateChartAction);
+
+                this.ShowCodeEditor = new RelayCommand(this.ShowIDE);
+
+                NewChart = new RelayCommand(this.NewChartExecute);
+
+                this.WatchList = new RelayCommand(this.FlyWatchListExecute);
+                this.Journal = new RelayCommand(this.FlyJournalExecute);
+
+                this.WithdrawHistory = new RelayCommand(this.WithdrawHistoryExecute);
+                this.PriceAlertHistory = new RelayCommand(this.PriceAlertHistoryExecute);
+                this.NewsCommand = new RelayCommand(this.NewsExecute);
+                this.AnnouncementCommand = new RelayCommand(this.AnnouncementExecute);
+                this.Output = new RelayCommand(this.OutputExecute);
+                this.DisplayChangeConnectionMenuCommand = new RelayCommand(this.DisplayChangeConnectionMenuAction);
+                this.LockScreenCommand = new RelayCommand(this.LockScreenExecute);
+                this.EventSoundSettingCommand = new RelayCommand(this.EventSoundSettingExecute);
+                this.ExitCommand = new RelayCommand(this.ExitExecute);
+                this.ChartSettingsCommand = new RelayCommand(this.ChartSettingsExecute);
+
+                this.SaveWorkspaceCommand = new RelayCommand(this.SaveWorkspaceExecute);
+                this.LoadWorkspaceCommand = new RelayCommand(this.LoadWorkspaceExecute);
+                this.LoadDefaultWorkspaceCommand = new RelayCommand(this.LoadDefaultWorkspaceExecute);
+
+                this.PlaceTrade = new RelayCommand(this.PlaceTradeCommandAction);
+                this.Orders = new RelayCommand(this.OrdersCommandAction);
+                this.ExecutedOrders = new RelayCommand(this.ExecutedOrdersCommandAction);
+                this.CancelledOrders = new RelayCommand(this.CancelledOrdersCommandAction);
+                this.LiquidatePositions = new RelayCommand(this.LiquidatePositionsCommandAction);
+                this.OpenPositions = new RelayCommand(this.OpenPositionsCommandAction);
+                this.OpenPositionsSummary = new RelayCommand(this.OpenPositionsSummaryCommandAction);
+                this.Liquidations = new RelayCommand(this.LiquidationsCommandAction);
+
+                this.ConfigContractLotSizeCommand = new RelayCommand(this.ConfigContractLotSize);
+                this.EditPriceAlertCommand = new RelayCommand(this.EditPriceAlert);
+                this.ChangePasswordCommand = new RelayCommand(this.ChangePasswordExecute);
+                this.LogoutCommand = new RelayCommand(this.LogoutExecute);
+
+                this.ChangePriceThemeCommand = new RelayCommand(this.ChangePriceThemeAction);
+                //Place trade orders
+                this.PlaceMarketOrder = new RelayCommand(this.PlaceMarketOrderAcion);
+                this.PlaceEntryOrder = new RelayCommand(this.PlaceEntryOrderAction);
+                this.PlaceSingleLiquidation = new RelayCommand(this.PlaceSingleLiquidationOrderAction);
+                this.PlaceLiquidationOrders = new RelayCommand(this.PlaceLiquidationOrdersAction);
+                this.PlaceLiquidationAll = new RelayCommand(this.PlaceLiquidationAllAction);
+                this.ViewStatement = new RelayCommand(this.ViewStatementExecute);
+                this.ViewCalculator = new RelayCommand(this.ViewCalculatorExecute);
+
+                this.ChangeWatchListCommand = new RelayCommand(this.ChangeWatchListExecute);
+
+                this.RefreshCommand = new RelayCommand(this.RefreshCommandAction);
+                this.ChartResetCommand = new RelayCommand(this.ChartResetAction);
+                this.AboutCommand = new RelayCommand(this.AboutCommandAction);
+                this.ShowDisclaimersCommand = new RelayCommand(this.ShowDisclaimersCommandAction);
+
+                this.InvokeCalculatorCommand = new RelayCommand(this.InvokeCalculatorAction);
+
+                this.InvokeBrowserActionCommand = new RelayCommand<string>(BrowserRenderingCommand);
+                this.InvokeWebViewActionCommand = new RelayCommand<string>(WebHTMLRenderingCommand);
+                ShowDepositCommand = new RelayCommand<string>(this.ShowDepositAction);
+                ShowWithdrawCommand = new RelayCommand<string>(this.ShowWithdrawAction);
+                FastTradingCommand = new Command(this.StartFastTrading);
+
+                Documents = new ObservableCollection<ILayoutElementViewModel>();
+                // The handler is attached right after the collection is created, so every document
+                // added later is seen, including ones added during workspace loading.
+                Documents.CollectionChanged += new NotifyCollectionChangedEventHandler(DocumentsOnCollectionChanged);
+
+                IndicatorsMenuItems = new ObservableCollection<IMenuItemViewModel>();
+
+                ScriptsMenuItems = new ObservableCollection<IMenuItemViewModel>();
+
+                EAsMenuItems = new ObservableCollection<IMenuItemViewModel>();
+
+                this.ZoomIn = new RelayCommand(this.ZoomInCommandAction);
+                this.ZoomOut = new RelayCommand(this.ZoomOutCommandAction);
+
+                this.IndicatorList = new RelayCommand(this.IndicatorListCommandAction);
+                this.ExpertAdvisorList = new RelayCommand(this.ExpertAdvisorListCommandAction);
+                this.ChartObjectsList = new RelayCommand(this.ChartObjectsListCommandAction,
+                                                         this.ChartObjectsListCommandActionIsValid);
+                this.SaveChartTemplate = new RelayCommand(this.SaveChartTemplateAction);
+                this.LoadChartTemplate = new RelayCommand(this.LoadChartTemplateAction);
+
+                this.ChangeDatafeed = new RelayCommand(this.ChangeDatafeedCommandAction);
+                // The language and font menus both read Settings.CurrentCulture, so the settings
+                // must already be loaded when this view model is built.
+                this.ChangeLanguageMenuInit();
+                this.FontSizeMenuInit();
+                this.HelpMenuInit();
+                this.AccountMenuInit();
+                this.TradeMenuInit();
+                this.ViewMenuInit();
+                this.ChartMenuInit();
+                // Layout items are resolved through this view model from construction on.
+                this.LayoutItemResolver += this.LayoutItemResolverMethod;
+
+                // MVVM Light's default messenger keys these registrations on this instance as
+                // recipient. They stay active until Messenger.Default.Unregister(this) is called.
+                Messenger.Default.Register<LoginUserChangedMessage>(this, this.LoginUserChangedMessageAction);
+                Messenger.Default.Register<CloseLayoutElementMessage>(this, this.CloseLayoutElementMessageAction);
+                Messenger.Default.Register<LoadWorkspaceMessage>(this, LoadWorkspaceMessageAction);
+                Messenger.Default.Register<ChangeFontSizeMessage>(this, this.ChangeFontSizeMessageAction);
+                Messenger.Default.Register<ActivateChartMessage>(this, this.ActivateChartMessageAction);
+                Messenger.Default.Register<ResetSessionMessage>(this, this.ResetSessionMessepeAction);
+
+                // Connection, trade-date, server-time and logon events from the data provider and
+                // broker all feed this view model. They are subscribed only after the commands and
+                // menus exist.
+                this.f5gt2X8laP.DataProvider.ConnectionStatusChanged += this.DataProviderOnConnectionStatusChanged;
+                this.f5gt2X8laP.DataProvider.SystemMessageReceived += this.DataProviderOnSystemMessageReceived;
+                this.f5gt2X8laP.DataProvider.ServerMessage += Session_ServerMessage;
+                this.f5gt2X8laP.Broker.TradeDateChanged += this.BrokerOnTradeDateChanged;
+                this.f5gt2X8laP.Broker.ServerTimeReceived += this.BrokerOnServerTimeReceived;
+                this.f5gt2X8laP.Broker.LogonCompleted += this.Broker_LogonCompleted;
+                // The account panel starts expanded only when the account menu is configured to be
+                // displayed. A disconnect collapses it again.
+                if (FxConstants.DisplayAccountMenu)
+                {
+                    this.IsAccountExpanded = true;
+                }
+
+                this.f5gt2X8laP.CodeManager.CodeUpdated += this.CodeManagerOnCodeUpdated;
+                this.f5gt2X8laP.AlertManager.NewAlert += this.AlertManager_NewAlert;
+                // Any account update from the broker ends the updating state, whatever the update
+                // contains.
+                this.f5gt2X8laP.Broker.AccountUpdate += (sender, args) => this.UpdatingAccount = false;
+                this.f5gt2X8laP.Broker.AnnouncementMessagesEvent += this.Broker_AnnouncementMessagesEvent;
+
+                // This timer ticks every second (1e3 ms) and restarts itself because AutoReset is
+                // true. With no SynchronizingObject set, Elapsed runs on a thread-pool thread, not
+                // on the UI thread.
+                this.LLpx3T91QM = new System.Timers.Timer();
+                this.LLpx3T91QM.AutoReset = true;
+                this.LLpx3T91QM.Elapsed += this.Ping_Elapsed;
+                this.LLpx3T91QM.Interval = 1e3;
+                this.LLpx3T91QM.Start();
+            }
+            catch (Exception ex)
+            {
+                Dsdt7T6QT0.Log(NLog.LogLevel.Error, ex, "while ActivateChartAction()");
+            }
+        }
+
+        #endregion // Constructor
+
+        #region Protected methods
+
+        /// <summary>
+        /// The on property changed.
+        /// </summary>
+        /// <param name="propertyName">
+        /// The property name.
+        /// </param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnPropertyChanged(string propertyName)
+        {
+            // Base notification is raised first, so bound views see the new value before the side
+            // effects below run.
+            base.OnPropertyChanged(propertyName);
+
+            if (propertyName == FxConstants.IsConnectedPropertyChanged)
+            {
+                // On connect, the title gains the account login, and exactly one of
+                // IsManualConnected and IsPathConnected becomes true, depending on the broker
+                // environment.
+                if (IsConnected)
+                {
+                    this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture) + " - "
+                        + f5gt2X8laP.Broker.Account.Login;
+                    Risk = 1;
+                    IsManualConnected = f5gt2X8laP.Broker.Environment.IsManual;
+                    this.IsPathConnected = (!f5gt2X8laP.Broker.Environment.IsManual);
+                }
+                else
+                {
+                    // The session timer may not exist yet if the connection drops before it was
+                    // created, hence the null check before disabling and disposing it.
+                    if (this.kZTxI9tq1T != null)
+                    {
+                        this.kZTxI9tq1T.Enabled = false;
+                        this.kZTxI9tq1T.Dispose();
+                    }
+
+                    // On disconnect, every connection-dependent flag is cleared and the title goes
+                    // back to the bare platform name. Risk is set to 1 in both branches.
+                    this.IsAccountExpanded = false;
+                    IsManualConnected = false;
+                    this.IsPathConnected = false;
+                    this.yZ0t0dp7qq = false;
+                    Risk = 1;
+                    this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture);
+                }
+            }
+            else if (propertyName == FxConstants.TradeDatePropertyChanged)
+            {
+                // MinValue stands for no trade date yet, so no log entry is written for it.
+                if (TradeDate != DateTime.MinValue)
+                {
+                    // The local time is copied with Unspecified kind, so later formatting does not
+                    // convert it as a local or UTC value.
+                    LogReceiver.AddLogMessage(
+                        new LogMessageViewModel
+                            {
+                                Time =
+                                    new DateTime(
+                                    DateTime.Now.Ticks,
+                                    DateTimeKind.Unspecified),
+                                Level = "Info",
+                                Message = string.Format(
+                                Messages.TRADE_DATE_CHANGED_MESSAGE_FORMAT, 
+                                TradeDate)
+                            });
+                }
+            }
+            else if (propertyName == FxConstants.ActivatedChanged)
+            {
+                // Views are activated only when Activated turns true. Deactivation does nothing
+                // here.
+                if (this.Activated)
+                {
+                    mFViewModelBase.ActivateViews();
+                }
+            }
+            else if (propertyName == FxConstants.ActiveChartChanged)
+            {
+                // ActiveChart is recomputed from the current layout rather than taken from the
+                // event, so it always matches GetActiveChart.
+                this.ActiveChart = this.GetActiveChart();
+            }
+            else if (propertyName == FxConstants.AccountBalancePropertyChanged)
+            {
+                // Every account balance change triggers SessionTimeoutServer.
+                this.SessionTimeoutServer();
+            }
+            else if (propertyName == FxConstants.SessionTimePropertyChanged)
+            {
+                // A negative SessionTime means the session has run out. The timer is stopped first
+                // so that it cannot tick again while the warning dialog is dismissed and the PIN
+                // screen is shown.
+                if (this.SessionTime < 0)
+                {
+                    this.kZTxI9tq1T.Enabled = false;
+                    SessionDialogViewModel.DismissMessage();
+
+                    DisplayPinOne(true);
+                }
+                else if (((this.SessionTime < this.SessionTimeout - this.SessionTimeoutAlert))
+                         && (this.rRnxd6Ml5g != true))
+                {
+                    this.rRnxd6Ml5g = true;
+                    // DisplayMessage returns only when the user answers, so the flag stays set for
+                    // as long as the dialog is open.
+                    bool isContinue = SessionDialogViewModel.DisplayMessage(
+                        this.f5gt2X8laP,
+                        ViewNamesTitles.ResourceManager.GetString(
+                        ViewNamesTitles.PopupSessionExpire, 
+                        this.f5gt2X8laP.CurrentCluture), 
+                        MessageHelper.GetErrorMessage(
+                        Messages.SESSION_EXPIRING_MESSAGE, 
+                        this.f5gt2X8laP.CurrentCluture), 
+                        MessageBoxButtonEnum.YesNo);
+                    // The flag is cleared after the dialog closes, so the warning can show again
+                    // on a later drop below the threshold.
+                    this.rRnxd6Ml5g = false;
+
+                    // Only a Yes answer resets the session. A No answer leaves the countdown
+                    // running toward the negative branch above.
+                    if (isContinue)
+                    {
+                        // background to reset session
+                        Messenger.Default.Send(new ResetSessionMessage());
+                    }
+                }
+            }
+        }
+
+        #endregion // Protected methods
+
+        #region Private Methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ChangeLanguageMenuInit()
+        {
+            LanguageMenuItems = new ObservableCollection<IMenuItemViewModel>();
+            // Each CultureInfo constructor throws CultureNotFoundException if the configured name
+            // is not a culture known to the system.
+            var enGb = new CultureInfo(FxConstants.CULTURE_ENGLISH);
+            var chsCn = new CultureInfo(FxConstants.CULTURE_CHINESE_SIMPLIFIED);
+            var chtHk = new CultureInfo(FxConstants.CULTURE_CHINESE_TRADITIONAL);
+            var jaJp = new CultureInfo(FxConstants.CULTURE_JAPANESE);
+
+            // Each language appears only when its option flag is on. With every flag off, the menu
+            // is empty.
+            if (FxConstants.OptionEnglish)
+            {
+                // The item is checked only when the culture name equals the stored setting
+                // exactly. This is an ordinal, case-sensitive string comparison.
+                LanguageMenuItems.Add(
+                    new MenuItemViewModel<CultureInfo>(
+                        enGb, 
+                        enGb.EnglishName, 
+                        this.ChangeCultureCommandAction)
+                        {
+                            IsChecked =
+                                enGb.Name ==
+                                this.f5gt2X8laP.Settings.CurrentCulture
+                        });
+            }
+
+            // The Chinese entries take their captions from resources, while English and Japanese
+            // use the culture's own English or native name.
+            if (FxConstants.OptionSimplifiedChinese)
+            {
+                LanguageMenuItems.Add(
+                    new MenuItemViewModel<CultureInfo>(
+                        chsCn, 
+                        Messages.MNU_Country_Simp_Chinese, 
+                        this.ChangeCultureCommandAction)
+                        {
+                            IsChecked =
+                                chsCn.Name ==
+                                this.f5gt2X8laP.Settings.CurrentCulture
+                        });
+            }
+
+            if (FxConstants.OptionTraditionalChinese)
+            {
+                LanguageMenuItems.Add(
+                    new MenuItemViewModel<CultureInfo>(
+                        chtHk, 
+                        Messages.MNU_Country_Trad_Chinese, 
+                        this.ChangeCultureCommandAction)
+                        {
+                            IsChecked =
+                                chtHk.Name ==
+                                this.f5gt2X8laP.Settings.CurrentCulture
+                        });
+            }
+
+            if (FxConstants.OptionJapanese)
+            {
+                LanguageMenuItems.Add(
+                    new MenuItemViewModel<CultureInfo>(
+                        jaJp, 
+                        jaJp.NativeName, 
+                        this.ChangeCultureCommandAction)
+                        {
+                            IsChecked =
+                                jaJp.Name ==
+                                this.f5gt2X8laP.Settings.CurrentCulture
+                        });
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FontSizeMenuInit()
+        {
+            FontSizeMenuItems = new ObservableCollection<IMenuItemViewModel>();
+            var enGb = new CultureInfo(FxConstants.CULTURE_ENGLISH);
+            var chsCn = new CultureInfo(FxConstants.CULTURE_CHINESE_SIMPLIFIED);
+            var chtHk = new CultureInfo(FxConstants.CULTURE_CHINESE_TRADITIONAL);
+            var jaJp = new CultureInfo(FxConstants.CULTURE_JAPANESE);
+
+            string[] fontNameList;
+            // Chinese Simplified, Chinese Traditional and Japanese get their own font name lists.
+            // Any other culture, including an unset one, falls back to the English list.
+            if (this.f5gt2X8laP.Settings.CurrentCulture == chsCn.Name)
+            {
+                fontNameList = FxConstants.FontNamesHans;
+            }
+            else if (this.f5gt2X8laP.Settings.CurrentCulture == chtHk.Name)
+            {
+                fontNameList = FxConstants.FontNamesHant;
+            }
+            else if (this.f5gt2X8laP.Settings.CurrentCulture == jaJp.Name)
+            {
+                fontNameList = FxConstants.FontNamesJa;
+            }
+            else
+            {
+                fontNameList = FxConstants.FontNamesEn;
+            }
+
+            // The loop is bounded by the font name list, and FontSizes is indexed in step with it.
+            // FontSizes must hold at least as many entries as the longest name list, or this
+            // throws IndexOutOfRangeException. Entry i pairs the i-th name with the i-th size.
+            for (int fontSizeValue = 0; fontSizeValue < fontNameList.Length; fontSizeValue++)
+            {
+                // A size is checked only when it equals ScreenFontSize exactly. If the stored size
+                // is not in FontSizes, nothing is checked.
+                FontSizeMenuItems.Add(
+                    new MenuItemViewModel<int>(
+                        FxConstants.FontSizes[fontSizeValue], 
+                        fontNameList[fontSizeValue], 
+                        this.ChangeFontSizeCommandAction)
+                        {
+                            IsChecked =
+                                FxConstants.FontSizes[fontSizeValue] ==
+                                this.f5gt2X8laP.Settings.ScreenFontSize
+                        });
+            }
+            // The collection is replaced rather than edited in place, so bindings have to be told
+            // that the property itself changed.
+            this.OnPropertyChanged(FxConstants.FontSizeMenuItemsPropertyChanged);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string GetHelpMenuResource(MenuItemNames name)
+        {
+            // An unlisted MenuItemNames value returns an empty string rather than null.
+            string strResource = "";
+            switch (name)
+            {
+                case MenuItemNames.cs:
+                    strResource = Messages.MNU_HelpMenuOnlineCS;
+                    break;
+                case MenuItemNames.wc:
+                    strResource = Messages.MNU_HelpMenuQQ;
+                    break;
+                case MenuItemNames.ec:
+                    strResource = Messages.MNU_HelpMenuExpertCommentary;
+                    break;
+                case MenuItemNames.tutorial:
+                    strResource = Messages.MNU_HelpMenuTutorial;
+                    break;
+                case MenuItemNames.edr:
+                    strResource = Messages.MNU_HelpMenuEconData;
+                    break;
+                case MenuItemNames.contact_us:
+                    strResource = Messages.MNU_HelpMenuContactUs;
+                    break;
+                default:
+                    break;
+            }
+
+            return strResource;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string GetURLMenuAccodingToLanguage(MenuItemConfig menu)
+        {
+            var chsCn = new CultureInfo(FxConstants.CULTURE_CHINESE_SIMPLIFIED);
+            var chtHk = new CultureInfo(FxConstants.CULTURE_CHINESE_TRADITIONAL);
+            var jaJp = new CultureInfo(FxConstants.CULTURE_JAPANESE);
+
+            // Same culture order as the font lists. Any culture not matched here gets the English
+            // URL, even if that URL is empty.
+            if (this.f5gt2X8laP.Settings.CurrentCulture == chsCn.Name)
+            {
+                return menu.UrlHans;
+            }
+
+            if (this.f5gt2X8laP.Settings.CurrentCulture == chtHk.Name)
+            {
+                return menu.UrlHant;
+            }
+
+            if (this.f5gt2X8laP.Settings.CurrentCulture == jaJp.Name)
+            {
+                return menu.UrlJa;
+            }
+
+            return menu.UrlEN;
+        }
+
+        #endregion Private Methods
+    }
+}

@@ -1,0 +1,867 @@
+namespace GALNOTIA.ViewModels
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Windows;
+
+    using ClosedXML.Excel;
+
+    using GalaSoft.MvvmLight.Messaging;
+
+    using GALNOTIA.Common;
+    using GALNOTIA.Common.Classes;
+    using GALNOTIA.IBroker;
+    using GALNOTIA.Interfaces.UserCode;
+    using GALNOTIA.MVVM;
+    using GALNOTIA.UserSettings;
+    using GALNOTIA.ViewModels.Helpers;
+    using GALNOTIA.ViewModelInterfaces;
+    using GALNOTIA.ViewModelInterfaces.Classes;
+
+    using zaldeMex.Languages.Helpers;
+    using zaldeMex.Languages.Vocabulary;
+    using zaldeMex.Settings;
+    using NLog;
+
+    /// <summary>
+    /// The main ViewModel
+    /// </summary>
+    public partial class MainViewModel : ViewModelBase, IMainViewModel, ILayoutProvider
+    {
+        #region Private methods
+
+        /// <summary>
+        /// The save current layout.
+        /// </summary>
+        /// <returns>
+        /// The M4.ViewModels.Workspace
+        /// </returns>
+        private Workspace SaveCurrentLayout()
+        {
+            // Workspace starts from the docking layout, then records each open document by its
+            // ContentId. A duplicate ContentId would make Add throw, so every document must have a
+            // unique one.
+            var ws = new Workspace { Layout = this.LayoutSaveRequired() };
+            // Documents are stored with the most recently updated first. This order is what the
+            // saved IdToType map is filled in.
+            foreach (ILayoutElementViewModel viewModel in this.Documents.OrderByDescending(x => x.LastUpdated))
+            {
+                var viewWorkspace = new ViewWorkspace { TabType = viewModel.TabType, TabWorkspace = viewModel.SaveWorkspace() };
+                ws.IdToType.Add(viewModel.ContentId, viewWorkspace);
+            }
+
+            return ws;
+        }
+
+        /// <summary>
+        /// The save current layout but create the workspace in a temporary file.
+        /// It is useful for stores for example.
+        /// </summary>
+        /// <returns>
+        /// The M4.ViewModels.Workspace
+        /// </returns>
+        private Workspace SaveCurrentLayoutInTemp()
+        {
+            // Save and load of the temp file share this lock, so a restore never reads a file that
+            // is still being written, and the stored path is never replaced while the other side
+            // is using it.
+            lock (B1dtWFSXeG)
+            {
+                try
+                {
+                    // The new temp path overwrites the stored one. If an earlier temp file was
+                    // never loaded, that file is no longer tracked and is left on disk.
+                    this.LH3tORReEO = Path.GetTempFileName();
+                    var ws = this.SaveCurrentLayout();
+                    // The workspace is serialized in full before the file is created, so a failure
+                    // here leaves an empty temp file but never a half-written one.
+                    var wsBinary = this.f5gt2X8laP.Serializer.Serialize(ws);
+                    // The file is created with the exact byte count as its buffer size, so the
+                    // write below goes out in a single buffered pass.
+                    var stream = File.Create(this.LH3tORReEO, wsBinary.Length, FileOptions.None);
+                    stream.Write(wsBinary, 0, wsBinary.Length);
+                    // The stream is closed only on success. If Write throws, it stays open until
+                    // finalization, and the path is still recorded for the load side.
+                    stream.Close();
+                }
+                catch (Exception exception)
+                {
+                    // Every failure is only logged, and the caller always gets null whatever the
+                    // outcome. The only result of this method is the file on disk and the stored
+                    // path.
+                    Dsdt7T6QT0.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
+                }
+            }
+
+            // The returned Workspace is always null, so callers must not use it.
+            return null;
+        }
+
+        /// <summary>
+        /// Loads the workspace from the temporary file and deletes the file.
+        /// </summary>
+        /// <returns>
+        /// The M4.ViewModels.Workspace
+        /// </returns>
+        private Workspace LoadCurrentLayoutFromTemp()
+        {
+            lock (B1dtWFSXeG)
+            {
+                try
+                {
+                    // If nothing was parked, the check fails and no layout is loaded. This
+                    // includes the empty path left by an earlier load.
+                    if (File.Exists(this.LH3tORReEO))
+                    {
+                        Workspace ws = this.f5gt2X8laP.Serializer.Deserialize<Workspace>(File.ReadAllBytes(this.LH3tORReEO));
+                        // LoadLayout closes the open charts before applying the layout, so the
+                        // current tabs are replaced, not merged with the saved ones.
+                        this.LoadLayout(ws);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    Dsdt7T6QT0.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
+                }
+                finally
+                {
+                    // The finally block deletes the file even when reading or deserializing fails,
+                    // so a parked layout can be restored at most once.
+                    if (File.Exists(this.LH3tORReEO))
+                    {
+                        File.Delete(this.LH3tORReEO);
+                    }
+
+                    // Clearing the path makes a second load do nothing. It relies on File.Exists
+                    // returning false for an empty string.
+                    this.LH3tORReEO = string.Empty;
+                }
+            }
+
+            // The result is always null, the same as the save side. Only the call to LoadLayout
+            // has any effect.
+            return null;
+        }
+
+        /// <summary>
+        /// New layout
+        /// </summary>
+        /// <returns>
+        /// The M4.ViewModels.Workspace
+        /// </returns>
+        private Workspace NewLayout()
+        {
+            try
+            {
+
+                // The starter layout is looked up relative to the process's current working
+                // directory, not the executable's folder. If the working directory changes, it
+                // will not be found.
+                var newLayoutXmlPath = Path.Combine(Directory.GetCurrentDirectory(), IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16718));
+                Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "TRACE ON NewLayout: " + newLayoutXmlPath);
+                if (File.Exists(newLayoutXmlPath) == true)
+                {
+                    // The starter file holds serialized bytes read with the same serializer as the
+                    // temp file. This holds despite the variable name mentioning XML.
+                    return this.f5gt2X8laP.Serializer.Deserialize<Workspace>(File.ReadAllBytes(newLayoutXmlPath));
+                }
+            }
+            catch (Exception e)
+            {
+                Dsdt7T6QT0.Log(NLog.LogLevel.Error, e, "New layout error");
+            }
+
+            // A missing or unreadable starter file gives null, and callers must handle that case.
+            return null;
+        }
+
+        private void LoadLayout(Workspace ws)
+        {
+            Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "WPFDOCKING   MainViewModel::LoadLayout ON Load");
+            try
+            {
+                // The busy state is set before the charts are torn down, so the wait cursor covers
+                // the whole reload.
+                UIServices.SetBusyState();
+                // The existing charts are closed first, so the layout's ContentIds do not clash
+                // with tabs that are still open.
+                this.CloseAllChartsViewModels();
+                // Any failure is logged and swallowed. The charts may already be closed, which can
+                // leave the screen with no documents.
+                this.LayoutLoadRequired(ws.Layout, ws);
+            }
+            catch (Exception e)
+            {
+                Dsdt7T6QT0.Log(LogLevel.Error, e, "WPFDOCKING  MainViewModel::LoadLayout Load error");
+            }
+        }
+
+
+        /// <summary>
+        /// The save to file.
+        /// </summary>
+        /// <param name="path">
+        /// The path.
+        /// </param>
+        /// <param name="content">
+        /// The content.
+        /// </param>
+        /// <returns>
+        /// The M4.ViewModels.Bool
+        /// </returns>
+        private static bool SaveToFile(string path, string content)
+        {
+            try
+            {
+                // WriteAllText overwrites any existing file at the path.
+                File.WriteAllText(path, content);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Dsdt7T6QT0.Log(LogLevel.Error, e, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16908) + path);
+                // The user is told about the failure with a modal box, so this must run on the UI
+                // thread.
+                MessageBox.Show(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16984) + e.Message, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7966), MessageBoxButton.OK, MessageBoxImage.Hand);
+                return false;
+            }
+        }
+        #endregion
+
+        #region IMainViewModel Members
+        /// <summary>
+        /// The login
+        /// </summary>
+        /// <returns>
+        /// The M4.ViewModels.Bool
+        /// </returns>
+        public bool Login()
+        {
+            // The login view model is disposed as soon as the dialog returns, whatever the result.
+            using (LoginViewModel logvm = new LoginViewModel(this.f5gt2X8laP))
+            {
+                var result = this.f5gt2X8laP.ViewFactory.ShowDialogView(logvm, null);
+                // A cancelled or closed dialog gives null or false, and both count as a failed
+                // login.
+                if (result.HasValue == true && result.Value == true)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The add element.
+        /// </summary>
+        /// <param name="element">The element.</param>
+        void IMainViewModel.AddElement(ILayoutElementViewModel element)
+        {
+            this.Documents.Add(element);
+            // A new element becomes the active and selected tab as soon as it is added.
+            element.IsActive = true;
+            element.IsSelected = true;
+        }
+
+        /// <summary>
+        /// The remove element.
+        /// </summary>
+        /// <param name="element">The element.</param>
+        void IMainViewModel.RemoveElement(ILayoutElementViewModel element)
+        {
+            this.Documents.Remove(element);
+        }
+
+        #endregion
+
+        #region  Methods
+
+        /// <summary>
+        /// The dispose.
+        /// </summary>
+        /// <param name="disposing">
+        /// The disposing.
+        /// </param>
+        protected override void Dispose(bool disposing)
+        {
+            // The base class is disposed before this class's own cleanup, so the base teardown
+            // must not rely on Documents or the services below.
+            base.Dispose(disposing);
+            if (disposing == true)
+            {
+                // The handler is unsubscribed so the data provider, which can outlive this view
+                // model, does not keep it alive or call into it after disposal.
+                if (this.f5gt2X8laP != null && this.f5gt2X8laP.DataProvider != null)
+                {
+                    this.f5gt2X8laP.DataProvider.ConnectionStatusChanged -=
+                        this.DataProvider_ConnectionStatusChanged;
+                }
+
+                // Each open tab is disposed, but the Documents collection is not cleared.
+                this.Documents.ForEach(x => x.Dispose());
+                if (this.f5gt2X8laP != null && this.f5gt2X8laP.CodeManager != null)
+                {
+                    this.f5gt2X8laP.CodeManager.Cleanup();
+                }
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Gets the account info.
+        /// </summary>
+        public AccountInfo AccountInfo
+        {
+            get
+            {
+                return this.Awlt9L7osm;
+            }
+            private set
+            {
+                // Equals on the same object, or on two equal objects, raises no notifications, so
+                // the dependent grid rows are only re-evaluated on a real change.
+                if (Equals(value, this.Awlt9L7osm))
+                {
+                    return;
+                }
+
+                this.Awlt9L7osm = value;
+
+                // The account change is announced along with the derived row-height properties
+                // below, because they have no setters of their own to raise change notifications.
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15714));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15740));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15780));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15830));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15874));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15916));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15964));
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16010));
+            }
+        }
+
+        /// <summary>
+        /// Gets the credit type grid line.
+        /// </summary>
+        public GridLength CreditTypeGridLine
+        {
+            get
+            {
+                // With no account yet, every row uses the same height as a row whose flag is off.
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.ShowCreditType ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the show credit limit grid line.
+        /// </summary>
+        public GridLength ShowCreditLimitGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.ShowCreditLimit ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the is credit type grid line.
+        /// </summary>
+        public GridLength IsCreditTypeGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.IsCreditLimitAcc ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the free lot type grid line.
+        /// </summary>
+        public GridLength FreeLotTypeGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.IsFreeLotAcc ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the non free lot type grid line.
+        /// </summary>
+        public GridLength NonFreeLotTypeGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                // This row is the inverse of FreeLotTypeGridLine. Exactly one of the two uses the
+                // shown height once an account is known, and with no account both use the other
+                // value.
+                return this.AccountInfo.IsFreeLotAcc ? this.G5YxkvVqcK : this.lUcxtwmsMx;
+            }
+        }
+
+        /// <summary>
+        /// Gets the operate margin grid line.
+        /// </summary>
+        public GridLength OperateMarginGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.ShowOperateMargin ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the margin limit grid line.
+        /// </summary>
+        public GridLength MarginLimitGridLine
+        {
+            get
+            {
+                if (this.AccountInfo == null)
+                {
+                    return this.G5YxkvVqcK;
+                }
+
+                return this.AccountInfo.ShowMarginLimit ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+            }
+        }
+
+        /// <summary>
+        /// Gets the static y axis toggle button visibility.
+        /// </summary>
+        public Visibility StaticYAxisToggleButtonVisibility
+        {
+            get
+            {
+                // This is read from a static constant on each get, and no change notification is
+                // raised, so the binding only reflects the value it had when it was first read.
+                if (!FxConstants.ChartStaticYAxisToggleVisible)
+                {
+                    return Visibility.Collapsed;
+                }
+
+                return Visibility.Visible;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the view model is activated.
+        /// </summary>
+        bool IMainViewModel.Activated
+        {
+            get
+            {
+                // This explicit implementation just forwards to the base flag, so the interface
+                // and the base class always agree.
+                return base.Activated;
+            }
+
+            set
+            {
+                base.Activated = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is journal open.
+        /// </summary>
+        public bool IsJournalOpen
+        {
+            get
+            {
+                return this.So6t82h3w6;
+            }
+
+            set
+            {
+                if (value.Equals(this.So6t82h3w6))
+                {
+                    return;
+                }
+
+                this.So6t82h3w6 = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16052));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets risk.
+        /// </summary>
+        public decimal Risk
+        {
+            get
+            {
+                return this.n0utgOnpJE;
+            }
+
+            private set
+            {
+                // object.Equals on the boxed decimals compares their values, so setting the same
+                // risk again raises nothing.
+                if (object.Equals(value, this.n0utgOnpJE))
+                {
+                    return;
+                }
+
+                this.n0utgOnpJE = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15150));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is withdraw history open.
+        /// </summary>
+        public bool IsWithdrawHistoryOpen
+        {
+            get
+            {
+                return this.JJutrLlskU;
+            }
+
+            set
+            {
+                if (value.Equals(this.JJutrLlskU))
+                {
+                    return;
+                }
+
+                this.JJutrLlskU = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16082));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is price alert history open.
+        /// </summary>
+        public bool IsPriceAlertHistoryOpen
+        {
+            get
+            {
+                return this.TJyt68ka8G;
+            }
+
+            set
+            {
+                if (value.Equals(this.TJyt68ka8G))
+                {
+                    return;
+                }
+
+                this.TJyt68ka8G = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16128));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is news open.
+        /// </summary>
+        public bool IsNewsOpen
+        {
+            get
+            {
+                return this.AA1t59741k;
+            }
+
+            set
+            {
+                if (value.Equals(this.AA1t59741k))
+                {
+                    return;
+                }
+
+                this.AA1t59741k = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16178));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is announcement open.
+        /// </summary>
+        public bool IsAnnouncementOpen
+        {
+            get
+            {
+                return this.IEst4JcKm1;
+            }
+
+            set
+            {
+                if (value.Equals(this.IEst4JcKm1))
+                {
+                    return;
+                }
+
+                this.IEst4JcKm1 = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16202));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is market watch open.
+        /// </summary>
+        public bool IsMarketWatchOpen
+        {
+            get
+            {
+                return this.y1WtRPa1wj;
+            }
+
+            set
+            {
+                if (value.Equals(this.y1WtRPa1wj))
+                {
+                    return;
+                }
+
+                this.y1WtRPa1wj = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16242));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is order open.
+        /// </summary>
+        public bool IsOrderOpen
+        {
+            get
+            {
+                return this.TP8tuxvcvI;
+            }
+
+            set
+            {
+                if (value.Equals(this.TP8tuxvcvI))
+                {
+                    return;
+                }
+
+                this.TP8tuxvcvI = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16280));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is executed order open.
+        /// </summary>
+        public bool IsExecutedOrderOpen
+        {
+            get
+            {
+                return this.ctItaAKjy3;
+            }
+
+            set
+            {
+                if (value.Equals(this.ctItaAKjy3))
+                {
+                    return;
+                }
+
+                this.ctItaAKjy3 = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16306));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is cancelled order open.
+        /// </summary>
+        public bool IsCancelledOrderOpen
+        {
+            get
+            {
+                return this.TiLtbhhHOI;
+            }
+
+            set
+            {
+                if (value.Equals(this.TiLtbhhHOI))
+                {
+                    return;
+                }
+
+                this.TiLtbhhHOI = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16348));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is open positions open.
+        /// </summary>
+        public bool IsOpenPositionsOpen
+        {
+            get
+            {
+                return this.pRvtjhYbG3;
+            }
+
+            set
+            {
+                if (value.Equals(this.pRvtjhYbG3))
+                {
+                    return;
+                }
+
+                this.pRvtjhYbG3 = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16392));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is open positions summary open.
+        /// </summary>
+        public bool IsOpenPositionsSummaryOpen
+        {
+            get
+            {
+                return this.H3otCRWDhO;
+            }
+
+            set
+            {
+                if (value.Equals(this.H3otCRWDhO))
+                {
+                    return;
+                }
+
+                this.H3otCRWDhO = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16434));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is liquidations open.
+        /// </summary>
+        public bool IsLiquidationsOpen
+        {
+            get
+            {
+                return this.u50tp6QntB;
+            }
+
+            set
+            {
+                if (value.Equals(this.u50tp6QntB))
+                {
+                    return;
+                }
+
+                this.u50tp6QntB = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16490));
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether is trading history open.
+        /// </summary>
+        public bool IsTradingHistoryOpen
+        {
+            get
+            {
+                return this.EIQtzCElQJ;
+            }
+
+            set
+            {
+                if (value.Equals(this.EIQtzCElQJ))
+                {
+                    return;
+                }
+
+                this.EIQtzCElQJ = value;
+
+                this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16530));
+            }
+        }
+
+
+        /// <summary>
+        /// The handle price theme change.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender.
+        /// </param>
+        /// <param name="e">
+        /// The e.
+        /// </param>
+        private void HandlePriceThemeChange(object sender, EventArgs<PriceThemeEnum> e)
+        {
+            // Only a name is raised here. The theme value itself is not stored, and bindings
+            // re-read it from wherever it is held.
+            this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(17030));
+        }
+
+        /// <summary>
+        /// The call login.
+        /// </summary>
+        private void CallLogin()
+        {
+            this.Login();
+        }
+
+        /// <summary>
+        /// The call refresh chart.
+        /// </summary>
+        private void CallRefreshChart()
+        {
+            // The refresh is a message carrying the current ActiveChart. Whichever handler
+            // receives it decides what to do, including when ActiveChart is null.
+            Messenger.Default.Send(new ActivateChartMessage(this.ActiveChart));
+        }
+
+        /// <summary>
+        /// The call change connection.
+        /// </summary>
+        private void CallChangeConnection()
+        {
+            // Each call flips the menu's visibility, so two calls in a row leave it as it was.
+            this.ShowChangeConnectionMenu = !this.ShowChangeConnectionMenu;
+        }
+    }
+}

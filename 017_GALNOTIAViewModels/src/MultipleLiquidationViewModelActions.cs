@@ -1,0 +1,34 @@
+using System.Windows;
+using GALNOTIA.Interfaces;
+using GALNOTIA.IViewModels;
+using EventA = GALNOTIA.IViewModels.EventAggregator;
+using GalaSoft.MvvmLight;
+using GALNOTIA.Common.Converters;
+using GALNOTIA.Common.Enumerators;
+using GALNOTIA.Common.General;
+using FxBrokerLib;
+using GALNOTIA.Common.Helpers;
+using zaldeMex.Settings.Enums;
+using GalaSoft.MvvmLight.Command;
+using FxBroker.Events;
+using GALNOTIA.Common;
+using GALNOTIA.Common.Logging;
+using zaldeMex.Languages;
+
+namespace GALNOTIA.ViewModels
+{
+    /// <summary>
+    /// Choices for closing several open positions at once; numeric values are fixed explicitly, so
+    /// keep them stable if they are stored or compared as integers.
+    /// </summary>
+    public enum MultipleLiquidationViewModelActions
+    {
+        LiquidateAll = 0,
+        LiquidateSelected = 1,
+        /// <summary>
+        /// FIFO closes oldest positions first; LIFO closes newest first.
+        /// </summary>
+        LiquidateFIFO = 2,
+        LiquidateLIFO = 3
+    }
+}

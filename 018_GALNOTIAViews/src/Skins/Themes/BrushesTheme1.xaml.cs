@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Reflection;
+
+namespace GALNOTIA.Views.Skins.Themes
+{
+    [Obfuscation(Exclude = true, Feature = "default", StripAfterObfuscation = false)]
+    public partial class BrushesTheme1 : ResourceDictionary
+    {
+        public BrushesTheme1()
+        {
+            InitializeComponent();
+        }
+    }
+}
