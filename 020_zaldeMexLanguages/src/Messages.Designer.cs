@@ -1595,5 +1595,119 @@ namespace zaldeMex.Languages {
                 return ResourceManager.GetString("YOU_NEED_TO_RESTART_APPLICATION_TO_APPLY_CHANGE_MESSAGE", resourceCulture);
             }
         }
+        
+        public static string BROKER_EXCEPTION {
+            get {
+                return ResourceManager.GetString("BROKER_EXCEPTION", resourceCulture);
+            }
+        }
+        
+        public static string CHART_SERVER_CONNECTION_INTERRUPTED {
+            get {
+                return ResourceManager.GetString("CHART_SERVER_CONNECTION_INTERRUPTED", resourceCulture);
+            }
+        }
+        
+        public static string CHART_SERVER_RECONNECT_ATTEMPT {
+            get {
+                return ResourceManager.GetString("CHART_SERVER_RECONNECT_ATTEMPT", resourceCulture);
+            }
+        }
+        
+        public static string ENTRY_ORDER_LONG_LABEL {
+            get {
+                return ResourceManager.GetString("ENTRY_ORDER_LONG_LABEL", resourceCulture);
+            }
+        }
+        
+        public static string EXISTING_ORDERS_UPDATED {
+            get {
+                return ResourceManager.GetString("EXISTING_ORDERS_UPDATED", resourceCulture);
+            }
+        }
+        
+        public static string LOG_COMING_INTO_FUNTION {
+            get {
+                return ResourceManager.GetString("LOG_COMING_INTO_FUNTION", resourceCulture);
+            }
+        }
+        
+        public static string MARKET_ORDER_LONG_LABEL {
+            get {
+                return ResourceManager.GetString("MARKET_ORDER_LONG_LABEL", resourceCulture);
+            }
+        }
+        
+        public static string MNU_Country_Simp_Chinese {
+            get {
+                return ResourceManager.GetString("MNU_Country_Simp_Chinese", resourceCulture);
+            }
+        }
+        
+        public static string MNU_Country_Trad_Chinese {
+            get {
+                return ResourceManager.GetString("MNU_Country_Trad_Chinese", resourceCulture);
+            }
+        }
+        
+        public static string MSG_ErrorRouteBestRouteService {
+            get {
+                return ResourceManager.GetString("MSG_ErrorRouteBestRouteService", resourceCulture);
+            }
+        }
+        
+        public static string MSG_NoRoutesAvailable {
+            get {
+                return ResourceManager.GetString("MSG_NoRoutesAvailable", resourceCulture);
+            }
+        }
+        
+        public static string MSG_TITLE_ConnectFailure {
+            get {
+                return ResourceManager.GetString("MSG_TITLE_ConnectFailure", resourceCulture);
+            }
+        }
+        
+        public static string NA_LABEL {
+            get {
+                return ResourceManager.GetString("NA_LABEL", resourceCulture);
+            }
+        }
+        
+        public static string NO_LABEL {
+            get {
+                return ResourceManager.GetString("NO_LABEL", resourceCulture);
+            }
+        }
+        
+        public static string RECIEVE_SESF_MESSAGE_LOGIN_ACCEPTED {
+            get {
+                return ResourceManager.GetString("RECIEVE_SESF_MESSAGE_LOGIN_ACCEPTED", resourceCulture);
+            }
+        }
+        
+        public static string RECIEVE_SESF_MESSAGE_SERVER_ACCOUNT_INFO {
+            get {
+                return ResourceManager.GetString("RECIEVE_SESF_MESSAGE_SERVER_ACCOUNT_INFO", resourceCulture);
+            }
+        }
+        
+        public static string RECIEVE_SESF_MESSAGE_USER_CURRENCY {
+            get {
+                return ResourceManager.GetString("RECIEVE_SESF_MESSAGE_USER_CURRENCY", resourceCulture);
+            }
+        }
+        
+        public static string SESSION_EXPIRING_MESSAGE {
+            get {
+                return ResourceManager.GetString("SESSION_EXPIRING_MESSAGE", resourceCulture);
+            }
+        }
+        
+        public static string SessionTimedOut {
+            get {
+                return ResourceManager.GetString("SessionTimedOut", resourceCulture);
+            }
+        }
     }
 }

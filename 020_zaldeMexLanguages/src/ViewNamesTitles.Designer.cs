@@ -370,5 +370,17 @@ namespace zaldeMex.Languages {
                 return ResourceManager.GetString("WithdrawV_Title", resourceCulture);
             }
         }
+        
+        public static string MSGBOX_SaveChanges {
+            get {
+                return ResourceManager.GetString("MSGBOX_SaveChanges", resourceCulture);
+            }
+        }
+        
+        public static string PopupSessionExpire {
+            get {
+                return ResourceManager.GetString("PopupSessionExpire", resourceCulture);
+            }
+        }
     }
 }
