@@ -39,7 +39,9 @@ public enum MessageProtocolVersion {
 /// reordering does not matter.
 /// </summary>
 VERSION_15=0,
-VERSION_18=1
+VERSION_18=1,
+VERSION_76=2,
+V2_4=3
 }
 public enum OrderType {
 Market=0,

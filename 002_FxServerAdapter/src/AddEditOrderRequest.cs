@@ -87,8 +87,8 @@ namespace FxServerAdapter {
             LiquidationMethod = new ProtocolParameter("LiquidationMethod", "3", false, false, ProtocolParameter.DataType.Int);
             LiquidationRef = new ProtocolParameter("LiquidationRef", "56425384", true, false, ProtocolParameter.DataType.String);
             Comment = new ProtocolParameter("Comment", "comment", false, true, ProtocolParameter.DataType.String);
-            OCORef = new ProtocolParameter("OCORef", "", false, false, ProtocolParameter.DataType.String);
-            LiquidationRate = new ProtocolParameter("LiquidationRate", "0.0", false, false, ProtocolParameter.DataType.String);
+            OCORef = new ProtocolParameter("OCORef", "", false, true, ProtocolParameter.DataType.String);
+            LiquidationRate = new ProtocolParameter("LiquidationRate", "0.0", false, true, ProtocolParameter.DataType.String);
             TrailingStopSize = new ProtocolParameter("TrailingStopSize", "0.000", false, false, ProtocolParameter.DataType.String);
             CurrentPrice = new ProtocolParameter("CurrentPrice", "bid", false, false, ProtocolParameter.DataType.String);
             PID = new ProtocolParameter("PID", "USDJPY.05", false, false, ProtocolParameter.DataType.String);

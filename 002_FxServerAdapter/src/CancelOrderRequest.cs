@@ -213,8 +213,8 @@ namespace FxServerAdapter
             LiquidationMethod = new ProtocolParameter(Tags.LiquidationMethod, Tags.IsoLiquidationMethod, false, false, ProtocolParameter.DataType.Int);
             LiquidationRef = new ProtocolParameter(Tags.LiquidationRef, Tags.IsoLiquidationRef, false, true, ProtocolParameter.DataType.String);
             Comment = new ProtocolParameter(Tags.Comment, Tags.IsoComment, false, true, ProtocolParameter.DataType.String);
-            OCORef = new ProtocolParameter(Tags.OCORef, Tags.IsoOCORef, false, false, ProtocolParameter.DataType.Int);
-            LiquidationRate = new ProtocolParameter(Tags.LiquidationRate, Tags.IsoLiquidationRate, false, false, ProtocolParameter.DataType.Double);
+            OCORef = new ProtocolParameter(Tags.OCORef, Tags.IsoOCORef, false, true, ProtocolParameter.DataType.Int);
+            LiquidationRate = new ProtocolParameter(Tags.LiquidationRate, Tags.IsoLiquidationRate, false, true, ProtocolParameter.DataType.Double);
             PID = new ProtocolParameter(Tags.PID, Tags.IsoPID, false, false, ProtocolParameter.DataType.String);
 
 

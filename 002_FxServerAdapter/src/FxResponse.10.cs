@@ -412,7 +412,7 @@ namespace FxServerAdapter
                                             // whose update failed partway are not passed on.
                                             if (bDealerMode)
                                             {
-                                                account.UpdatePriceMultiCastOut(contract);
+                                                account.AddDistributePriceNotify(contract);
                                             }
                                         }
                                         catch (Exception ex)

@@ -302,8 +302,8 @@ namespace FxServerAdapter
                                     postOrder.request.time = time;
 
                                     // A BuySell value that is neither the buy nor the sell string,
-                                    // or is empty, maps to None.
-                                    postOrder.BuySell = BuySell.Equals(stringResources.OrderType_Buy) ? FxServerOrder.BuySellType.Buy : BuySell.Equals(stringResources.OrderType_Sell) ? FxServerOrder.BuySellType.Sell : FxServerOrder.BuySellType.None;
+                                    // or is empty, maps to Unknown.
+                                    postOrder.BuySell = BuySell.Equals(stringResources.OrderType_Buy) ? FxServerOrder.BuySellType.B : BuySell.Equals(stringResources.OrderType_Sell) ? FxServerOrder.BuySellType.S : FxServerOrder.BuySellType.Unknown;
                                     // TryParse leaves ContractSize at 0 when the text is absent or
                                     // does not parse. The same applies to the OCO limit and stop
                                     // prices read above.
@@ -356,7 +356,7 @@ namespace FxServerAdapter
                                         pre.AcceptedOrders.TryAdd(ServerOrderRef, postOrder);
                                     }
 
-                                    pre.Changed(UpdateMessage.UpdateType.AcceptedOrderUpdate, postOrder);
+                                    pre.AddOrderNotify(UpdateMessage.UpdateType.AcceptedOrderUpdate, postOrder);
                                 }
                                 else
                                 {//delete existing order
@@ -384,7 +384,7 @@ namespace FxServerAdapter
                         {
                             foreach (var account in redirectAccounts.Values)
                             {
-                                account.Changed(UpdateMessage.UpdateType.RedirectMessage, this);
+                                account.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                             }
                         }
                     }
@@ -400,7 +400,7 @@ namespace FxServerAdapter
                             // of being notified locally.
                             if (bDealerMode)
                             {
-                                pre.Changed(UpdateMessage.UpdateType.RedirectMessage, this);
+                                pre.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                             }
                             else
                             {
@@ -428,7 +428,7 @@ namespace FxServerAdapter
                     var pre = o[applicationRef];
                     if (bDealerMode)
                     {
-                        pre.Changed(UpdateMessage.UpdateType.RedirectMessage, this);
+                        pre.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                     }
                     else
                     {

@@ -57,7 +57,7 @@ namespace FxServerAdapter
 							{
 								continue;
 							}
-							fxServerAccountInfo = new FxServerAccountInfo(updateQueue, text, "", FxServerAccountInfo.TraderRole, FxServerAccountInfo.ClientLoginType, DealerAccount.AppVer, DealerAccount.PrivateKey, "", FxServerAccountInfo.dtAglorithm, FxServerAccountInfo.atTradeStation, DealerAccount.DisplayDealType, DealerAccount.DisplayApplicationType, HSQ9XLS2ZL)
+							fxServerAccountInfo = new FxServerAccountInfo(updateQueue, text, "", FxServerAccountInfo.TraderRole, FxServerAccountInfo.ClientLoginType, DealerAccount.AppVer, DealerAccount.PrivateKey, "", FxServerAccountInfo.dtAglorithm, FxServerAccountInfo.atTradeStation, DealerAccount.DisplayDealType, DealerAccount.DisplayApplicationType, _messageProtocolVersion)
 							{
 								MarginLimit = num2
 							};
@@ -69,11 +69,11 @@ namespace FxServerAdapter
 						// applies only entry i.
 						if (bDealerMode)
 						{
-							fxServerAccountInfo.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+							fxServerAccountInfo.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
 						}
 						else
 						{
-							mFT9kHcABu(i, fxServerAccountInfo);
+							RefreshAccountInfo(i, fxServerAccountInfo);
 						}
 					}
 					catch (Exception arg)
@@ -127,11 +127,11 @@ namespace FxServerAdapter
 								// whichever login it names.
 								if (bDealerMode)
 								{
-									bQ5xLeDCr(i, DealerAccount);
+									InsertReplacePos(i, DealerAccount);
 								}
 								else
 								{
-									bQ5xLeDCr(i, fxServerAccountInfo);
+									InsertReplacePos(i, fxServerAccountInfo);
 								}
 							}
 							catch (Exception arg)
@@ -161,7 +161,7 @@ namespace FxServerAdapter
 							FxServerAccountInfo fxServerAccountInfo3 = AllSubscribeRawAccounts[text];
 							if (bDealerMode)
 							{
-								fxServerAccountInfo3.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+								fxServerAccountInfo3.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
 							}
 							else
 							{
@@ -252,7 +252,7 @@ namespace FxServerAdapter
 				{
 					// Localized reply text is read only for transaction replies with no
 					// MT5ReplyCode message. A missing ReplyText key throws to the outer handler.
-					if (ContentPairs.ContainsKey("ServerTransactionType") && string.IsNullOrEmpty(hl6a7WDPa("MT5ReplyCode")))
+					if (ContentPairs.ContainsKey("ServerTransactionType") && string.IsNullOrEmpty(ReturnMessageIfContain("MT5ReplyCode")))
 					{
 						// Only zh-cn and zh-tw have their own text. Every other culture uses the
 						// English text.
@@ -269,7 +269,7 @@ namespace FxServerAdapter
 							text3 = ContentPairs["ReplyTextEN"];
 						}
 					}
-					r4I9Gvp2dN(fxServerAccountInfo, ContentPairs["ReplyCode"], text2, text3);
+					HandleLiquidationReply(fxServerAccountInfo, ContentPairs["ReplyCode"], text2, text3);
 				}
 				if (ContentPairs.ContainsKey("TransactionReference") && ContentPairs.ContainsKey("ServerTransactionType"))
 				{
@@ -399,7 +399,7 @@ namespace FxServerAdapter
 							fxServerOrder3.status = FxServerOrder.OrderStatus.Rejected;
 							// The reject reason is chosen in order: the MT5ReplyCode message, then
 							// the localized reply text, then the UnknownReject text.
-							fxServerOrder3.RejectReason = hl6a7WDPa("MT5ReplyCode");
+							fxServerOrder3.RejectReason = ReturnMessageIfContain("MT5ReplyCode");
 							if (string.IsNullOrEmpty(fxServerOrder3.RejectReason))
 							{
 								if (!string.IsNullOrEmpty(text3))
@@ -408,7 +408,7 @@ namespace FxServerAdapter
 								}
 								else
 								{
-									fxServerOrder3.RejectReason = hl6a7WDPa("UnknownReject");
+									fxServerOrder3.RejectReason = ReturnMessageIfContain("UnknownReject");
 								}
 							}
 						}

@@ -45,7 +45,7 @@ namespace FxServerAdapter
                     ///////////////Just redirect message
                     if (bDealerMode)    //Direct message between to client
                     {
-                        user.AddNotify(UpdateMessage.UpdateType.RedirectMessage, this);
+                        user.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                         return;
                     }
                     if (ContentPairs.ContainsKey("npid"))
@@ -100,7 +100,7 @@ namespace FxServerAdapter
                                 {
                                     // The notice is handled first, before the deal result, and it
                                     // receives an empty npid when none was sent.
-                                    HandleResponseNotice(user, ContentPairs["Notice"], npid, null);
+                                    HandleLiquidationReply(user, ContentPairs["Notice"], npid, null);
                                 }
                                 if (ContentPairs.ContainsKey("npid") && ContentPairs.ContainsKey("ResponseMessage"))
                                 {
@@ -124,7 +124,7 @@ namespace FxServerAdapter
                                             string DealPrice = ContentPairs["DealPrice"];
                                             string DealAmount = ContentPairs["DealAmount"];
                                             string ServerOrderRef = ContentPairs["ServerOrderRef"];
-                                            string DealRemark = GenerateDealRemark();
+                                            string DealRemark = GetReplyErrorMessage();
                                             FxServerOrder fxOrder;
                                             // TryRemove takes the order out of the pending map
                                             // before it is checked, so a fill whose ContractName
@@ -380,7 +380,7 @@ namespace FxServerAdapter
                     }
                     results.Add(r);
                 }
-                user.FireLiquidationOrderRequestResultNotify(liquidationRef, results);
+                user.AddOrderRequestResultsNotify(liquidationRef, results);
                 }
             else
             {
@@ -462,7 +462,7 @@ namespace FxServerAdapter
                 HedgeOrder hedgeOrder = null;
                 // When no pending hedge order matches npid, a new Dealer-type order is built so
                 // the reply can still be delivered. An empty npid always takes this path.
-                if (!user.PendingHedgeOrders.TryRemove(code, out hedgeOrder))
+                if (!user.PendingNewHedgeOrders.TryRemove(code, out hedgeOrder))
                 {
                     hedgeOrder = new HedgeOrder(user.LoginID, UserTypeCode.Dealer, request);
                 }
@@ -495,7 +495,7 @@ namespace FxServerAdapter
                         spareBankAccounts.Add(new BankInformation() { BankAccount = bankAccount, BankName = nanmeAndBranch });
                 }
                 // The notification is always sent, even when the list is empty.
-                user.AddNotify(UpdateMessage.UpdateType.BankInformation, spareBankAccounts);
+                user.AddBankInformationNotify(UpdateMessage.UpdateType.BankInformation, spareBankAccounts);
         }
 
     }

@@ -106,7 +106,7 @@ namespace FxServerAdapter
                         newsMessageList.Add(new NewsMessage() { NewsID = int.Parse(NewsId), NewsTime = NewsShowDateTime.Value, MessageEng = MessageEng, MessageTC = MessageTC, MessageSC = MessageSC, MessageJP = MessageJP, Type = Type,Action=int.Parse(Action), Exists = groupCode.Contains(account.GroupCode) ? 1 : 0 });
                     }
                 }
-                account.ProcessUpdateMessage(UpdateMessage.UpdateType.NewsMessage, newsMessageList);
+                account.AddNewsNotify(UpdateMessage.UpdateType.NewsMessage, newsMessageList);
             }
         }
 
@@ -147,7 +147,7 @@ namespace FxServerAdapter
                         if (replys != null && replys.Count > 0)
                         {
                             u3F9oOD1Qo.Debug("Trigger ServerReplyMessage When All cid of {0} received, cid={1}, msg.count={2}", tpid, correlationID, replys.Count);
-                            account.ProcessUpdateMessage(UpdateMessage.UpdateType.ServerReplyMessage, replys, true);
+                            account.AddServerReplyNotify(UpdateMessage.UpdateType.ServerReplyMessage, replys, true);
                         }
                     }
                 }
@@ -155,7 +155,7 @@ namespace FxServerAdapter
             else
             {
                 if (replys != null && replys.Count > 0)
-                    account.ProcessUpdateMessage(UpdateMessage.UpdateType.ServerReplyMessage, replys);
+                    account.AddServerReplyNotify(UpdateMessage.UpdateType.ServerReplyMessage, replys);
             }
         }
 
@@ -217,7 +217,7 @@ namespace FxServerAdapter
             List<byte> Body = new List<byte>();
             foreach (KeyValuePair<string, string> keyPair in this.ContentPairs)
             {
-                Body.AddRange(FxServerProtocolRequest.EncodePair(keyPair.Key, keyPair.Value));
+                Body.AddRange(FieldEncoder.EncodeField(keyPair.Key, keyPair.Value));
             }
             FxServerProtocolRequest.ConstructMessage(this.ServiceCode, this.FunctionCode, Body, PrivateKey,ref Message);
             return Message.ToArray();

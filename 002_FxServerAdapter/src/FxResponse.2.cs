@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using NLog;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
@@ -360,7 +361,7 @@ namespace FxServerAdapter
         {
             if (this.bDealerMode == true)
             {
-                this.DealerAccount.UpdateAccountBalance(UpdateMessage.UpdateType.TradeDateChanged, this);
+                this.DealerAccount.AddResponseNotify(UpdateMessage.UpdateType.TradeDateChanged, this);
             }
             else
             {
@@ -381,7 +382,7 @@ namespace FxServerAdapter
         {
             if (this.bDealerMode == true)
             {
-                this.DealerAccount.UpdateAccountBalance(UpdateMessage.UpdateType.DayEndProcessing, this);
+                this.DealerAccount.AddResponseNotify(UpdateMessage.UpdateType.DayEndProcessing, this);
             }
             else
             {
@@ -436,5 +437,94 @@ namespace FxServerAdapter
                 o.AddNotify(UpdateMessage.UpdateType.DepositWithdrawReply, "", this.ContentPairs["RS"], txid, null);
             }
         }
+
+        /// <summary>
+        /// Every other S6F1 status: the RS code is passed to each account as a system message.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S6F1_Failed_TradeType_Has_Not_Been_Closed(ConcurrentDictionary<string, FxServerAccountInfo> o)
+        {
+            foreach (FxServerAccountInfo info in o.Values)
+            {
+                info.AddNotify(UpdateMessage.UpdateType.SystemMessage, "", this.ContentPairs["RS"], "", null);
+            }
+        }
+
+        /// <summary>
+        /// Tells the account that its positions changed with an order's completion status.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePositions(FxServerAccountInfo o, string msg, string cause, List<byte> encryptedbody)
+        {
+            o.AddNotify(UpdateMessage.UpdateType.PositionUpdate, "", msg, cause, encryptedbody);
+        }
+
+        // The handlers that ProcessResponse names for each service and function code.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S1F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { OnLoginResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S4F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { eNG9LqbHeA(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S4F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { OnSendOrderResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S4F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { OnOrderAccQueryResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S4F4(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessOrderCompletionMessage(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { Ukl9n3OXBx(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingDealResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { tnJ9MONor3(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F5(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingDealResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F6_5(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessGenericTransactionResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S5F6(ConcurrentDictionary<string, FxServerAccountInfo> o) { ReturnRedirectMessage(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S6F4(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandleLiquidateResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { AcceptPost(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessOrderMessage(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F4(ConcurrentDictionary<string, FxServerAccountInfo> o) { DecodeCanceledOrders(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F7_23(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessPositionUpdate(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F8(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessMarginCallData(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S12F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { bWB9H6vUlq(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S16F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { LogonResponseHandler(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S16F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { SpreadUpdateResponseHandler(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S16F4(ConcurrentDictionary<string, FxServerAccountInfo> o) { RefreshTransactionPrice(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S16F8(ConcurrentDictionary<string, FxServerAccountInfo> o) { RefreshLastPrice(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S10F1(ConcurrentDictionary<string, FxServerAccountInfo> o, BlockingCollection<UpdateMessage> q) { ProcessLimitSetting(o, q); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S6F2(FxServerAccountInfo o) { ServerMessage(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S8F13(FxServerAccountInfo o) { ProcessPriceManageRecord(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S11F1(FxServerAccountInfo o) { HandleNews(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S13F1(FxServerAccountInfo o) { GetBankInfo(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S13F2(FxServerAccountInfo o) { HandleHedgeResponse(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S15F1(FxServerAccountInfo o) { processCompanyTermsReply(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S16F1(FxServerAccountInfo o) { processWithdrawalHistoryReply(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S20F1(FxServerAccountInfo o) { processPriceAlertReply(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S20F4(FxServerAccountInfo o) { processPriceAlertTrigger(o); }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void S20F2(FxServerAccountInfo o, int mode) { processPriceAlertUpdate(o, mode); }
     }
 }

@@ -284,7 +284,7 @@ namespace FxServerAdapter
                     // is absent, pos stays null and that null is what gets passed on with the
                     // delete notification.
                     accinfo.Positions.TryRemove(serverpos, out pos);
-                    accinfo.vt2v69SnI(UpdateMessage.UpdateType.SinglePositionDelete, pos);
+                    accinfo.AddPositionNotify(UpdateMessage.UpdateType.SinglePositionDelete, pos);
                 }
             }
             else
@@ -342,7 +342,7 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void LogonResponseHandler(ConcurrentDictionary<string, FxServerAccountInfo> TradableContracts)
         {
-            og69Eg5KVm(TradableContracts);
+            RefreshLoginAuth(TradableContracts);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -364,7 +364,7 @@ namespace FxServerAdapter
                     {
                         // In dealer mode the whole response is forwarded to the account after its
                         // settings have been applied locally.
-                        accinfo.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+                        accinfo.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                         return;
                     }
                 }

@@ -566,7 +566,7 @@ namespace FxServerAdapter
                         accountInfo.OXGatewayAccountUpdateEvent.Set();
                         // In dealer mode the whole reply is also passed on through the account.
                         if(bDealerMode)
-                            accountInfo.InvokeRedirectMessage(UpdateMessage.UpdateType.RedirectMessage,this);
+                            accountInfo.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage,this);
                     }
                     catch (Exception ex)
                     {
@@ -605,7 +605,7 @@ namespace FxServerAdapter
                         x.OXGatewayPriceUpdateUpdateEvent.Set();
 
                         if(bDealerMode)
-                          x.InvokeRedirectMessage(UpdateMessage.UpdateType.RedirectMessage,this);
+                          x.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage,this);
                     }
                     else
                     {
@@ -706,7 +706,7 @@ namespace FxServerAdapter
                     // outside dealer mode.
                     if (bDealerMode)
                     {
-                        accountInfo.InvokeRedirectMessage(UpdateMessage.UpdateType.RedirectMessage, this);
+                        accountInfo.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                     }
                     else
                     {

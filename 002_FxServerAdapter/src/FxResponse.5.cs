@@ -53,7 +53,7 @@ namespace FxServerAdapter
                 // touched here.
                 if (bDealerMode)
                 {
-                    account.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+                    account.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                     return;
                 }
                 // The sub-action decides the path: one value accepts the pending order, another
@@ -151,7 +151,7 @@ namespace FxServerAdapter
                         x.Positions.TryRemove(position.ServerPositionRef, out removed);
                         if (bConnectToOXGateway)
                         {
-                            x.vt2v69SnI(UpdateMessage.UpdateType.SinglePositionDelete, position);
+                            x.AddPositionNotify(UpdateMessage.UpdateType.SinglePositionDelete, position);
                         }
                     }
                     else if (bConnectToOXGateway)
@@ -402,7 +402,7 @@ namespace FxServerAdapter
             // fills inside the loop, so then it is empty.
             foreach (FxServerAccountInfo value in redirectAccounts.Values)
             {
-                value.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+                value.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
             }
         }
 
@@ -422,7 +422,7 @@ namespace FxServerAdapter
                     FxServerAccountInfo account = o[key];
                     if (bDealerMode)
                     {
-                        account.m1yuImZdx(UpdateMessage.UpdateType.RedirectMessage, this);
+                        account.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                         return;
                     }
                     else if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(26732)) && ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38436)))
@@ -461,7 +461,7 @@ namespace FxServerAdapter
                                             // it always equals the requested amount after an
                                             // accept.
                                             order.TotalDealAmount = order.request.RequestedAmount;
-                                            account.qbO1jdZWS(UpdateMessage.UpdateType.PendingDealAccept, order);
+                                            account.AddOrderNotify(UpdateMessage.UpdateType.PendingDealAccept, order);
                                             return;
                                         }
                                         string serverOrderRef = ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40014)];
@@ -472,7 +472,7 @@ namespace FxServerAdapter
                                         acceptedDeal.time = DateTime.Now;
                                         order.deals.Add(acceptedDeal);
                                         order.TotalDealAmount = order.request.RequestedAmount;
-                                        account.qbO1jdZWS(UpdateMessage.UpdateType.PendingDealAccept, order);
+                                        account.AddOrderNotify(UpdateMessage.UpdateType.PendingDealAccept, order);
                                         return;
                                     }
                                 }

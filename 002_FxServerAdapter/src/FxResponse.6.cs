@@ -36,12 +36,12 @@ namespace FxServerAdapter
                     {
                         // In dealer mode the message is forwarded to the account first, before its
                         // contracts are rebuilt.
-                        acc.UpdatePars(UpdateMessage.UpdateType.RedirectMessage, this);
+                        acc.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                     }
 
                     // Contracts are prepared before the notification so that listeners reading the
                     // account see the updated contracts.
-                    PrepareTradableContracts(acc);
+                    UpdateAccountInfo(acc);
                     acc.AddNotify(UpdateMessage.UpdateType.PriceSettingUpdate);
                 }
             }

@@ -57,7 +57,7 @@ namespace FxServerAdapter
 								DateTime time = DateTime.Now;
 								string requestedPrice = string.Empty;
 								string requestedAmount = string.Empty;
-								OrderType orderType = OrderType.Normal;
+								FxServerOrder.OrderType orderType = FxServerOrder.OrderType.Normal;
 								// Every good-till field defaults to Friday; unrecognised codes
 								// keep that default too.
 								OrderGoodTillType orderRestrictionType = OrderGoodTillType.Friday;
@@ -170,11 +170,11 @@ namespace FxServerAdapter
 								{
 									if (ContentPairs[param1].Equals(Crypto03.exec2(new byte[]{0x38, 0xc2})))
 									{
-										orderType = OrderType.Limit;
+										orderType = FxServerOrder.OrderType.Limit;
 									}
 									else if (ContentPairs[param1].Equals(Crypto03.exec2(new byte[]{0xc7, 0xb6})))
 									{
-										orderType = OrderType.Stop;
+										orderType = FxServerOrder.OrderType.Stop;
 									}
 								}
 
@@ -344,9 +344,9 @@ namespace FxServerAdapter
 								sorder.request.RequestedPrice = double.Parse(requestedPrice);
 								sorder.request.RequestedAmount = double.Parse(requestedAmount);
 								sorder.request.time = time;
-								// Anything other than the two known codes gives NotSet instead of
+								// Anything other than the two known codes gives Unknown instead of
 								// throwing.
-								sorder.BuySell = buySell.Equals(Crypto03.exec2(new byte[]{0xde, 0x9b})) ? BuySellType.Buy : buySell.Equals(Crypto03.exec2(new byte[]{0x72, 0xeb})) ? BuySellType.Sell : BuySellType.NotSet;
+								sorder.BuySell = buySell.Equals(Crypto03.exec2(new byte[]{0xde, 0x9b})) ? FxServerOrder.BuySellType.B : buySell.Equals(Crypto03.exec2(new byte[]{0x72, 0xeb})) ? FxServerOrder.BuySellType.S : FxServerOrder.BuySellType.Unknown;
 								// A missing or bad contract size leaves ContractSize at 0.
 								Double.TryParse(contractSizeBaseCurrency, out sorder.ContractSize);
 								sorder.LiquidationMethod = liquidationMethodBaseCurrency;
@@ -444,7 +444,7 @@ namespace FxServerAdapter
 						{
 							foreach (var acc in tmpAccs.Values)
 							{
-								acc.AddNotify(UpdateMessage.UpdateType.RedirectMessage, this);
+								acc.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
 							}
 						}
 						else
@@ -468,7 +468,7 @@ namespace FxServerAdapter
 								FxServerAccountInfo acc = accounts[accountNo];
 								if (bDealerMode)
 								{
-									acc.AddNotify(UpdateMessage.UpdateType.RedirectMessage, this);
+									acc.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
 								}
 								else
 								{
@@ -492,7 +492,7 @@ namespace FxServerAdapter
 					FxServerAccountInfo acc = accounts[accountNo];
 					if (bDealerMode)
 					{
-						acc.AddNotify(UpdateMessage.UpdateType.RedirectMessage, this);
+						acc.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
 					}
 					else
 					{

@@ -339,7 +339,7 @@ namespace FxServerAdapter
                                     executed.request.RequestedPrice = double.Parse(requestedPrice);
                                     executed.request.RequestedAmount = double.Parse(requestedAmount);
                                     executed.request.time = requestTime;
-                                    executed.BuySell = buySell.Equals("1") ? FxServerOrder.BuySellType.Buy : buySell.Equals("2") ? FxServerOrder.BuySellType.Sell : FxServerOrder.BuySellType.None;
+                                    executed.BuySell = buySell.Equals("1") ? FxServerOrder.BuySellType.B : buySell.Equals("2") ? FxServerOrder.BuySellType.S : FxServerOrder.BuySellType.Unknown;
                                     // TryParse leaves ContractSize at 0 when the size is missing
                                     // or invalid, instead of failing the block.
                                     double.TryParse(contractSize, out executed.ContractSize);
@@ -423,7 +423,7 @@ namespace FxServerAdapter
 
                                 // This runs for every block that reached this point, including
                                 // "996" blocks where executed is null.
-                                affectedAccount.AddNotify(UpdateMessage.UpdateType.SingleExecutedOrderUpdate, executed);
+                                affectedAccount.AddOrderNotify(UpdateMessage.UpdateType.SingleExecutedOrderUpdate, executed);
 
                                 // The details string is built but not used in this method.
                                 var orderdetails = new StringBuilder();
@@ -469,7 +469,7 @@ namespace FxServerAdapter
                 {
                     foreach (FxServerAccountInfo aAccount in AffectedAccounts.Values)
                     {
-                        aAccount.AddNotify(UpdateMessage.UpdateType.RedirectMessage, this);
+                        aAccount.AddResponseNotify(UpdateMessage.UpdateType.RedirectMessage, this);
                     }
                 }
                 else
@@ -516,7 +516,7 @@ namespace FxServerAdapter
                         OrderServerRef = orderRef,
                         DealServerRef = dealRef
                     };
-                    affectedAccount.AddNotify(UpdateMessage.UpdateType.OrderExecuted, orderDealLink);
+                    affectedAccount.AddOrderDealLinkNotify(UpdateMessage.UpdateType.OrderExecuted, orderDealLink);
                 }
             }
         }
@@ -590,7 +590,7 @@ namespace FxServerAdapter
                             c.QuoteID = quote.QuoteID;
                         }
                         //send update notification event
-                        account.SendQuote(quote);
+                        account.AddQuoteNotify(quote);
                     }
                 }
             }

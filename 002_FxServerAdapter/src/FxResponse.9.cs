@@ -129,7 +129,7 @@ namespace FxServerAdapter
                             tradableCt.QuoteID = aq.QuoteID;
                         }
 
-                        account.ProcessNewQuoteArrival(aq);
+                        account.AddQuoteNotify(aq);
                     }
                 }
             }

@@ -27,6 +27,15 @@ namespace FxServerAdapter
         private static readonly NLog.Logger _logInfo = AdapterUtility.Logger("AdapterLogInfo");
         private static readonly NLog.Logger _logError = AdapterUtility.Logger("AdapterLogError");
 
+        // Set by the static constructor.
+        private static readonly NLog.Logger u3F9oOD1Qo;
+        private static readonly NLog.Logger OiX9yTFKqs;
+
+        /// <summary>
+        /// Shared by all responses, so merges into an account's contract tables do not interleave.
+        /// </summary>
+        private static readonly object gun94wiop1 = new object();
+
         public const byte Delimiter = 0x13;
 
         public const string NoUpdate = "No Update";
@@ -121,7 +130,7 @@ namespace FxServerAdapter
             DecryptedBody = decryptedbody;
             EncryptedBody = encryptedbody; // do NOT parse encrypted body!
             // Runs last so parsing sees every field already assigned, including DecryptedBody.
-            ParseDecryptedBody();
+            ReadSimpleMessage();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -113,7 +113,7 @@ namespace FxServerAdapter
                             LastUpdateBy = WDLastUpdatedBy
                         });
                     }
-                    accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.WithdrawHistoryReply, historylist);
+                    accountInfo.AddWithdrawalRecordsNotify(UpdateMessage.UpdateType.WithdrawHistoryReply, historylist);
                 }
                 else
                 {
@@ -192,7 +192,7 @@ namespace FxServerAdapter
                     Mode = mode,
                     timeinforce = timeinforce
                 };
-                accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.PriceAlertUpdate, record);
+                accountInfo.AddPriceAlertNotify(UpdateMessage.UpdateType.PriceAlertUpdate, record);
             }
             catch (Exception ex)
             {
@@ -261,7 +261,7 @@ namespace FxServerAdapter
                     timeinforce = timeinforce,
                     lastalerted = lastalerted
                 };
-                accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.PriceAlertTrigger, record);
+                accountInfo.AddPriceAlertNotify(UpdateMessage.UpdateType.PriceAlertTrigger, record);
             }
             catch (Exception ex)
             {
@@ -350,7 +350,7 @@ namespace FxServerAdapter
                             timeinforce = timeinforce
                         });
                     }
-                    accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.PriceAlertReply, alertList);
+                    accountInfo.AddPriceAlertListNotify(UpdateMessage.UpdateType.PriceAlertReply, alertList);
                 }
                 else
                 {
@@ -415,7 +415,7 @@ namespace FxServerAdapter
                             lastalerted = lastalerted
                         });
                     }
-                    accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.PriceAlertHistoryReply, alertList);
+                    accountInfo.AddPriceAlertListNotify(UpdateMessage.UpdateType.PriceAlertHistoryReply, alertList);
                 }
                 else
                 {
@@ -457,7 +457,7 @@ namespace FxServerAdapter
 
             // This method has no outer try block, unlike the others. Every term field defaults to
             // an empty string when its key is absent, so the record never holds null text fields.
-            accountInfo.publishUpdateToDealer(UpdateMessage.UpdateType.CompanyTerms, new CompanyTerms
+            accountInfo.AddCompanyTermsNotify(UpdateMessage.UpdateType.CompanyTerms, new CompanyTerms
             {
                 tm1 = ContentPairs.ContainsKey("tm1") ? ContentPairs["tm1"] : string.Empty,
                 tm2 = ContentPairs.ContainsKey("tm2") ? ContentPairs["tm2"] : string.Empty,

@@ -233,7 +233,7 @@ namespace FxServerAdapter
 			{
 				// With Divide the multiplier is the reciprocal, so a rate of 4 gives 0.25 and a
 				// rate of 0.5 gives 2. A zero rate with Divide throws DivideByZeroException.
-				if (conversionOperator == ConversionOperator.Divide)
+				if (conversionOperator == ConversionOperator.D)
 					return 1 / conversionRate;
 				else
 					return conversionRate;

@@ -100,7 +100,7 @@ namespace FxServerAdapter
                         logger.Error("必須のため値を入力してください。 {0}", param.ParameterName);
                         return false;
                     }
-                    Body.AddRange(FixMultiByteCharControl.GetParameterBytes(param.ParameterName, param.ParameterValue));
+                    Body.AddRange(FieldEncoder.EncodeField(param.ParameterName, param.ParameterValue));
                     if (!param.IsSensitive)
                         sb.Append(param.ParameterName).Append("=").Append(param.ParameterValue).AppendLine();
                 }

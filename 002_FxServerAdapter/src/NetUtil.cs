@@ -7,6 +7,7 @@ using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
 using NLog;
 using System.Runtime.CompilerServices;
+using zaldeMex.Common.Util;
 
 namespace FxServerAdapter
 {
@@ -18,12 +19,12 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetExternalIP()
         {
-            // Try the named lookup service first and use the fixed address only when it gives no
-            // text, whether from failure or an empty reply.
-            string result = GetExternalIP("whoami.example");
+            // Try the configured lookup service first and use the fallback address only when it
+            // gives no text, whether from failure or an empty reply. Both default to this machine.
+            string result = GetExternalIP(AppConfig.GetString("ExternalIPLookupHost") ?? "127.0.0.1");
             if (string.IsNullOrEmpty(result))
             {
-                result = GetExternalIP("203.0.113.32");
+                result = GetExternalIP(AppConfig.GetString("ExternalIPLookupFallbackHost") ?? "127.0.0.1");
             }
             return result;
         }
@@ -34,9 +35,9 @@ namespace FxServerAdapter
             try
             {
                 Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                // Port 17000 applies to both lookup servers. This can throw when the name does not
-                // resolve, and the catch below turns that into null.
-                IPEndPoint iep = GetIPEndPointFromHostName(server, 17000);
+                // One port (default 17000) applies to both lookup servers. This can throw when the
+                // name does not resolve, and the catch below turns that into null.
+                IPEndPoint iep = GetIPEndPointFromHostName(server, AppConfig.GetInt("ExternalIPLookupPort", 17000));
                 s.NoDelay = true;
                 s.Connect(iep);
 

@@ -228,7 +228,7 @@ namespace FxServerClient
                     }
                 }
 
-                var firstPackage = new BufferPackage();
+                var firstPackage = new zaldeMex.Net.BufferPackage();
                 firstPackage.buffer = ixroRo.BufferPool.PriceAgent_Instance.Checkout();
                 m_ClientSocket.BeginReceive(firstPackage.buffer, 0, 8292, SocketFlags.None, new AsyncCallback(OnReceive), firstPackage);
             }
@@ -319,13 +319,13 @@ namespace FxServerClient
         /// <param name="ar"></param>
         private void OnReceive(IAsyncResult ar)
         {
-            BufferPackage PackageBuffer = null;
+            zaldeMex.Net.BufferPackage PackageBuffer = null;
             bool nedclean = false;
             try
             {
                 if (!isQuit)
                 {
-                    PackageBuffer = (BufferPackage)ar.AsyncState;
+                    PackageBuffer = (zaldeMex.Net.BufferPackage)ar.AsyncState;
                     int bytesread = m_ClientSocket.EndReceive(ar);
                     if (bytesread > 0)
                     {
@@ -335,7 +335,7 @@ namespace FxServerClient
                             fxServerClient.TryAddMessage(PackageBuffer);
                         }
 
-                        var nextBufferPackage = new BufferPackage();
+                        var nextBufferPackage = new zaldeMex.Net.BufferPackage();
                         nextBufferPackage.buffer = ixroRo.BufferPool.PriceAgent_Instance.Checkout();
                         m_ClientSocket.BeginReceive(nextBufferPackage.buffer, 0, 8292, SocketFlags.None, new AsyncCallback(OnReceive), nextBufferPackage);
                     }

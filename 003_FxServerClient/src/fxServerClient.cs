@@ -50,11 +50,11 @@ namespace FxServerClient
         /// Holds received packages waiting for TcpSender to decode them. receiveData is the
         /// producer.
         /// </summary>
-        private BlockingCollection<BufferPackage> _tcpSenderQuene;
+        private BlockingCollection<zaldeMex.Net.BufferPackage> _tcpSenderQuene;
         /// <summary>
         /// Holds packages given to TryAddMessage, which HandleQueue decodes.
         /// </summary>
-        private BlockingCollection<BufferPackage> _srecvQueue;
+        private BlockingCollection<zaldeMex.Net.BufferPackage> _srecvQueue;
 
         private DateTime _tradeDate;
         private bool _loginSucceeded;
@@ -470,7 +470,7 @@ namespace FxServerClient
                 {
                     _tradeDate = value;
                     var msg = new UpdateMessage();
-                    msg.type = UpdateMessage.UpdateType.TradeDate;
+                    msg.type = UpdateMessage.UpdateType.TradeDateChanged;
                     msg.tradeDate = _tradeDate;
                     MessageUpdate(msg);
                 }
@@ -575,8 +575,8 @@ namespace FxServerClient
             _sendBuffer = new List<byte>();
             // Both package queues hold at most 10000 packages. Adds beyond that fail rather than
             // block.
-            _tcpSenderQuene = new BlockingCollection<BufferPackage>(10000);
-            _srecvQueue = new BlockingCollection<BufferPackage>(10000);
+            _tcpSenderQuene = new BlockingCollection<zaldeMex.Net.BufferPackage>(10000);
+            _srecvQueue = new BlockingCollection<zaldeMex.Net.BufferPackage>(10000);
 
             State = ClientState.New;
             _syncLock = new System.Object();
@@ -649,8 +649,8 @@ namespace FxServerClient
             _recvBuffer = new List<byte>();
             _sendBuffer = new List<byte>();
 
-            _tcpSenderQuene = new BlockingCollection<BufferPackage>(10000);
-            _srecvQueue = new BlockingCollection<BufferPackage>(10000);
+            _tcpSenderQuene = new BlockingCollection<zaldeMex.Net.BufferPackage>(10000);
+            _srecvQueue = new BlockingCollection<zaldeMex.Net.BufferPackage>(10000);
 
             State = ClientState.New;
             _syncLock = new System.Object();
@@ -704,11 +704,11 @@ namespace FxServerClient
                     {
                         ReplySpeedTest(msg.SpeedTestTime, msg.MsgLen);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.HeartBeat)
+                    else if (msg.type == UpdateMessage.UpdateType.HeartBeatResponsed)
                     {
                         OnHeartBeat(msg.heartBeatResp);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.TradeDate)
+                    else if (msg.type == UpdateMessage.UpdateType.TradeDateChanged)
                     {
                         // TradeDateChanged and PriceSettingUpdate are checked for a subscriber.
                         // Most other raise helpers invoke their event directly and throw
@@ -719,12 +719,12 @@ namespace FxServerClient
                             OnTradeDateChanged(msg.tradeDate);
                         }
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PositionLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.PositionUpdate)
                     {
                         _positionsAvailable = true;
                         OnPositionUpdate(OpenPositions);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ProcessContractLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceSettingUpdate)
                     {
                         logger.Info("Process Pricing Setting");
                         if (PriceSettingUpdate != null)
@@ -732,50 +732,50 @@ namespace FxServerClient
                             OnPriceSettingUpdate(TradableContracts);
                         }
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ContractLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceUpdate)
                     {
                         _pricingSettingAvailable = true;
                         OnPriceUpdate(TradableContracts);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PriceQuote)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceStream)
                     {
                         // Each quote is stamped with the trade date current at dispatch time.
                         msg.Quote.TradeDate = TradeDate; // inject tradedate
                         OnPriceStreamQuote(msg.Quote);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ClosedPositionLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.LiquidationHistoryUpdate)
                     {
                         OnLiquidationHistoryUpdate(ClosedPositions);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.SingleClosedPositionLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.SingleLiquidationHistoryUpdate)
                     {
                         OnSingleLiquidationHistoryUpdate(msg.Position);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.SingleCancelledOrderDataRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.SingleCancelledOrderUpdate)
                     {
                         OnSingleCancelledOrderUpdate(msg.Order);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.CancelledOrderLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.CancelledOrderUpdate)
                     {
                         _cancelledOrdersAvailable = true;
                         OnCancelledOrderUpdate(CancelledOrders);
                     }
 
-                    else if (msg.type == UpdateMessage.UpdateType.SingleExecutedOrderDataRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.SingleExecutedOrderUpdate)
                     {
                         OnSingleExecutedOrderUpdate(msg.Order);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ExecutedOrderLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.ExecutedOrderUpdate)
                     {
                         _executedOrdersAvailable = true;
                         OnExecutedOrderUpdate(ExecutedOrders);
                     }
 
-                    else if (msg.type == UpdateMessage.UpdateType.PendingOrderAccepted)
+                    else if (msg.type == UpdateMessage.UpdateType.PendingOrderAccept)
                     {
                         OnPendingOrderAccept(msg.Order);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PendingOrderRejected)
+                    else if (msg.type == UpdateMessage.UpdateType.PendingOrderReject)
                     {
                         OnPendingOrderReject(msg.Order);
                     }
@@ -784,11 +784,11 @@ namespace FxServerClient
                         OnPendingOrderReceived(msg.Order);
                     }
 
-                    else if (msg.type == UpdateMessage.UpdateType.PendingDealRejected)
+                    else if (msg.type == UpdateMessage.UpdateType.PendingDealReject)
                     {
                         OnPendingDealReject(msg.Order);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PendingDealAccepted)
+                    else if (msg.type == UpdateMessage.UpdateType.PendingDealAccept)
                     {
                         OnPendingDealAccept(msg.Order);
                     }
@@ -797,7 +797,7 @@ namespace FxServerClient
                         OnPendingDealReceived(msg.Order);
                     }
 
-                    else if (msg.type == UpdateMessage.UpdateType.SingleOrderLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.AcceptedOrderUpdate)
                     {
                         // Single order updates that arrive before logon completes are dropped, not
                         // held back.
@@ -806,41 +806,41 @@ namespace FxServerClient
                             OnAcceptedOrderUpdate(msg.Order);
                         }
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.SingleOrderDeleted)
+                    else if (msg.type == UpdateMessage.UpdateType.AcceptedOrderDelete)
                     {
                         OnAcceptedOrderDelete(msg.Order);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.AccountLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.AccountUpdate)
                     {
                         logger.Info("fxServerClient.MessageHandler : AccountLoadCompleted");
                         _accountAvailable = true;
                         OnAccountUpdate(_clientAccount);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.NewOrderSingleReceived)
+                    else if (msg.type == UpdateMessage.UpdateType.NewHedgeOrderReply)
                     {
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.SinglePositionDeleted)
+                    else if (msg.type == UpdateMessage.UpdateType.SinglePositionDelete)
                     {
                         OnSinglePositionDelete(msg.Position);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.SinglePositionLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.SinglePositionUpdate)
                     {
                         OnSinglePositionUpdate(msg.Position);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ChangePasswordRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.ChangePasswordReply)
                     {
                         OnChangePasswordReply(msg.Message);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.NewsMessageRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.NewsMessage)
                     {
                         OnNewsMessages(msg.newsMessageList);
                     }
                     // SPEEDTEST_RELATED
-                    else if (msg.type == UpdateMessage.UpdateType.ServerReplyMessageRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.ServerReplyMessage)
                     {
                         OnServerReplyMessages(msg.serverReplyMessageList, msg.bulkMsg);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ExistingOrderLoadCompleted)
+                    else if (msg.type == UpdateMessage.UpdateType.ExistingOrderUpdate)
                     {
                         _existingOrdersAvailable = true;
                         OnExistingOrdersUpdate(ExistingOrders);
@@ -854,7 +854,7 @@ namespace FxServerClient
                             PendingCancelRejected(msg.Order);
                         }
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.ProcessLegBarDeal)
+                    else if (msg.type == UpdateMessage.UpdateType.OrderExecuted)
                     {
                         OrderExecuted(msg.orderDealLink);
                     }
@@ -866,7 +866,7 @@ namespace FxServerClient
                     {
                         SystemMessage(msg.Message);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.LoginResult)
+                    else if (msg.type == UpdateMessage.UpdateType.LogonReply)
                     {
                         logger.Info("fxServerClient.MessageHandler handled LoginResult");
                         // Only the first LoginResult after StartLoginFxServer reaches LogonReply.
@@ -877,52 +877,52 @@ namespace FxServerClient
                             LoginPending = false;
                         }
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.OrderResultsRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.OrderRequestResultsReply)
                     {
                         OnOrderResults(msg.requestID, msg.orderResultList);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.CompanyTermsRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.CompanyTerms)
                     {
                         OnCompanyTerms(msg.CompanyTerms);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.BankInformationRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.BankInformation)
                     {
                         OnBankInfo(msg.bankInformationList);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.DepositWithdrawReplyRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.DepositWithdrawReply)
                     {
                         OnDepositWithdrawReply(new KeyValuePair<string, string>(msg.Message, msg.Cause));
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.WithdrawHistoryRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.WithdrawHistoryReply)
                     {
                         logger.Info("fxServerClient.MessageHandler handled WithdrawHistoryRecived");
                         OnWithdrawHistoryReply(msg.withdrawalRecordList);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertRecordRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertReply)
                     {
                         logger.Info("fxServerClient.MessageHandler handled PriceAlertRecordRecived");
                         OnPriceAlertRecordReply(msg.priceAlertRecordList);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertRecordUpdated)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertUpdate)
                     {
                         logger.Info("fxServerClient.MessageHandler handled PriceAlertRecordUpdated");
                         OnPriceAlertRecordUpdate(msg.priceAlert);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertRecordTriggered)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertTrigger)
                     {
                         logger.Info("fxServerClient.MessageHandler handled PriceAlertRecordTriggered");
                         OnPriceAlertRecordTrigger(msg.priceAlert);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertHistoryRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.PriceAlertHistoryReply)
                     {
                         logger.Info("fxServerClient.MessageHandler handled PriceAlertHistoryRecived");
                         OnPriceAlertHistoryReply(msg.priceAlertRecordList);
                     }
-                    else if (msg.type == UpdateMessage.UpdateType.MarketEventRecived)
+                    else if (msg.type == UpdateMessage.UpdateType.MarketEventUpdate)
                     {
                         OnMarketEventUpdate(msg.marketEventRecordList);
                     }
-                    else if (msg.type != UpdateMessage.UpdateType.HeartBeat && msg.type != UpdateMessage.UpdateType.PriceUpdate)
+                    else if (msg.type != UpdateMessage.UpdateType.HeartBeatResponsed && msg.type != UpdateMessage.UpdateType.PriceUpdate)
                     {
                         logger.Info($"fxServerClient.MessageHandler unhandled message : {msg.type}");
                     }
@@ -1230,7 +1230,7 @@ namespace FxServerClient
             if (heartBeat != null)
             {
                 var updateItem = UpdateMessagePool.Instance.Checkout();
-                updateItem.type = UpdateMessage.UpdateType.HeartBeat;
+                updateItem.type = UpdateMessage.UpdateType.HeartBeatResponsed;
                 updateItem.heartBeatResp = heartBeat;
                 MessageUpdate(updateItem);
             }
@@ -1267,7 +1267,7 @@ namespace FxServerClient
         {
             while (!_TokenSource.IsCancellationRequested)
             {
-                BufferPackage package = null;
+                zaldeMex.Net.BufferPackage package = null;
                 try
                 {
                     package = _tcpSenderQuene.Take(_TokenSource.Token);
@@ -1292,7 +1292,7 @@ namespace FxServerClient
         {
             if (_socket == null) return;
             {
-                BufferPackage package = new BufferPackage();
+                zaldeMex.Net.BufferPackage package = new zaldeMex.Net.BufferPackage();
                 try
                 {
                     package.buffer = BufferPool.Instance.Checkout();
@@ -1318,11 +1318,11 @@ namespace FxServerClient
         /// </summary>
         private void receiveData(IAsyncResult ar)
         {
-            BufferPackage package = null;
+            zaldeMex.Net.BufferPackage package = null;
             bool kill = false;
             try
             {
-                package = (BufferPackage)ar.AsyncState;
+                package = (zaldeMex.Net.BufferPackage)ar.AsyncState;
                 var bytesRead = _socket.EndReceive(ar);
                 if (bytesRead > 0)
                 {
@@ -1333,7 +1333,7 @@ namespace FxServerClient
                     {
                         OnError(new Exception("SenderQueue is full."));
                     }
-                    var newpackage = new BufferPackage();
+                    var newpackage = new zaldeMex.Net.BufferPackage();
                     newpackage.buffer = BufferPool.Instance.Checkout();
                     // Each completed read posts the next one with a fresh pooled buffer, because
                     // the filled buffer now belongs to the decode queue. This chain is the only
@@ -1385,7 +1385,7 @@ namespace FxServerClient
         /// Returns false at once when 10000 packages are already queued. The package is then not
         /// queued, so the caller still owns its buffer.
         /// </summary>
-        public bool TryAddMessage(BufferPackage buffer)
+        public bool TryAddMessage(zaldeMex.Net.BufferPackage buffer)
         {
             return _srecvQueue.TryAdd(buffer);
         }
@@ -1464,9 +1464,9 @@ namespace FxServerClient
         public void NewOrder(OxOrderType oxType, FxServerOrder.BuySellType buysell, string ContractName
                     , double amount, string pid = "",
                     string OCORef = "", double price = 0, int slippage = 0
-                    , FxServerOrder.OrderGoodTillType fxGoodTill = FxServerOrder.OrderGoodTillType.GoodTillCancel
-                    , double OcoLimitPrice = 0, FxServerOrder.OrderGoodTillType OcoLimitGoodTill = FxServerOrder.OrderGoodTillType.GoodTillCancel
-                    , double OcoStopPrice = 0, FxServerOrder.OrderGoodTillType OcoStopGoodTill = FxServerOrder.OrderGoodTillType.GoodTillCancel
+                    , FxServerOrder.OrderGoodTillType fxGoodTill = FxServerOrder.OrderGoodTillType.Cancel
+                    , double OcoLimitPrice = 0, FxServerOrder.OrderGoodTillType OcoLimitGoodTill = FxServerOrder.OrderGoodTillType.Cancel
+                    , double OcoStopPrice = 0, FxServerOrder.OrderGoodTillType OcoStopGoodTill = FxServerOrder.OrderGoodTillType.Cancel
                     , int trailingStopPips = -1, string priceTag = "", string quoteID = ""
                     , bool IsUnrestrictedMarket = false, string clientReference = "", string autoCancelOrder = "")
         {
@@ -1505,7 +1505,7 @@ namespace FxServerClient
 
             // Throws KeyNotFoundException if the contract is not in the loaded tradable contracts.
             Contract ct = this.TradableContracts[ContractName];
-            if (buysell == FxServerOrder.BuySellType.Buy)
+            if (buysell == FxServerOrder.BuySellType.B)
             {
                 // A buy uses ask plus its spread adjust, a sell uses bid plus its adjust. For
                 // example, ask 1.1000 with adjust 0.0002 gives 1.1002. double.ToString formats
@@ -1578,15 +1578,15 @@ namespace FxServerClient
             double temporaryprice;
             // The closing orders take the opposite side of BuySell. The reference price is ask for
             // Buy and bid for Sell, each with its spread adjust.
-            if (BuySell == FxServerOrder.BuySellType.Buy)
+            if (BuySell == FxServerOrder.BuySellType.B)
             {
                 temporaryprice = ct.ask + ct.ActualAskSpreadAdjust;
-                temporaryBuyorSell = FxServerOrder.BuySellType.Sell;
+                temporaryBuyorSell = FxServerOrder.BuySellType.S;
             }
             else
             {
                 temporaryprice = ct.bid + ct.ActualBidSpreadAdjust;
-                temporaryBuyorSell = FxServerOrder.BuySellType.Buy;
+                temporaryBuyorSell = FxServerOrder.BuySellType.B;
             }
 
             List<byte> buffer = null;
@@ -1606,7 +1606,7 @@ namespace FxServerClient
                 pid = string.Format("{0}-{1}", System.DateTime.Now.ToString("yyyy"), System.Guid.NewGuid().ToString("N"));
 
             // A multiple close carries no specific order type.
-            FxServerOrder.OrderType type = FxServerOrder.OrderType.Undefined; //undefined order type
+            FxServerOrder.OrderType type = FxServerOrder.OrderType.Normal; //undefined order type
             List<byte> buffer = null;
 
             buffer = _clientAccount.ConstructMultipleClosePositions(Symbol, Contract, ContractSize, liqRefs, TotalAmount, price.ToString(), slippage
@@ -1922,7 +1922,7 @@ namespace FxServerClient
         {
             while (!_TokenSource.IsCancellationRequested)
             {
-                BufferPackage package = null;
+                zaldeMex.Net.BufferPackage package = null;
                 try
                 {
                     package = _srecvQueue.Take(_TokenSource.Token);

@@ -93,16 +93,16 @@ namespace GALNOTIA.Chart
                 string series = IndicatorSeries.GetSeriesFullName(indicator.Name, indicator.Number, seriesInfo.ID);
                 StockChartX.Series chartSeries = base.AddSeries(series, newIndicatorPanel);
 
-                if (seriesInfo.Type != SeriesType.None)
-                    chartSeries.SeriesType = ToChartSeriesType(seriesInfo.Type);
+                if ((SeriesType)seriesInfo.Type != SeriesType.None)
+                    chartSeries.SeriesType = ToChartSeriesType((SeriesType)seriesInfo.Type);
 
                 chartSeries.Title = seriesInfo.Name;
                 chartSeries.DisplayName = seriesInfo.DisplayName;
                 chartSeries.StrokeColor = seriesInfo.Color;
                 chartSeries.StrokeThickness = seriesInfo.Width;
-                chartSeries.Visible = seriesInfo.Type != SeriesType.None;
+                chartSeries.Visible = (SeriesType)seriesInfo.Type != SeriesType.None;
 
-                if (seriesInfo.Type == SeriesType.ArrowSeries)
+                if ((SeriesType)seriesInfo.Type == SeriesType.Arrow)
                     chartSeries.ArrowText = new String((char)seriesInfo.ArrowType, 1);
             }
 
@@ -198,7 +198,7 @@ namespace GALNOTIA.Chart
                     return SeriesTypeEnum.ST_HISTO;
                 case SeriesType.Line:
                     return SeriesTypeEnum.ST_LINE;
-                case SeriesType.ArrowSeries:
+                case SeriesType.Arrow:
                     return SeriesTypeEnum.ST_LINE;
                 case SeriesType.Dot:
                     return SeriesTypeEnum.ST_DOT;

@@ -365,7 +365,7 @@ namespace GALNOTIA.Chart
                 SoLLewVR64.Log(LogLevel.Error, e, "Error in DrawArrow");
                 return RunTimeErrors.ERR_UNKNOWN_SYMBOL;
             }
-            return RunTimeErrors.ERR_NO_ERROR;
+            return RunTimeErrors.NO_ERROR;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -527,7 +527,7 @@ namespace GALNOTIA.Chart
                 SoLLewVR64.Log(LogLevel.Error, e, "Use StockChartX");
                 return RunTimeErrors.ERR_UNKNOWN_SYMBOL;
             }
-            return RunTimeErrors.ERR_NO_ERROR;
+            return RunTimeErrors.NO_ERROR;
         }
         /// <summary>
         /// An invalid name returns an empty string, but a valid name with no matching object
@@ -566,7 +566,7 @@ namespace GALNOTIA.Chart
             }
             co.Description = text;
             co.UpdateDrawingToChart(this);
-            return RunTimeErrors.ERR_NO_ERROR;
+            return RunTimeErrors.NO_ERROR;
         }
         /// <summary>
         /// Returns the panel number holding the object, or -1 when no object has this name.

@@ -27,9 +27,9 @@ using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.StockChartX;
-using M4.UserCode;
+using GALNOTIA.UserCode;
 using Color = System.Windows.Media.Color;
-using ObjectVisibility = M4.UserCode.ObjectVisibility;
+using ObjectVisibility = GALNOTIA.UserCode.ObjectVisibility;
 using System.Windows;
 using System.Resources;
 

@@ -7,7 +7,7 @@ namespace GALNOTIA.CodeGenerator
 	/// Class to produce the template output
 	/// </summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.TextTemplating", "11.0.0.0")]
-	public class Helper : HelperBase
+	public class Helper : IndicatorTemplateBase
 	{
 		/// <summary>
 		/// Empty, so pushing it as an indent adds no characters to the output.

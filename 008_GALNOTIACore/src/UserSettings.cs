@@ -38,6 +38,26 @@ namespace GALNOTIA.Core
 
         public int InitialSlippage { get { return FxConstants.InitSlippage; } }
 
+        /// <summary>
+        /// The stored contract default settings; empty ones while nothing is stored.
+        /// </summary>
+        public ContractDefaultSettings ContractDefaultSettings
+        {
+            get
+            {
+                GetContractDefaultSettingsDictionary();
+                return _contractDefaultSettings ?? new ContractDefaultSettings();
+            }
+        }
+
+        /// <summary>
+        /// The order quantity (lot size) of each symbol that has contract default settings.
+        /// </summary>
+        public Dictionary<string, decimal> GetOrderQuantitySettings()
+        {
+            return GetContractDefaultSettingsDictionary().ToDictionary(p => p.Key, p => p.Value.LotSize);
+        }
+
 
 
         /// <summary>

@@ -16,6 +16,7 @@ using zaldeMex.Languages;
 
 using OperationTimeoutException = System.TimeoutException;
 using EventArgs = System.EventArgs;
+using Instrument = zaldeMex.Chart.Instrument;
 
 
 namespace GALNOTIA.FxBroker
@@ -40,7 +41,7 @@ namespace GALNOTIA.FxBroker
         private ChartServer chartServer;
 
          // M4 custom event forwarding mechanism to EA
-        public event EventHandler<EventArgs<List<M4.Common.SystemMessage>>> SystemMessageReceived;
+        public event EventHandler<EventArgs<List<SystemMessage>>> SystemMessageReceived;
 
         #region M4 SendSystemMessage
 
@@ -51,17 +52,17 @@ namespace GALNOTIA.FxBroker
         private void SendSystemMessage(string message)
         {
             // fire event
-            EventHandler<EventArgs<List<M4.Common.SystemMessage>>> handler = SystemMessageReceived;
+            EventHandler<EventArgs<List<SystemMessage>>> handler = SystemMessageReceived;
             if (handler != null)
             {
                 // Every message raised here is typed as an error with an empty title and the local
                 // time.
-                M4.Common.SystemMessage systemMessage = new M4.Common.SystemMessage() { MessageTime = DateTime.Now, Title = "", Message = message, MessageType = M4.Common.SystemMessage.Type.Error };
-                List<M4.Common.SystemMessage> messages = new List<Common.SystemMessage>();
+                SystemMessage systemMessage = new SystemMessage() { MessageTime = DateTime.Now, Title = "", Message = message, MessageType = SystemMessage.Type.Error };
+                List<SystemMessage> messages = new List<Common.SystemMessage>();
                 messages.Add(systemMessage);
                 // The handler copy taken above is invoked, so a subscriber removing itself
                 // meanwhile cannot cause a null call.
-                handler(this, new EventArgs<List<M4.Common.SystemMessage>>(messages));
+                handler(this, new EventArgs<List<SystemMessage>>(messages));
             }
         }
         #endregion
@@ -107,7 +108,7 @@ namespace GALNOTIA.FxBroker
             waitHandle = new AutoResetEvent(false);
             // The host name is resolved once here; the server keeps this endpoint for every later
             // Start.
-            IPEndPoint ipEndpoint = M4.Common.Util.GetIPEndPointFromHostName(host, port);
+            IPEndPoint ipEndpoint = FxServerAdapter.NetUtil.GetIPEndPointFromHostName(host, port);
             // Chart server initialization
             chartServer = new ChartServer(ipEndpoint, serverType);
             chartServer.ConnectionCompleted += ChartServer_ConnectionCompleted;
@@ -205,7 +206,7 @@ namespace GALNOTIA.FxBroker
         /// Update bar data for given instrument name and timeframe
         /// </summary>
         /// <param name="symbol">Instrument name, for example EURCHF</param>
-        /// <param name="timeFrame">Timeframe type e.g. TimeFrame.PERIOD_H1 </param>
+        /// <param name="timeFrame">Timeframe type e.g. TimeFrame.H1 </param>
         public void GetAllData(String symbol, TimeFrame timeFrame)
         {
             lock (loginSyncObject)
@@ -278,15 +279,15 @@ namespace GALNOTIA.FxBroker
             // instead, so an unknown value does not round-trip.
             switch (timeframe)
             {
-                case TimeFrame.PERIOD_D1: return TimeScale.TS_1_DAY;
-                case TimeFrame.PERIOD_H1: return TimeScale.TS_60_MIN;
-                case TimeFrame.PERIOD_M1: return TimeScale.TS_1_MIN;
-                case TimeFrame.PERIOD_M15: return TimeScale.TS_15_MIN;
-                case TimeFrame.PERIOD_M30: return TimeScale.TS_30_MIN;
-                case TimeFrame.PERIOD_M5: return TimeScale.TS_5_MIN;
-                case TimeFrame.PERIOD_MN1: return TimeScale.TS_1_MONTH;
-                case TimeFrame.PERIOD_W1: return TimeScale.TS_1_WEEK;
-                case TimeFrame.PERIOD_H4: return TimeScale.TS_4_HOUR;
+                case TimeFrame.D1: return TimeScale.TS_1_DAY;
+                case TimeFrame.H1: return TimeScale.TS_60_MIN;
+                case TimeFrame.M1: return TimeScale.TS_1_MIN;
+                case TimeFrame.M15: return TimeScale.TS_15_MIN;
+                case TimeFrame.M30: return TimeScale.TS_30_MIN;
+                case TimeFrame.M5: return TimeScale.TS_5_MIN;
+                case TimeFrame.MN1: return TimeScale.TS_1_MONTH;
+                case TimeFrame.W1: return TimeScale.TS_1_WEEK;
+                case TimeFrame.H4: return TimeScale.TS_4_HOUR;
                 default: return TimeScale.TS_60_MIN;
             }
         }
@@ -298,16 +299,16 @@ namespace GALNOTIA.FxBroker
         {
             switch (timeScale)
             {
-                case TimeScale.TS_1_DAY: return M4.Common.Enums.TimeFrame.PERIOD_D1;
-                case TimeScale.TS_60_MIN: return M4.Common.Enums.TimeFrame.PERIOD_H1;
-                case TimeScale.TS_1_MIN: return M4.Common.Enums.TimeFrame.PERIOD_M1;
-                case TimeScale.TS_15_MIN: return M4.Common.Enums.TimeFrame.PERIOD_M15;
-                case TimeScale.TS_30_MIN: return M4.Common.Enums.TimeFrame.PERIOD_M30;
-                case TimeScale.TS_5_MIN: return M4.Common.Enums.TimeFrame.PERIOD_M5;
-                case TimeScale.TS_1_MONTH: return M4.Common.Enums.TimeFrame.PERIOD_MN1;
-                case TimeScale.TS_1_WEEK: return M4.Common.Enums.TimeFrame.PERIOD_W1;
-                case TimeScale.TS_4_HOUR: return M4.Common.Enums.TimeFrame.PERIOD_H4;
-                default: return M4.Common.Enums.TimeFrame.PERIOD_D1;
+                case TimeScale.TS_1_DAY: return TimeFrame.D1;
+                case TimeScale.TS_60_MIN: return TimeFrame.H1;
+                case TimeScale.TS_1_MIN: return TimeFrame.M1;
+                case TimeScale.TS_15_MIN: return TimeFrame.M15;
+                case TimeScale.TS_30_MIN: return TimeFrame.M30;
+                case TimeScale.TS_5_MIN: return TimeFrame.M5;
+                case TimeScale.TS_1_MONTH: return TimeFrame.MN1;
+                case TimeScale.TS_1_WEEK: return TimeFrame.W1;
+                case TimeScale.TS_4_HOUR: return TimeFrame.H4;
+                default: return TimeFrame.D1;
             }
         }
 

@@ -62,7 +62,7 @@ namespace GALNOTIA.FxBroker
 					{
 						SystemMessage accnMessage = BuildPositionClosedMessage(Messages.LIQUIDATION_ACCEPTED_DIALOG_TITLE, closedPosition);
 						LogMessage(accnMessage);
-						FireIncomingMessageEvent(accnMessage);
+						OnSystemMessageUpdated(accnMessage);
 					}
 				}
 			}
@@ -185,7 +185,7 @@ namespace GALNOTIA.FxBroker
 							{
 								accpMsg = BuildOpenPositionMessage(Messages.OPEN_POSITION_ACCEPTED_DIALOG_TITLE, position);
 								LogMessage(accpMsg);
-								FireIncomingMessageEvent(accpMsg);
+								OnSystemMessageUpdated(accpMsg);
 							}
 						}
 					}
@@ -244,7 +244,7 @@ namespace GALNOTIA.FxBroker
 				if (ordrj != null)
 				{
 					LogMessage(ordrj);
-					FireIncomingMessageEvent(ordrj);
+					OnSystemMessageUpdated(ordrj);
 				}
 			}
 
@@ -275,7 +275,7 @@ namespace GALNOTIA.FxBroker
 				// received.
 				if (fxServerOrder.status != FxServerOrder.OrderStatus.received)
 				{
-					FireIncomingMessageEvent(accnMsg);
+					OnSystemMessageUpdated(accnMsg);
 				}
 			}
 
@@ -309,7 +309,7 @@ namespace GALNOTIA.FxBroker
 					//For order being part of liquidation
 					SystemMessage accnMsg = BuildLiquidationOrderMessage(Messages.LIQUIDATION_ORDER_ACCEPTED_DIALOG_TITLE, acceptOrder);
 					LogMessage(accnMsg);
-					FireIncomingMessageEvent(accnMsg);
+					OnSystemMessageUpdated(accnMsg);
 				}
 			}
 
@@ -352,7 +352,7 @@ namespace GALNOTIA.FxBroker
 				if (rjMessage != null)
 				{
 					LogMessage(rjMessage);
-					FireIncomingMessageEvent(rjMessage);
+					OnSystemMessageUpdated(rjMessage);
 				}
 			}
 
@@ -384,7 +384,7 @@ namespace GALNOTIA.FxBroker
 				// received.
 				if (fxServerOrder.status != FxServerOrder.OrderStatus.received)
 				{
-					FireIncomingMessageEvent(accSysMsg);
+					OnSystemMessageUpdated(accSysMsg);
 				}
 
 				// In this handler the deal sound plays only under V1_0.
@@ -486,7 +486,7 @@ namespace GALNOTIA.FxBroker
 							{
 								SystemMessage orderExecuteMessage = BuildOrderFilledMessage(Messages.ENTRY_ORDER_EXECUTED_DIALOG_TITLE, pOrders);
 								LogMessage(orderExecuteMessage);
-								FireIncomingMessageEvent(orderExecuteMessage);
+								OnSystemMessageUpdated(orderExecuteMessage);
 							}
 
 							// A liquidated reference is dropped once its order appears as newly
@@ -501,8 +501,9 @@ namespace GALNOTIA.FxBroker
 				// the latest snapshot.
 				executedOrders.Clear();
 				ConversionHelper.ConvertFxServerOrderListToM4OrderList(orderList.Values, executedOrders);
-				FireAccountInfoUpdatedEvent();
+				OnAccountUpdate();
 				UpdateOrderList(executedOrders);
+				UpdateExecutedOrders();
 			}
 			finally
 			{
@@ -537,7 +538,7 @@ namespace GALNOTIA.FxBroker
 							{
 								SystemMessage orderCancelMessage = BuildCancelledOrderMessage(Messages.ENTRY_ORDER_CANCELLATION_ACCEPTED_DIALOG_TITLE, odrs);
 								LogMessage(orderCancelMessage);
-								FireIncomingMessageEvent(orderCancelMessage);
+								OnSystemMessageUpdated(orderCancelMessage);
 							}
 						}
 					}
@@ -548,7 +549,7 @@ namespace GALNOTIA.FxBroker
 
 				isSessionActive = true;
 
-				UpdateLiquidationOrdersCallback();
+				UpdateCancelledOrders();
 
 				UpdateOrderList(cancelledOrders);
 			}
@@ -585,7 +586,7 @@ namespace GALNOTIA.FxBroker
 						accnMessage = BuildEntryOrderMessage(Messages.ENTRY_ORDER_ACCEPTED_DIALOG_TITLE, acceptOrder);
 
 					LogMessage(accnMessage);
-					FireIncomingMessageEvent(accnMessage);
+					OnSystemMessageUpdated(accnMessage);
 				}
 			}
 		}
@@ -607,7 +608,7 @@ namespace GALNOTIA.FxBroker
 				// Setting the handle releases a thread blocked on logonWaitHandle once login is
 				// accepted.
 				logonWaitHandle.Set();
-				FireServerConnectionStatus(ConnectionStatus.Open, "");
+				RaiseConnectionStatusChanged(ConnectionStatus.Connected, "");
 				if (connectedHandler != null)
 					connectedHandler(this, null);
 			}

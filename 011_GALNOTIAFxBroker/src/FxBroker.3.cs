@@ -198,7 +198,7 @@ namespace GALNOTIA.FxBroker
             // once.
             this.priceAlertHistory.Add(e.Value);
             SystemMessage message = this.CreatePriceAlertMessage(e.Value);
-            this.ShowSystemMessage(message);
+            this.OnSystemMessageUpdated(message);
             EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.AIFxbOPOVT;
             if (eventHandler != null)
             {
@@ -369,7 +369,7 @@ namespace GALNOTIA.FxBroker
                         while (enumerator.MoveNext())
                         {
                             string symbol = enumerator.Current;
-                            Instrument instrument = this.GetInstrument(symbol);
+                            Instrument instrument = this.GetInstrumentFromSymbol(symbol);
                             // Symbols with no known instrument add nothing to the total.
                             if (instrument != null)
                             {
@@ -437,7 +437,7 @@ namespace GALNOTIA.FxBroker
                     while (enumerator.MoveNext())
                     {
                         string symbol = enumerator.Current;
-                        Instrument instrument = this.GetInstrument(symbol);
+                        Instrument instrument = this.GetInstrumentFromSymbol(symbol);
                         if (instrument != null)
                         {
                             num += this.CalculateHedgedMarginInSettlement(symbol, instrument, 2);

@@ -198,7 +198,7 @@ namespace GALNOTIA.FxBroker
             // ModifyOrder and with readers of OrdersNew, which take copies under the same lock.
             lock (orderLock)
             {
-                FxServerClient.fxServerClient.OxOrderType oxOrderType = EnumConversionHelper.ConvertTradeTypeToOxOrderType(order.OrderType);
+                global::FxServerClient.fxServerClient.OxOrderType oxOrderType = EnumConversionHelper.ConvertTradeTypeToOxOrderType(order.OrderType);
                 FxServerOrder.BuySellType buySellType = EnumConversionHelper.ConvertTradeSideToBuySellType(order.BuySell);
                 FxServerOrder.OrderGoodTillType goodTill = EnumConversionHelper.ConvertTimeInForceToGoodTill(order.GoodTill);
                 FxServerOrder.OrderGoodTillType stopGoodTill = EnumConversionHelper.ConvertTimeInForceToGoodTill(order.OcoStopGoodTill);
@@ -382,7 +382,7 @@ namespace GALNOTIA.FxBroker
             AccountInfo.UsedMargin = new decimal(0);
             AccountInfo.UsableMargin = new decimal(0);
             AccountInfo.Equity = new decimal(0);
-            AccountInfo.UsedMargin = cOsIvbqPfr();
+            AccountInfo.UsedMargin = CalculateTotalMargin();
             AccountInfo.Profit = mFCalculator.CalculateProfit(Account, core.DataProvider.LatestQuotesList, openPositions.ToList<Position>());
             AccountInfo.Balance = (decimal)Account.Balance;
             AccountInfo.CreditLimit = (decimal)Account.CreditLimit;
@@ -442,7 +442,7 @@ namespace GALNOTIA.FxBroker
                 // basic plan margin instead of used margin.
                 if (Account.MarginType == MarginType.MarginBasicPlan)
                 {
-                    decimal basicPlanMargin = pj7IwungWx();
+                    decimal basicPlanMargin = CalculateNetMargin();
                     num = AccountInfo.TotalEquity / (basicPlanMargin * Account.leverage);
                 }
                 AccountInfo.RiskLevel = num * new decimal(100);
@@ -465,7 +465,7 @@ namespace GALNOTIA.FxBroker
                     AccountInfo.Risk = new decimal(-1);
                 }
             }
-            amQiUeXMR();
+            OnAccountUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -485,7 +485,7 @@ namespace GALNOTIA.FxBroker
                 string str = Path.Combine(core.FolderManager.SoundDirectory, core.Settings.LostConnectionSound);
                 core.AlertManager.EventAlert(str);
             }
-            irjvQhYis(ConnectionStatus.Error, "Lost connection. To reconnect, log out completely and log back in.");
+            RaiseConnectionStatusChanged(ConnectionStatus.Error, "Lost connection. To reconnect, log out completely and log back in.");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,6 +25,8 @@ using GALNOTIA.IBroker;
 using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
 using Instrument = GALNOTIA.Common.Classes.Instrument;
+using Quote = GALNOTIA.Common.Classes.Quote;
+using Bar = GALNOTIA.DataServer.CommonObjects.Bar;
 using Messages = zaldeMex.Languages.Messages;
 using zaldeMex.Chart;
 using zaldeMex.Languages;

@@ -13,6 +13,7 @@ using GALNOTIA.Interfaces.UserCode;
 using zaldeMex.Settings;
 using zaldeMex.Languages;
 using MessageHelper = zaldeMex.Languages.MessageHelper;
+using Instrument = GALNOTIA.Common.Classes.Instrument;
 
 namespace GALNOTIA.FxBroker
 {

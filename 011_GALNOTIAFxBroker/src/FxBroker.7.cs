@@ -221,13 +221,13 @@ namespace GALNOTIA.FxBroker
             // Only the first matching limit and stop order is shown. Unlike the order builders, no
             // "-" placeholder row is added when there is no match; the row is left out.
             var orderlimit = core.Broker.OrdersNew.Where(((order)=> {
-                return order.BuySell == FxServerOrder.BuySellType.Buy
-                    && order.OrderType == EntryOrderType.Limit
+                return order.BuySell == GALNOTIA.Common.Enums.TradeSide.Buy
+                    && order.OrderType == GALNOTIA.Common.Enums.TradeType.Limit
                     && order.LiquidationRef == liqRef;
             }));
             var orderstop = core.Broker.OrdersNew.Where(((order) => {
-                return order.BuySell == FxServerOrder.BuySellType.Buy
-                    && order.OrderType == EntryOrderType.Stop
+                return order.BuySell == GALNOTIA.Common.Enums.TradeSide.Buy
+                    && order.OrderType == GALNOTIA.Common.Enums.TradeType.Stop
                     && order.LiquidationRef == liqRef;
             }));
             var OrderLimitOld = orderlimit.FirstOrDefault();
@@ -235,11 +235,11 @@ namespace GALNOTIA.FxBroker
 
             if (OrderLimitOld != null)
             {
-                messageItems.Add(new KeyValuePair<string, string>(Messages.LIMIT_ORDER_PRICE, String.Format(priceFormat, OrderLimitOld.RequestedPrice)));
+                messageItems.Add(new KeyValuePair<string, string>(Messages.LIMIT_ORDER_PRICE, String.Format(priceFormat, OrderLimitOld.Price)));
             }
             if (OrderStopOld != null)
             {
-                messageItems.Add(new KeyValuePair<string, string>(Messages.STOP_ORDER_PRICE, String.Format(priceFormat, OrderStopOld.RequestedPrice)));
+                messageItems.Add(new KeyValuePair<string, string>(Messages.STOP_ORDER_PRICE, String.Format(priceFormat, OrderStopOld.Price)));
             }
 
             message.MessageItems = messageItems;

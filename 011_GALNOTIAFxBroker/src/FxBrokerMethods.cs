@@ -19,6 +19,7 @@ using GALNOTIA.Interfaces.UserCode;
 using ixroRo;
 
 using LogLevel = NLog.LogLevel;
+using Instrument = GALNOTIA.Common.Classes.Instrument;
 
 namespace GALNOTIA.FxBroker
 {

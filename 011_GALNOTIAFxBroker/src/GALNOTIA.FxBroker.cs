@@ -17,7 +17,7 @@ using ModelConstants = zaldeMex.Settings.FxConstants;
 using System.Text;
 using FxServerCryptoCS;
 using zaldeMex.Languages;
-using zaldeMex.Settings.EnvironmentSettings;
+using static zaldeMex.Settings.EnvironmentSettings;
 using ixroRo;
 using zaldeMex.Common.Utils;
 using System.Linq;

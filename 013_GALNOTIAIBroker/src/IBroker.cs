@@ -104,6 +104,7 @@ namespace GALNOTIA.IBroker
         /// and close calls return the non-generic TradeResult.
         /// </summary>
         TradeResult<long> PlaceOrder(Order order);
+        TradeResult<long> PlaceMarketOrder(TradeSide side, string symbol, int quantity);
         TradeResult ModifyOrder(Order order);
         TradeResult DeleteOrder(string orderRef);
         TradeResult CloseOrder(string orderRef);

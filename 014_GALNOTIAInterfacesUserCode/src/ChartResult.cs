@@ -7,11 +7,11 @@ namespace GALNOTIA.Interfaces.UserCode
         public T Value { get; set; }
 
         /// <summary>
-        /// A null error and ERR_NO_MQLERROR both mean success.
+        /// A null error and NO_ERROR both mean success.
         /// </summary>
         public bool HasError
         {
-            get { return RunTimeErrors != null && RunTimeErrors.Value != Interfaces.UserCode.RunTimeErrors.ERR_NO_MQLERROR; }
+            get { return RunTimeErrors != null && RunTimeErrors.Value != Interfaces.UserCode.RunTimeErrors.NO_ERROR; }
         }
     }
 }

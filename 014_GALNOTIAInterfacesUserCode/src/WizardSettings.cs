@@ -58,7 +58,7 @@ namespace GALNOTIA.Interfaces.UserCode
 				// Series is lost.
 				switch (CodeType)
 				{
-					case CodeType.Advisor:
+					case CodeType.ExpertAdvisor:
 						Settings = new ExpertAdvisorCodeSettings();
 						break;
 					case CodeType.Indicator:

@@ -55,5 +55,10 @@ namespace zaldeMex.Settings
         /// </summary>
         [ProtoMember(1)]
         public System.Collections.Generic.Dictionary<string, ContractSetting> MappingDictionary { get; set; }
+
+        /// <summary>
+        /// The order quantity used where a symbol has no setting of its own.
+        /// </summary>
+        public decimal DefaultOrderQuantity { get { return FxConstants.InitLotSize; } }
     }
 }

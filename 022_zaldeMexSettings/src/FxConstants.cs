@@ -858,5 +858,30 @@ namespace zaldeMex.Settings {
         }
 
         #endregion
+
+        #region Web and reference strings
+
+        public const string HttpPrefix = "http://";
+        public const string HttpsPrefix = "https://";
+
+        /// <summary>
+        /// Placeholder in ResetPasswordURL that GetTerminal replaces with TerminalAction and the
+        /// encrypted request.
+        /// </summary>
+        public const string IpAddress = "{IP}";
+        public const string TerminalAction = "terminal=";
+
+        /// <summary>
+        /// Tag around the terminal text in the decrypted reply; it is removed.
+        /// </summary>
+        public const string IpBackTag = "<ip/>";
+        public const string DefaultEmptyString = "";
+
+        /// <summary>
+        /// Separates the parts of a liquidation reference, e.g. "A17|TBD".
+        /// </summary>
+        public const string Delimeter = "|";
+
+        #endregion
     }
 }

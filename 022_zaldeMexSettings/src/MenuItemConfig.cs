@@ -18,5 +18,15 @@ namespace zaldeMex.Settings
         public string UrlHant { get; set; }
         public string UrlJa { get; set; }
 
+        /// <summary>
+        /// How the item's link is opened; stored in WebMode as its number.
+        /// </summary>
+        public enum WebModeA
+        {
+            None,
+            UseDefault,
+            UseHTTPGet
+        }
+
     }
 }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Media;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.UserCode;
+using DrawStyle = GALNOTIA.Interfaces.UserCode.MqlDashStyle;
 using zaldeMex.Languages;
 
 namespace GALNOTIA.Chart.ChartDrawings
@@ -80,7 +81,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         public override ObjType Type
         {
-            get { return ObjType.objArrow; }
+            get { return ObjType.Arrow; }
         }
 
         protected override byte PointsCount

@@ -28,7 +28,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         public override ObjType Type
         {
-            get { return ObjType.objChannel; }
+            get { return ObjType.Channel; }
         }
 
         protected override byte PointsCount

@@ -28,7 +28,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         public override ObjType Type
         {
-            get { return ObjType.objEllipse; }
+            get { return ObjType.Ellipse; }
         }
 
         protected override byte PointsCount

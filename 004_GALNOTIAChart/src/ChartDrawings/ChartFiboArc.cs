@@ -51,7 +51,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         public override ObjType Type
         {
-            get { return ObjType.objFiboArc; }
+            get { return ObjType.FiboArc; }
         }
 
         protected override byte PointsCount

@@ -31,7 +31,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         public override ObjType Type
         {
-            get { return ObjType.objFiboFan; }
+            get { return ObjType.FiboFan; }
         }
 
         protected override byte PointsCount

@@ -15,6 +15,7 @@ using GALNOTIA.StockChartX.Event;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.StockChartX.UserDataLines;
 using GALNOTIA.UserCode;
+using DrawStyle = GALNOTIA.Interfaces.UserCode.MqlDashStyle;
 using zaldeMex.Languages;
 
 namespace GALNOTIA.Chart.ChartDrawings
@@ -368,6 +369,16 @@ namespace GALNOTIA.Chart.ChartDrawings
 			{
 				name = value;
 			}
+		}
+
+		/// <summary>
+		/// Drawings are never built from the user's code.
+		/// </summary>
+		[XmlIgnore]
+		[Browsable(false)]
+		public bool IsCustomCode
+		{
+			get { return false; }
 		}
 
 		static ChartObject()

@@ -2,6 +2,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 {
     using GALNOTIA.StockChartX.LineStudies;
     using GALNOTIA.UserCode;
+    using DrawStyle = GALNOTIA.Interfaces.UserCode.MqlDashStyle;
     using zaldeMex.Languages;
     using System;
     using System.ComponentModel;

@@ -4,6 +4,7 @@ using System.Linq;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
+using Quote = GALNOTIA.Common.Classes.Quote;
 
 namespace GALNOTIA.Common
 {

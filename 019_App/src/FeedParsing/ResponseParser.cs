@@ -131,7 +131,7 @@ namespace FeedParsing
         }
 
         /// <summary>
-        /// The first package is a header "M10&lt;n&gt;-&lt;name&gt;|&lt;z&gt;..."; following
+        /// The first package is a header "M10&lt;n&gt;-&lt;name&gt;|&lt;z&gt;|&lt;decimal place&gt;..."; following
         /// packages hold ';'-separated rows. Returns null if the header prefix is missing.
         /// </summary>
         public IList<BarData> ParseBars(IList<BufferPackage> bpList)
@@ -147,9 +147,7 @@ namespace FeedParsing
 
             TimeScale timeScale = (TimeScale)int.Parse(text.Substring("M10".Length, text.IndexOf('-') - "M10".Length));
             string intrumentName = text.Substring(text.IndexOf('-') + 1, text.IndexOf('|') - text.IndexOf('-') - 1);
-            // Reads the same substring as the time scale, so the decimal place equals the header's
-            // scale number.
-            int decimalPlace = int.Parse(text.Substring("M10".Length, text.IndexOf('-') - "M10".Length));
+            int decimalPlace = int.Parse(text.Split('|')[2]);
             // Only the single character after the first '|' is kept; "1" makes bar times convert
             // to local time below.
             string timeZone = text.Substring(text.IndexOf('|') + 1, 1);

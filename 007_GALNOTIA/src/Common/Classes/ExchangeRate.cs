@@ -71,8 +71,8 @@ namespace GALNOTIA.Common.Classes
 					}
 
 					BSD = tmp;
-					BidPriceAdjusted = exchangeQuote.BidPriceAdjusted;
-					AskPriceAdjusted = exchangeQuote.AskPriceAdjusted;
+					BidPriceAdjusted = (double)exchangeQuote.BidPriceAdjusted;
+					AskPriceAdjusted = (double)exchangeQuote.AskPriceAdjusted;
 					Digits = exchangeQuote.Digits;
 				}
 			}

@@ -3,6 +3,7 @@ using zaldeMex.Common;
 using zaldeMex.Net;
 using NLog;
 using InstrumentRegistry;
+using Localization;
 using App.Charting;
 using JTwrYFFFHlIX0FTHMY;
 

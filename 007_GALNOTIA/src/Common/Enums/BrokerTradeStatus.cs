@@ -1,0 +1,9 @@
+namespace GALNOTIA.Common.Enums
+{
+    public enum BrokerTradeStatus
+    {
+        Unknown,
+        Ok,
+        TradeDisabled
+    }
+}

@@ -1,0 +1,7 @@
+namespace GALNOTIA.Common.Enums
+{
+    public enum InstrumentType
+    {
+        Unknown
+    }
+}

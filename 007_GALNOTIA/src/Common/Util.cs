@@ -1,0 +1,122 @@
+using System;
+
+namespace GALNOTIA.Common
+{
+    public static class Util
+    {
+        /// <summary>
+        /// Same rounding as the adapter: to dp places with halves rounded up, then to display
+        /// places.
+        /// </summary>
+        public static double roundToDouble(double dPrice, int dp, int display)
+        {
+            return FxServerAdapter.Util.RoundToDouble(dPrice, dp, display);
+        }
+
+        /// <summary>
+        /// Fixed-point format with as many places as the step has, e.g. 0.01 gives "F2" and 1 gives
+        /// "F0".
+        /// </summary>
+        public static string GetUpDownStringFormatForValue(decimal value)
+        {
+            decimal normalized = value / 1.000000000000000000000000000000000m;
+            int places = (decimal.GetBits(normalized)[3] >> 16) & 0xFF;
+            return "F" + places;
+        }
+
+        /// <summary>
+        /// Picks the text for the culture name with the prefix order of FxConstants.GetPlatformName;
+        /// an empty text falls back to English.
+        /// </summary>
+        public static string GetDisplayByCulture(string culture, string en, string tc, string sc, string ja)
+        {
+            string cultureName = (culture ?? string.Empty).ToLower();
+            string text = en;
+            if (cultureName.StartsWith("zh-hant"))
+            {
+                text = tc;
+            }
+            else if (cultureName.StartsWith("zh-hans"))
+            {
+                text = sc;
+            }
+            else if (cultureName.StartsWith("ja"))
+            {
+                text = ja;
+            }
+            return string.IsNullOrEmpty(text) ? en : text;
+        }
+
+        /// <summary>
+        /// Moves by business days, skipping Saturdays and Sundays; a negative count goes back.
+        /// </summary>
+        public static DateTime AddBusinessDays(DateTime date, int days)
+        {
+            int step = days < 0 ? -1 : 1;
+            for (int left = Math.Abs(days); left > 0; )
+            {
+                date = date.AddDays(step);
+                if (date.DayOfWeek != DayOfWeek.Saturday && date.DayOfWeek != DayOfWeek.Sunday)
+                {
+                    left--;
+                }
+            }
+            return date;
+        }
+
+        /// <summary>
+        /// Splits a price written with its digits into left, middle and right text; the right part
+        /// holds the last rightDigits characters and the middle the middleDigits before them, e.g.
+        /// 1.23456 with 5 digits, 2 and 1 gives "1.23", "45", "6".
+        /// </summary>
+        public static string[] SplitPriceToLeftRight(decimal price, int digits, int middleDigits, int rightDigits)
+        {
+            string text = price.ToString("F" + digits);
+            int right = Math.Min(rightDigits, text.Length);
+            int middle = Math.Min(middleDigits, text.Length - right);
+            int left = text.Length - right - middle;
+            return new string[] { text.Substring(0, left), text.Substring(left, middle), text.Substring(left + middle) };
+        }
+
+        public static bool IsInteger(string text)
+        {
+            int value;
+            return int.TryParse(text, out value);
+        }
+
+        /// <summary>
+        /// Typed text checks: digits only, digits and '.', and either of these with '-'.
+        /// </summary>
+        public static bool IsNumberChar(string text)
+        {
+            return IsMadeOf(text, "0123456789");
+        }
+
+        public static bool IsNumbernOrDotChar(string text)
+        {
+            return IsMadeOf(text, "0123456789.");
+        }
+
+        public static bool IsSignedNumberChar(string text)
+        {
+            return IsMadeOf(text, "0123456789-");
+        }
+
+        public static bool IsSignedNumbernOrDotChar(string text)
+        {
+            return IsMadeOf(text, "0123456789.-");
+        }
+
+        private static bool IsMadeOf(string text, string allowed)
+        {
+            foreach (char c in text)
+            {
+                if (allowed.IndexOf(c) < 0)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GALNOTIA.Interfaces.UserCode
+{
+    /// <summary>
+    /// Represents the data handed to a script tick
+    /// </summary>
+    public class SourceData
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace zaldeMex.Common.EventArgs
+{
+    public class ErrorEventArgs : System.EventArgs
+    {
+    }
+}
