@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using NLog;
 
 using ixroRo;
-using fxServerCryptoCS;
+using FxServerCryptoCS;
 
 namespace FxServerAdapter
 {

@@ -684,7 +684,7 @@ namespace FxServerAdapter
 			fxCnt.SetValue(order.MFContract);
 			amount.SetValue(order.Amount.ToString());
 			// General hedge trades send volume type "2" and all others send "0".
-			if (order.TradeType == HedgeTradeType.General)
+			if (order.TradeType == TradeType.NewOrder)
 				volumeType.SetValue("2");
 			else
 				volumeType.SetValue("0");

@@ -310,7 +310,7 @@ namespace FxServerAdapter
                 if (TradableContracts.ContainsKey(adtst))
                 {
                     decimalplace = TradableContracts[adtst].DecimalPlace;
-                    ContractSize = TradableContracts[adtst].ContractSize;
+                    ContractSize = (int)TradableContracts[adtst].ContractSize;
                 }
                 else
                 {

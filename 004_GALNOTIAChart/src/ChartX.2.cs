@@ -332,7 +332,7 @@ namespace GALNOTIA.Chart
             }
             var eaTypes = imZLx6WmGS.CodeManager.ExpertAdvisers.ToList();
 
-            var comparer = new IManageableObjectComparer();
+            var comparer = ManageableObjectNameComparer.Instance;
             var expertsToRemove = currentExpertAdvisers.Where(p => !eaTypes.Contains(p, comparer)).ToList();
             var expertsToUpdate = currentExpertAdvisers.Where(p => eaTypes.Contains(p, comparer)).ToList();
 

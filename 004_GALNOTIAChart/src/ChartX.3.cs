@@ -293,7 +293,7 @@ namespace GALNOTIA.Chart
         {
             List<IIndicator> allDefIndicators = imZLx6WmGS.CodeManager.DefaultIndicators.ToList();
             IEnumerable<IManageableObject> allCustomIndicators = imZLx6WmGS.CodeManager.CustomIndicators;
-            IEqualityComparer<IManageableObject> comparer = new ManageableObjectEqualityComparer();
+            IEqualityComparer<IManageableObject> comparer = ManageableObjectNameComparer.Instance;
             List<IIndicator> indicatorsToDelete;
             List<IIndicator> indicatorsToUpdate;
 

@@ -456,7 +456,7 @@ namespace GALNOTIA.FxBroker
         /// </summary>
         public TradeResult<long> PlaceMarketOrder(TradeSide side, string symbol, int quantity)
         {
-            return PlaceOrder(new Order { OrderType = TradeType.Market, BuySell = side, ContractName = GetInstrumentFromSymbol(symbol).ContractName, Quantity = quantity });
+            return PlaceOrder(new Order { OrderType = GALNOTIA.Common.Enums.TradeType.Market, BuySell = side, ContractName = GetInstrumentFromSymbol(symbol).ContractName, Quantity = quantity });
         }
     }
 }

@@ -121,8 +121,8 @@ internal class PointAndFigureClosePainter : ChartPaintBase
 
         var upBrush = new SolidColorBrush(upc);
         var dnBrush = new SolidColorBrush(dnc);
-        var upsBrush = ColorBlender.GetShadedBrush(upc, Colors.Black);
-        var dnsBrush = ColorBlender.GetShadedBrush(dnc, Colors.Black);
+        var upsBrush = ColorBlender.Blend(upc, Colors.Black);
+        var dnsBrush = ColorBlender.Blend(dnc, Colors.Black);
 
         columns = 0;
         for (i = 0; i < mChart.EndIndex; i++)

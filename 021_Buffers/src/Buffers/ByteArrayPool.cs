@@ -4,7 +4,7 @@ using NLog;
 
 namespace Buffers
 {
-    internal class ByteArrayPool
+    public class ByteArrayPool
     {
         // fields
         private ConcurrentQueue<byte[]> buffers;

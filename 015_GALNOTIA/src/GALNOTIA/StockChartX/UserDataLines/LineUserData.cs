@@ -543,7 +543,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
         {
             // The grabbed point's type is kept so that ProcessStatus can pass it on while the
             // status is Moving.
-            this.moveTarget = a.GetPointType();
+            this.moveTarget = a.MarkerType;
 
             this.owningChart.SetChartStatus(StockChartX.ChartStatus.LineStudyMoving);
 

@@ -1,6 +1,5 @@
 namespace GALNOTIA.StockChartX.UserDataLines
 {
-    using Languages.WPF;
     using System;
     using System.Linq;
     using System.Windows;
@@ -106,8 +105,8 @@ namespace GALNOTIA.StockChartX.UserDataLines
                         Tag = this
                     };
                     PaintObjects.Types.SetStrokeType(this.lines[i], this.StrokeType);
-                    this.GetParentCanvas().Children.Add(this.lines[i]);
-                    Panel.SetZIndex(this.lines[i], LayerOrder.PaintLayer.UserDataLine);
+                    this.GetCanvas().Children.Add(this.lines[i]);
+                    System.Windows.Controls.Panel.SetZIndex(this.lines[i], LayerOrder.PaintLayer.UserDataLine);
 
                     this.lines[i].MouseEnter += new MouseEventHandler(MouseEnter);
                     this.lines[i].MouseLeave += new MouseEventHandler(MouseLeave);
@@ -150,8 +149,8 @@ namespace GALNOTIA.StockChartX.UserDataLines
                             this.els[i].MouseLeftButtonUp += (a, c) => this.RaiseMouseLeftButtonUp(StockChartX_WPF.StopLoss, null);
                             break;
                     }
-                    this.GetParentCanvas().Children.Add(this.els[i]);
-                    Panel.SetZIndex(this.els[i], LayerOrder.PaintLayer.UserDataLine);
+                    this.GetCanvas().Children.Add(this.els[i]);
+                    System.Windows.Controls.Panel.SetZIndex(this.els[i], LayerOrder.PaintLayer.UserDataLine);
                 }
 
                 // One right-click command shared by all three value presenters, since a right
@@ -222,7 +221,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
                 // Dot column sits 50 px in from the canvas's right edge, stepped 10 px further
                 // left per lineIndex so several positions don't share one column; e.g. width 800,
                 // lineIndex 2 gives 800 - 50 - 20 = 730.
-                double left = this.GetParentCanvas().ActualWidth - 50 - lineIndex * 10;
+                double left = this.GetCanvas().ActualWidth - 50 - lineIndex * 10;
                 // maxtop and mintop start from entry's Top even when entry is hidden, so the
                 // vertical connector always reaches the entry's Top value.
                 double maxtop = lines[0].Top;
@@ -233,7 +232,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
                     {
                         if (lines[i].Top > 0)
                         {
-                            ColorBlender.DrawLine(0, lines[i].Top, this.GetParentCanvas().ActualWidth, lines[i].Top, lines[i].LineColor, lines[i].StrokeType, this.StrokeThickness, this.Opacity, this.lines[i]);
+                            ColorBlender.DrawLine(0, lines[i].Top, this.GetCanvas().ActualWidth, lines[i].Top, lines[i].LineColor, lines[i].StrokeType, this.StrokeThickness, this.Opacity, this.lines[i]);
                             this.lines[i].Visibility = Visibility.Visible;
                             // Dots are shown only when more than one of the three levels is
                             // visible; a lone entry level gets a plain line with no marker or
@@ -369,9 +368,9 @@ namespace GALNOTIA.StockChartX.UserDataLines
                 Tag = this,
                 Visibility = Visibility.Collapsed
             };
-            this.GetParentCanvas().Children.Add(this.ValueBoxs[index]);
+            this.GetCanvas().Children.Add(this.ValueBoxs[index]);
             // Boxes sit on the popup layer so they draw over the lines and dots.
-            Panel.SetZIndex(this.ValueBoxs[index], LayerOrder.PaintLayer.Class2DPopup);
+            System.Windows.Controls.Panel.SetZIndex(this.ValueBoxs[index], LayerOrder.PaintLayer.Class2DPopup);
         }
 
         /// <summary>
@@ -445,15 +444,15 @@ namespace GALNOTIA.StockChartX.UserDataLines
             // three boxes.
             for (int i = 0; i < this.lines.Length; i++)
             {
-                this.GetParentCanvas().Children.Remove(this.lines[i]);
+                this.GetCanvas().Children.Remove(this.lines[i]);
             }
             for (int i = 0; i < this.els.Length; i++)
             {
-                this.GetParentCanvas().Children.Remove(this.els[i]);
+                this.GetCanvas().Children.Remove(this.els[i]);
             }
             for (int i = 0; i < this.ValueBoxs.Length; i++)
             {
-                this.GetParentCanvas().Children.Remove(this.ValueBoxs[i]);
+                this.GetCanvas().Children.Remove(this.ValueBoxs[i]);
             }
         }
 

@@ -15,6 +15,8 @@ namespace GALNOTIA.StockChartX.UserDataLines
 
 		public object ValuePresenter { get { return this; } }
 
+		public object Value { get { return Content; } set { Content = value; } }
+
 		public void Show(bool show)
 		{
 			// Collapsed, not Hidden, so a hidden label takes no layout space.
