@@ -414,7 +414,7 @@ namespace FxServerAdapter
 			ProtocolParameter getAll = new ProtocolParameter("getall", "getall", false, false, ProtocolParameter.DataType.String);
 			ProtocolParameter from = new ProtocolParameter("From", "From", false, false, ProtocolParameter.DataType.String);
 			ProtocolParameter to = new ProtocolParameter("To", "To", false, false, ProtocolParameter.DataType.String);
-			ProtocolParameter contractName = new ProtocolParameter("contractname", "contractname", false, false, ProtocolParameter.DataType.String);
+			ProtocolParameter contractName = new ProtocolParameter("contractname", "contractname", false, true, ProtocolParameter.DataType.String);
 			ProtocolParameter accountID = new ProtocolParameter("accountid", "", false, true, ProtocolParameter.DataType.String);
 			ProtocolParameter role_ = new ProtocolParameter("ROLE", "ROLE", false, false, ProtocolParameter.DataType.Int);
 			ProtocolParameter groupCode = new ProtocolParameter("groupcode", "groupcode", false, false, ProtocolParameter.DataType.String);
@@ -479,7 +479,7 @@ namespace FxServerAdapter
 			ProtocolParameter getAll = new ProtocolParameter("getall", "getall", false, false, ProtocolParameter.DataType.String);
 			ProtocolParameter from = new ProtocolParameter("From", "From", false, false, ProtocolParameter.DataType.String);
 			ProtocolParameter to = new ProtocolParameter("To", "To", false, false, ProtocolParameter.DataType.String);
-			ProtocolParameter contractName = new ProtocolParameter("contractname", "contractname", false, false, ProtocolParameter.DataType.String);
+			ProtocolParameter contractName = new ProtocolParameter("contractname", "contractname", false, true, ProtocolParameter.DataType.String);
 			ProtocolParameter accountID = new ProtocolParameter("accountid", "", false, true, ProtocolParameter.DataType.String);
 			ProtocolParameter role_ = new ProtocolParameter("ROLE", "ROLE", false, false, ProtocolParameter.DataType.Int);
 			ProtocolParameter groupCode = new ProtocolParameter("groupcode", "groupcode", false, false, ProtocolParameter.DataType.String);
@@ -816,7 +816,7 @@ namespace FxServerAdapter
 					// entry while the message is still built.
 					PendingDealAndOrders.TryAdd(PID, order);
 					var liquidationRef = string.Format("{0}-{1}", OrderRef, order.request.RequestedAmount);
-					ConstructAddEditDealOrder0Messages(PID, order, "Edit", null, null, null, ref message, order.ServerOrderRef, "", liquidationRef, "", "", -1, -1);
+					ConstructAddEditDealOrder0Messages(PID, order, "Edit", null, null, null, ref message, order.ServerOrderRef, order.LiquidationMethod, liquidationRef, "", "", -1, -1);
 				}
 			}
 			return message;

@@ -93,7 +93,7 @@ namespace FxServerAdapter
             {
                 if (param.IsSet)
                 {
-                    if (!param.CanBeEmpty && String.IsNullOrEmpty(param.ParameterValue))
+                    if (!param.IsOptional && !param.CanBeEmpty && String.IsNullOrEmpty(param.ParameterValue))
                     {
                         Body.Clear();
                         Error = String.Format("必須のため値を入力してください。 {0}", param.ParameterName);

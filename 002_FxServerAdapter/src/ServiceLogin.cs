@@ -70,7 +70,7 @@ namespace FxServerAdapter {
             ic_ok = new ProtocolParameter("ic_ok", "true", true, true, ProtocolParameter.DataType.String);
             bymanual = new ProtocolParameter("bymanual", "true", true, true, ProtocolParameter.DataType.String);
             otp = new ProtocolParameter("otp", "", true, true, ProtocolParameter.DataType.String);
-            enablePriceListen = new ProtocolParameter("enablePriceListen", "1", true, true, ProtocolParameter.DataType.String);
+            enablePriceListen = new ProtocolParameter("enablePriceListen", "1", true, false, ProtocolParameter.DataType.String);
             // Fields are added in declaration order. Any serialization that walks this list keeps
             // that order, so new fields belong at the end unless the server accepts another order.
             this.parameters.Add(java_version);

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GALNOTIA.Chart.CommonCode;
 using GALNOTIA.Chart.ChartDrawings;
-using GALNOTIA.Chart.Pages;
 using GALNOTIA.Chart.Properties;
-using GALNOTIA.Ids;
 using GALNOTIA.StockChartX;
 using GALNOTIA.StockChartX.LineStudies;
-using GALNOTIA.StockChartX.Scales;
 using NLog;
 using GALNOTIA.Interfaces.UserCode;
 
@@ -35,9 +31,9 @@ namespace GALNOTIA.Chart
 
         public List<string> GetExistingMarketEventObject(string Type)
         {
-            lock (NkULjT2SQx)
+            lock (_chartMarketEvents)
             {
-                return NkULjT2SQx.Where(p => p.Description == Type).Select(p => p.MarketEventType).ToList();
+                return _chartMarketEvents.Where(p => p.Description == Type).Select(p => p.Name).ToList();
             }
         }
         /// <summary>
@@ -47,9 +43,9 @@ namespace GALNOTIA.Chart
         public override void RemoveChartMarketEventObject(string objectKey)
         {
             base.RemoveChartMarketEventObject(objectKey);
-            lock (NkULjT2SQx)
+            lock (_chartMarketEvents)
             {
-                NkULjT2SQx.Remove(GetChartUserDataObjectByName(objectKey));
+                _chartMarketEvents.Remove(GetChartMarketEventObjectByName(objectKey));
             }
         }
         
@@ -64,19 +60,19 @@ namespace GALNOTIA.Chart
             SellSymbolSelected = false;
             // Only a drawing begun through the chart tools is adopted here; with none pending,
             // only the tool selection is reset.
-            if (OVgL2B6nhR == null)
+            if (_tmpChartUserObject == null)
             {
                 return;
             }
-            OVgL2B6nhR.IsUserDrawn = true;
-            lock (yqvLX5UDJx)
+            _tmpChartUserObject.IsUserDrawn = true;
+            lock (_chartObjects)
             {
-                yqvLX5UDJx.Add(OVgL2B6nhR);
+                _chartObjects.Add(_tmpChartUserObject);
             }
-            OVgL2B6nhR.UpdateDrawingFromChart(this);
+            _tmpChartUserObject.UpdateDrawingFromChart(this);
             // Clearing the pending drawing keeps the next completed drawing from being added to
             // the list a second time.
-            OVgL2B6nhR = null;
+            _tmpChartUserObject = null;
         }
 
         private string GetManagheableStudyName(Type type)
@@ -101,9 +97,9 @@ namespace GALNOTIA.Chart
         /// </summary>
         public void AddChartObject(ChartObject drawing)
         {
-            lock (yqvLX5UDJx)
+            lock (_chartObjects)
             {
-                yqvLX5UDJx.Add(drawing);
+                _chartObjects.Add(drawing);
             }
             
             drawing.Draw(this);
@@ -111,9 +107,9 @@ namespace GALNOTIA.Chart
 
         public void AddChartPositions(ChartObject drawing, int count)
         {
-            lock (nGELT1hUOl)
+            lock (_chartDataObjects)
             {
-                nGELT1hUOl.Add(drawing);
+                _chartDataObjects.Add(drawing);
             }
             
             drawing.DrawUserData(this, count);
@@ -121,9 +117,9 @@ namespace GALNOTIA.Chart
 
         public void AddChartMarketEvent(ChartObject drawing)
         {
-            lock (NkULjT2SQx)
+            lock (_chartMarketEvents)
             {
-                NkULjT2SQx.Add(drawing);
+                _chartMarketEvents.Add(drawing);
             }
 
             drawing.DrawMarketEventData(this);
@@ -140,19 +136,19 @@ namespace GALNOTIA.Chart
 
         private void ChartObjectHasBeenSelected(ChartObject chartObject)
         {
-            if (NIWL9TSd5X != null)
+            if (ChartObjectDoubleClicked != null)
             {
-                NIWL9TSd5X(this, new EventArgs<ChartObject>(chartObject));
+                ChartObjectDoubleClicked(this, new EventArgs<ChartObject>(chartObject));
             }
         }
 
         private ChartObject GetChartObjectFromKey(string name)
         {
-            lock (yqvLX5UDJx)
+            lock (_chartObjects)
             {
                 // Throws if two drawings share a name, because SingleOrDefault allows at most one
                 // match.
-                return yqvLX5UDJx.SingleOrDefault(p => p.Name == name);
+                return _chartObjects.SingleOrDefault(p => p.Name == name);
             }
         }
 
@@ -167,9 +163,9 @@ namespace GALNOTIA.Chart
             // lock is not held while they read back their positions from the chart.
             var obj = SelectedObjectsCollection.OfType<LineStudy>().ToList();
             List<ChartObject> isUserDraw;
-            lock (yqvLX5UDJx)
+            lock (_chartObjects)
             {
-                isUserDraw = yqvLX5UDJx.Where(p => p.IsUserDrawn).ToList();
+                isUserDraw = _chartObjects.Where(p => p.IsUserDrawn).ToList();
             }
 
             foreach (ChartObject chartObject in isUserDraw)
@@ -203,9 +199,9 @@ namespace GALNOTIA.Chart
         {
             get
             {
-                lock (n2ALcrdseM)
+                lock (_expertAdvisors)
                 {
-                    return n2ALcrdseM.Count > 0;
+                    return _expertAdvisors.Count > 0;
                 }
             }
         }
@@ -218,12 +214,12 @@ namespace GALNOTIA.Chart
         {
             if (ea == null)
                 throw new ArgumentNullException(@"ea");
-            ea.SetCore(imZLx6WmGS);
+            ea.SetCore(_iCore);
             ea.SetChart(this); 
             if (!TryToCallInit(ea)) return;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                n2ALcrdseM.Add(ea);
+                _expertAdvisors.Add(ea);
             }
             TryToCallStart(ea);
         }
@@ -234,10 +230,10 @@ namespace GALNOTIA.Chart
         public void DeleteExpertAdvisor(string id)
         {
             IExpertAdvisor expert;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                expert = n2ALcrdseM.Single(p => p.Id == id);
-                n2ALcrdseM.Remove(expert);    
+                expert = _expertAdvisors.Single(p => p.Id == id);
+                _expertAdvisors.Remove(expert);    
             }
             TryToCallDeinit(expert, 1);
         }
@@ -248,10 +244,10 @@ namespace GALNOTIA.Chart
         public void EditExpertAdvisor(IExpertAdvisor ea)
         {
             IExpertAdvisor expert;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                expert = n2ALcrdseM.Single(p => p.Id == ea.Id);
-                n2ALcrdseM.Remove(expert);     
+                expert = _expertAdvisors.Single(p => p.Id == ea.Id);
+                _expertAdvisors.Remove(expert);     
             }
             TryToCallDeinit(expert, 2);
             AddExpertAdvisor(ea);
@@ -263,9 +259,9 @@ namespace GALNOTIA.Chart
         public void NewQuoteIncome()
         {
             List<IExpertAdvisor> eaToUpdate;  
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                eaToUpdate = n2ALcrdseM.Where(p => p.IsSupportNewQuotes).ToList();    
+                eaToUpdate = _expertAdvisors.Where(p => p.IsSupportNewQuotes).ToList();    
             }
             Task.Factory.StartNew(() =>
             {
@@ -281,9 +277,9 @@ namespace GALNOTIA.Chart
         public void InitializeAllExpertAdvisors()
         {
             List<IExpertAdvisor> eas;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                eas = n2ALcrdseM.ToList();
+                eas = _expertAdvisors.ToList();
             }
             eas.ForEach(InitializeExpert);
         }
@@ -296,9 +292,9 @@ namespace GALNOTIA.Chart
         private void DeinitializeAllEas()
         {
             List<IExpertAdvisor> eas;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                eas = n2ALcrdseM.ToList();
+                eas = _expertAdvisors.ToList();
             }
             eas.ForEach(DeinitilizeExpert);
         }
@@ -311,11 +307,11 @@ namespace GALNOTIA.Chart
         private void ProcessAllExperts()
         {
             List<IExpertAdvisor> eas;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                eas = n2ALcrdseM.ToList();
+                eas = _expertAdvisors.ToList();
             }
-            eas.ForEach(IxnLAN8Dgb);
+            eas.ForEach(TryToCallStart);
         }
 
         /// <summary>
@@ -326,11 +322,11 @@ namespace GALNOTIA.Chart
         private void ReloadAllExperts()
         {
             List<IExpertAdvisor> currentExpertAdvisers;
-            lock (n2ALcrdseM)
+            lock (_expertAdvisors)
             {
-                currentExpertAdvisers = n2ALcrdseM.ToList();
+                currentExpertAdvisers = _expertAdvisors.ToList();
             }
-            var eaTypes = imZLx6WmGS.CodeManager.ExpertAdvisers.ToList();
+            var eaTypes = _iCore.CodeManager.ExpertAdvisers.ToList();
 
             var comparer = ManageableObjectNameComparer.Instance;
             var expertsToRemove = currentExpertAdvisers.Where(p => !eaTypes.Contains(p, comparer)).ToList();
@@ -339,7 +335,7 @@ namespace GALNOTIA.Chart
             DeinitializeAllEas();
             foreach (var expert in expertsToRemove)
             {
-                SoLLewVR64.Warn(string.Format(@"Советник: {0} был удален. Перезапустите наблюдение", expert.Name));
+                Logger.Warn(string.Format(@"Советник: {0} был удален. Перезапустите наблюдение", expert.Name));
             }
             foreach (var oldExpert in expertsToUpdate)
             {
@@ -355,7 +351,7 @@ namespace GALNOTIA.Chart
                 }
                 catch (Exception ex)
                 {
-                    SoLLewVR64.Log(LogLevel.Error, ex, string.Format("Не удалось начать наблюдение за советником. {0}. {1}", type.Name, ex.Message), new object[0]);
+                    Logger.Log(LogLevel.Error, ex, string.Format("Не удалось начать наблюдение за советником. {0}. {1}", type.Name, ex.Message), new object[0]);
                     continue;
                 }
                 
@@ -376,7 +372,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
+                Logger.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
                 return false;
             }
             return true;
@@ -389,7 +385,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при запуске советника " + ea.Name, new object[0]);
+                Logger.Log(LogLevel.Error, ex, @"Ошибка при запуске советника " + ea.Name, new object[0]);
             }
         }
         private static void TryToCallDeinit(IExpertAdvisor ea, int i)
@@ -400,7 +396,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                SoLLewVR64.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
+                Logger.Log(LogLevel.Error, ex, @"Ошибка при тестировании советника " + ea.Name, new object[0]);
             }
         }
         #endregion

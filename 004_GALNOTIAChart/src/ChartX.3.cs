@@ -1,10 +1,8 @@
 using GALNOTIA.Chart.ChartDrawings;
-using GALNOTIA.Chart.ExpertAdvisors;
 using GALNOTIA.Chart.Properties;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.Languages;
 using GALNOTIA.StockChartX;
 using GALNOTIA.StockChartX.LineStudies;
 using NLog;
@@ -57,7 +55,7 @@ namespace GALNOTIA.Chart
                     }
                     else
                     {
-                        ChartX.SoLLewVR64.Error(Localization.t600);
+                        ChartX.Logger.Error(Localization.t600);
                         return;
                     }
                 }
@@ -71,7 +69,7 @@ namespace GALNOTIA.Chart
                     newIndicatorPanel = base.AddChartPanel().Index;
             }
 
-            indicator.SetCore(imZLx6WmGS);
+            indicator.SetCore(_iCore);
             indicator.SetChart(this);
             // If BaseInit throws, the error is logged and the indicator is never added. A panel
             // created just above for it stays open.
@@ -81,7 +79,7 @@ namespace GALNOTIA.Chart
             // many there are. With instances 1 and 3 present, the next one gets 4, so series names
             // never collide even after a middle instance is removed. This read runs without the
             // lock, while the Add below takes it.
-            List<IIndicator> indicators = M2sLQaZWAX.Where(x => (x.Name == indicator.Name)).ToList(); 
+            List<IIndicator> indicators = _indicators.Where(x => (x.Name == indicator.Name)).ToList(); 
             indicator.Number = indicators.Count != 0 ? indicators.Max(x => x.Number) + 1 : 1;
 
             // Each indicator series is added to the chart under the full name built from indicator
@@ -109,8 +107,8 @@ namespace GALNOTIA.Chart
             // The indicator joins the shared list only after its series exist, so
             // AddBarToIndicators and RecalculateIndicators never reach an indicator whose named
             // series have not been created.
-            lock (M2sLQaZWAX)
-                M2sLQaZWAX.Add(indicator);
+            lock (_indicators)
+                _indicators.Add(indicator);
 
             StartIndicator(indicator);
             foreach (IndicatorSeries seriesInfo in indicator.Series)
@@ -133,8 +131,8 @@ namespace GALNOTIA.Chart
         {
             IIndicator oldIndicator;
 
-            lock (M2sLQaZWAX)
-                oldIndicator = M2sLQaZWAX.FirstOrDefault(x => x.ID == indicator.ID);
+            lock (_indicators)
+                oldIndicator = _indicators.FirstOrDefault(x => x.ID == indicator.ID);
 
             if (oldIndicator == null)
                 return;
@@ -155,11 +153,11 @@ namespace GALNOTIA.Chart
 
             // Finding and removing in one lock means that when two callers delete the same ID,
             // only one goes on to de-initialise the indicator and remove its series.
-            lock (M2sLQaZWAX)
+            lock (_indicators)
             {
-                oldIndicator = M2sLQaZWAX.FirstOrDefault(x => x.ID == indicator.ID);
+                oldIndicator = _indicators.FirstOrDefault(x => x.ID == indicator.ID);
                 if (oldIndicator != null)
-                    M2sLQaZWAX.Remove(oldIndicator);
+                    _indicators.Remove(oldIndicator);
                 else
                     return;
             }
@@ -174,8 +172,8 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddBarToIndicators()
         {
-            lock (M2sLQaZWAX)
-                foreach (IIndicator indicator in M2sLQaZWAX)
+            lock (_indicators)
+                foreach (IIndicator indicator in _indicators)
                 {
                     // Each indicator gets an empty slot first, so its value count keeps pace with
                     // Bars, which already holds the new bar that is read as the last element.
@@ -212,8 +210,8 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RecalculateIndicators()
         {
-            lock (M2sLQaZWAX)
-                foreach (IIndicator indicator in M2sLQaZWAX)
+            lock (_indicators)
+                foreach (IIndicator indicator in _indicators)
                 {
                     StartIndicator(indicator);
                     UpdateIndicatorSeries(indicator);
@@ -257,7 +255,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                ChartX.SoLLewVR64.Log(LogLevel.Error, ex, Localization.t601 + e.Name);
+                ChartX.Logger.Log(LogLevel.Error, ex, Localization.t601 + e.Name);
             }
         }
 
@@ -283,34 +281,34 @@ namespace GALNOTIA.Chart
             if (e.ChartPanel.Index == 0)
                 e.CancelClose = true;
 
-            lock (M2sLQaZWAX)
-                list = M2sLQaZWAX.Where(x => x.ChartPanel == e.ChartPanel.Index).ToList();
+            lock (_indicators)
+                list = _indicators.Where(x => x.ChartPanel == e.ChartPanel.Index).ToList();
             list.ForEach(DeleteIndicator);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReloadCustomIndicators()
         {
-            List<IIndicator> allDefIndicators = imZLx6WmGS.CodeManager.DefaultIndicators.ToList();
-            IEnumerable<IManageableObject> allCustomIndicators = imZLx6WmGS.CodeManager.CustomIndicators;
+            List<IIndicator> allDefIndicators = _iCore.CodeManager.DefaultIndicators.ToList();
+            IEnumerable<IManageableObject> allCustomIndicators = _iCore.CodeManager.CustomIndicators;
             IEqualityComparer<IManageableObject> comparer = ManageableObjectNameComparer.Instance;
             List<IIndicator> indicatorsToDelete;
             List<IIndicator> indicatorsToUpdate;
 
-            lock (M2sLQaZWAX)
+            lock (_indicators)
             {
                 // A type still counts as applied when a loaded default or custom indicator
                 // compares equal to an instance on the chart. Custom-code instances with no match
                 // are deleted; the rest are recreated from the rebuilt type.
-                IEnumerable<IManageableObject> appliedDefIndicators = allDefIndicators.Intersect(M2sLQaZWAX, comparer);
-                var customAppliedIndTypes = allCustomIndicators.Intersect(M2sLQaZWAX, comparer).ToList();
+                IEnumerable<IManageableObject> appliedDefIndicators = allDefIndicators.Intersect(_indicators, comparer);
+                var customAppliedIndTypes = allCustomIndicators.Intersect(_indicators, comparer).ToList();
                 var allAppliedTypes = appliedDefIndicators.Union(customAppliedIndTypes, comparer);
                 // Instances of ExpertAdvisor.Core.Indicators are left out of both lists, so a code
                 // reload never deletes or recreates them.
-                indicatorsToDelete = M2sLQaZWAX.Where(
+                indicatorsToDelete = _indicators.Where(
                     x => !(x is ExpertAdvisor.Core.Indicators) &&
                         ((IManageableObject)x).IsCustomCode && !allAppliedTypes.Contains((IManageableObject)x, comparer)).ToList();
-                indicatorsToUpdate = M2sLQaZWAX.Where(
+                indicatorsToUpdate = _indicators.Where(
                     x => !(x is ExpertAdvisor.Core.Indicators) &&
                         ((IManageableObject)x).IsCustomCode && allAppliedTypes.Contains((IManageableObject)x, comparer)).ToList();
             }
@@ -329,7 +327,7 @@ namespace GALNOTIA.Chart
                     {
                         foreach (var i in indicatorsToDelete)
                         {
-                            ChartX.SoLLewVR64.Warn(string.Format(Localization.t254, i.Name));
+                            ChartX.Logger.Warn(string.Format(Localization.t254, i.Name));
                             DeleteIndicator(i);
                         }
 
@@ -338,7 +336,7 @@ namespace GALNOTIA.Chart
                             DeleteIndicator(oldIndicator);
                             // Single throws if no custom indicator has this name or if more than
                             // one does. The old instance has already been deleted by then.
-                            Type indicatorType = imZLx6WmGS.CodeManager.CustomIndicators.Single(x => x.Name == oldIndicator.Name).GetType();
+                            Type indicatorType = _iCore.CodeManager.CustomIndicators.Single(x => x.Name == oldIndicator.Name).GetType();
 
                             IIndicator indicator;
                             try
@@ -347,7 +345,7 @@ namespace GALNOTIA.Chart
                             }
                             catch (Exception ex)
                             {
-                                ChartX.SoLLewVR64.Log(LogLevel.Error, ex, string.Format(Localization.t436, indicatorType.Name, ex.Message));
+                                ChartX.Logger.Log(LogLevel.Error, ex, string.Format(Localization.t436, indicatorType.Name, ex.Message));
                                 continue;
                             }
 
@@ -360,7 +358,7 @@ namespace GALNOTIA.Chart
                             }
                             catch (Exception ex)
                             {
-                                ChartX.SoLLewVR64.Warn(string.Format(Localization.t322, indicatorType.Name, ex.Message));
+                                ChartX.Logger.Warn(string.Format(Localization.t322, indicatorType.Name, ex.Message));
                                 continue;
                             }
 
@@ -372,14 +370,14 @@ namespace GALNOTIA.Chart
 
             foreach (var indicator in indicatorsToDelete)
             {
-                ChartX.SoLLewVR64.Warn(string.Format(Localization.t254, indicator.Name));
+                ChartX.Logger.Warn(string.Format(Localization.t254, indicator.Name));
                 DeleteIndicator(indicator);
             }
 
             foreach (IIndicator oldIndicator in indicatorsToUpdate)
             {
                 DeleteIndicator(oldIndicator);
-                Type indicatorType = imZLx6WmGS.CodeManager.CustomIndicators.Single(x => x.Name == oldIndicator.Name).GetType();
+                Type indicatorType = _iCore.CodeManager.CustomIndicators.Single(x => x.Name == oldIndicator.Name).GetType();
 
                 IIndicator indicator;
                 try
@@ -388,7 +386,7 @@ namespace GALNOTIA.Chart
                 }
                 catch (Exception ex)
                 {
-                    ChartX.SoLLewVR64.Log(LogLevel.Error, ex, string.Format(Localization.t436, indicatorType.Name, ex.Message));
+                    ChartX.Logger.Log(LogLevel.Error, ex, string.Format(Localization.t436, indicatorType.Name, ex.Message));
                     continue;
                 }
 
@@ -398,7 +396,7 @@ namespace GALNOTIA.Chart
                 }
                 catch (Exception ex)
                 {
-                    ChartX.SoLLewVR64.Warn(string.Format(Localization.t322, indicatorType.Name, ex.Message));
+                    ChartX.Logger.Warn(string.Format(Localization.t322, indicatorType.Name, ex.Message));
                     continue;
                 }
 
@@ -415,7 +413,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                ChartX.SoLLewVR64.Log(LogLevel.Error, ex, Localization.t618 + e.Name);
+                ChartX.Logger.Log(LogLevel.Error, ex, Localization.t618 + e.Name);
                 return false;
             }
             return true;
@@ -430,7 +428,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                ChartX.SoLLewVR64.Log(LogLevel.Error, ex, Localization.t619 + e.Name);
+                ChartX.Logger.Log(LogLevel.Error, ex, Localization.t619 + e.Name);
             }
         }
 
@@ -443,7 +441,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception ex)
             {
-                ChartX.SoLLewVR64.Log(LogLevel.Error, ex, Localization.t618 + e.Name);
+                ChartX.Logger.Log(LogLevel.Error, ex, Localization.t618 + e.Name);
             }
         }
 
@@ -457,7 +455,7 @@ namespace GALNOTIA.Chart
             if (script == null)
                 throw new ArgumentNullException(Localization.t382);
 
-            script.SetCore(imZLx6WmGS);
+            script.SetCore(_iCore);
             script.SetChart(this);
 
             Thread thread = new Thread(() =>
@@ -472,14 +470,14 @@ namespace GALNOTIA.Chart
                     }
                     catch (Exception ex)
                     {
-                        ChartX.SoLLewVR64.Log(LogLevel.Error, ex, Localization.t383 + script.Name);
+                        ChartX.Logger.Log(LogLevel.Error, ex, Localization.t383 + script.Name);
                     }
                 });
 
             // The pair is recorded before Start, so StopScripts can always find and abort a thread
             // once it is running.
-            lock (w1gLs257RD)
-                w1gLs257RD.Add(new KeyValuePair<IScript, Thread>(script, thread));
+            lock (_runningTask)
+                _runningTask.Add(new KeyValuePair<IScript, Thread>(script, thread));
 
             thread.Start();
         }
@@ -490,10 +488,10 @@ namespace GALNOTIA.Chart
             List<KeyValuePair<IScript, Thread>> scripts;
             // The list is copied and cleared under the lock, and the threads are aborted outside
             // it, so an abort never waits on that lock.
-            lock (w1gLs257RD)
+            lock (_runningTask)
             {
-                scripts = w1gLs257RD.ToList();
-                w1gLs257RD.Clear();
+                scripts = _runningTask.ToList();
+                _runningTask.Clear();
             }
 
             foreach (KeyValuePair<IScript, Thread> pair in scripts)
@@ -503,19 +501,19 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ChartX(ICore core)
         {
-            ya4Lf4WPPD = (LineStudy.StudyTypeEnum) 10000;
-            r6mLJRE07Z = true;
-            imZLx6WmGS = core;
+            _toolMode = (LineStudy.StudyTypeEnum) 10000;
+            _isDisposed = false;
+            _iCore = core;
 
             LicenseKey = Localization.t44;
 
-            H32YpTihIy();
+            DefaultTemplate();
             InitBars();
-            kg7Y6VBbsx();
+            InitLoadTasks();
 
             if (core != null)
             {
-                core.CodeManager.CodeUpdated += new Action(C7vYIchJ1h);
+                core.CodeManager.CodeUpdated += new Action(UiOnCodeUpdated);
                 // The adjustment is 0 when the culture name starts with t100, otherwise 3. With no
                 // core, it is 0.
                 ChineseFontAdjustment = core.CurrentCluture.Name.StartsWith(Localization.t100) ? 0 : 3;
@@ -523,17 +521,17 @@ namespace GALNOTIA.Chart
             else
                 ChineseFontAdjustment = 0;
 
-            r6mLJRE07Z = true;
+            _isDisposed = false;
             ChartPanelBeforeClose += new EventHandler<ChartPanelBeforeCloseEventArgs>(OnChartPanelBeforeClose);
-            UserDrawingComplete += new EventHandler<UserDrawingCompleteEventArgs>(qG0Y1V4YFS);
-            LineStudyDoubleClick += new EventHandler<LineStudyMouseEventArgs>(oPHYUCleIW);
-            MegL8XNTiV = new Thread(UdcLYG1feY) { Name = Localization.t608 };
-            MegL8XNTiV.Start();
+            UserDrawingComplete += new EventHandler<UserDrawingCompleteEventArgs>(ChartPropertiesChangingCallback);
+            LineStudyDoubleClick += new EventHandler<LineStudyMouseEventArgs>(ChartSelectingCallback);
+            _threadDataIn = new Thread(RunChartLayoutTask) { Name = Localization.t608 };
+            _threadDataIn.Start();
             // These read-only collections wrap the live lists instead of copying them, so later
             // adds and removes show through them.
-            Indicators = new ReadOnlyCollection<IIndicator>(M2sLQaZWAX);
-            ChartObjects = new ReadOnlyCollection<ChartObject>(yqvLX5UDJx);
-            ExpertAdvisors = new ReadOnlyCollection<IExpertAdvisor>(n2ALcrdseM);
+            Indicators = new ReadOnlyCollection<IIndicator>(_indicators);
+            ChartObjects = new ReadOnlyCollection<ChartObject>(_chartObjects);
+            ExpertAdvisors = new ReadOnlyCollection<IExpertAdvisor>(_expertAdvisors);
         }
 
         public List<Bar> Bars

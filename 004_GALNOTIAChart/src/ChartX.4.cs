@@ -37,17 +37,17 @@ namespace GALNOTIA.Chart
             // Each collection is copied under its lock and then walked without the lock. The
             // delete calls may change the same collection, which would break a live enumeration.
             List<IIndicator> indicators;
-            lock (M2sLQaZWAX)
-                indicators = M2sLQaZWAX.ToList();
+            lock (_indicators)
+                indicators = _indicators.ToList();
             foreach (var i in indicators)
                 DeleteIndicator(i);
             List<ChartObject> objects;
-            lock (yqvLX5UDJx)
-                objects = yqvLX5UDJx.ToList();
+            lock (_chartObjects)
+                objects = _chartObjects.ToList();
             foreach (var o in objects)
                 RemoveChartObject(o.Name);
-            lock (nGELT1hUOl)
-                objects = nGELT1hUOl.ToList();
+            lock (_chartDataObjects)
+                objects = _chartDataObjects.ToList();
             foreach (var o in objects)
                 RemoveChartUserDataObject(o.Name);
 
@@ -106,20 +106,20 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Dispose(bool disposing)
         {
-            r6mLJRE07Z = false;
+            _isDisposed = true;
             if (disposing)
             {
                 // Waits at most one second for the worker thread to end, so disposal cannot hang
                 // on it. An unstarted thread cannot be joined.
-                if (MegL8XNTiV != null && MegL8XNTiV.ThreadState != ThreadState.Unstarted)
+                if (_threadDataIn != null && _threadDataIn.ThreadState != ThreadState.Unstarted)
                 {
-                    MegL8XNTiV.Join(1000);
+                    _threadDataIn.Join(1000);
                 }
-                if (imZLx6WmGS != null && imZLx6WmGS.CodeManager != null)
+                if (_iCore != null && _iCore.CodeManager != null)
                 {
                     // Unsubscribes so the code manager no longer keeps this chart alive or calls
                     // into it after disposal.
-                    imZLx6WmGS.CodeManager.CodeUpdated -= UiOnCodeUpdated;
+                    _iCore.CodeManager.CodeUpdated -= UiOnCodeUpdated;
                 }
                 ClearSelectedChartObject();
                 StopTimer();
@@ -210,12 +210,12 @@ namespace GALNOTIA.Chart
         public StockChartX.LineStudies.LineStudy.StudyTypeEnum SelectedLineStudyType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ya4Lf4WPPD; }
+            get { return _toolMode; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (ya4Lf4WPPD == value) return;
-                ya4Lf4WPPD = value;
+                if (_toolMode == value) return;
+                _toolMode = value;
                 OnPropertyChanged(L.t(2176));
             }
         }
@@ -333,7 +333,7 @@ namespace GALNOTIA.Chart
         public RunTimeErrors DrawTrendLine(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartTrendLine(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         /// <summary>
         /// Draws a single character from the arrow font as a text object. The arrow code must be
@@ -342,7 +342,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawArrow(string name, int window, datetime time1, double price1, int arrow)
         {
-            var res = CheckWindowNumber(name, window);
+            var res = TryPrepareChartObjectBeforeCreate(name, window);
             if (res.HasValue) return res.Value;
 
             // The cast to object makes this a reference null check rather than any equality
@@ -353,16 +353,16 @@ namespace GALNOTIA.Chart
             {
                 ChartText text = new ChartText(name, window, time1.DateTime, price1, new string((char)arrow, 1))
                 {
-                    TextFont = YpSLa9WqRf
+                    TextFont = DefaultFont
                 };
                 AddChartObject(text);
-                RedrawDrawings();
+                UpdateX();
             }
             catch (Exception e)
             {
                 // Any failure while creating or adding the object is logged and reported to the
                 // script as an error code instead of being thrown.
-                SoLLewVR64.Log(LogLevel.Error, e, "Error in DrawArrow");
+                Logger.Log(LogLevel.Error, e, "Error in DrawArrow");
                 return RunTimeErrors.ERR_UNKNOWN_SYMBOL;
             }
             return RunTimeErrors.NO_ERROR;
@@ -372,55 +372,55 @@ namespace GALNOTIA.Chart
         public RunTimeErrors DrawChannel(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartChannel(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawRectangle(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartRectangle(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawCycles(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartCycles(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFiboArc(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartFiboArc(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFibChannel(string name, int window, datetime time1, double price1, datetime time2, double price2, datetime time3, double price3)
         {
             var co = new ChartFiboChannel(name, window, time1.DateTime, price1, time2.DateTime, price2, time3.DateTime, price3);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFibExpansion(string name, int window, datetime time1, double price1, datetime time2, double price2, datetime time3, double price3)
         {
             var co = new ChartFiboExpansion(name, window, time1.DateTime, price1, time2.DateTime, price2, time3.DateTime, price3);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFibFan(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartFiboFan(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFibTimes(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartFiboTime(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawFibRetracement(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartFiboRetracement(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         /// <summary>
         /// The Gann tools take price2 as a parameter but do not use it. Only the first anchor price
@@ -430,79 +430,79 @@ namespace GALNOTIA.Chart
         public RunTimeErrors DrawGannFan(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartGannFan(name, window, time1.DateTime, price1, time2.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawGannGrid(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartGannGrid(name, window, time1.DateTime, price1, time2.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawGannLine(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartGannLine(name, window, time1.DateTime, price1, time2.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawEllipse(string name, int window, datetime time1, double price1, datetime time2, double price2)
         {
             var co = new ChartEllipse(name, window, time1.DateTime, price1, time2.DateTime, price2);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawHLine(string name, int window, double price1)
         {
             var co = new ChartHLine(name, window, price1);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawLabel(string name, int window, datetime time1, double price1, string text)
         {
             var co = new ChartLabel(name, window, time1.DateTime, price1, text);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawPitchfork(string name, int window, datetime time1, double price1, datetime time2, double price2, datetime time3, double price3)
         {
             var co = new ChartPitchfork(name, window, time1.DateTime, price1, time2.DateTime, price2, time3.DateTime, price3);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawRegression(string name, int window, datetime time1, datetime time2)
         {
             var co = new ChartRegression(name, window, time1.DateTime, time2.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawStdDeviationChannel(string name, int window, datetime time1, datetime time2)
         {
             var co = new ChartStdDevChannel(name, window, time1.DateTime, time2.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawText(string name, int window, datetime time1, double price1, string text)
         {
             var co = new ChartText(name, window, time1.DateTime, price1, text);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawTrendByAngle(string name, int window, datetime time1, double price1, double angle)
         {
             var co = new ChartTrendLineByAngle(name, window, time1.DateTime, price1, angle);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawTriangle(string name, int window, datetime time1, double price1, datetime time2, double price2, datetime time3, double price3)
         {
             var co = new ChartTriangle(name, window, time1.DateTime, price1, time2.DateTime, price2, time3.DateTime, price3);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DrawVLine(string name, int window, datetime time1)
         {
             var co = new ChartVLine(name, window, time1.DateTime);
-            return DrawChartObject(name, window, co);
+            return TryAddChartObject(name, window, co);
         }
         /// <summary>
         /// Removes both the user-data object and the graphics object with this name. This runs
@@ -511,7 +511,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors DeleteObject(string name)
         {
-            var res = CheckObjectName(name);
+            var res = TryValidateExistingName(name);
             if (res.HasValue) return res.Value;
 
             try
@@ -524,7 +524,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception e)
             {
-                SoLLewVR64.Log(LogLevel.Error, e, "Use StockChartX");
+                Logger.Log(LogLevel.Error, e, "Use StockChartX");
                 return RunTimeErrors.ERR_UNKNOWN_SYMBOL;
             }
             return RunTimeErrors.NO_ERROR;
@@ -536,9 +536,9 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public String ObjectDescription(string name)
         {
-            var res = CheckObjectName(name);
+            var res = TryValidateExistingName(name);
             if (res.HasValue) return string.Empty;
-            var co = GetChartObject(name);
+            var co = GetChartObjectFromKey(name);
 
             if (co == null)
             {
@@ -555,7 +555,7 @@ namespace GALNOTIA.Chart
         public RunTimeErrors ObjectSetText(string name, string text, int fontSize, string fontName, color fontColor)
         {
             ChartObject co;
-            var res = GetChartObject(name, out co);
+            var res = TryGetChartObject(name, out co);
             if (res.HasValue) return res.Value;
             if (co is ChartTextObject)
             {
@@ -574,7 +574,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Int32 ObjectFind(string name)
         {
-            var co = GetChartObject(name);
+            var co = GetChartObjectFromKey(name);
             if (co != null)
             {
                 return co.ChartPanelNumber;
@@ -588,15 +588,15 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ChartResult<string> ObjectGetFiboDescription(string name, int index)
         {
-            return GetValue<string, ChartFiboObject>(name, o => new ChartResult<string>(o.LevelDescription[index]));
+            return InternalObjectPropertyGetT<string, ChartFiboObject>(name, o => new ChartResult<string> { Value = o.FiboNumbers[index].Description });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RunTimeErrors ObjectSetFiboDescription(string name, int index, string text)
         {
             // Returning null from the setter means no error, and the helper then reports success.
-            return Set<ChartFiboObject>(name, o =>
+            return InternalObjectPropertySetT<ChartFiboObject>(name, o =>
             {
-                o.LevelDescription[index] = text;
+                o.FiboNumbers[index].Description = text;
                 return null;
             });
         }

@@ -17,10 +17,7 @@ using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.StockChartX;
 using NLog;
-using Annotation = GALNOTIA.StockChartX.Annotation;
 using ObjType = GALNOTIA.UserCode.ObjType;
-using Os = GALNOTIA.UserCode.Os;
-using TrendLine = GALNOTIA.StockChartX.TrendLine;
 
 #pragma warning disable 1591
 
@@ -38,7 +35,7 @@ namespace GALNOTIA.Chart
         {
             return InternalObjectPropertyGetT<int, ChartRay>(name, ray =>
             {
-                return new ChartResult<int> {Value = 10};
+                return GetBarIndex(name, value);
             });
         }
 
@@ -47,7 +44,7 @@ namespace GALNOTIA.Chart
         {
             return InternalObjectPropertyGetT<double, ChartRay>(name, ray =>
             {
-                return new ChartResult<double> {Value = 777.77};
+                return GetRayPriceAtBar(name, shift);
             });
         }
 
@@ -79,8 +76,8 @@ namespace GALNOTIA.Chart
             List<ChartObject> chartObjects;
             // The list is copied under the lock so indexing happens on a snapshot; objects added
             // or removed afterwards do not affect this call.
-            lock (yqvLX5UDJx)
-                chartObjects = yqvLX5UDJx.ToList();
+            lock (_chartObjects)
+                chartObjects = _chartObjects.ToList();
 
             // Only the upper bound is checked here; an index at or past Count returns
             // OBJECT_DOES_NOT_EXIST.
@@ -109,13 +106,13 @@ namespace GALNOTIA.Chart
             List<ChartObject> chartObjects;
             // Matches are collected under the lock but removed after it is released, so the source
             // collection is not changed while it is being enumerated.
-            lock (yqvLX5UDJx)
-                chartObjects = yqvLX5UDJx
+            lock (_chartObjects)
+                chartObjects = _chartObjects
                     .Where(objectInfo => objectInfo.ChartPanelNumber == panel)
                     .Where(objectInfo => objectInfo.Type == type)
                     .ToList();
 
-            chartObjects.ForEach(RemoveChartObject);
+            chartObjects.ForEach(o => RemoveChartObject(o.Name));
             // The count is of objects matched by panel and type, taken before removal.
             result.Value = chartObjects.Count;
             return result;
@@ -146,8 +143,8 @@ namespace GALNOTIA.Chart
             // -1 counts every object regardless of type, without validating it as an ObjType.
             if (objectType == -1)
             {
-                lock (yqvLX5UDJx)
-                    result.Value = yqvLX5UDJx.Count;
+                lock (_chartObjects)
+                    result.Value = _chartObjects.Count;
                 return result;
             }
 
@@ -159,8 +156,8 @@ namespace GALNOTIA.Chart
                 return result;
             }
 
-            lock (yqvLX5UDJx)
-                result.Value = yqvLX5UDJx.Count(objectInfo => objectInfo.Type == type);
+            lock (_chartObjects)
+                result.Value = _chartObjects.Count(objectInfo => objectInfo.Type == type);
 
             return result;
         }
@@ -168,7 +165,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int FindWindowByName(string name)
         {
-            var chartObject = FindChartObject(name);
+            var chartObject = GetChartObjectFromKey(name);
             if (chartObject == null)
                 return -1;
 
@@ -233,7 +230,7 @@ namespace GALNOTIA.Chart
         {
             // The file name is joined to the screenshot directory, so a rooted name given by the
             // script replaces that directory.
-            var file = Path.Combine(imZLx6WmGS.FolderManager.ScreenshotDirectory, filename);
+            var file = Path.Combine(_iCore.FolderManager.ScreenshotDirectory, filename);
             try
             {
                 // The screenshot is taken and written on the dispatcher thread; any failure is
@@ -246,7 +243,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception e)
             {
-                SoLLewVR64.Log(LogLevel.Error, e, "SaveScreenToFile", new object[] {});
+                Logger.Log(LogLevel.Error, e, "SaveScreenToFile", new object[] {});
                 return false;
             }
             return true;
@@ -510,7 +507,7 @@ namespace GALNOTIA.Chart
             }
             catch (Exception e)
             {
-                SoLLewVR64.Log(LogLevel.Error, e, "Ошибка при попытке добавить график", new object[] {});
+                Logger.Log(LogLevel.Error, e, "Ошибка при попытке добавить график", new object[] {});
                 return RunTimeErrors.CHART_ERROR;
             }
 
@@ -526,7 +523,7 @@ namespace GALNOTIA.Chart
             if (string.IsNullOrEmpty(name))
                 return RunTimeErrors.WRONG_STRING_PARAMETER;
 
-            result = FindChartObject(name);
+            result = GetChartObjectFromKey(name);
             if (result == null)
                 return RunTimeErrors.OBJECT_DOES_NOT_EXIST;
             return null;
@@ -538,7 +535,7 @@ namespace GALNOTIA.Chart
             if (string.IsNullOrEmpty(name))
                 return RunTimeErrors.WRONG_STRING_PARAMETER;
             // The reverse of TryValidateName: an existing object is success here.
-            if (ChartObjectExists(name))
+            if (IsManageableObject(name))
                 return null;
             return RunTimeErrors.OBJECT_DOES_NOT_EXIST;
         }
@@ -550,7 +547,7 @@ namespace GALNOTIA.Chart
                 return RunTimeErrors.WRONG_STRING_PARAMETER;
             // A name already in use is rejected, so object names stay unique when created through
             // this path.
-            if (ChartObjectExists(name))
+            if (IsManageableObject(name))
                 return RunTimeErrors.OBJECT_ALREADY_EXIST;
             return null;
         }

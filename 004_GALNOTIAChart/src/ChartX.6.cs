@@ -19,7 +19,7 @@ namespace GALNOTIA.Chart
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectBack(string name, bool value)
-            => SetChartObject(name, obj => obj.Back = value);
+            => InternalObjectPropertySet(name, obj => obj.Back = value);
 
         /// <summary>
         /// The generic argument limits the change to one drawing type: here ChartRay. Untyped
@@ -27,59 +27,59 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectRay(string name, bool value)
-            => SetChartObject<ChartDrawings.ChartRay>(name, obj => obj.Ray = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartRay>(name, obj => obj.IsRay = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectEllipse(string name, bool value)
-            => SetChartObject<ChartDrawings.ChartFiboArc>(name, obj => obj.Ellipse = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboArc>(name, obj => obj.IsEllipse = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectScale(string name, double value)
-            => SetChartObject(name, obj => obj.Scale = value);
+            => InternalObjectPropertySet(name, obj => obj.Scale = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectAngle(string name, double value)
-            => SetChartObject<ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectArrowCode(string name, int value)
-            => SetChartObject<ChartDrawings.ChartArrow>(name, obj => obj.SelectedArrowCode = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartArrow>(name, obj => obj.ArrowCode = value);
 
         /// <summary>
-        /// The int is cast to TimeFramesMode unchanged. A C# enum cast accepts values that have no
+        /// The int is cast to ObjectVisibility unchanged. A C# enum cast accepts values that have no
         /// named member, so no range check happens here.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectTimeFrames(string name, int value)
-            => SetChartObject(name, obj => obj.TimeFrames = (ChartDrawings.TimeFramesMode)value);
+            => InternalObjectPropertySet(name, obj => obj.TimeFrameVisibility = (GALNOTIA.UserCode.ObjectVisibility)value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectDeviation(string name, double value)
-            => SetChartObject<ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectFontSize(string name, float value)
-            => SetChartObject<ChartDrawings.ChartTextObject>(name, obj => obj.FontSize = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartTextObject>(name, obj => obj.FontSize = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectCorner(string name, int value)
-            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.Corner = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartLabel>(name, obj => obj.Corner = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectXDistance(string name, int value)
-            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.OffsetX = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartLabel>(name, obj => obj.XDistance = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectYDistance(string name, int value)
-            => SetChartObject<ChartDrawings.ChartLabel>(name, obj => obj.OffsetY = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartLabel>(name, obj => obj.YDistance = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectFiboLevels(string name, int value)
-            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.Levels = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboObject>(name, obj => obj.Levels = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectLevelColor(string name, Interfaces.UserCode.color value)
-            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor = value);
 
         /// <summary>
         /// The style is taken as a WPF DashStyle here, while GetObjectLevelStyle reports it as an
@@ -87,11 +87,11 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectLevelStyle(string name, System.Windows.Media.DashStyle value)
-            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelStyle = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelStyle = value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectLevelWidth(string name, int value)
-            => SetChartObject<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth = value);
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth = value);
 
         /// <summary>
         /// This is the indexed setter for Fibonacci levels; GetObjectFirstLevel is its reader. Both
@@ -99,41 +99,41 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.RunTimeErrors SetObjectFirstLevel(string name, int index, double value)
-            => SetChartObjectWithResult<ChartDrawings.ChartFiboObject>(name, obj =>
+            => InternalObjectPropertySetT<ChartDrawings.ChartFiboObject>(name, obj =>
             {
                 // Index 0 to 9 selects the first to tenth level. Any other index returns
                 // OBJSP_INVALID_INDEX and leaves the object unchanged.
                 switch (index)
                 {
                     case 0:
-                        obj.FirstLevel = value;
+                        obj.FiboNumbers[0].Value = value;
                         break;
                     case 1:
-                        obj.SecondLevel = value;
+                        obj.FiboNumbers[1].Value = value;
                         break;
                     case 2:
-                        obj.ThirdLevel = value;
+                        obj.FiboNumbers[2].Value = value;
                         break;
                     case 3:
-                        obj.FourthLevel = value;
+                        obj.FiboNumbers[3].Value = value;
                         break;
                     case 4:
-                        obj.FifthLevel = value;
+                        obj.FiboNumbers[4].Value = value;
                         break;
                     case 5:
-                        obj.SixthLevel = value;
+                        obj.FiboNumbers[5].Value = value;
                         break;
                     case 6:
-                        obj.SeventhLevel = value;
+                        obj.FiboNumbers[6].Value = value;
                         break;
                     case 7:
-                        obj.EighthLevel = value;
+                        obj.FiboNumbers[7].Value = value;
                         break;
                     case 8:
-                        obj.NinthLevel = value;
+                        obj.FiboNumbers[8].Value = value;
                         break;
                     case 9:
-                        obj.Tenthlevel = value;
+                        obj.FiboNumbers[9].Value = value;
                         break;
                     default:
                         return Interfaces.UserCode.RunTimeErrors.OBJSP_INVALID_INDEX;
@@ -153,31 +153,31 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime1(string name)
-            => GetObjectSideTime(name, 0);
+            => InternalGetObjectTime(name, 0);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectPrice1(string name)
-            => GetObjectSidePrice(name, 0);
+            => InternalGetObjectPrice(name, 0);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime2(string name)
-            => GetObjectSideTime(name, 1);
+            => InternalGetObjectTime(name, 1);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectPrice2(string name)
-            => GetObjectSidePrice(name, 1);
+            => InternalGetObjectPrice(name, 1);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<Interfaces.UserCode.datetime> GetObjectTime3(string name)
-            => GetObjectSideTime(name, 2);
+            => InternalGetObjectTime(name, 2);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectPrice3(string name)
-            => GetObjectSidePrice(name, 2);
+            => InternalGetObjectPrice(name, 2);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<Interfaces.UserCode.color> GetObjectColor(string name)
-            => GetChartObject<Interfaces.UserCode.color>(name, obj => obj.Stroke);
+            => InternalObjectPropertyGet<Interfaces.UserCode.color>(name, obj => obj.Color);
 
         /// <summary>
         /// Returns the pen's DashStyle as an int. The level style getter below casts LevelStyle the
@@ -185,41 +185,41 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectStyle(string name)
-            => GetChartObject<int>(name, obj => obj.PenFormat.DashStyle);
+            => InternalObjectPropertyGet<int>(name, obj => (int)obj.Style);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectWidth(string name)
-            => GetChartObject<double>(name, obj => obj.PenFormat.Width);
+            => InternalObjectPropertyGet<double>(name, obj => obj.Width);
 
         /// <summary>
         /// The boolean is reported to user code as 1 for true and 0 for false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectBack(string name)
-            => GetChartObject<int>(name, obj => obj.Back ? 1 : 0);
+            => InternalObjectPropertyGet<int>(name, obj => obj.Back ? 1 : 0);
 
         /// <summary>
         /// Uses the same 1/0 encoding as GetObjectBack. The object must be a ChartRay.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectRay(string name)
-            => GetChartObject<int, ChartDrawings.ChartRay>(name, obj => obj.Ray ? 1 : 0);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartRay>(name, obj => obj.IsRay ? 1 : 0);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectEllipse(string name)
-            => GetChartObject<int, ChartDrawings.ChartFiboArc>(name, obj => obj.Ellipse ? 1 : 0);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartFiboArc>(name, obj => obj.IsEllipse ? 1 : 0);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectScale(string name)
-            => GetChartObject<double>(name, obj => obj.Scale);
+            => InternalObjectPropertyGet<double>(name, obj => obj.Scale);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectAngle(string name)
-            => GetChartObject<double, ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle);
+            => InternalObjectPropertyGetT<double, ChartDrawings.ChartTrendLineByAngle>(name, obj => obj.Angle);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectArrowCode(string name)
-            => GetChartObject<int, ChartDrawings.ChartArrow>(name, obj => obj.SelectedArrowCode);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartArrow>(name, obj => obj.ArrowCode);
 
         /// <summary>
         /// This is the reverse of SetObjectTimeFrames: the enum's underlying int is returned
@@ -227,75 +227,75 @@ namespace GALNOTIA.Chart
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectTimeFrames(string name)
-            => GetChartObject<int>(name, obj => (int)obj.TimeFrames);
+            => InternalObjectPropertyGet<int>(name, obj => (int)obj.TimeFrameVisibility);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectDeviation(string name)
-            => GetChartObject<double, ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation);
+            => InternalObjectPropertyGetT<double, ChartDrawings.ChartStdDevChannel>(name, obj => obj.Deviation);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<float> GetObjectFontSize(string name)
-            => GetChartObject<float, ChartDrawings.ChartTextObject>(name, obj => obj.FontSize);
+            => InternalObjectPropertyGetT<float, ChartDrawings.ChartTextObject>(name, obj => obj.FontSize);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectCorner(string name)
-            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.Corner);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartLabel>(name, obj => obj.Corner);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectXDistance(string name)
-            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.OffsetX);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartLabel>(name, obj => obj.XDistance);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectYDistance(string name)
-            => GetChartObject<int, ChartDrawings.ChartLabel>(name, obj => obj.OffsetY);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartLabel>(name, obj => obj.YDistance);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectFiboLevels(string name)
-            => GetChartObject<int, ChartDrawings.ChartFiboObject>(name, obj => obj.Levels);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartFiboObject>(name, obj => obj.Levels);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<Interfaces.UserCode.color> GetObjectLevelColor(string name)
-            => GetChartObject<Interfaces.UserCode.color, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor);
+            => InternalObjectPropertyGetT<Interfaces.UserCode.color, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelColor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectLevelStyle(string name)
-            => GetChartObject<int, ChartDrawings.ChartFiboObject>(name, obj => (int)obj.LevelStyle);
+            => InternalObjectPropertyGetT<int, ChartDrawings.ChartFiboObject>(name, obj => GALNOTIA.UserCode.CustomMethod.CodeBase.DashStyleToInt(obj.LevelStyle));
 
         /// <summary>
         /// LevelWidth is set from an int but read back as a double.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectLevelWidth(string name)
-            => GetChartObject<double, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth);
+            => InternalObjectPropertyGetT<double, ChartDrawings.ChartFiboObject>(name, obj => obj.LevelWidth);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<double> GetObjectFirstLevel(string name, int index)
-            => GetChartObjectResult<double, ChartDrawings.ChartFiboObject>(name, obj =>
+            => InternalObjectPropertyGetT<double, ChartDrawings.ChartFiboObject>(name, obj =>
             {
                 // Index 0 to 9 reads the first to tenth level. Any other index yields 0, not an
                 // error.
                 switch (index)
                 {
                     case 0:
-                        return obj.FirstLevel;
+                        return obj.FiboNumbers[0].Value;
                     case 1:
-                        return obj.SecondLevel;
+                        return obj.FiboNumbers[1].Value;
                     case 2:
-                        return obj.ThirdLevel;
+                        return obj.FiboNumbers[2].Value;
                     case 3:
-                        return obj.FourthLevel;
+                        return obj.FiboNumbers[3].Value;
                     case 4:
-                        return obj.FifthLevel;
+                        return obj.FiboNumbers[4].Value;
                     case 5:
-                        return obj.SixthLevel;
+                        return obj.FiboNumbers[5].Value;
                     case 6:
-                        return obj.SeventhLevel;
+                        return obj.FiboNumbers[6].Value;
                     case 7:
-                        return obj.EighthLevel;
+                        return obj.FiboNumbers[7].Value;
                     case 8:
-                        return obj.NinthLevel;
+                        return obj.FiboNumbers[8].Value;
                     case 9:
-                        return obj.Tenthlevel;
+                        return obj.FiboNumbers[9].Value;
                     default:
                         return 0;
                 }
@@ -346,6 +346,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RiseChartLoaded()
         {
+            _initState = InitState.Initialized;
             // Subscribers that attach after both marks are set miss the event and must check
             // IsChartLoaded instead.
             ChartLoaded?.Invoke(this, EventArgs.Empty);
@@ -354,13 +355,13 @@ namespace GALNOTIA.Chart
         #region T
 
         /// <summary>
-        /// Runs until r6mLJRE07Z is cleared. It polls every 50 ms, so any number of layout requests
+        /// Runs until the chart is disposed. It polls every 50 ms, so any number of layout requests
         /// raised within one interval collapse into a single LayoutChart call.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RunChartLayoutTask()
         {
-            while (r6mLJRE07Z)
+            while (!_isDisposed)
             {
                 Thread.Sleep(50);
                 if (!opVLD6FmQn) continue;
@@ -384,9 +385,9 @@ namespace GALNOTIA.Chart
             // At most one ChartLayout task is started at a time. A new one starts only when none
             // exists yet or the last one ran to completion; otherwise this pass does only
             // base.Update.
-            if (nFOLd6mJrP == null || nFOLd6mJrP.Status == TaskStatus.RanToCompletion)
+            if (_taskSynchronizeData == null || _taskSynchronizeData.Status == TaskStatus.RanToCompletion)
             {
-                nFOLd6mJrP = Task.Factory.StartNew(ChartLayout);
+                _taskSynchronizeData = Task.Factory.StartNew(ChartLayout);
             }
         }
 

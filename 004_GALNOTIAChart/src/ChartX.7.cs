@@ -1,8 +1,5 @@
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.StockChartX;
-using GALNOTIA.StockChartX.Axis;
-using GALNOTIA.StockChartX.ChartPanels;
-using GALNOTIA.StockChartX.EventArgs;
 using GALNOTIA.StockChartX.Indicators;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.UserCode;
@@ -12,7 +9,6 @@ using System;
 using System.Windows.Media;
 using ChartDrawings = GALNOTIA.Chart.ChartDrawings;
 using zaldeMex.Languages;
-using Axis = GALNOTIA.StockChartX.Axis;
 using System.Runtime.CompilerServices;
 
 namespace GALNOTIA.Chart

@@ -5,16 +5,12 @@ using System.Windows.Media;
 using ChartFiboObject = GALNOTIA.Chart.ChartDrawings.ChartFiboObject;
 using ChartFiboArc = GALNOTIA.Chart.ChartDrawings.ChartFiboArc;
 using ChartRectangle = GALNOTIA.Chart.ChartDrawings.ChartRectangle;
-using ChartSquare = GALNOTIA.Chart.ChartDrawings.ChartSquare;
 using ChartChannel = GALNOTIA.Chart.ChartDrawings.ChartChannel;
 using ChartEllipse = GALNOTIA.Chart.ChartDrawings.ChartEllipse;
-using ChartML = GALNOTIA.Chart.ChartDrawings.ChartML;
 using ChartPitchfork = GALNOTIA.Chart.ChartDrawings.ChartPitchfork;
 using ChartStdDevChannel = GALNOTIA.Chart.ChartDrawings.ChartStdDevChannel;
-using ChartCycleLine = GALNOTIA.Chart.ChartDrawings.ChartCycleLine;
 using ChartTextObject = GALNOTIA.Chart.ChartDrawings.ChartTextObject;
 using ChartLabel = GALNOTIA.Chart.ChartDrawings.ChartLabel;
-using ChartLine = GALNOTIA.Chart.ChartDrawings.ChartLine;
 using ChartRay = GALNOTIA.Chart.ChartDrawings.ChartRay;
 using ChartTrendLine = GALNOTIA.Chart.ChartDrawings.ChartTrendLine;
 using ChartTrendLineByAngle = GALNOTIA.Chart.ChartDrawings.ChartTrendLineByAngle;
@@ -68,7 +64,7 @@ namespace GALNOTIA.Chart
             return Dispatcher.Invoke(delegate
             {
                 var result = new ChartResult<string>();
-                var o = GetChartObjectByName(name) as ChartFiboObject;
+                var o = GetChartObjectFromKey(name) as ChartFiboObject;
                 // Only the upper bound is checked: a negative index or a name that is not a
                 // Fibonacci object fails with an exception rather than an error code.
                 if (index >= o.FiboNumbers.Count)
@@ -86,7 +82,7 @@ namespace GALNOTIA.Chart
         {
             return Dispatcher.Invoke<RunTimeErrors?>(delegate
             {
-                var o = GetChartObjectByName(name) as ChartFiboObject;
+                var o = GetChartObjectFromKey(name) as ChartFiboObject;
                 // Same bound rule as the getter: index must be below FiboNumbers.Count, and null
                 // means success.
                 if (index >= o.FiboNumbers.Count)
@@ -105,7 +101,7 @@ namespace GALNOTIA.Chart
                                              // matching the shift numbering scripts use.
                                              var bars = Bars.ToList();
                                              bars.Reverse();
-                                             var o = GetChartObjectByName(name) as ChartRay;
+                                             var o = GetChartObjectFromKey(name) as ChartRay;
                                              var time1 = o.Points[0].Time.Ticks;
                                              var price1 = o.Points[0].Price;
                                              var time2 = o.Points[1].Time.Ticks;
@@ -162,7 +158,7 @@ namespace GALNOTIA.Chart
                                              // check is skipped for it.
                                              if (!o.IsRay)
                                              {
-                                                 var t = GetFirstAndLastVisibleBar(o.Points[0], o.Points[1], bars);
+                                                 var t = GetBarIndexRange(o.Points[0], o.Points[1], bars);
                                                  var firstBar = t.Item1.Value;
                                                  var lastBar = t.Item2.Value;
                                                  if (r < firstBar || r > lastBar)
@@ -190,7 +186,7 @@ namespace GALNOTIA.Chart
                         {
                             var bars = Bars.ToList();
                             bars.Reverse();
-                            var o = GetChartObjectByName(name) as ChartRay;
+                            var o = GetChartObjectFromKey(name) as ChartRay;
                             var time1 = o.Points[0].Time.Ticks;
                             var price1 = o.Points[0].Price;
                             var time2 = o.Points[1].Time.Ticks;
@@ -199,7 +195,7 @@ namespace GALNOTIA.Chart
                             // line.
                             if (!o.IsRay)
                             {
-                                var t = GetFirstAndLastVisibleBar(o.Points[0], o.Points[1], bars);
+                                var t = GetBarIndexRange(o.Points[0], o.Points[1], bars);
                                 var firstBar = t.Item1.Value;
                                 var lastBar = t.Item2.Value;
                                 if (shift < firstBar || shift > lastBar)
@@ -234,7 +230,7 @@ namespace GALNOTIA.Chart
                             {
                                 // Matches by panel and type only, not by name; the first such
                                 // object is copied under a temporary name.
-                                var o = ChartObjectCollection.FirstOrDefault(p => p.ChartPanelNumber == panel && p.Type == type);
+                                var o = ChartObjects.FirstOrDefault(p => p.ChartPanelNumber == panel && p.Type == type);
                                 if (o == null) return;
                                 CopyObject(o.Name, "tmp_" + name);
                                 // Removal happens before the next search, so that search no longer
@@ -242,7 +238,7 @@ namespace GALNOTIA.Chart
                                 RemoveObject(name);
                                 // Looks for any object of the type on any panel; its removal after
                                 // the copy leaves only the restored name.
-                                var o1 = ChartObjectCollection.FirstOrDefault(p => p.Type == type);
+                                var o1 = ChartObjects.FirstOrDefault(p => p.Type == type);
                                 if (o1 == null) return;
                                 CopyObject("tmp_" + name, name);
                                 RemoveObject(o1.Name);
@@ -250,21 +246,11 @@ namespace GALNOTIA.Chart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ObjType? GetObjectType(string name)
-        {
-            return Dispatcher.Invoke(delegate
-            {
-                var o = GetChartObjectByName(name);
-                return o == null ? (ObjType?)null : o.Type;
-            });
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetObjectTypeString(string name)
         {
             return Dispatcher.Invoke(delegate
             {
-                var o = GetChartObjectByName(name);
+                var o = GetChartObjectFromKey(name);
                 return o == null ? "" : Enum.GetName(typeof(ObjType), o.Type);
             });
         }
@@ -296,7 +282,7 @@ namespace GALNOTIA.Chart
                            // array runs from the start toward lower data indexes.
                            var bars = new IBar[SelectedBarCount];
                            for (var m = 0; m < SelectedBarCount && m < bars.Length; m++)
-                               bars[m] = DataSource[i - m];
+                               bars[m] = Bars[i - m];
                            return bars;
                        });
         }
@@ -313,7 +299,7 @@ namespace GALNOTIA.Chart
             Dispatcher.Invoke((() =>
                     {
                         // A missing name or an object of another type skips the action silently.
-                        T co = GetChartObjectByName(name) as T;
+                        T co = GetChartObjectFromKey(name) as T;
                         if (co == null) return;
                         action(co);
                     }));
@@ -325,18 +311,6 @@ namespace GALNOTIA.Chart
             // True only when no panel has this index; unlike the other members it reads
             // PanelsCollection without going through the dispatcher.
             return PanelsCollection.All(p => p.Index != window);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetObjectColor(string name, color value)
-        {
-           UpdateObject<ChartObject>(name, o=>o.Color = value);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetObjectBack(string name, bool value)
-        {
-            UpdateObject<ChartObject>(name, o => o.Back= value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -435,7 +409,7 @@ namespace GALNOTIA.Chart
         {
             return Dispatcher.Invoke<RunTimeErrors?>(delegate
             {
-                var o = GetChartObjectByName(name) as ChartFiboObject;
+                var o = GetChartObjectFromKey(name) as ChartFiboObject;
                 // As with descriptions, only index >= Count is rejected; null means the value was
                 // written.
                 if (index >= o.FiboNumbers.Count)
@@ -451,7 +425,7 @@ namespace GALNOTIA.Chart
             return Dispatcher.Invoke(delegate
             {
                 var result = new ChartResult<double>();
-                var o = GetChartObjectByName(name) as ChartFiboObject;
+                var o = GetChartObjectFromKey(name) as ChartFiboObject;
                 if (index >= o.FiboNumbers.Count)
                 {
                     result.RunTimeErrors = RunTimeErrors.wrongFunctionParameter;

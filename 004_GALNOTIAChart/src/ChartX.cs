@@ -9,32 +9,22 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using GALNOTIA.Chart.Annotations;
 using GALNOTIA.Chart.ChartDrawings;
 using GALNOTIA.Chart.Settings;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
-using GALNOTIA.Common.CustomEventArgs;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.Common.Serialization;
-using GALNOTIA.Common.Interfaces;
 using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.Logging;
 using GALNOTIA.StockChartX;
 using GALNOTIA.UserCode;
-using GALNOTIA.Languages;
-using GALNOTIA.StockChartX.Annotations;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.UserSettings;
-using EventArgs = GALNOTIA.StockChartX.EventArgs;
 
 namespace GALNOTIA.Chart
 {
     public sealed partial class ChartX : StockChartX.StockChartX, IDisposable, IChart
     {
-        public Double Points { get; set; }
-
         #region Theme
 
         private ChartTemplate _template;
@@ -228,12 +218,12 @@ namespace GALNOTIA.Chart
         #region Drawing
 
         public readonly ReadOnlyCollection<ChartObject> ChartObjects;
-        private readonly List<ChartObject> _chartObjects;
-        private readonly List<ChartObject> _chartDataObjects;
-        private readonly List<ChartObject> _chartMarketEvents;
+        private readonly List<ChartObject> _chartObjects = new List<ChartObject>();
+        private readonly List<ChartObject> _chartDataObjects = new List<ChartObject>();
+        private readonly List<ChartObject> _chartMarketEvents = new List<ChartObject>();
         private ChartObject _tmpChartUserObject;
 
-        public event EventHandler<EventArgs<ChartObject>> ChartObjectDoubleClicked;
+        public event EventHandler<StockChartX.EventArgs<ChartObject>> ChartObjectDoubleClicked;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddUserChartObject(ChartObject chartObject)
@@ -251,7 +241,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EditChartObject(ChartObject chartObject)
         {
-            ChartObject obj = GetChartObjectByName(chartObject.Name);
+            ChartObject obj = GetChartObjectFromKey(chartObject.Name);
             if (obj == null) return;
             obj.UpdatePropertiesFrom(chartObject);
             obj.UpdateDrawingToChart(this);
@@ -262,7 +252,7 @@ namespace GALNOTIA.Chart
         {
             base.RemoveChartObject(objectKey);
             lock (_chartObjects)
-                _chartObjects.Remove(GetChartObjectByName(objectKey));
+                _chartObjects.Remove(GetChartObjectFromKey(objectKey));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -372,13 +362,13 @@ namespace GALNOTIA.Chart
         /// The ExpertAdvisors.
         /// </value>
         public readonly ReadOnlyCollection<IExpertAdvisor> ExpertAdvisors;
-        private readonly List<IExpertAdvisor> _expertAdvisors; 
+        private readonly List<IExpertAdvisor> _expertAdvisors = new List<IExpertAdvisor>();
 
         #endregion
 
         #region Indicator
 
-        private readonly IList<IIndicator> _indicators;
+        private readonly IList<IIndicator> _indicators = new List<IIndicator>();
         /// <summary>
         /// Indicators Collection.
         /// </summary>
@@ -391,7 +381,7 @@ namespace GALNOTIA.Chart
 
         #region UserStudiesAndScript
 
-        private readonly List<KeyValuePair<IScript, Thread>> _runningTask;
+        private readonly List<KeyValuePair<IScript, Thread>> _runningTask = new List<KeyValuePair<IScript, Thread>>();
 
         #endregion
 
@@ -417,6 +407,18 @@ namespace GALNOTIA.Chart
 
         private bool _isDisposed;
         private InitState _initState;
+        private ChartLoadingMark E8NLpbT4kU;
+        private volatile bool opVLD6FmQn;
+        private List<Bar> LgUk33Vc5Z;
+        private TimeFrame v3UkYXHiUe;
+        private bool W3ULNkB7GA;
+        private bool f96LC80YSf;
+        private bool vpZLyUiMCo;
+        private bool FhuLmyRlC9;
+        private double e4MkLnyu8u;
+        private double mQckkYtGAT;
+        private int xXwkMZbNvZ;
+        private double Yrnkr1W5Rf;
 
         #region MarketEvent
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using zaldeMex.Settings;
 using FxServerAdapter;
+using GALNOTIA.Common;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Common.Classes;
 using ixroRo;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FxServerAdapter;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
@@ -51,7 +50,7 @@ namespace GALNOTIA.Interfaces
 
         Quote GetQuote(string symbol);
 
-        void Login(UserLogin login, int startPathIndex, EnvironmentSettings.Environment environment, Action<string> loginResult);
+        void Login(FxServerAdapter.UserLogin login, int startPathIndex, EnvironmentSettings.Environment environment, Action<string> loginResult);
 
         string Reconnect();
 

@@ -861,26 +861,64 @@ namespace zaldeMex.Settings {
 
         #region Web and reference strings
 
-        public const string HttpPrefix = "http://";
-        public const string HttpsPrefix = "https://";
+        private static string httpPrefix = "http://";
+        public static string HttpPrefix {
+            get {
+                return FxConstants.httpPrefix;
+            }
+        }
+
+        private static string httpsPrefix = "https://";
+        public static string HttpsPrefix {
+            get {
+                return FxConstants.httpsPrefix;
+            }
+        }
 
         /// <summary>
         /// Placeholder in ResetPasswordURL that GetTerminal replaces with TerminalAction and the
         /// encrypted request.
         /// </summary>
-        public const string IpAddress = "{IP}";
-        public const string TerminalAction = "terminal=";
+        private static string ipAddress = "{IP}";
+        public static string IpAddress {
+            get {
+                return FxConstants.ipAddress;
+            }
+        }
+
+        private static string terminalAction = "terminal=";
+        public static string TerminalAction {
+            get {
+                return FxConstants.terminalAction;
+            }
+        }
 
         /// <summary>
         /// Tag around the terminal text in the decrypted reply; it is removed.
         /// </summary>
-        public const string IpBackTag = "<ip/>";
-        public const string DefaultEmptyString = "";
+        private static string ipBackTag = "<ip/>";
+        public static string IpBackTag {
+            get {
+                return FxConstants.ipBackTag;
+            }
+        }
+
+        private static string defaultEmptyString = "";
+        public static string DefaultEmptyString {
+            get {
+                return FxConstants.defaultEmptyString;
+            }
+        }
 
         /// <summary>
         /// Separates the parts of a liquidation reference, e.g. "A17|TBD".
         /// </summary>
-        public const string Delimeter = "|";
+        private static string delimeter = "|";
+        public static string Delimeter {
+            get {
+                return FxConstants.delimeter;
+            }
+        }
 
         #endregion
     }

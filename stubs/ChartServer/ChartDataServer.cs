@@ -48,11 +48,11 @@ namespace Stubs.ChartServer
         private readonly Random random = new Random();
         private Timer tickTimer;
 
-        /// <param name="instruments">"name:price:digits" each, e.g. "EURUSD:1.1:5".</param>
+        /// <param name="instruments">"name:price:digits" each, e.g. "EUR/USD:1.1:5".</param>
         public ChartDataServer(int port, params string[] instruments)
         {
             listener = new TcpListener(IPAddress.Loopback, port);
-            foreach (string instrument in instruments.Length > 0 ? instruments : new[] { "EURUSD:1.1:5", "GBPUSD:1.27:5", "USDJPY:150:3" })
+            foreach (string instrument in instruments.Length > 0 ? instruments : new[] { "USD/JPY:150:3", "EUR/USD:1.1:5", "EUR/JPY:162:3", "GBP/JPY:190:3", "AUD/JPY:98:3" })
             {
                 string[] f = instrument.Split(':');
                 int digits = int.Parse(f[2]);

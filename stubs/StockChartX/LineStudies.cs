@@ -47,12 +47,17 @@ namespace GALNOTIA.StockChartX.LineStudies
         }
 
         /// <summary>
-        /// A control point of the study was pressed: the chart starts moving the study.
+        /// A control point of the study was pressed: the study becomes the selected object and
+        /// the chart starts moving it.
         /// </summary>
         internal void nCftzqdh49(object controlPoint, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (Panel != null)
-                Panel.Chart.SetChartStatus(StockChartX.ChartStatus.LineStudyMoving);
+            if (Panel == null) return;
+            var chart = Panel.Chart;
+            if (!chart.SelectedObjectsCollection.Contains(this))
+                chart.SelectedObjectsCollection.Add(this);
+            chart.SelectedChartObject = this;
+            chart.SetChartStatus(StockChartX.ChartStatus.LineStudyMoving);
         }
 
         public enum StudyTypeEnum

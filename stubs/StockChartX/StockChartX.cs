@@ -314,7 +314,8 @@ namespace GALNOTIA.StockChartX
         /// </summary>
         private int EnsureRecord(DateTime timestamp)
         {
-            int index = _timestamps.IndexOf(timestamp);
+            int last = _timestamps.Count - 1;
+            int index = last >= 0 && _timestamps[last] >= timestamp ? _timestamps.LastIndexOf(timestamp) : -1;
             if (index >= 0) return index;
             _timestamps.Add(timestamp);
             foreach (var series in _series)
@@ -364,22 +365,25 @@ namespace GALNOTIA.StockChartX
             series.Points[record].Value = value;
         }
 
-        public DateTime GetTimestampByIndex(int index)
+        /// <summary>
+        /// The time of a record; null outside the records.
+        /// </summary>
+        public DateTime? GetTimestampByIndex(int index)
         {
-            if (index < 0 || index >= _timestamps.Count) return DateTime.MinValue;
+            if (index < 0 || index >= _timestamps.Count) return null;
             return _timestamps[index];
         }
 
         /// <summary>
         /// The record of a time: the exact record, else with roundup the first record after the
-        /// time and without it the last one before; null when the time lies outside the records.
+        /// time and without it the last one before (RecordCount past the end, -1 before the start).
         /// </summary>
-        public int? GetTimeStampIndex(DateTime timestamp, bool roundup)
+        public int GetTimeStampIndex(DateTime timestamp, bool roundup)
         {
             int exact = _timestamps.IndexOf(timestamp);
             if (exact >= 0) return exact;
-            if (_timestamps.Count == 0 || timestamp < _timestamps[0] || timestamp > _timestamps[_timestamps.Count - 1]) return null;
             int after = _timestamps.FindIndex(t => t > timestamp);
+            if (after < 0) after = _timestamps.Count;
             return roundup ? after : after - 1;
         }
 
@@ -510,7 +514,7 @@ namespace GALNOTIA.StockChartX
         public DateTime ChartDateTime(double pixel)
         {
             int record = FirstVisibleRecord + (int)GetReverseXInternal(pixel);
-            return GetTimestampByIndex(Math.Max(0, Math.Min(record, RecordCount - 1)));
+            return GetTimestampByIndex(Math.Max(0, Math.Min(record, RecordCount - 1))) ?? DateTime.MinValue;
         }
 
         public double GetTextHeight(string text)

@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
 using GALNOTIA.Common.Attributes;
-using GALNOTIA.Common.Serialization;
 using zaldeMex.Languages;
 using GALNOTIA.StockChartX;
-using GALNOTIA.StockChartX.Core.Utils;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.UserCode;
 

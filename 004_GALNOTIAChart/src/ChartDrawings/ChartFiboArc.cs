@@ -44,7 +44,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if (_isEllipse != value)
                 {
                     _isEllipse = value;
-                    NotifyChartObject(true);
+                    NotifyDrawingPropertiesChanged(true);
                 }
             }
         }

@@ -74,7 +74,7 @@ namespace GALNOTIA.Chart.ChartDrawings
             protected set
             {
                 _fiboNumbers = value;
-                NotifyChartObject(true);
+                NotifyDrawingPropertiesChanged(true);
             }
         }
 
@@ -95,7 +95,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if( value!=null && !_levelColor.Equals( value ) )
                 {
                     _levelColor = value;
-                    NotifyChartObject( true );
+                    NotifyDrawingPropertiesChanged( true );
                 }
             }
         }
@@ -109,7 +109,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if( _levelWidth != value )
                 {
                     _levelWidth = value;
-                    NotifyChartObject( true );    
+                    NotifyDrawingPropertiesChanged( true );    
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if( _levelStyle != value )
                 {
                     _levelStyle = value;
-                    NotifyChartObject( true );                    
+                    NotifyDrawingPropertiesChanged( true );                    
                 }
             }
         }

@@ -1,10 +1,8 @@
 using System;
-using GALNOTIA.Chart.StockChartX;
 using GALNOTIA.UserCode;
 using zaldeMex.Languages;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.StockChartX;
-using GALNOTIA.StockChartX.AttachedObjects;
 using System.Xml.Serialization;
 
 namespace GALNOTIA.Chart.ChartDrawings
@@ -28,7 +26,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if (_corner != value)
                 {
                     _corner = value;
-                    DrawDrawings(true);
+                    NotifyDrawingPropertiesChanged(true);
                 }
             }
         }
@@ -41,7 +39,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if (X != value)
                 {
                     X = value;
-                    DrawDrawings(true);
+                    NotifyDrawingPropertiesChanged(true);
                 }
             }
         }
@@ -54,7 +52,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if (Y != value)
                 {
                     Y = value;
-                    DrawDrawings(true);
+                    NotifyDrawingPropertiesChanged(true);
                 }
             }
         }

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using GALNOTIA.Chart.Properties;
 using GALNOTIA.Common.Attributes;
 using GALNOTIA.Interfaces.UserCode;
+using GALNOTIA.StockChartX;
 using GALNOTIA.StockChartX.Event;
 using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.StockChartX.UserDataLines;
@@ -67,6 +68,14 @@ namespace GALNOTIA.Chart.ChartDrawings
 		private string key;
 
 		private bool modified;
+
+		/// <summary>
+		/// Marks the drawing modified after a subclass property changed.
+		/// </summary>
+		protected void NotifyDrawingPropertiesChanged(bool isModified)
+		{
+			modified = isModified;
+		}
 
 		private bool isSelectable;
 
@@ -578,7 +587,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 
 		protected virtual LineUserData DrawUserDataInternal(ChartX chart, int lineIndex)
 		{
-			var lineUserData = chart.CreateLineUserData(LineUserData.UserTypeEnum.Line, Name, DefaultStroke, ChartPanelNumber, lineIndex);
+			var lineUserData = chart.CreateLineUserData(LineUserData.UserTypeEnum.PositionLine, Name, DefaultStroke, ChartPanelNumber, lineIndex);
 			if (lineUserData == null)
 			{
 				throw new InvalidOperationException();

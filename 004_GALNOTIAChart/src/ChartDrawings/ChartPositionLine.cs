@@ -88,9 +88,31 @@ namespace GALNOTIA.Chart.ChartDrawings
 
         #endregion
 
+        /// <summary>
+        /// The chart the lines are drawn on.
+        /// </summary>
+        [XmlIgnore]
+        public ChartX Chart { get; private set; }
+
+        /// <summary>
+        /// The level picked last: 0 the position, 1 take-profit, 2 stop-loss.
+        /// </summary>
+        [XmlIgnore]
+        public int SelectedType { get; set; }
+
+        /// <summary>
+        /// Draws the lines again on their chart.
+        /// </summary>
+        public void Invalidate()
+        {
+            if (Chart != null)
+                UpdateUserDataDrawingToChart(Chart);
+        }
+
         protected override LineUserData DrawUserDataInternal(ChartX chart, int lineIndex)
         {
             var lineUserData = base.DrawUserDataInternal(chart, lineIndex);
+            Chart = chart;
 
             lineUserData.MouseRightButtonUp += RaiseMouseRightButtonUp;
             lineUserData.MouseLeftButtonUp += RaiseMouseLeftButtonUp;

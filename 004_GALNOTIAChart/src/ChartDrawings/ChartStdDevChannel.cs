@@ -42,7 +42,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 // Changes smaller than EPSILON are ignored, so float noise does not trigger
                 // redraws. For example, with EPSILON at 1e-9, going from 2.0 to 2.0000000001 keeps
                 // the old value.
-                if (Math.Abs(this._deviation - value) > base.EPSILON)
+                if (Math.Abs(this._deviation - value) > EPSILON)
                 {
                     this._deviation = value;
                     base.NotifyDrawingPropertiesChanged(true);

@@ -40,7 +40,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 if (!textFont.Equals(value))
                 {
                     textFont = value;
-                    DrawDrawings(true);
+                    NotifyDrawingPropertiesChanged(true);
                 }
             }
         }
@@ -57,7 +57,7 @@ namespace GALNOTIA.Chart.ChartDrawings
                 // that.
                 if (!(Math.Abs(fontSize - value) > float.Epsilon)) return;
                 fontSize = value;
-                DrawDrawings(true);
+                NotifyDrawingPropertiesChanged(true);
             }
         }
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Media;
 
-using GALNOTIA.Chart.Studies;
 using GALNOTIA.Chart.Properties;
 using GALNOTIA.Common;
 using zaldeMex.Languages;

@@ -28,13 +28,13 @@ namespace GALNOTIA.Common
 
             switch (goodTill)
             {
-                case FxServerOrder.OrderGoodTillType.CURRENT_WEEK:
+                case FxServerOrder.OrderGoodTillType.Friday:
                     tif = GALNOTIA.Common.Enums.TimeInForce.Week;
                     break;
-                case FxServerOrder.OrderGoodTillType.GTC:
+                case FxServerOrder.OrderGoodTillType.Cancel:
                     tif = GALNOTIA.Common.Enums.TimeInForce.GTC;
                     break;
-                case FxServerOrder.OrderGoodTillType.TODAY:
+                case FxServerOrder.OrderGoodTillType.Today:
                     tif = GALNOTIA.Common.Enums.TimeInForce.Day;
                     break;
             }
@@ -50,17 +50,17 @@ namespace GALNOTIA.Common
         public static FxServerOrder.OrderGoodTillType ConvertTimeInForceToGoodTill(GALNOTIA.Common.Enums.TimeInForce timeInForce)
         {
 
-            // Day, Unknown and any other value fall through to TODAY, so Unknown does not survive
-            // a round trip: Unknown becomes TODAY, which reads back as Day.
-            FxServerOrder.OrderGoodTillType goodTill = FxServerOrder.OrderGoodTillType.TODAY;
+            // Day, Unknown and any other value fall through to Today, so Unknown does not survive
+            // a round trip: Unknown becomes Today, which reads back as Day.
+            FxServerOrder.OrderGoodTillType goodTill = FxServerOrder.OrderGoodTillType.Today;
 
             if (timeInForce == GALNOTIA.Common.Enums.TimeInForce.Week)
             {
-                goodTill = FxServerOrder.OrderGoodTillType.CURRENT_WEEK;
+                goodTill = FxServerOrder.OrderGoodTillType.Friday;
             }
             else if (timeInForce == GALNOTIA.Common.Enums.TimeInForce.GTC)
             {
-                goodTill = FxServerOrder.OrderGoodTillType.GTC;
+                goodTill = FxServerOrder.OrderGoodTillType.Cancel;
             }
 
             return goodTill;
@@ -162,7 +162,7 @@ namespace GALNOTIA.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<KeyValuePair<TradeSide, string>> GetTradeSideTypeList()
         {
-            // All appears only in this list; ConvertTradeSideToBuySellType turns it into NULL.
+            // All appears only in this list; ConvertTradeSideToBuySellType turns it into Unknown.
             return new List<KeyValuePair<TradeSide, string>>() 
             { 
                 new KeyValuePair<TradeSide, string>(TradeSide.All,  EnumTypeNames.TRADE_SIDE_ALL),
@@ -218,17 +218,17 @@ namespace GALNOTIA.Common
         /// <param name="buySellType"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static TradeSide ConvertBuySellTypeToTradeSide(FxServerOrder.BuySellType buySellType)
+        public static TradeSide ConvertBuySellTypeToTradeSide(this FxServerOrder.BuySellType buySellType)
         {
             // Any side other than Buy or Sell becomes Unknown.
             TradeSide tradeSide = TradeSide.Unknown;
 
             switch (buySellType)
             {
-                case FxServerOrder.BuySellType.Buy:
+                case FxServerOrder.BuySellType.B:
                     tradeSide = TradeSide.Buy;
                     break;
-                case FxServerOrder.BuySellType.Sell:
+                case FxServerOrder.BuySellType.S:
                     tradeSide = TradeSide.Sell;
                     break;
             }
@@ -240,16 +240,16 @@ namespace GALNOTIA.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static FxServerOrder.BuySellType ConvertTradeSideToBuySellType(TradeSide tradeSide)
         {
-            // All, Unknown and any other side become NULL.
-            FxServerOrder.BuySellType buySellType = FxServerOrder.BuySellType.NULL;
+            // All, Unknown and any other side become Unknown.
+            FxServerOrder.BuySellType buySellType = FxServerOrder.BuySellType.Unknown;
 
             switch (tradeSide)
             {
                 case TradeSide.Buy:
-                    buySellType = FxServerOrder.BuySellType.Buy;
+                    buySellType = FxServerOrder.BuySellType.B;
                     break;
                 case TradeSide.Sell:
-                    buySellType = FxServerOrder.BuySellType.Sell;
+                    buySellType = FxServerOrder.BuySellType.S;
                     break;
             }
 
@@ -276,39 +276,39 @@ namespace GALNOTIA.Common
 
             switch (orderStatus)
             {
-                case FxServerOrder.OrderStatus.CMD_ORDER_ERROR:
+                case FxServerOrder.OrderStatus.Error:
                     result = GALNOTIA.Common.Enums.OrderStatus.Error;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_ORDERED:
+                case FxServerOrder.OrderStatus.Pending:
                     result = GALNOTIA.Common.Enums.OrderStatus.Pending;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_OXTAKEUP:
+                case FxServerOrder.OrderStatus.TakeUp:
                     result = GALNOTIA.Common.Enums.OrderStatus.TakeUp;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_OXREJECT:
+                case FxServerOrder.OrderStatus.Rejected:
                     result = GALNOTIA.Common.Enums.OrderStatus.Rejected;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_OXCOMPLETE:
+                case FxServerOrder.OrderStatus.Complete:
                     result = GALNOTIA.Common.Enums.OrderStatus.Complete;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_PARTIAL_DEAL:
+                case FxServerOrder.OrderStatus.PartialDeal:
                     result = GALNOTIA.Common.Enums.OrderStatus.PartialDeal;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_OXCANCELLED:
+                case FxServerOrder.OrderStatus.Cancelled:
                     result = GALNOTIA.Common.Enums.OrderStatus.Cancelled;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_ORDER_OXCANCELLING:
+                case FxServerOrder.OrderStatus.Cancelling:
                     result = GALNOTIA.Common.Enums.OrderStatus.Cancelling;
                     break;
 
-                case FxServerOrder.OrderStatus.CMD_RECEIVED:
+                case FxServerOrder.OrderStatus.Received:
                     result = GALNOTIA.Common.Enums.OrderStatus.Received;
                     break;
             }
@@ -328,21 +328,21 @@ namespace GALNOTIA.Common
 
             switch (orderType)
             {
-                // The server's NULL order type reads back as Normal, not Market, even though
-                // Market is sent as NULL.
-                case FxServerOrder.OrderType.NULL:
+                // The server's Normal order type reads back as Normal, not Market, even though
+                // Market is sent as Normal.
+                case FxServerOrder.OrderType.Normal:
                     result = GALNOTIA.Common.Enums.TradeType.Normal;
                     break;
 
-                case FxServerOrder.OrderType.LIMIT_ORDER:
+                case FxServerOrder.OrderType.Limit:
                     result = GALNOTIA.Common.Enums.TradeType.Limit;
                     break;
 
-                case FxServerOrder.OrderType.STOP_ORDER:
+                case FxServerOrder.OrderType.Stop:
                     result = GALNOTIA.Common.Enums.TradeType.Stop;
                     break;
 
-                case FxServerOrder.OrderType.CANCEL:
+                case FxServerOrder.OrderType.Cancel:
                     result = GALNOTIA.Common.Enums.TradeType.Cancel;
                     break;
             }
@@ -359,26 +359,26 @@ namespace GALNOTIA.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static FxServerOrder.OrderType ConvertTradeTypeToFxOrderType(GALNOTIA.Common.Enums.TradeType tradeType)
         {
-            // Normal, Unknown and any unlisted type are also sent as NULL, so NULL becomes Normal
-            // and then NULL again on a round trip.
-            FxServerOrder.OrderType result = FxServerOrder.OrderType.NULL;
+            // Normal, Unknown and any unlisted type are also sent as the server's Normal, which
+            // reads back as Normal on a round trip.
+            FxServerOrder.OrderType result = FxServerOrder.OrderType.Normal;
 
             switch (tradeType)
             {
                 case GALNOTIA.Common.Enums.TradeType.Cancel:
-                    result = FxServerOrder.OrderType.CANCEL;
+                    result = FxServerOrder.OrderType.Cancel;
                     break;
 
                 case GALNOTIA.Common.Enums.TradeType.Limit:
-                    result = FxServerOrder.OrderType.LIMIT_ORDER;
+                    result = FxServerOrder.OrderType.Limit;
                     break;
 
                 case GALNOTIA.Common.Enums.TradeType.Market:
-                    result = FxServerOrder.OrderType.NULL;
+                    result = FxServerOrder.OrderType.Normal;
                     break;
 
                 case GALNOTIA.Common.Enums.TradeType.Stop:
-                    result = FxServerOrder.OrderType.STOP_ORDER;
+                    result = FxServerOrder.OrderType.Stop;
                     break;
             }
 
@@ -394,17 +394,17 @@ namespace GALNOTIA.Common
         public static fxServerClient.OxOrderType ConvertTradeTypeToOxOrderType(GALNOTIA.Common.Enums.TradeType tradeType)
         {
             // Only Limit and Stop change the default; Market, Normal, Cancel and Unknown all go
-            // out as OXMARKET.
-            fxServerClient.OxOrderType result = fxServerClient.OxOrderType.OXMARKET;
+            // out as Market.
+            fxServerClient.OxOrderType result = fxServerClient.OxOrderType.Market;
 
             switch (tradeType)
             {
                 case GALNOTIA.Common.Enums.TradeType.Limit:
-                    result = fxServerClient.OxOrderType.OXLIMIT;
+                    result = fxServerClient.OxOrderType.Limit;
                     break;
 
                 case GALNOTIA.Common.Enums.TradeType.Stop:
-                    result = fxServerClient.OxOrderType.OXSTOP;
+                    result = fxServerClient.OxOrderType.StopLimit;
                     break;
             }
 

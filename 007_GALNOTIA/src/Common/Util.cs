@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using zaldeMex.Languages;
 
 namespace GALNOTIA.Common
 {
@@ -19,9 +21,33 @@ namespace GALNOTIA.Common
         /// </summary>
         public static string GetUpDownStringFormatForValue(decimal value)
         {
+            return "F" + GetDecimalPlaces(value);
+        }
+
+        /// <summary>
+        /// Decimal places a value needs, trailing zeros left out, e.g. 0.010 gives 2.
+        /// </summary>
+        public static int GetDecimalPlaces(decimal value)
+        {
             decimal normalized = value / 1.000000000000000000000000000000000m;
-            int places = (decimal.GetBits(normalized)[3] >> 16) & 0xFF;
-            return "F" + places;
+            return (decimal.GetBits(normalized)[3] >> 16) & 0xFF;
+        }
+
+        /// <summary>
+        /// Error text for a lot below the minimum or not a multiple of the step; empty when the lot
+        /// is valid.
+        /// </summary>
+        public static string ValidateLotSize(decimal lot, decimal minLot, decimal stepLot, CultureInfo culture)
+        {
+            if (lot < minLot)
+            {
+                return MessageHelper.GetErrorMessage(MessageHelper.MSG_CODE_TRADE_LOT_MIN, culture);
+            }
+            if (stepLot > 0 && lot % stepLot != 0)
+            {
+                return MessageHelper.GetErrorMessage(MessageHelper.MSG_CODE_TRADE_LOT_MULTIPLE, culture);
+            }
+            return string.Empty;
         }
 
         /// <summary>
@@ -76,6 +102,12 @@ namespace GALNOTIA.Common
             int middle = Math.Min(middleDigits, text.Length - right);
             int left = text.Length - right - middle;
             return new string[] { text.Substring(0, left), text.Substring(left, middle), text.Substring(left + middle) };
+        }
+
+        public static bool IsDouble(string text)
+        {
+            double value;
+            return double.TryParse(text, out value);
         }
 
         public static bool IsInteger(string text)

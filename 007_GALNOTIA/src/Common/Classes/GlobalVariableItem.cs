@@ -5,7 +5,6 @@ namespace GALNOTIA.Common.Classes
     /// <summary>
     /// A named global variable of user code; LastUsage (UTC) starts at creation.
     /// </summary>
-    [Serializable]
     public class GlobalVariableItem
     {
         public GlobalVariableItem()

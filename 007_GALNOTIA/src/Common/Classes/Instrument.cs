@@ -26,6 +26,7 @@ namespace GALNOTIA.Common.Classes
         public int OrderPips { get; set; }
         public int OrderPipsAsk { get; set; }
         public int AmountDigits { get { return FxConstants.AmountDigits; } }
+        public double Point { get { return (double)GlobalHelper.GetPipValue(Digits); } }
         public int NumDepth { get; set; }
 
         public decimal Open { get; set; }

@@ -81,7 +81,7 @@ namespace GALNOTIA.Common.Classes
             // A closing buy settles an earlier sell, so the open reference, price and time come
             // from the sell leg, and the close side from the buy leg; any other BuySell value is
             // treated as a closing sell.
-            if (position.BuySell == FxServerOrder.BuySellType.BUY)
+            if (position.BuySell == FxServerOrder.BuySellType.B)
             {
                 liquidation.OpenPositionRef = position.SellRefNum;
                 liquidation.CloseBuySell = TradeSide.Buy;

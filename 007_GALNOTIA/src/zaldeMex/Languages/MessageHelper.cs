@@ -19,11 +19,11 @@ namespace zaldeMex.Languages
         public static string GetBuySellDisplayName(FxServerOrder.BuySellType buySell)
         {
             FxServerOrder.BuySellType buySellType = buySell;
-            if (buySellType == FxServerOrder.BuySellType.Buy)
+            if (buySellType == FxServerOrder.BuySellType.B)
             {
                 return EnumTypeNames.TRADE_SIDE_BUY;
             }
-            if (buySellType != FxServerOrder.BuySellType.Sell)
+            if (buySellType != FxServerOrder.BuySellType.S)
             {
                 return string.Empty;
             }

@@ -1,0 +1,12 @@
+using System;
+
+namespace GALNOTIA.Chart.Properties
+{
+    /// <summary>
+    /// Marks a parameter, field or return value that is never null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
+}

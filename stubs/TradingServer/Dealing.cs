@@ -1,0 +1,587 @@
+// Stand-in for the dealing server's own state and replies (the other half of TradingServer.cs):
+// accounts with passwords and balances, contracts whose prices walk on a timer, working limit and
+// stop orders that fill when the price crosses them, open positions, and the executed and
+// cancelled order history. Every reply is built from that state and the request, with the key
+// names and codes of the adapter (002) that the client reads them with.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using FxServerAdapter;
+using FxServer.BaseFinance;
+using H = lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx;
+
+namespace Stubs.TradingServer
+{
+    public partial class TradingServer
+    {
+        private const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
+        private const string HistoryTimeFormat = "dd-MMM-yyyy hh:mm:ss tt";
+
+        private class Contract
+        {
+            public string Name;
+            public int Digits;
+            public double Bid, Ask, Spread;
+        }
+
+        private class Position
+        {
+            public string Ref, Contract;
+            public bool Buy;
+            public double Price, Amount;
+            public DateTime Time;
+        }
+
+        private class Order
+        {
+            public string Ref, Contract, LiquidationMethod, LiquidationRef, Trailing;
+            public bool Buy, Stop;
+            public double Price, Amount;
+            public int GoodTill;
+            public DateTime Time, DoneTime;
+            public double DealPrice;
+            public string DealRef;
+        }
+
+        private class Account
+        {
+            public string Login, Password;
+            public double Balance, Credit;
+            public readonly Dictionary<string, Position> Positions = new Dictionary<string, Position>();
+            public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+            public readonly List<Order> Executed = new List<Order>();
+            public readonly List<Order> Cancelled = new List<Order>();
+        }
+
+        private readonly object sync = new object();
+        private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        private readonly List<Contract> contracts = new List<Contract>();
+        private readonly Random random = new Random();
+        private readonly DateTime started = DateTime.Now;
+        private int lastRef = 100000;
+
+        /// <summary>The server's trade date, which heartbeats hand to the client.</summary>
+        public DateTime TradeDate
+        {
+            get { return DateTime.UtcNow.Date; }
+        }
+
+        private void InitState()
+        {
+            foreach (var login in settings.Accounts)
+                accounts[login.Key] = new Account { Login = login.Key, Password = login.Value, Balance = settings.Balance, Credit = settings.CreditLimit };
+            foreach (string spec in settings.Contracts)
+            {
+                string[] f = spec.Split(':');
+                int digits = int.Parse(f[2]);
+                double bid = double.Parse(f[1], CultureInfo.InvariantCulture);
+                double spread = 10 * Math.Pow(10, -digits);
+                contracts.Add(new Contract { Name = f[0], Digits = digits, Bid = bid, Ask = Math.Round(bid + spread, digits), Spread = spread });
+            }
+        }
+
+        private string NextRef()
+        {
+            return (++lastRef).ToString();
+        }
+
+        private static string Get(FxResponse request, string key)
+        {
+            string value;
+            return request.ContentPairs.TryGetValue(key, out value) ? value : string.Empty;
+        }
+
+        private static double Number(FxResponse request, string key)
+        {
+            double value;
+            double.TryParse(Get(request, key), out value);
+            return value;
+        }
+
+        private void Dispatch(Session session, FxResponse request)
+        {
+            int sc = request.ServiceCode, fc = request.FunctionCode;
+            if (sc == IDDictionary.SERVER_LOGIN_SERVICE_TYPE && fc == IDDictionary.SERVER_LOGIN_LOGIN)
+            {
+                OnLogin(session, request);
+                return;
+            }
+            if (session.Account == null)
+                return;
+            if (sc == IDDictionary.SERVER_LOGIN_SERVICE_TYPE && (fc == IDDictionary.SERVER_LOGIN_LOGOUT || fc == IDDictionary.SERVER_LOGIN_SESSIONTIMEOUT))
+                session.Client.Close();
+            else if (sc == IDDictionary.SERVER_DEAL_SERVICE_TYPE && fc == IDDictionary.SERVER_DEAL_REQUEST_DEAL)
+                OnDeal(session.Account, request);
+            else if (sc == IDDictionary.SERVER_ORDER_SERVICE_TYPE && fc == IDDictionary.SERVER_ORDER_REQUEST_ORDER)
+                OnOrder(session.Account, request);
+            else if (sc == mCrypto.Cryptography.Services.UserMgmt && fc == mCrypto.Cryptography.Functions.ChangePasswordRequest)
+                OnChangePassword(session, request);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_EXECUTE_ORDER_HISTORY_18)
+                OnExecutedHistory(session, request);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_CANCEL_ORDER_HISTORY_18)
+                OnCancelledHistory(session, request);
+        }
+
+        /// <summary>
+        /// Checks the login and password. A refusal carries a message and code; an accepted login
+        /// carries the account, group code, contract list and chartlink, followed by the six
+        /// pushes the client waits for: prices, positions, account, working, executed and
+        /// cancelled orders. The news list comes last.
+        /// </summary>
+        private void OnLogin(Session session, FxResponse request)
+        {
+            Account account;
+            lock (sync)
+            {
+                accounts.TryGetValue(Get(request, "myid"), out account);
+                if (account != null && account.Password != Get(request, "password"))
+                    account = null;
+            }
+            if (account == null)
+            {
+                Send(session, IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, new Body
+                {
+                    { H.GHkRvHVHQ1(32958), "0" },
+                    { H.GHkRvHVHQ1(52016), "Invalid login or password" },
+                    { H.GHkRvHVHQ1(32990), "E0001" },
+                });
+                return;
+            }
+            lock (sync)
+            {
+                Send(session, IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, new Body
+                {
+                    { H.GHkRvHVHQ1(32958), H.GHkRvHVHQ1(38400) },
+                    { H.GHkRvHVHQ1(25140), account.Login },
+                    { H.GHkRvHVHQ1(25210), settings.GroupCode },
+                    { H.GHkRvHVHQ1(38392), string.Join(H.GHkRvHVHQ1(26982), contracts.Select(c => c.Name)) },
+                    { H.GHkRvHVHQ1(52204), settings.ChartLink },
+                });
+                Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, PriceBody(true));
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, account.Positions.Values.ToList(), false));
+                Send(session, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+                var orders = new Body { { stringResources.IdxOfAccounts, account.Orders.Count }, { stringResources.IdxOfApplicationRef, account.Login } };
+                int i = 0;
+                foreach (Order order in account.Orders.Values)
+                    AddOrder(orders, ++i, account, order, false);
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, orders);
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, account.Executed));
+                SendCancelled(session, account, account.Cancelled);
+                var news = new Body { { "NewsRecord", settings.News.Count } };
+                for (int n = 1; n <= settings.News.Count; n++)
+                {
+                    news.Add("news" + n + "newsid", n);
+                    news.Add("news" + n + "messageEng", settings.News[n - 1]);
+                    news.Add("news" + n + "newsShown", started.ToString(TimeFormat, CultureInfo.InvariantCulture));
+                    news.Add("news" + n + "Action", 0);
+                }
+                Send(session, IDDictionary.TRADER_NEWS_LIST_TYPE, 1, news);
+                session.Account = account;
+            }
+        }
+
+        /// <summary>Every contract's price; with settings, also its decimals and unit amount.</summary>
+        private Body PriceBody(bool withSettings)
+        {
+            var body = new Body { { StBookKeeper.PriceString, contracts.Count } };
+            for (int i = 1; i <= contracts.Count; i++)
+            {
+                Contract c = contracts[i - 1];
+                body.Add(string.Format(StBookKeeper.ORDER, i), c.Name);
+                if (withSettings)
+                {
+                    body.Add(string.Format(StBookKeeper.DECIMALS, i), c.Digits);
+                    body.Add(string.Format(StBookKeeper.UNITAMOUNT, i), settings.ContractSize);
+                }
+                body.Add(string.Format(StBookKeeper.BID, i), c.Bid);
+                body.Add(string.Format(StBookKeeper.ASK, i), c.Ask);
+            }
+            return body;
+        }
+
+        /// <summary>Open positions; a closed one is sent with the delete mark "D".</summary>
+        private Body PositionsBody(Account account, List<Position> positions, bool deleted)
+        {
+            var body = new Body { { "TotalOpenPositions", positions.Count }, { "AccountNumber", account.Login } };
+            for (int i = 1; i <= positions.Count; i++)
+            {
+                Position p = positions[i - 1];
+                body.Add("LoginID" + i, account.Login);
+                body.Add("PosNum" + i, p.Ref);
+                body.Add("Login" + i, deleted ? "D" : account.Login);
+                body.Add("AccountRef" + i, account.Login);
+                body.Add("ContractName" + i, p.Contract);
+                body.Add("BuySell" + i, p.Buy ? "B" : "S");
+                body.Add("Date" + i, p.Time.ToString(TimeFormat, CultureInfo.InvariantCulture));
+                body.Add("OpenPrice" + i, p.Price);
+                body.Add("OpenLot" + i, p.Amount);
+                body.Add("ContractRate" + i, settings.ContractSize);
+            }
+            return body;
+        }
+
+        private Contract Find(string name)
+        {
+            return contracts.FirstOrDefault(c => c.Name == name);
+        }
+
+        private double Unrealized(Position p)
+        {
+            Contract c = Find(p.Contract);
+            return ((p.Buy ? c.Bid : c.Ask) - p.Price) * p.Amount * (p.Buy ? 1 : -1);
+        }
+
+        private Body AccountBody(Account account)
+        {
+            double pl = account.Positions.Values.Sum(p => Unrealized(p));
+            double margin = account.Positions.Values.Sum(p => p.Price * p.Amount * settings.MarginRatio);
+            return new Body
+            {
+                { "TotalMarginLimitSetting", 1 },
+                { "LoginID1", account.Login },
+                { "MarginLimit1", account.Balance + account.Credit },
+                { "DD0003[1](LoginAuthReply)", account.Login },
+                { "DD0024[1](FXGroup)", settings.GroupCode },
+                { "DD0011[1](Balance)", account.Balance },
+                { "DD0012[1](CreditLimit)", account.Credit },
+                { "DD0013[1](PartialEquity)", account.Balance + pl },
+                { "DD0014[1](MarginType)", MarginType.RatioNet },
+                { "DD0016[1](MarginCurrency)", settings.Currency },
+                { "DD0017[1](SettlementCurrency)", settings.Currency },
+                { "DD0023[1](NewPositionMargin)", margin },
+                { "DD0025[1](CurrentProfitAndLoss)", pl },
+                { "DD0050[1](TradableMargin)", account.Balance + account.Credit + pl - margin },
+            };
+        }
+
+        /// <summary>One working-order record; a removed order gets the deleted type.</summary>
+        private void AddOrder(Body body, int i, Account account, Order o, bool deleted)
+        {
+            body.Add(string.Format(stringResources.IdxOfLogin, i), account.Login);
+            body.Add(string.Format(stringResources.IdxOfServerOrderRef, i), o.Ref);
+            if (deleted)
+            {
+                body.Add(string.Format(stringResources.IdxOfOrderType, i), stringResources.OrderType_Deleted);
+                return;
+            }
+            body.Add(string.Format(stringResources.IdxOfContractName, i), o.Contract);
+            body.Add(string.Format(stringResources.IdxOfBS, i), o.Buy ? stringResources.OrderType_Buy : stringResources.OrderType_Sell);
+            body.Add(string.Format(stringResources.IdxOfodt, i), o.Time.ToString(TimeFormat, CultureInfo.InvariantCulture));
+            body.Add(string.Format(stringResources.IdxOfRp, i), o.Price);
+            body.Add(string.Format(stringResources.IdxOfRa, i), o.Amount);
+            body.Add(string.Format(stringResources.IdxOfot, i), o.Stop ? stringResources.ot_Stop : stringResources.ot_Limit);
+            body.Add(string.Format(stringResources.IdxOfgt, i), o.GoodTill == 1 ? stringResources.gt_GTC : o.GoodTill == 2 ? stringResources.gt_TodayEndOfDay : stringResources.gt_Friday);
+            body.Add(string.Format(stringResources.IdxOfContractSize, i), settings.ContractSize);
+            body.Add(string.Format(stringResources.IdxOfTrailingStopPips, i), o.Trailing);
+            body.Add(string.Format(stringResources.IdxOfLiquidationMethod, i), o.LiquidationMethod);
+            body.Add(string.Format(stringResources.IdxOfLiquidationRef, i), o.LiquidationRef);
+        }
+
+        private Body ExecutedBody(Account account, List<Order> orders)
+        {
+            var body = new Body { { "messagecount", orders.Count }, { "accountref", account.Login } };
+            for (int i = 1; i <= orders.Count; i++)
+            {
+                Order o = orders[i - 1];
+                body.Add("accountref" + i, account.Login);
+                body.Add("executiontime" + i, o.DoneTime.ToString(TimeFormat, CultureInfo.InvariantCulture));
+                body.Add("time" + i, o.Time.ToString(TimeFormat, CultureInfo.InvariantCulture));
+                body.Add("orderref" + i, o.Ref);
+                body.Add("contractname" + i, o.Contract);
+                body.Add("buysell" + i, o.Buy ? "1" : "2");
+                body.Add("ordertype" + i, o.Stop ? "2" : "1");
+                body.Add("requestedprice" + i, o.Price);
+                body.Add("requestedamount" + i, o.Amount);
+                body.Add("totaldealamount" + i, o.Amount);
+                body.Add("dealprice" + i, o.DealPrice);
+                body.Add("executionprice" + i, o.DealPrice);
+                body.Add("dealref" + i, o.DealRef);
+                body.Add("contractsize" + i, settings.ContractSize);
+                body.Add("liquidationorderref" + i, o.LiquidationRef);
+            }
+            return body;
+        }
+
+        /// <summary>
+        /// Cancelled orders go one per message: the record keys carry no index, so a batch could
+        /// hold one order only. With none, the account alone tells the client its list is loaded.
+        /// </summary>
+        private void SendCancelled(Session session, Account account, List<Order> orders)
+        {
+            foreach (Order o in orders)
+            {
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_CANCEL_ORDER_HISTORY, new Body
+                {
+                    { Crypto03.exec2(new byte[] { 0x86, 0x7b }), 1 },
+                    { Crypto03.exec2(new byte[] { 0x30, 0x93, 0x54 }), account.Login },
+                    { Crypto03.exec2(new byte[] { 0x91, 0xa9, 0x31 }), o.DoneTime.ToString(TimeFormat, CultureInfo.InvariantCulture) },
+                    { Crypto03.exec2(new byte[] { 0xc7, 0xbb, 0x2 }), o.Ref },
+                    { Crypto03.exec2(new byte[] { 0xb4, 0xb0, 0x4 }), o.Contract },
+                    { Crypto03.exec2(new byte[] { 0xad, 0xb3, 0xfe }), Crypto03.exec2(o.Buy ? new byte[] { 0xde, 0x9b } : new byte[] { 0x72, 0xeb }) },
+                    { Crypto03.exec2(new byte[] { 0xd3, 0xb2, 0x5f }), o.Time.ToString(TimeFormat, CultureInfo.InvariantCulture) },
+                    { Crypto03.exec2(new byte[] { 0xb2, 0xaf, 0xe3 }), o.Price },
+                    { Crypto03.exec2(new byte[] { 0x32, 0x93, 0xa1 }), o.Amount },
+                    { Crypto03.exec2(new byte[] { 0x9, 0x84, 0xd0 }), Crypto03.exec2(o.Stop ? new byte[] { 0xc7, 0xb6 } : new byte[] { 0x38, 0xc2 }) },
+                    { Crypto03.exec2(new byte[] { 0x41, 0x82, 0xf2 }), settings.ContractSize },
+                });
+            }
+            if (orders.Count == 0)
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_CANCEL_ORDER_HISTORY, new Body { { Crypto03.exec2(new byte[] { 0x6b, 0x94, 0x69 }), account.Login } });
+        }
+
+        private void Reply(Account account, int serviceCode, FxResponse request, string orderRef, string rejectCode)
+        {
+            var body = new Body { { H.GHkRvHVHQ1(25140), account.Login }, { H.GHkRvHVHQ1(26732), Get(request, "PID") } };
+            if (rejectCode == null)
+            {
+                body.Add(H.GHkRvHVHQ1(38436), H.GHkRvHVHQ1(26036));
+                body.Add(H.GHkRvHVHQ1(serviceCode == IDDictionary.TRADER_DEAL_SERVICE_TYPE ? 40014 : 38418), orderRef);
+            }
+            else
+            {
+                body.Add(H.GHkRvHVHQ1(38436), H.GHkRvHVHQ1(38606));
+                body.Add(H.GHkRvHVHQ1(32184), rejectCode);
+            }
+            Push(account, serviceCode, serviceCode == IDDictionary.TRADER_DEAL_SERVICE_TYPE ? IDDictionary.TRADER_REQUEST_DEAL_RETURN : IDDictionary.TRADER_REQUEST_ORDER_RETURN, body);
+        }
+
+        /// <summary>
+        /// A market deal: method 0 opens a position at the current price, method 2 closes the
+        /// positions named in the liquidation reference ("ref-amount", several joined by commas).
+        /// </summary>
+        private void OnDeal(Account account, FxResponse request)
+        {
+            lock (sync)
+            {
+                Contract c = Find(Get(request, "Contract_Name"));
+                bool buy = Get(request, "BuySell") == FxServerOrder.BuySellType.B.ToString();
+                double amount = Number(request, "Amount");
+                if (Get(request, "Liquidation_Method") == "2")
+                {
+                    var refs = new List<string>();
+                    foreach (string item in Get(request, "Liquidation_Ref").Split(','))
+                    {
+                        int dash = item.LastIndexOf('-');
+                        string positionRef = dash > 0 ? item.Substring(0, dash) : item;
+                        if (!account.Positions.ContainsKey(positionRef))
+                        {
+                            Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, null, "order_not_found");
+                            return;
+                        }
+                        refs.Add(positionRef);
+                    }
+                    Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, string.Join(",", refs), null);
+                    foreach (string item in Get(request, "Liquidation_Ref").Split(','))
+                    {
+                        int dash = item.LastIndexOf('-');
+                        double part;
+                        Close(account, dash > 0 ? item.Substring(0, dash) : item, dash > 0 && double.TryParse(item.Substring(dash + 1), out part) ? part : amount);
+                    }
+                }
+                else if (c == null || amount <= 0)
+                {
+                    Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, null, "0");
+                    return;
+                }
+                else
+                {
+                    var position = Open(account, c, buy, amount, buy ? c.Ask : c.Bid);
+                    Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, position.Ref, null);
+                    Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { position }, false));
+                }
+                Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+            }
+        }
+
+        private Position Open(Account account, Contract c, bool buy, double amount, double price)
+        {
+            var position = new Position { Ref = NextRef(), Contract = c.Name, Buy = buy, Amount = amount, Price = price, Time = DateTime.Now };
+            account.Positions[position.Ref] = position;
+            return position;
+        }
+
+        /// <summary>Closes an amount of a position at the current price and books its profit.</summary>
+        private void Close(Account account, string positionRef, double amount)
+        {
+            Position p = account.Positions[positionRef];
+            amount = Math.Min(amount, p.Amount);
+            account.Balance += Unrealized(p) * amount / p.Amount;
+            p.Amount -= amount;
+            if (p.Amount <= 0)
+                account.Positions.Remove(positionRef);
+            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { p }, p.Amount <= 0));
+        }
+
+        /// <summary>A limit or stop order: "Add", "Edit" of an OrderRef, or "c" to cancel one.</summary>
+        private void OnOrder(Account account, FxResponse request)
+        {
+            lock (sync)
+            {
+                string action = Get(request, mCrypto.Cryptography.Tags.OrderAction);
+                Order order;
+                if (action == "Add")
+                {
+                    Contract c = Find(Get(request, "ContractName"));
+                    order = new Order
+                    {
+                        Ref = NextRef(),
+                        Contract = Get(request, "ContractName"),
+                        Buy = Get(request, "BuySell") == FxServerOrder.BuySellType.B.ToString(),
+                        Stop = Get(request, "OrderType") == ((int)FxServerOrder.OrderType.Stop).ToString(),
+                        Time = DateTime.Now,
+                        LiquidationMethod = Get(request, "LiquidationMethod"),
+                        LiquidationRef = Get(request, "LiquidationRef"),
+                    };
+                    if (c == null || !Set(order, request))
+                    {
+                        Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, null, "0");
+                        return;
+                    }
+                    account.Orders[order.Ref] = order;
+                }
+                else if (!account.Orders.TryGetValue(Get(request, mCrypto.Cryptography.Tags.OrderRef), out order))
+                {
+                    Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, null, "order_not_found");
+                    return;
+                }
+                else if (action == "c")
+                {
+                    account.Orders.Remove(order.Ref);
+                    order.DoneTime = DateTime.Now;
+                    account.Cancelled.Add(order);
+                    var deleted = new Body { { stringResources.IdxOfAccounts, 1 } };
+                    AddOrder(deleted, 1, account, order, true);
+                    Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
+                    foreach (Session s in SessionsOf(account))
+                        SendCancelled(s, account, new List<Order> { order });
+                    return;
+                }
+                else if (!Set(order, request))
+                {
+                    Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, null, "0");
+                    return;
+                }
+                Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, order.Ref, null);
+                var record = new Body { { stringResources.IdxOfAccounts, 1 } };
+                AddOrder(record, 1, account, order, false);
+                Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, record);
+            }
+        }
+
+        /// <summary>Takes price, amount, good-till and trailing stop of an add or edit.</summary>
+        private static bool Set(Order order, FxResponse request)
+        {
+            double price = Number(request, "Price"), amount = Number(request, "Amount");
+            if (price <= 0 || amount <= 0)
+                return false;
+            int goodTill;
+            int.TryParse(Get(request, "GoodTillType"), out goodTill);
+            order.Price = price;
+            order.Amount = amount;
+            order.GoodTill = goodTill;
+            order.Trailing = Get(request, "TrailingStopSize") == string.Empty ? "-1" : Get(request, "TrailingStopSize");
+            return true;
+        }
+
+        /// <summary>Moves every price a random step, sends the prices and fills crossed orders.</summary>
+        private void Tick()
+        {
+            Body prices;
+            lock (sync)
+            {
+                foreach (Contract c in contracts)
+                {
+                    double step = (random.Next(3) - 1) * Math.Pow(10, -c.Digits) * random.Next(1, 6);
+                    c.Bid = Math.Round(c.Bid + step, c.Digits);
+                    c.Ask = Math.Round(c.Bid + c.Spread, c.Digits);
+                }
+                prices = PriceBody(false);
+                foreach (Account account in accounts.Values)
+                {
+                    foreach (Order order in account.Orders.Values.ToList())
+                    {
+                        Contract c = Find(order.Contract);
+                        double market = order.Buy ? c.Ask : c.Bid;
+                        bool crossed = order.Buy != order.Stop ? market <= order.Price : market >= order.Price;
+                        if (crossed)
+                            Fill(account, order, order.Stop ? market : order.Price);
+                    }
+                }
+            }
+            foreach (Session s in SessionsOf(null))
+                Send(s, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, prices);
+        }
+
+        /// <summary>
+        /// An order whose price was reached: it leaves the working orders, joins the executed
+        /// ones, and opens a position or closes the one its liquidation reference names.
+        /// </summary>
+        private void Fill(Account account, Order order, double price)
+        {
+            account.Orders.Remove(order.Ref);
+            order.DoneTime = DateTime.Now;
+            order.DealPrice = price;
+            order.DealRef = NextRef();
+            account.Executed.Add(order);
+            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, new List<Order> { order }));
+            var deleted = new Body { { stringResources.IdxOfAccounts, 1 } };
+            AddOrder(deleted, 1, account, order, true);
+            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
+            Push(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, IDDictionary.TRADER_RECEIVE_END_ORDER, new Body
+            {
+                { "clientref", account.Login },
+                { "orderserverref", order.Ref },
+                { "dealserverref", order.DealRef },
+            });
+            int dash = order.LiquidationRef == null ? -1 : order.LiquidationRef.LastIndexOf('-');
+            string positionRef = dash > 0 ? order.LiquidationRef.Substring(0, dash) : order.LiquidationRef;
+            if (!string.IsNullOrEmpty(positionRef) && account.Positions.ContainsKey(positionRef))
+                Close(account, positionRef, order.Amount);
+            else
+                Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { Open(account, Find(order.Contract), order.Buy, order.Amount, price) }, false));
+            Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+        }
+
+        /// <summary>
+        /// A right old password is replaced and the change reported as completed; a wrong one is
+        /// refused with the code the client hands to its password-change reply.
+        /// </summary>
+        private void OnChangePassword(Session session, FxResponse request)
+        {
+            bool ok;
+            lock (sync)
+            {
+                ok = Get(request, mCrypto.Cryptography.Tags.OldPassword) == session.Account.Password && Get(request, mCrypto.Cryptography.Tags.NewPassword) != string.Empty;
+                if (ok)
+                    session.Account.Password = Get(request, mCrypto.Cryptography.Tags.NewPassword);
+            }
+            Send(session, IDDictionary.TRADER_SYSTEM_TYPE, IDDictionary.TRADER_SHOW_SYSTEM_MSG, new Body
+            {
+                { "CT", "PW" },
+                { "AS", ok ? "Completed" : "failed" },
+                { "RS", ok ? "OK" : "E0022" },
+            });
+        }
+
+        private static bool InRange(FxResponse request, DateTime time)
+        {
+            DateTime from, to;
+            bool hasFrom = DateTime.TryParseExact(Get(request, "From"), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out from);
+            bool hasTo = DateTime.TryParseExact(Get(request, "To"), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out to);
+            return (!hasFrom || time >= from) && (!hasTo || time <= to);
+        }
+
+        private void OnExecutedHistory(Session session, FxResponse request)
+        {
+            lock (sync)
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(session.Account, session.Account.Executed.FindAll(o => InRange(request, o.DoneTime))));
+        }
+
+        private void OnCancelledHistory(Session session, FxResponse request)
+        {
+            lock (sync)
+                SendCancelled(session, session.Account, session.Account.Cancelled.FindAll(o => InRange(request, o.DoneTime)));
+        }
+    }
+}

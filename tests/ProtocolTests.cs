@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using FxServerAdapter;
+using FxServerClient;
+using ixroRo;
+using Stubs.TradingServer;
+using Xunit;
+
+namespace GALNOTIA.Tests
+{
+    /// <summary>
+    /// The dealing session through fxServerClient against the trading-server stand-in, then the
+    /// framing and body rules of the adapter that the session rests on.
+    /// </summary>
+    public class ProtocolTests
+    {
+        private const int WaitMs = 5000;
+
+        /// <summary>A server on a free port and a client wired to every event the session raises.</summary>
+        private sealed class Session : IDisposable
+        {
+            public readonly TradingServerSettings Settings = new TradingServerSettings { PriceIntervalMs = 100 };
+            public readonly TradingServer Server;
+            public readonly fxServerClient Client;
+            public FxServerAccountInfo Account;
+            private readonly ConcurrentQueue<string> events = new ConcurrentQueue<string>();
+
+            public Session(string password = "demo", Action<TradingServerSettings> configure = null)
+            {
+                if (configure != null)
+                    configure(Settings);
+                Server = new TradingServer(0, Settings).Start();
+                Client = new fxServerClient(new UserLogin
+                {
+                    userName = "demo",
+                    password = password,
+                    role = ClientRole.Trader,
+                    privateKey = Settings.PrivateKey,
+                    reportGroup = "1",
+                    ci = CultureInfo.InvariantCulture,
+                    messageProtocolVersion = MessageProtocolVersion.VERSION_18,
+                    isNewPriceStreamProtocol = true,
+                    isHexDecode = true,
+                });
+                Client.OnError += ex => events.Enqueue("Error " + ex);
+                Client.LogonReply += a => { Account = a; events.Enqueue("LogonReply"); };
+                Client.LogonComplete += () => events.Enqueue("LogonComplete");
+                Client.PriceUpdate += c => events.Enqueue("PriceUpdate");
+                Client.PositionUpdate += p => events.Enqueue("PositionUpdate");
+                Client.AccountUpdate += a => events.Enqueue("AccountUpdate");
+                Client.ExistingOrdersUpdate += o => events.Enqueue("ExistingOrdersUpdate");
+                Client.ExecutedOrderUpdate += o => events.Enqueue("ExecutedOrderUpdate");
+                Client.CancelledOrderUpdate += o => events.Enqueue("CancelledOrderUpdate");
+                Client.SingleExecutedOrderUpdate += o => events.Enqueue("SingleExecutedOrderUpdate");
+                Client.SingleCancelledOrderUpdate += o => events.Enqueue("SingleCancelledOrderUpdate");
+                Client.SinglePositionUpdate += p => events.Enqueue("SinglePositionUpdate");
+                Client.SinglePositionDelete += p => events.Enqueue("SinglePositionDelete");
+                Client.PendingDealAccept += o => events.Enqueue("PendingDealAccept");
+                Client.PendingDealReject += o => events.Enqueue("PendingDealReject");
+                Client.PendingOrderAccept += o => events.Enqueue("PendingOrderAccept");
+                Client.PendingOrderReject += o => events.Enqueue("PendingOrderReject");
+                Client.AcceptedOrderUpdate += o => events.Enqueue("AcceptedOrderUpdate");
+                Client.AcceptedOrderDelete += o => events.Enqueue("AcceptedOrderDelete");
+                Client.OrderExecuted += l => events.Enqueue("OrderExecuted");
+                Client.HeartBeat += (s, e) => events.Enqueue("HeartBeat");
+                Client.Connect("127.0.0.1", Server.Port);
+            }
+
+            public bool Saw(string name)
+            {
+                return events.Contains(name);
+            }
+
+            public bool WaitFor(Func<bool> condition)
+            {
+                return SpinWait.SpinUntil(condition, WaitMs);
+            }
+
+            public bool WaitFor(string name)
+            {
+                return WaitFor(() => Saw(name));
+            }
+
+            public void Dispose()
+            {
+                string[] errors = events.Where(e => e.StartsWith("Error")).ToArray();
+                Client.Shutdown();
+                Client.Dispose();
+                Server.Stop();
+                Assert.Empty(errors);
+            }
+        }
+
+        [Fact]
+        public void LoginLoadsGroupCodeContractsAndChartLink()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                Assert.True(session.Account.bLoginSuccess);
+                Assert.Equal(session.Settings.GroupCode, session.Account.GroupCode);
+                Assert.Equal(session.Settings.ChartLink, session.Account.chartlink);
+                Assert.Equal(session.Settings.Contracts.Select(c => c.Split(':')[0]).OrderBy(n => n), session.Client.TradableContracts.Keys.OrderBy(n => n));
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            using (var session = new Session("wrong"))
+            {
+                Assert.True(session.WaitFor("LogonReply"));
+                Assert.False(session.Account.bLoginSuccess);
+                Assert.False(string.IsNullOrEmpty(session.Account.LoginFailedMsgCode));
+                Assert.False(session.Saw("LogonComplete"));
+            }
+        }
+
+        [Fact]
+        public void QuotesArriveAndMoveForTheContracts()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                Contract contract = session.Client.TradableContracts["USD/JPY"];
+                double first = contract.bid;
+                Assert.Equal(3, contract.DecimalPlace);
+                Assert.True(contract.ask > contract.bid && contract.bid > 0);
+                Assert.True(session.WaitFor(() => contract.bid != first));
+            }
+        }
+
+        [Fact]
+        public void MarketOrderOpensAPositionThatClosePositionRemoves()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                session.Client.NewOrder(fxServerClient.OxOrderType.Market, FxServerOrder.BuySellType.B, "USD/JPY", 10000);
+                Assert.True(session.WaitFor(() => session.Client.OpenPositions.Count == 1));
+                FxServerPosition position = session.Client.OpenPositions.Values.Single();
+                Assert.Equal(FxServerOrder.BuySellType.B, position.BuySell);
+                Assert.Equal(10000, position.Amount);
+                Assert.True(session.Saw("PendingDealAccept"));
+
+                session.Client.ClosePosition(position.ServerPositionRef, 10000, 0, 0, position.Amount, position.Price, position.BuySell);
+                Assert.True(session.WaitFor(() => session.Client.OpenPositions.Count == 0 && session.Saw("SinglePositionDelete")));
+            }
+        }
+
+        [Fact]
+        public void LimitOrderIsPlacedThenCancelled()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                double price = Math.Round(session.Client.TradableContracts["USD/JPY"].bid - 5, 3);
+                session.Client.NewOrder(fxServerClient.OxOrderType.Limit, FxServerOrder.BuySellType.B, "USD/JPY", 20000, price: price);
+                Assert.True(session.WaitFor(() => session.Client.ExistingOrders.Count == 1 && session.Saw("AcceptedOrderUpdate")));
+                FxServerOrder order = session.Client.ExistingOrders.Values.Single();
+                Assert.Equal(price, order.request.RequestedPrice);
+                Assert.Equal(FxServerOrder.OrderType.Limit, order.Order_Type);
+
+                session.Client.CancelOrder(order.ServerOrderRef);
+                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(order.ServerOrderRef) && session.Saw("AcceptedOrderDelete")));
+                Assert.Empty(session.Client.ExistingOrders);
+            }
+        }
+
+        [Fact]
+        public void AccountUpdateCarriesTheServersBalance()
+        {
+            using (var session = new Session(configure: s => { s.Balance = 2500000; s.CreditLimit = 300000; }))
+            {
+                Assert.True(session.WaitFor("AccountUpdate"));
+                Assert.Equal(2500000, session.Account.Balance);
+                Assert.Equal(300000, session.Account.CreditLimit);
+                Assert.Equal(session.Settings.Currency, session.Account.SettlementCurrency);
+            }
+        }
+
+        [Fact]
+        public void HeartBeatSetsTheTradeDate()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("HeartBeat"));
+                Assert.Equal(session.Server.TradeDate, session.Client.TradeDate);
+                Assert.InRange(session.Client.ServerTime, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+            }
+        }
+
+        private static List<byte> Frame(byte serviceCode, byte functionCode, string key, params KeyValuePair<string, string>[] pairs)
+        {
+            var message = new FxServerCustomMsg(key, serviceCode, functionCode, MessageProtocolVersion.VERSION_18);
+            foreach (var pair in pairs)
+            {
+                var parameter = new ProtocolParameter(pair.Key, pair.Key, false, false, ProtocolParameter.DataType.String);
+                parameter.SetValue(pair.Value);
+                message.Parameters.Add(parameter);
+            }
+            var frame = new List<byte>();
+            Assert.True(message.ConstructMessage(ref frame));
+            return frame;
+        }
+
+        private static List<FxResponse> Read(List<byte> bytes, ref List<byte> rest, bool hex = false)
+        {
+            return FxServerProtocolRequest.GetResponse(bytes.ToArray(), bytes.Count, "k", ref rest, MessageProtocolVersion.VERSION_18,
+                new ConcurrentDictionary<string, Contract>(), false, true, false, hex);
+        }
+
+        [Fact]
+        public void FrameSplitAcrossReadsIsJoined()
+        {
+            List<byte> frame = Frame(10, 1, "k", new KeyValuePair<string, string>("DD0011[1](Balance)", "1000"));
+            frame.AddRange(Frame(6, 2, "k", new KeyValuePair<string, string>("MessageCount", "0")));
+            var rest = new List<byte>();
+
+            Assert.Empty(Read(frame.GetRange(0, 6), ref rest));
+            List<FxResponse> responses = Read(frame.GetRange(6, frame.Count - 6), ref rest);
+
+            Assert.Equal(new byte[] { 10, 6 }, responses.Select(r => r.ServiceCode));
+            Assert.Equal("1000", responses[0].ContentPairs["DD0011[1](Balance)"]);
+            Assert.Empty(rest);
+        }
+
+        [Fact]
+        public void PositionFramesCarryHexLengths()
+        {
+            List<byte> frame = Frame(8, 7, "k", new KeyValuePair<string, string>("TotalOpenPositions", "0"), new KeyValuePair<string, string>("AccountNumber", "demo"));
+            int length = frame.Count - 10;
+            frame.RemoveRange(3, 7);
+            frame.InsertRange(3, Encoding.ASCII.GetBytes(length.ToString("X").PadRight(7)));
+            var rest = new List<byte>();
+
+            FxResponse response = Assert.Single(Read(frame, ref rest, hex: true));
+
+            Assert.Equal("demo", response.ContentPairs["AccountNumber"]);
+            Assert.Empty(rest);
+        }
+
+        [Fact]
+        public void BodyDropsEmptyValuesAndKeepsTheFirstOfARepeatedKey()
+        {
+            var response = new FxResponse(6, 2, 0, "a\u00111\u0012b\u0011\u0012a\u00112\u0012", null, MessageProtocolVersion.VERSION_18);
+
+            Assert.Equal("1", response.ContentPairs["a"]);
+            Assert.False(response.ContentPairs.ContainsKey("b"));
+        }
+
+        [Fact]
+        public void ConstructBodyRefusesAMissingRequiredValue()
+        {
+            var unset = new FxServerCustomMsg("k", 2, 10, MessageProtocolVersion.VERSION_18);
+            unset.Parameters.Add(new ProtocolParameter("contractname", "contractname", false, false, ProtocolParameter.DataType.String));
+            var empty = new FxServerCustomMsg("k", 2, 10, MessageProtocolVersion.VERSION_18);
+            var required = new ProtocolParameter("groupcode", "groupcode", false, false, ProtocolParameter.DataType.String);
+            required.SetValue("");
+            empty.Parameters.Add(required);
+            var optional = new FxServerCustomMsg("k", 2, 10, MessageProtocolVersion.VERSION_18);
+            var unsetOptional = new ProtocolParameter("dealtype", "dealtype", true, false, ProtocolParameter.DataType.String);
+            optional.Parameters.Add(unsetOptional);
+            var frame = new List<byte>();
+
+            Assert.False(unset.ConstructMessage(ref frame));
+            Assert.Contains("contractname", unset.Error);
+            Assert.False(empty.ConstructMessage(ref frame));
+            Assert.Contains("groupcode", empty.Error);
+            Assert.Empty(frame);
+            Assert.True(optional.ConstructMessage(ref frame));
+        }
+    }
+}
