@@ -154,7 +154,7 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void LimitOrderIsPlacedThenCancelled()
+        public void LimitOrderIsPlacedEditedThenCancelled()
         {
             using (var session = new Session())
             {
@@ -165,6 +165,10 @@ namespace GALNOTIA.Tests
                 FxServerOrder order = session.Client.ExistingOrders.Values.Single();
                 Assert.Equal(price, order.request.RequestedPrice);
                 Assert.Equal(FxServerOrder.OrderType.Limit, order.Order_Type);
+
+                session.Client.EditOrder(order.ServerOrderRef, (price - 1).ToString(), "30000", FxServerOrder.OrderGoodTillType.Cancel, "", "", -1, FxServerOrder.OrderGoodTillType.Today, -1, FxServerOrder.OrderGoodTillType.Today);
+                Assert.True(session.WaitFor(() => order.request.RequestedAmount == 30000));
+                Assert.Equal(price - 1, order.request.RequestedPrice);
 
                 session.Client.CancelOrder(order.ServerOrderRef);
                 Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(order.ServerOrderRef) && session.Saw("AcceptedOrderDelete")));

@@ -31,7 +31,17 @@ FixedOpenPriceB,
 MaxAmountRatioNet,
 MaxAmountRatioNoNet,
 TalvitiaFixedNet,
-TalvitiaFixedNoNet
+TalvitiaFixedNoNet,
+OpenPrice,
+OpenPriceHedged,
+CrossCurrency,
+Symbol,
+Hedged,
+Gross,
+SettlementHedged,
+HedgedFixed,
+GrossFixed,
+MarginBasicPlan
 }
 public enum MessageProtocolVersion {
 /// <summary>
@@ -41,7 +51,11 @@ public enum MessageProtocolVersion {
 VERSION_15=0,
 VERSION_18=1,
 VERSION_76=2,
-V2_4=3
+V2_4=3,
+V1_0=4,
+V2_2=5,
+Version1=6,
+Version3=7
 }
 public enum OrderType {
 Market=0,

@@ -114,7 +114,7 @@ namespace GALNOTIA.Chart
         {
             _template = new ChartTemplate { Settings = new ChartSettings() };
             // With no core, the Bar price theme and Dark colour theme are the fallbacks.
-            _template.Settings.Update(ChartSettings.GetChartSettings(_iCore == null ? PriceThemeEnum.Bar : _iCore.Settings.PriceTheme, _iCore == null ? ColorThemeEnum.Dark : _iCore.Settings.ColorTheme));
+            _template.Settings.Update(ChartSettings.GetChartSettings(_iCore == null ? PriceThemeEnum.Trade : _iCore.Settings.PriceTheme, _iCore == null ? ColorThemeEnum.Dark : _iCore.Settings.ColorTheme));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

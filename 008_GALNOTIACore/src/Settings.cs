@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;
+using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.UserSettings;
 using zaldeMex.Settings;

@@ -15,7 +15,7 @@ namespace GALNOTIA.FxBroker
         {
             switch (environment)
             {
-                case (EnvironmentEnum.LIVE):
+                case (EnvironmentEnum.Live):
                     return liveFirstKey;
                 default:
                     return defaultFirstKey;
@@ -26,7 +26,7 @@ namespace GALNOTIA.FxBroker
         {
             switch (environment)
             {
-                case (EnvironmentEnum.LIVE):
+                case (EnvironmentEnum.Live):
                     return liveSecondKey;
                 default:
                     return defaultSecondKey;
@@ -40,7 +40,7 @@ namespace GALNOTIA.FxBroker
         {
             switch (environment)
             {
-                case (EnvironmentEnum.LIVE):
+                case (EnvironmentEnum.Live):
                     return liveSecretKey;
 
                 default:

@@ -58,7 +58,7 @@ namespace GALNOTIA.FxBroker
 
 					// A position already present in the liquidation list has been reported through
 					// that list, so only unknown closes raise a liquidation-accepted message.
-					if (!liquidations.Any(p => (p.Id == closedPosition.PositionID)))
+					if (!liquidations.Any(p => (p.ClosePositionRef == closedPosition.LiquidationDealRef)))
 					{
 						SystemMessage accnMessage = BuildPositionClosedMessage(Messages.LIQUIDATION_ACCEPTED_DIALOG_TITLE, closedPosition);
 						LogMessage(accnMessage);
@@ -165,15 +165,15 @@ namespace GALNOTIA.FxBroker
 					foreach (FxServerPosition position in positionList.Values)
 					{
 						bool wasPositionExecutedToday = (position.ExecutionDate > GevxenQsOS.TradeDate);
-						bool didPositionComeThroughLiquidation = openPositions.Any(p => (p.Id == position.PositionID));
-						bool didPositionComeThroughLiquidation1 = liquidations.Any(p => (p.Id == position.PositionID));
+						bool didPositionComeThroughLiquidation = openPositions.Any(p => (p.ServerPositionRef == position.ServerPositionRef));
+						bool didPositionComeThroughLiquidation1 = liquidations.Any(p => (p.OpenPositionRef == position.ServerPositionRef));
 
 						//Checking for Acceptance message when the position is not from liquidation
 						//Open Executed Today
 						//Did not arrive from Old Position List (Liquidation does it)
 						//Might come through Liquidation list in case of partial liquidation
 						if (isLogonPending && (position.ExecutionDate > GevxenQsOS.TradeDate)
-							&& !(openPositions.Any(p => (p.Id == position.PositionID))) && !(liquidations.Any(p => (p.Id == position.PositionID))))
+							&& !(openPositions.Any(p => (p.ServerPositionRef == position.ServerPositionRef))) && !(liquidations.Any(p => (p.OpenPositionRef == position.ServerPositionRef))))
 						{
 							// Only these four remarks raise an acceptance message. Positions with
 							// any other remark are still taken into the list below without a
@@ -231,7 +231,7 @@ namespace GALNOTIA.FxBroker
 			// every version.
 			if (environment.MessageProtocolVersion == MessageProtocolVersion.V1_0)
 			{
-				if (rejectedOrder.LiqOCO != OrderLinkageType.None)
+				if (rejectedOrder.LiqOCO != FxServerOrder.LiquidationOrderType.NA)
 				{
 					//For order being part of liquidation
 					ordrj = BuildSimpleMessageWithReason(Messages.LIQUIDATION_ORDER_REJECTED_DIALOG_TITLE, rejectedOrder);
@@ -273,7 +273,7 @@ namespace GALNOTIA.FxBroker
 
 				// The message is always logged but shown to the user only when the status is not
 				// received.
-				if (fxServerOrder.status != FxServerOrder.OrderStatus.received)
+				if (fxServerOrder.status != FxServerOrder.OrderStatus.Received)
 				{
 					OnSystemMessageUpdated(accnMsg);
 				}
@@ -304,7 +304,7 @@ namespace GALNOTIA.FxBroker
 				// instance.
 				FxServerOrder acceptOrder = GlobalHelper.DeepCloneBySerialization<FxServerOrder>(fxServerOrder);
 
-				if (acceptOrder.LiqOCO != OrderLinkageType.None)
+				if (acceptOrder.LiqOCO != FxServerOrder.LiquidationOrderType.NA)
 				{
 					//For order being part of liquidation
 					SystemMessage accnMsg = BuildLiquidationOrderMessage(Messages.LIQUIDATION_ORDER_ACCEPTED_DIALOG_TITLE, acceptOrder);
@@ -382,7 +382,7 @@ namespace GALNOTIA.FxBroker
 
 				// The message is always logged but shown to the user only when the status is not
 				// received.
-				if (fxServerOrder.status != FxServerOrder.OrderStatus.received)
+				if (fxServerOrder.status != FxServerOrder.OrderStatus.Received)
 				{
 					OnSystemMessageUpdated(accSysMsg);
 				}
@@ -476,12 +476,12 @@ namespace GALNOTIA.FxBroker
 				{
 					foreach (var pOrders in orderList.Values)
 					{
-						if (!(executedOrders.Any(p => p.ClOrdId == pOrders.ServerOrderRef)))
+						if (!(executedOrders.Any(p => p.ServerOrderRef == pOrders.ServerOrderRef)))
 						{
 							// Every order here must carry at least one deal, since deals[0] is
 							// read. Orders linked to a liquidation or listed in
 							// liquidatedOrderRefs get no entry-order-executed message.
-							if (pOrders.deals[0].time > GevxenQsOS.TradeDate && pOrders.LiqOCO == OrderLinkageType.None && !liquidatedOrderRefs.Contains(pOrders.ServerOrderRef) &&
+							if (pOrders.deals[0].time > GevxenQsOS.TradeDate && pOrders.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(pOrders.ServerOrderRef) &&
 								environment.MessageProtocolVersion == MessageProtocolVersion.V1_0)
 							{
 								SystemMessage orderExecuteMessage = BuildOrderFilledMessage(Messages.ENTRY_ORDER_EXECUTED_DIALOG_TITLE, pOrders);
@@ -532,9 +532,9 @@ namespace GALNOTIA.FxBroker
 				{
 					foreach (FxServerOrder odrs in cancelledOrderList.Values)
 					{
-						if (!cancelledOrders.Any(p => p.OrderId == odrs.ServerOrderRef))
+						if (!cancelledOrders.Any(p => p.ServerOrderRef == odrs.ServerOrderRef))
 						{
-							if (odrs.CancellationDate > GevxenQsOS.TradeDate && odrs.LiqOCO == OrderLinkageType.None && !liquidatedOrderRefs.Contains(odrs.ServerOrderRef))
+							if (odrs.CancellationDate > GevxenQsOS.TradeDate && odrs.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(odrs.ServerOrderRef))
 							{
 								SystemMessage orderCancelMessage = BuildCancelledOrderMessage(Messages.ENTRY_ORDER_CANCELLATION_ACCEPTED_DIALOG_TITLE, odrs);
 								LogMessage(orderCancelMessage);
@@ -578,9 +578,9 @@ namespace GALNOTIA.FxBroker
 				FxServerOrder acceptOrder = GlobalHelper.DeepCloneBySerialization<FxServerOrder>(fxServerOrder);
 				// Orders tied to a liquidation are skipped. An order whose reference is already in
 				// orders is reported as a modification, and otherwise as a new entry order.
-				if (acceptOrder.LiqOCO == OrderLinkageType.None && string.IsNullOrEmpty(acceptOrder.LiquidationRef))
+				if (acceptOrder.LiqOCO == FxServerOrder.LiquidationOrderType.NA && string.IsNullOrEmpty(acceptOrder.LiquidationRef))
 				{
-					if (orders.Any(p => p.ClOrdId == acceptOrder.ServerOrderRef))
+					if (orders.Any(p => p.ServerOrderRef == acceptOrder.ServerOrderRef))
 						accnMessage = BuildEntryOrderMessage(Messages.ENTRY_ORDER_MODIFIATION_ACCEPTED_TITLE, acceptOrder);
 					else
 						accnMessage = BuildEntryOrderMessage(Messages.ENTRY_ORDER_ACCEPTED_DIALOG_TITLE, acceptOrder);

@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Util = GALNOTIA.Common.Util;
 
 namespace GALNOTIA.FxBroker
 {
@@ -210,8 +211,8 @@ namespace GALNOTIA.FxBroker
             {
                 switch ((PriceAlertTypeEnum)e.Value.Type.Value)
                 {
-                    case PriceAlertTypeEnum.LowerBid:
-                    case PriceAlertTypeEnum.UpperBid:
+                    case PriceAlertTypeEnum.PRICE_LOWER:
+                    case PriceAlertTypeEnum.PRICE_HIGHER:
                         if (this.core.Settings.BidAlertEventSound != "")
                         {
                             string path = Path.Combine(this.core.FolderManager.SoundDirectory, this.core.Settings.BidAlertEventSound);
@@ -219,8 +220,8 @@ namespace GALNOTIA.FxBroker
                             return;
                         }
                         break;
-                    case PriceAlertTypeEnum.LowerAsk:
-                    case PriceAlertTypeEnum.UpperAsk:
+                    case PriceAlertTypeEnum.PRICE_LOWER_ASK:
+                    case PriceAlertTypeEnum.PRICE_HIGHER_ASK:
                         if (this.core.Settings.AskAlertEventSound != "")
                         {
                             string path = Path.Combine(this.core.FolderManager.SoundDirectory, this.core.Settings.AskAlertEventSound);
@@ -316,7 +317,7 @@ namespace GALNOTIA.FxBroker
                     while (enumerator.MoveNext())
                     {
                         MarketEventRecord record = enumerator.Current;
-                        int num = this.marketEvents.FindIndex((MarketEventRecord x) => x.Symbol == record.Symbol);
+                        int num = this.marketEvents.FindIndex((MarketEventRecord x) => x.Contract == record.Contract);
                         if (num >= 0)
                         {
                             this.marketEvents[num] = record;
@@ -468,10 +469,10 @@ namespace GALNOTIA.FxBroker
                                  where p.Symbol == symbol
                                  select p).FirstOrDefault<Position>();
             decimal d = (from p in this.openPositions
-                         where p.Symbol == symbol && p.Side == 0
+                         where p.Symbol == symbol && p.BuySell == TradeSide.Buy
                          select p).Sum((Position p) => p.Amount);
             decimal d2 = (from p in this.openPositions
-                          where p.Symbol == symbol && p.Side == 1
+                          where p.Symbol == symbol && p.BuySell == TradeSide.Sell
                           select p).Sum((Position p) => p.Amount);
             return (Math.Abs(d - d2) * position.NewPositionMargin + Math.Min(d, d2) * position.HedgePositionMargin) / position.ContractSize;
         }
@@ -487,10 +488,10 @@ namespace GALNOTIA.FxBroker
                                  where p.Symbol == symbol
                                  select p).FirstOrDefault<Position>();
             decimal d = (from p in this.openPositions
-                         where p.Symbol == symbol && p.Side == 0
+                         where p.Symbol == symbol && p.BuySell == TradeSide.Buy
                          select p).Sum((Position p) => p.Amount);
             decimal d2 = (from p in this.openPositions
-                          where p.Symbol == symbol && p.Side == 1
+                          where p.Symbol == symbol && p.BuySell == TradeSide.Sell
                           select p).Sum((Position p) => p.Amount);
             return (d + d2) * position.NewPositionMargin / position.ContractSize;
         }
@@ -514,10 +515,10 @@ namespace GALNOTIA.FxBroker
             string text = (Account.FixedSettlementExchangeRate != 1.0) ? MessageResolver.Strings.Get(3636) : Account.SettlementCurrency;
             ExchangeRate exchangeRate = new ExchangeRate(instrument.BaseCurrency, text, this.core.DataProvider.LatestQuotesList);
             decimal d = (from p in this.openPositions
-                         where p.Symbol == symbol && p.Side == 0
+                         where p.Symbol == symbol && p.BuySell == TradeSide.Buy
                          select p).Sum((Position p) => p.Amount);
             decimal d2 = (from p in this.openPositions
-                          where p.Symbol == symbol && p.Side == 1
+                          where p.Symbol == symbol && p.BuySell == TradeSide.Sell
                           select p).Sum((Position p) => p.Amount);
             double num;
             if (d >= d2)

@@ -29,6 +29,7 @@ using ixroRo;
 using NLog;
 
 using Logger = GALNOTIA.Common.Log.Logger;
+using Util = GALNOTIA.Common.Util;
 
 namespace GALNOTIA.FxBroker
 {
@@ -319,13 +320,13 @@ namespace GALNOTIA.FxBroker
         {
             // Requires at least one open position in the symbol whenever MarginRatio is applied;
             // the first match supplies the ratio for both sides.
-            Position position = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol).FirstOrDefault<Position>();
+            Position position = openPositions.Where<Position>((Position p) => p.Symbol == symbol).FirstOrDefault<Position>();
             // When a fixed settlement rate other than 1 is configured, values are converted into
             // EUR first and then multiplied by that fixed rate.
             string settlementCurrency = (Account.FixedSettlementExchangeRate != 1 ? "EUR" : Account.SettlementCurrency);
             ExchangeRate exchangeRate = new ExchangeRate(instrument.BaseCurrency, settlementCurrency, core.DataProvider.LatestQuotesList);
-            decimal num = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol && p.BuySell == TradeSide.Buy).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
-            decimal num1 = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol && p.BuySell == TradeSide.Sell).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
+            decimal num = openPositions.Where<Position>((Position p) => p.Symbol == symbol && p.BuySell == TradeSide.Buy).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
+            decimal num1 = openPositions.Where<Position>((Position p) => p.Symbol == symbol && p.BuySell == TradeSide.Sell).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
             double num2 = 0;
             // A non-zero BSD converts with the bid price, zero with the ask. Within each branch,
             // BSD == 0 multiplies by the rate and a non-zero BSD divides by it.
@@ -354,11 +355,11 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private decimal CalculateSymbolMargin(string symbol, Instrument instrument)
         {
-            Position position = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol).FirstOrDefault<Position>();
+            Position position = openPositions.Where<Position>((Position p) => p.Symbol == symbol).FirstOrDefault<Position>();
             string settlementCurrency = (Account.FixedSettlementExchangeRate != 1 ? "EUR" : Account.SettlementCurrency);
             ExchangeRate exchangeRate = new ExchangeRate(instrument.BaseCurrency, settlementCurrency, core.DataProvider.LatestQuotesList);
-            decimal num = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol && p.BuySell == TradeSide.Buy).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
-            decimal num1 = openPositions.Where<Position>((Position p) => p.ContractSymbol == symbol && p.BuySell == TradeSide.Sell).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
+            decimal num = openPositions.Where<Position>((Position p) => p.Symbol == symbol && p.BuySell == TradeSide.Buy).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
+            decimal num1 = openPositions.Where<Position>((Position p) => p.Symbol == symbol && p.BuySell == TradeSide.Sell).Sum<Position>((Position p) => p.Amount * p.OpenPrice);
             double num2 = (double)num * (exchangeRate.BSD == 0 ? exchangeRate.AskPriceAdjusted : 1 / exchangeRate.AskPriceAdjusted);
             num2 = num2 + (double)num1 * (exchangeRate.BSD == 0 ? exchangeRate.BidPriceAdjusted : 1 / exchangeRate.BidPriceAdjusted);
             // Writes the factors of the margin product to the trace output for diagnosis; it has

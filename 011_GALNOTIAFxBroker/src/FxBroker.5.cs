@@ -27,6 +27,8 @@ using GALNOTIA.Interfaces.UserCode;
 using Instrument = GALNOTIA.Common.Classes.Instrument;
 using Quote = GALNOTIA.Common.Classes.Quote;
 using Bar = GALNOTIA.DataServer.CommonObjects.Bar;
+using TradeType = GALNOTIA.Common.Enums.TradeType;
+using Util = GALNOTIA.Common.Util;
 using Messages = zaldeMex.Languages.Messages;
 using zaldeMex.Chart;
 using zaldeMex.Languages;
@@ -284,7 +286,7 @@ namespace GALNOTIA.FxBroker
       }
 
       var retValue = new SystemMessage();
-      retValue.MessageType = SystemMessage.Type.DealConfirm;
+      retValue.MessageType = SystemMessage.Type.Confirmation;
       var messages = new List<KeyValuePair<string, string>>();
 
       switch (serverReply.Result)
@@ -391,7 +393,7 @@ namespace GALNOTIA.FxBroker
     {
       logger.Log(LogLevel.Trace, "Building back price alert messages...");
       var retValue = new SystemMessage();
-      retValue.MessageType = SystemMessage.Type.DealConfirm;
+      retValue.MessageType = SystemMessage.Type.Confirmation;
       var messages = new List<KeyValuePair<string, string>>();
 
       retValue.Title = Messages.Price_Alert;
@@ -411,16 +413,16 @@ namespace GALNOTIA.FxBroker
       // is still added, just blank.
       switch ((PriceAlertTypeEnum)(serverReply.Type.Value))
       {
-        case PriceAlertTypeEnum.BidRisesAbove:
+        case PriceAlertTypeEnum.PRICE_HIGHER:
           alertType = EnumTypeNames.PRICEALERT_BID_HIGHER;
           break;
-        case PriceAlertTypeEnum.BidFallsBelow:
+        case PriceAlertTypeEnum.PRICE_LOWER:
           alertType = EnumTypeNames.PRICEALERT_BID_LOWER;
           break;
-        case PriceAlertTypeEnum.AskRisesAbove:
+        case PriceAlertTypeEnum.PRICE_HIGHER_ASK:
           alertType = EnumTypeNames.PRICEALERT_ASK_HIGHER;
           break;
-        case PriceAlertTypeEnum.AskFallsBelow:
+        case PriceAlertTypeEnum.PRICE_LOWER_ASK:
           alertType = EnumTypeNames.PRICEALERT_ASK_LOWER;
           break;
         default:
@@ -450,7 +452,7 @@ namespace GALNOTIA.FxBroker
     {
       logger.Log(LogLevel.Trace, "Building back entry order message...");
       var retValue = new SystemMessage();
-      retValue.MessageType = SystemMessage.Type.DealConfirm;
+      retValue.MessageType = SystemMessage.Type.Confirmation;
       var messages = new List<KeyValuePair<string, string>>();
 
       if (serverReply.ActionType == ServerReplyActionType.NewEntryOrder)

@@ -31,7 +31,7 @@ namespace GALNOTIA.FxBroker
             logger.Log(LogLevel.Trace, "CreateCodeLiquidationItemMessage");
             SystemMessage message = new SystemMessage();
 
-            message.MessageType = SystemMessage.Type.AlertMessage;
+            message.MessageType = SystemMessage.Type.Information;
             IList<KeyValuePair<string, string>> kvpList = new List<KeyValuePair<string, string>>();
 
             string liquiationType = string.Empty;
@@ -183,7 +183,7 @@ namespace GALNOTIA.FxBroker
         {
             logger.Log(LogLevel.Trace, "CreateCodeLiquidationOrderMessage");
             SystemMessage message = new SystemMessage();
-            message.MessageType = SystemMessage.Type.AlertMessage;
+            message.MessageType = SystemMessage.Type.Information;
             IList<KeyValuePair<string, string>> kvpList = new List<KeyValuePair<string, string>>();
             Instrument contract;
 
@@ -328,7 +328,7 @@ namespace GALNOTIA.FxBroker
             logger.Log(LogLevel.Trace, "CreateCodeEntryOrderCancellationMessage");
             SystemMessage message = new SystemMessage();
 
-            message.MessageType = SystemMessage.Type.AlertMessage;
+            message.MessageType = SystemMessage.Type.Information;
             IList<KeyValuePair<string, string>> kvpList = new List<KeyValuePair<string, string>>();
             Instrument contract;
             // Only CancelEntryOrder replies with a Received, Rejected or Done result produce an

@@ -13,6 +13,7 @@ using NLog;
 
 using SystemMessage = GALNOTIA.Common.SystemMessage;
 using Logger = GALNOTIA.Common.Log.Logger;
+using Util = GALNOTIA.Common.Util;
 
 namespace GALNOTIA.FxBroker
 {
@@ -45,7 +46,7 @@ namespace GALNOTIA.FxBroker
             ////////////Deal type
             messageItems.Add(new KeyValuePair<string, string>(Messages.ORDER_TYPE, Messages.Entry_Order));
             ////////////Sell/Buy
-            if (order.BuySell == FxServerOrder.BuySellType.Buy)
+            if (order.BuySell == FxServerOrder.BuySellType.B)
             {
                 messageItems.Add(new KeyValuePair<string, string>(Messages.SELL_BUY, Messages.BUY));
             }
@@ -116,7 +117,7 @@ namespace GALNOTIA.FxBroker
             ////////////Deal type
             messageItems.Add(new KeyValuePair<string, string>(Messages.DEAL_TYPE, Messages.Market_Order));
             ////////////Sell/Buy
-            if (order.BuySell == FxServerOrder.BuySellType.Buy)
+            if (order.BuySell == FxServerOrder.BuySellType.B)
             {
                 messageItems.Add(new KeyValuePair<string, string>(Messages.SELL_BUY, Messages.BUY));
             }
@@ -197,7 +198,7 @@ namespace GALNOTIA.FxBroker
             ////////////Deal type
             messageItems.Add(new KeyValuePair<string, string>(Messages.DEAL_TYPE, MessageHelper.GetNewPositionRemark(position.NewPoistionRemark, core.CurrentCluture)));
             ////////////Sell/Buy
-            if (position.BuySell == FxServerOrder.BuySellType.Buy)
+            if (position.BuySell == FxServerOrder.BuySellType.B)
             {
                 messageItems.Add(new KeyValuePair<string, string>(Messages.SELL_BUY, Messages.BUY));
             }
@@ -355,7 +356,7 @@ namespace GALNOTIA.FxBroker
 
             // The position is looked up by PositionId in the local openPositions list, and the
             // first match wins.
-            openPositionOld = openPositions.Where((position) => position.PositionId == liqPositRef).FirstOrDefault();
+            openPositionOld = openPositions.Where((position) => position.ServerPositionRef == liqPositRef).FirstOrDefault();
             openPrice = 0;
             liqLotSize = 0;
             if (openPositionOld != null)
@@ -397,7 +398,7 @@ namespace GALNOTIA.FxBroker
             {
                 messageItems.Add(new KeyValuePair<string, string>(Messages.OPEN_POSITION_REF, liqPositRef));
                 ////////////Sell/Buy
-                if (order.BuySell == FxServerOrder.BuySellType.Sell)
+                if (order.BuySell == FxServerOrder.BuySellType.S)
                 {
                     messageItems.Add(new KeyValuePair<string, string>(Messages.SELL_BUY, Messages.BUY));
                 }
@@ -464,7 +465,7 @@ namespace GALNOTIA.FxBroker
             ////////////Deal type
             messageItems.Add(new KeyValuePair<string, string>(Messages.DEAL_TYPE, Messages.Market_Order));
             ////////////Sell/Buy
-            if (order.BuySell == FxServerOrder.BuySellType.Buy)
+            if (order.BuySell == FxServerOrder.BuySellType.B)
             {
                 messageItems.Add(new KeyValuePair<string, string>(Messages.SELL_BUY, Messages.BUY));
             }

@@ -190,6 +190,19 @@ namespace GALNOTIA.FxBroker
             }
         }
 
+        private void ChartPrice_SystemMessageReceived(object sender, EventArgs<List<SystemMessage>> e)
+        {
+            OnSystemMessagesUpdated(e.Value);
+        }
+
+        /// <summary>
+        /// No part takes the chart server's ticks: quotes come from the dealing server's price
+        /// stream.
+        /// </summary>
+        private void OnTickReceived(GALNOTIA.DataServer.CommonObjects.Tick tick)
+        {
+        }
+
         private void OnSystemMessageUpdated(SystemMessage message)
         {
             OnSystemMessagesUpdated(new List<SystemMessage> { message });

@@ -379,7 +379,7 @@ p= x.AddSeconds(FxConstants.IntervalBetweenConnectionRetry);
                 {
                     // Account figures are recomputed only when the quote's symbol has an open
                     // position.
-                    if (openPositions.Any(x => x.InstrumentName == e.Value.Symbol))
+                    if (openPositions.Any(x => x.ContractName == e.Value.ContractName))
                     {
                         RefreshAccountInfo();
                     }
@@ -597,9 +597,9 @@ p= x.AddSeconds(FxConstants.IntervalBetweenConnectionRetry);
             lock (orderLock)
             {
                 orders.Clear();
-                // Keeps only orders with unfilled quantity that are not margin calls and whose
-                // status is not D, S or X.
-                ConversionHelper.ConvertFxServerOrderListToM4OrderList(existingOrders.Values.Where(x => x.QuantityUnfilled > 0 && x.OrderStatus != "D" && x.OrderStatus != "S" && x.OrderStatus != "X" && x.OrderType != OrderType.MarginCall).ToList(), orders);
+                // Keeps only orders with unfilled quantity whose status is not cancelled, complete
+                // or rejected.
+                ConversionHelper.ConvertFxServerOrderListToM4OrderList(existingOrders.Values.Where(x => x.request.RequestedAmount > x.TotalDealAmount && x.status != FxServerOrder.OrderStatus.Cancelled && x.status != FxServerOrder.OrderStatus.Complete && x.status != FxServerOrder.OrderStatus.Rejected).ToList(), orders);
             }
 
             //Replace the ServerOrderRef of temporary orders with TempRef and repalce duplicate orders

@@ -20,6 +20,7 @@ using ixroRo;
 
 using LogLevel = NLog.LogLevel;
 using Instrument = GALNOTIA.Common.Classes.Instrument;
+using Util = GALNOTIA.Common.Util;
 
 namespace GALNOTIA.FxBroker
 {
@@ -115,7 +116,7 @@ namespace GALNOTIA.FxBroker
             // The liquidation type is always reported as trader-initiated, whatever the response
             // carries.
             lst.Add(new KeyValuePair<string, string>(zaldeMex.Languages.Messages.LIQUIDATION_TYPE, zaldeMex.Languages.Messages.LIQUIDATION_REMARK_TRADER));
-            if (response.BuySell == FxServerOrder.BuySellType.Buy)
+            if (response.BuySell == FxServerOrder.BuySellType.B)
                 lst.Add(new KeyValuePair<string, string>(zaldeMex.Languages.Messages.SELL_BUY, zaldeMex.Languages.Messages.BUY));
             else
                 lst.Add(new KeyValuePair<string, string>(zaldeMex.Languages.Messages.SELL_BUY, zaldeMex.Languages.Messages.SELL));
@@ -232,12 +233,12 @@ namespace GALNOTIA.FxBroker
 
         private static bool IsNewsTypeZero(NewsMessage message)
         {
-            return message.Type == NewsType.General;
+            return message.Type == NewsType.GENERAL;
         }
 
         private static bool IsNewsTypeOne(NewsMessage message)
         {
-            return message.Type == NewsType.Announcement;
+            return message.Type == NewsType.STARTUP;
         }
 
         private static bool IsNotCancelledOrder(FxServerOrder order)

@@ -116,7 +116,7 @@ namespace GALNOTIA.FxBroker
             string requestParams;
             // DEMO takes form fields, while other environments take a JSON object that also sets
             // isRequestIP.
-            if (environment == EnvironmentEnum.DEMO)
+            if (environment == EnvironmentEnum.Demo)
                 requestParams = string.Format("m4username={0}&m4url={1}", userName, secret);
             else
                 requestParams = string.Format("{{\"m4username\":\"{0}\",\"m4site\":\"{1}\", \"isRequestIP\":\"true\"}}", userName, secret);
@@ -159,7 +159,7 @@ namespace GALNOTIA.FxBroker
             // gives 12. Manual mode still multiplies by the host IP count, though it has only one
             // address.
             int tryTimes = ModelConstants.RoundRobinMaxTryCount * environment.HostIPs.Count();
-            login.role = ClientRole.trader;
+            login.role = ClientRole.Trader;
             login.privateKey = EnvironmentKeys.GetFirstKey(environment.EnvironmentType);
             login.reportGroup = environment.ReportGroup;
             login.ci = this.core.CurrentCluture;

@@ -58,6 +58,18 @@ namespace GALNOTIA.StockChartX
             get { var args = ArgsCollection; return args.Count == 0 ? 0 : args.Min(a => a.Min); }
         }
 
+        /// <summary>
+        /// The price under the mouse, with the panels stacked in index order.
+        /// </summary>
+        public double CurrentPrice
+        {
+            get
+            {
+                double top = Chart.PanelsCollection.Where(p => p.Index < Index).Sum(p => p.Height);
+                return GetReverseY(Chart.MousePosition.Y - top);
+            }
+        }
+
         public double GetY(double value)
         {
             double max = Max, min = Min;

@@ -23,7 +23,8 @@ namespace GALNOTIA.StockChartX
     public enum ScaleAlignmentTypeEnum
     {
         Right,
-        Left
+        Left,
+        LeftAlignment
     }
 
     public enum CalendarVersionType
@@ -71,6 +72,7 @@ namespace GALNOTIA.StockChartX
         private readonly List<object> _selectedObjects = new List<object>();
         private Dictionary<string, decimal> _orderQuantitySettings = new Dictionary<string, decimal>();
         private LineStudy _pendingLineStudy;
+        private Point? _drawingStart;
         private int _firstVisibleRecord;
         private int _lastVisibleRecord = -1;
         private int _frozen;
@@ -330,6 +332,11 @@ namespace GALNOTIA.StockChartX
             AppendValue(name, timestamp, null);
         }
 
+        public void AppendValue(string name, DateTime timestamp, decimal value)
+        {
+            AppendValue(name, timestamp, (double)value);
+        }
+
         public void AppendValue(string name, DateTime timestamp, double? value)
         {
             int index = EnsureRecord(timestamp);
@@ -488,10 +495,12 @@ namespace GALNOTIA.StockChartX
             LastVisibleRecord = -1;
         }
 
-        public void ResetYScale()
+        /// <summary>
+        /// The stand-in always scales a panel to its visible values, so there is no manual scale
+        /// to undo.
+        /// </summary>
+        public void ResetYScale(int panelIndex)
         {
-            foreach (var panel in _panels)
-                panel.Height = panel.Height;
         }
 
         /// <summary>
@@ -600,19 +609,63 @@ namespace GALNOTIA.StockChartX
             _pendingLineStudy = null;
         }
 
+        /// <summary>
+        /// The last mouse position over the chart.
+        /// </summary>
+        internal Point MousePosition { get; private set; }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            MousePosition = e.GetPosition(this);
+        }
+
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
             base.OnMouseUp(e);
             if (_pendingLineStudy == null) return;
             var lineStudy = _pendingLineStudy;
             _pendingLineStudy = null;
-            var position = e.GetPosition(this);
-            double x = FirstVisibleRecord + GetReverseXInternal(position.X);
-            double y = lineStudy.Panel.GetReverseY(position.Y);
-            lineStudy.SetXYValues(x, y, x, y);
+            // The study runs from where the button was pressed to where it is released.
+            var start = _drawingStart ?? e.GetPosition(this);
+            var end = e.GetPosition(this);
+            _drawingStart = null;
+            lineStudy.SetXYValues(FirstVisibleRecord + GetReverseXInternal(start.X), lineStudy.Panel.GetReverseY(start.Y),
+                FirstVisibleRecord + GetReverseXInternal(end.X), lineStudy.Panel.GetReverseY(end.Y));
             var handler = UserDrawingComplete;
             if (handler != null)
                 handler(this, new UserDrawingCompleteEventArgs(lineStudy));
+        }
+
+        /// <summary>
+        /// A press within a few pixels of a line study selects it; elsewhere clears the selection.
+        /// </summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            var position = e.GetPosition(this);
+            if (_pendingLineStudy != null)
+            {
+                _drawingStart = position;
+                return;
+            }
+            var hit = _lineStudies.FirstOrDefault(l => DistanceTo(l, position) <= 5);
+            ClearSelectedChartObject();
+            if (hit == null) return;
+            _selectedObjects.Add(hit);
+            SelectedChartObject = hit;
+        }
+
+        private double DistanceTo(LineStudy lineStudy, Point point)
+        {
+            var panel = lineStudy.Panel;
+            double top = _panels.Where(p => p.Index < panel.Index).Sum(p => p.Height);
+            var a = new Point(GetXPixel(lineStudy.X1Value - FirstVisibleRecord, true), top + panel.GetY(lineStudy.Y1Value));
+            var b = new Point(GetXPixel(lineStudy.X2Value - FirstVisibleRecord, true), top + panel.GetY(lineStudy.Y2Value));
+            var ab = b - a;
+            double length = ab.LengthSquared;
+            double t = length == 0 ? 0 : Math.Max(0, Math.Min(1, Vector.Multiply(point - a, ab) / length));
+            return (point - (a + t * ab)).Length;
         }
 
         protected override void OnMouseDoubleClick(MouseButtonEventArgs e)

@@ -9,6 +9,7 @@ using System.Globalization;
 using System.Linq;
 using FxServerAdapter;
 using FxServer.BaseFinance;
+using G = zaldeMex.CustomIO;
 using H = lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx;
 
 namespace Stubs.TradingServer
@@ -44,6 +45,23 @@ namespace Stubs.TradingServer
             public string DealRef;
         }
 
+        /// <summary>A closed (part of a) position: the liquidation history.</summary>
+        private class Closed
+        {
+            public string Ref, Contract;
+            public bool Buy;
+            public double OpenPrice, ClosePrice, Amount, Profit;
+            public DateTime OpenTime, Time;
+        }
+
+        private class Alert
+        {
+            public string Id, Contract;
+            public double Price;
+            public int Type, GoodTill, Active;
+            public DateTime LastAlerted;
+        }
+
         private class Account
         {
             public string Login, Password;
@@ -52,6 +70,8 @@ namespace Stubs.TradingServer
             public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
             public readonly List<Order> Executed = new List<Order>();
             public readonly List<Order> Cancelled = new List<Order>();
+            public readonly List<Alert> Alerts = new List<Alert>();
+            public readonly List<Closed> Liquidations = new List<Closed>();
         }
 
         private readonly object sync = new object();
@@ -121,6 +141,10 @@ namespace Stubs.TradingServer
                 OnExecutedHistory(session, request);
             else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_CANCEL_ORDER_HISTORY_18)
                 OnCancelledHistory(session, request);
+            else if (sc == mCrypto.Cryptography.Services.Order && fc == mCrypto.Cryptography.Functions.GetLiquidationHistoryRequest)
+                OnLiquidationHistory(session, request);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_UPDATE_PRICE_ALERT)
+                OnPriceAlert(session.Account, request);
         }
 
         /// <summary>
@@ -144,7 +168,7 @@ namespace Stubs.TradingServer
                 {
                     { H.GHkRvHVHQ1(32958), "0" },
                     { H.GHkRvHVHQ1(52016), "Invalid login or password" },
-                    { H.GHkRvHVHQ1(32990), "E0001" },
+                    { H.GHkRvHVHQ1(32990), "error.INVALID_USER_PASSWORD" },
                 });
                 return;
             }
@@ -177,6 +201,10 @@ namespace Stubs.TradingServer
                     news.Add("news" + n + "Action", 0);
                 }
                 Send(session, IDDictionary.TRADER_NEWS_LIST_TYPE, 1, news);
+                var alerts = new Body { { "count", account.Alerts.Count } };
+                for (int n = 0; n < account.Alerts.Count; n++)
+                    AddAlert(alerts, n.ToString(), account.Alerts[n]);
+                Send(session, IDDictionary.TRADER_PRICE_ALERT_TYPE, 1, alerts);
                 session.Account = account;
             }
         }
@@ -405,12 +433,53 @@ namespace Stubs.TradingServer
         private void Close(Account account, string positionRef, double amount)
         {
             Position p = account.Positions[positionRef];
+            Contract c = Find(p.Contract);
             amount = Math.Min(amount, p.Amount);
-            account.Balance += Unrealized(p) * amount / p.Amount;
+            var closed = new Closed { Ref = NextRef(), Contract = p.Contract, Buy = p.Buy, OpenPrice = p.Price, ClosePrice = p.Buy ? c.Bid : c.Ask, Amount = amount, Profit = Math.Round(Unrealized(p) * amount / p.Amount, 2), OpenTime = p.Time, Time = DateTime.Now };
+            account.Liquidations.Add(closed);
+            account.Balance += closed.Profit;
             p.Amount -= amount;
             if (p.Amount <= 0)
                 account.Positions.Remove(positionRef);
             Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { p }, p.Amount <= 0));
+            foreach (Session s in SessionsOf(account))
+                SendLiquidations(s, account, new List<Closed> { closed }, false);
+        }
+
+        /// <summary>
+        /// Closed positions go one per message, as the record keys carry no index; a full list
+        /// clears the client's history with its first message.
+        /// </summary>
+        private void SendLiquidations(Session session, Account account, List<Closed> list, bool full)
+        {
+            for (int i = 0; i == 0 || i < list.Count; i++)
+            {
+                var body = new Body
+                {
+                    { G.GetString(29904), list.Count == 0 ? 0 : 1 },
+                    { G.GetString(41456), full && i == 0 ? G.GetString(41490) : "0" },
+                    { G.GetString(41344), account.Login },
+                };
+                if (list.Count > 0)
+                {
+                    Closed l = list[i];
+                    body.Add(G.GetString(34638), account.Login);
+                    body.Add(G.GetString(34354), "0");
+                    body.Add(G.GetString(34338), l.Ref);
+                    body.Add(G.GetString(34384), l.Contract);
+                    body.Add(G.GetString(34414), l.Time.ToString(TimeFormat, CultureInfo.InvariantCulture));
+                    body.Add(G.GetString(41496), (l.Buy ? l.OpenTime : l.Time).ToString(TimeFormat, CultureInfo.InvariantCulture));
+                    body.Add(G.GetString(41528), (l.Buy ? l.Time : l.OpenTime).ToString(TimeFormat, CultureInfo.InvariantCulture));
+                    body.Add(G.GetString(41624), l.Buy ? l.OpenPrice : l.ClosePrice);
+                    body.Add(G.GetString(41560), l.Buy ? l.ClosePrice : l.OpenPrice);
+                    body.Add(G.GetString(41688), G.GetString(l.Buy ? 34734 : 39216));
+                    body.Add(G.GetString(34490), l.Amount);
+                    body.Add(G.GetString(41748), l.Profit);
+                    body.Add(G.GetString(41762), 1);
+                    body.Add(G.GetString(34550), settings.ContractSize);
+                }
+                Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_LIQUIDATION, body);
+            }
         }
 
         /// <summary>A limit or stop order: "Add", "Edit" of an OrderRef, or "c" to cancel one.</summary>
@@ -499,13 +568,26 @@ namespace Stubs.TradingServer
                 prices = PriceBody(false);
                 foreach (Account account in accounts.Values)
                 {
+                    foreach (Alert alert in account.Alerts.Where(a => a.Active == 1 && a.Type != 2 && a.Type != 3))
+                    {
+                        Contract c = Find(alert.Contract);
+                        double market = alert.Type >= 4 ? c.Ask : c.Bid;
+                        if (alert.Type % 2 == 0 ? market >= alert.Price : market <= alert.Price)
+                        {
+                            alert.Active = 0;
+                            alert.LastAlerted = DateTime.Now;
+                            var body = new Body { { "lastAlerted", alert.LastAlerted.ToString(TimeFormat, CultureInfo.InvariantCulture) } };
+                            AddAlert(body, string.Empty, alert);
+                            Push(account, IDDictionary.TRADER_PRICE_ALERT_TYPE, 4, body);
+                        }
+                    }
                     foreach (Order order in account.Orders.Values.ToList())
                     {
                         Contract c = Find(order.Contract);
                         double market = order.Buy ? c.Ask : c.Bid;
                         bool crossed = order.Buy != order.Stop ? market <= order.Price : market >= order.Price;
                         if (crossed)
-                            Fill(account, order, order.Stop ? market : order.Price);
+                            Fill(account, order, market);
                     }
                 }
             }
@@ -524,10 +606,10 @@ namespace Stubs.TradingServer
             order.DealPrice = price;
             order.DealRef = NextRef();
             account.Executed.Add(order);
-            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, new List<Order> { order }));
             var deleted = new Body { { stringResources.IdxOfAccounts, 1 } };
             AddOrder(deleted, 1, account, order, true);
             Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
+            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, new List<Order> { order }));
             Push(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, IDDictionary.TRADER_RECEIVE_END_ORDER, new Body
             {
                 { "clientref", account.Login },
@@ -544,8 +626,8 @@ namespace Stubs.TradingServer
         }
 
         /// <summary>
-        /// A right old password is replaced and the change reported as completed; a wrong one is
-        /// refused with the code the client hands to its password-change reply.
+        /// A right old password is replaced and answered "OK"; a wrong one is refused with the
+        /// code the client hands to its password-change reply.
         /// </summary>
         private void OnChangePassword(Session session, FxResponse request)
         {
@@ -559,17 +641,18 @@ namespace Stubs.TradingServer
             Send(session, IDDictionary.TRADER_SYSTEM_TYPE, IDDictionary.TRADER_SHOW_SYSTEM_MSG, new Body
             {
                 { "CT", "PW" },
-                { "AS", ok ? "Completed" : "failed" },
+                { "AS", ok ? "OK" : "failed" },
                 { "RS", ok ? "OK" : "E0022" },
             });
         }
 
-        private static bool InRange(FxResponse request, DateTime time)
+        /// <summary>Whether the time lies between the request's dates, the last day included.</summary>
+        private static bool InRange(FxResponse request, DateTime time, string fromKey = "From", string toKey = "To")
         {
             DateTime from, to;
-            bool hasFrom = DateTime.TryParseExact(Get(request, "From"), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out from);
-            bool hasTo = DateTime.TryParseExact(Get(request, "To"), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out to);
-            return (!hasFrom || time >= from) && (!hasTo || time <= to);
+            bool hasFrom = DateTime.TryParseExact(Get(request, fromKey), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out from);
+            bool hasTo = DateTime.TryParseExact(Get(request, toKey), HistoryTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out to);
+            return (!hasFrom || time >= from) && (!hasTo || time < to.Date.AddDays(1));
         }
 
         private void OnExecutedHistory(Session session, FxResponse request)
@@ -578,10 +661,64 @@ namespace Stubs.TradingServer
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(session.Account, session.Account.Executed.FindAll(o => InRange(request, o.DoneTime))));
         }
 
+        private void OnLiquidationHistory(Session session, FxResponse request)
+        {
+            lock (sync)
+                SendLiquidations(session, session.Account, session.Account.Liquidations.FindAll(l => InRange(request, l.Time, mCrypto.Cryptography.Tags.FromDate, mCrypto.Cryptography.Tags.ToDate)), true);
+        }
+
         private void OnCancelledHistory(Session session, FxResponse request)
         {
             lock (sync)
                 SendCancelled(session, session.Account, session.Account.Cancelled.FindAll(o => InRange(request, o.DoneTime)));
+        }
+    
+        private static void AddAlert(Body body, string i, Alert alert)
+        {
+            body.Add("id" + i, alert.Id);
+            body.Add("ref" + i, alert.Contract);
+            body.Add("type" + i, alert.Type);
+            body.Add("gt" + i, alert.GoodTill);
+            body.Add("status" + i, alert.Active);
+            body.Add("alertPrice" + i, alert.Price);
+        }
+
+        /// <summary>
+        /// A price alert: mode 0 adds one, 1 changes the one with the id, 2 deletes it. Active
+        /// price alerts (higher or lower than the bid, or with the "ask" types the ask) are
+        /// triggered once on the price timer; the volatility types never are.
+        /// </summary>
+        private void OnPriceAlert(Account account, FxResponse request)
+        {
+            lock (sync)
+            {
+                int mode, type, goodTill, active;
+                double price;
+                int.TryParse(Get(request, "mode"), out mode);
+                int.TryParse(Get(request, "type"), out type);
+                int.TryParse(Get(request, "gt"), out goodTill);
+                int.TryParse(Get(request, "active"), out active);
+                Alert alert = mode == 0 ? new Alert { Id = NextRef() } : account.Alerts.FirstOrDefault(a => a.Id == Get(request, "id"));
+                if (alert == null || !double.TryParse(Get(request, "price"), out price) || (mode != 2 && Find(Get(request, "contract")) == null))
+                    return;
+                alert.Contract = Get(request, "contract");
+                alert.Type = type;
+                alert.GoodTill = goodTill;
+                alert.Active = active;
+                alert.Price = price;
+                var body = new Body();
+                AddAlert(body, string.Empty, alert);
+                if (mode == 0)
+                {
+                    account.Alerts.Add(alert);
+                    body.Add("login", "add-success");
+                }
+                else if (mode == 2)
+                {
+                    account.Alerts.Remove(alert);
+                }
+                Push(account, IDDictionary.TRADER_PRICE_ALERT_TYPE, mode == 2 ? 3 : 2, body);
+            }
         }
     }
 }

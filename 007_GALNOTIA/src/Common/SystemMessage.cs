@@ -79,7 +79,8 @@ namespace GALNOTIA.Common
         public enum Type
         {
             Confirmation,
-            Information
+            Information,
+            Error
         }
     }
 }

@@ -6,6 +6,8 @@ namespace GALNOTIA.UserSettings
     public enum ColorThemeEnum
     {
         Theme1 = 1,
-        Theme2 = 2
+        Theme2 = 2,
+        NewAge = Theme1,
+        Dark = Theme2
     }
 }

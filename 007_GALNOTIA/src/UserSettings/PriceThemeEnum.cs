@@ -6,6 +6,8 @@ namespace GALNOTIA.UserSettings
     public enum PriceThemeEnum
     {
         Theme1 = 1,
-        Theme2 = 2
+        Theme2 = 2,
+        Trade = Theme1,
+        Mid = Theme2
     }
 }

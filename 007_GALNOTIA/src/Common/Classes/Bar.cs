@@ -5,7 +5,7 @@ namespace GALNOTIA.Common.Classes
     /// <summary>
     /// One chart bar; BarTime is the start of its period.
     /// </summary>
-    public class Bar
+    public class Bar : IBar
     {
         public DateTime BarTime { get; set; }
         public decimal Open { get; set; }
