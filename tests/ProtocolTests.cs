@@ -116,7 +116,7 @@ namespace GALNOTIA.Tests
             {
                 Assert.True(session.WaitFor("LogonReply"));
                 Assert.False(session.Account.bLoginSuccess);
-                Assert.False(string.IsNullOrEmpty(session.Account.LoginFailedMsgCode));
+                Assert.Equal("error.INVALID_USER_PASSWORD", session.Account.LoginFailedMsgCode);
                 Assert.False(session.Saw("LogonComplete"));
             }
         }
@@ -173,6 +173,24 @@ namespace GALNOTIA.Tests
                 session.Client.CancelOrder(order.ServerOrderRef);
                 Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(order.ServerOrderRef) && session.Saw("AcceptedOrderDelete")));
                 Assert.Empty(session.Client.ExistingOrders);
+            }
+        }
+
+        [Fact]
+        public void CancelledOrderHistoryIsAnsweredFromTheServersRecords()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                session.Client.NewOrder(fxServerClient.OxOrderType.Limit, FxServerOrder.BuySellType.S, "EUR/USD", 10000, price: 2.0);
+                Assert.True(session.WaitFor(() => session.Client.ExistingOrders.Count == 1));
+                string orderRef = session.Client.ExistingOrders.Keys.Single();
+                session.Client.CancelOrder(orderRef);
+                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(orderRef)));
+                session.Client.CancelledOrders.Clear();
+
+                session.Client.RequestCancelledOrderHistory(DateTime.Today, DateTime.Today);
+                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(orderRef)));
             }
         }
 

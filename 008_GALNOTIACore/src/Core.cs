@@ -8,7 +8,7 @@ namespace GALNOTIA.Core
     using System.Threading.Tasks;
     using GALNOTIA.Interfaces;
     using GALNOTIA.Interfaces.UserCode;
-    using M4.CodeManager.Log;
+    using Logger = GALNOTIA.Common.Log.Logger;
     using NLog;
 
     public class Core : ICore, IDisposable

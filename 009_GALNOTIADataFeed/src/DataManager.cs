@@ -706,7 +706,7 @@ namespace GALNOTIA.DataFeed
 
             q.AllowView = cc.AllowTrade && cc.AllowView && cc.GlobalAllowView;
             q.AllowTrade = cc.AllowTrade && cc.GlobalAllowTrade;
-            q.Source = QuoteSource.Feed;
+            q.Source = QuoteSource.Contract;
 
             q.BuyInterest = (decimal)cc.AskInterestRate;
             q.SellInterest = (decimal)cc.BidInterestRate;

@@ -12,6 +12,7 @@ using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.FxBroker;
 using zaldeMex.Settings;
 using ixroRo;
+using Quote = GALNOTIA.Common.Classes.Quote;
 
 namespace GALNOTIA.DataFeed
 {

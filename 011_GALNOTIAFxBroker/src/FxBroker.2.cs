@@ -11,6 +11,7 @@ namespace GALNOTIA.FxBroker
 	using zaldeMex.Common;
 	using zaldeMex.Languages;
 	using zaldeMex.Settings;
+	using Log = GALNOTIA.Common.Log;
 	using ixroRo;
 	using System;
 	using System.Collections;

@@ -23,6 +23,7 @@ using zaldeMex.Common.Utils;
 using System.Linq;
 using System.IO;
 using Environment = zaldeMex.Settings.EnvironmentSettings.Environment;
+using Logger = GALNOTIA.Common.Log.Logger;
 
 namespace GALNOTIA.FxBroker
 {

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using System.Windows.Media;
-using AvalonWizard.Mvvm.ViewModels;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.UserSettings;

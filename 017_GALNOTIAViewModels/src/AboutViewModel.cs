@@ -3,7 +3,6 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
-using FxBroker.Interfaces;
 using GALNOTIA.IBroker;
 using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;

@@ -304,7 +304,7 @@ namespace GALNOTIA.ViewModels
             Title = "Output";
             Messages = new ObservableCollection<KeyValuePair<DateTime, string>>();
 
-            this.TabType = GALNOTIA.Interfaces.UserCode.TabType.Output;
+            this.TabType = GALNOTIA.Interfaces.UserCode.TabType.OutputWindow;
 
             // Clearing is enabled only while there are messages.
             ClearAllCommand = new RelayCommand(() => this.Messages.Clear(),

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using FxBroker.Interfaces;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces;

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
+using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;
 using GALNOTIA.ViewModelInterfaces;

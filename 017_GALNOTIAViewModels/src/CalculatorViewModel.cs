@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
-using zaldeMex.ServerInterface;
 using zaldeMex.Settings;
 
 namespace GALNOTIA.ViewModels

@@ -116,7 +116,7 @@ namespace GALNOTIA.ViewModels
             }
         }
 
-        public UserSettings.PriceThemeEnum CurrentPriceTheme
+        public GALNOTIA.UserSettings.PriceThemeEnum CurrentPriceTheme
         {
             get { return _core.Settings.PriceTheme; }
         }

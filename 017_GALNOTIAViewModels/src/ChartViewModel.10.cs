@@ -6,35 +6,19 @@ using GALNOTIA.Chart.ChartDrawings;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.Common.ExtensionModels;
-using GALNOTIA.Common.Interfaces;
-using GALNOTIA.Common.Messages;
-using GALNOTIA.Common.Models;
 using GALNOTIA.MVVM;
 using GALNOTIA.ViewModelInterfaces;
-using zaldeMex.Globalization;
-using zaldeMex.Globalization.ViewModels;
-using zaldeMex.ViewModels;
-using zaldeMex.Views;
 using FxServerAdapter;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
-using StockChartX.Definitions;
 using MessageBox = System.Windows.MessageBox;
 using Point = System.Windows.Point;
 using ResourceDictionary = System.Windows.ResourceDictionary;
-using GALNOTIA.NLog;
-using FxBroker;
-using GALNOTIA.Common.Messages.EventAggregatorMessages;
-using GALNOTIA.ViewModels.AccountTabViewModels;
 using GALNOTIA.Interfaces;
 using GALNOTIA.IBroker;
-using GALNOTIA.Common.Helper;
 using GALNOTIA.Views;
 using NLog.Targets;
-using FxClient = zaldeMex.Core.CoreInterface.FxClient;
 using MessageBoxOptions = System.Windows.MessageBoxOptions;
-using M4Logger = GALNOTIA.NLog.M4Logger;
 
 namespace GALNOTIA.ViewModels
 {

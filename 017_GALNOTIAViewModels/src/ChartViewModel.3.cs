@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.Chart;
-using GALNOTIA.Chart.Constants;
 using GALNOTIA.Chart.Settings;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
@@ -386,7 +385,7 @@ namespace GALNOTIA.ViewModels
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SettingsPriceThemeChanged(object sender, GALNOTIA.Common.Classes.EventArgs<PriceThemeEnum> e)
+        private void SettingsPriceThemeChanged(object sender, GALNOTIA.Common.EventArgs<PriceThemeEnum> e)
         {
             var prTheme = PriceTheme.GetTheme(e.Value);
 

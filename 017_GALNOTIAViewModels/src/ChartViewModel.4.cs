@@ -12,30 +12,24 @@ using System.Windows.Threading;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
 using GALNOTIA.ViewModelInterfaces;
-using GALNOTIA.ViewModelInterfaces.ChartContainer;
 using GALNOTIA.MVVM;
 
 using GALNOTIA.Chart.ChartDrawings;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.Common.Extensions;
+using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.StockChartX;
-using GALNOTIA.StockChartX.StockChartXEventArgs;
 using GALNOTIA.UserSettings;
 using GALNOTIA.ViewModels.Helpers;
-using GALNOTIA.Interfaces.StockChartXInterfaces;
 
 using NLog;
-using GALNOTIA.ViewModelInterfaces.Common;
-using StockChartX.UserCode.Indicators;
-using GALNOTIA.Views.ChartWindow;
 using GALNOTIA.Common.Log;
 using GALNOTIA.Common;
-using M4.Broker;
 using GALNOTIA.Chart.Settings;
 
 using FxServerAdapter;
+using Quote = GALNOTIA.Common.Classes.Quote;
 
 namespace GALNOTIA.ViewModels
 {

@@ -23,7 +23,6 @@ using GALNOTIA.StockChartX.LineStudies;
 using GALNOTIA.ViewModelInterfaces;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
-using zaldeMex.Settings.Panels;
 using ixroRo;
 
 namespace GALNOTIA.ViewModels

@@ -7,18 +7,13 @@ using System.Windows.Media;
 using FxServerAdapter;
 using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.Chart;
-using GALNOTIA.Chart.ChartDrawings.Model;
-using GALNOTIA.FxBroker.Session.Helper;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;
 using GALNOTIA.ViewModelInterfaces;
 using Language = zaldeMex.Languages.Language;
 using GALNOTIA.Common.Classes;
-using GALNOTIA.Common.ComStruct;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.MVVM.CustomEventArgs;
 using GALNOTIA.StockChartX;
-using GALNOTIA.ViewModels.Event;
 using NLog;
 using zaldeMex.Languages;
 

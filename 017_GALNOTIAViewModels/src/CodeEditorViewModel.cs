@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Messaging;
 using GALNOTIA.MVVM.Properties;
 using GALNOTIA.ViewModelInterfaces;
 using GALNOTIA.ViewModelInterfaces.Classes;
-using GALNOTIA.ViewModels.Messages;
 
 namespace GALNOTIA.ViewModels
 {

@@ -10,7 +10,6 @@ using GALNOTIA.Chart.Properties;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;
 using GALNOTIA.ViewModelInterfaces;
-using GALNOTIA.Views.UserCode.CodeEditor;
 using zaldeMex.Languages;
 using NLog;
 using ICore = GALNOTIA.Interfaces.UserCode.ICore;

@@ -16,6 +16,7 @@ using GALNOTIA.ViewModelInterfaces;
 using zaldeMex.Settings;
 using GALNOTIA.Interfaces;
 using FxServerAdapter;
+using Quote = GALNOTIA.Common.Classes.Quote;
 
 namespace GALNOTIA.ViewModels
 {
@@ -64,7 +65,7 @@ namespace GALNOTIA.ViewModels
         #endregion
 
         #region "Property Declarations"
-        public UserSettings.PriceThemeEnum CurrentPriceTheme
+        public GALNOTIA.UserSettings.PriceThemeEnum CurrentPriceTheme
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _core.Settings.PriceTheme; }

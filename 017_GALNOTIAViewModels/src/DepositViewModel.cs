@@ -1,12 +1,10 @@
 namespace GALNOTIA.ViewModels
 {
     using FxServerAdapter;
-    using M4.ActionCommand;
 
     using GALNOTIA.Common;
     using GALNOTIA.Common.Classes;
     using GALNOTIA.Common.Enums;
-    using GALNOTIA.Common.Tools;
     using GALNOTIA.IBroker;
     using zaldeMex.Languages;
     using zaldeMex.Settings;

@@ -19,7 +19,7 @@ namespace GALNOTIA.ViewModels
             this.Title = ViewNamesTitles.JNLV_Title;
 
             this.Messages = new ObservableCollection<ILogMessageViewModel>();
-            this.TabType = TabType.Diagnostics;
+            this.TabType = TabType.Journal;
 
             // Log messages may arrive on any thread, so each insert is marshalled to the UI
             // thread; inserting at index 0 keeps the newest first.

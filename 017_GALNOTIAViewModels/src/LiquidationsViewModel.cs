@@ -37,7 +37,7 @@ namespace GALNOTIA.ViewModels {
         {
             Name = ViewNamesTitles.LPV_Title;
             Title = ViewNamesTitles.LPV_Title;
-            TabType = TabType.Liquidation;
+            TabType = TabType.Liquidations;
 
             _core = core;
             _core.Settings.PriceThemeChanged += (s, e) => OnPropertyChanged("CurrentPriceTheme");

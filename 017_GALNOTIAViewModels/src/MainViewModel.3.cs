@@ -23,8 +23,6 @@ namespace GALNOTIA.ViewModels
     using GALNOTIA.Common.Enums;
     using GALNOTIA.IBroker;
     using GALNOTIA.Interfaces;
-    using GALNOTIA.Interfaces.Compiler;
-    using GALNOTIA.Interfaces.Enums;
     using GALNOTIA.Interfaces.UserCode;
     using GALNOTIA.MVVM;
     using GALNOTIA.UserSettings;
@@ -36,11 +34,9 @@ namespace GALNOTIA.ViewModels
 
     using zaldeMex.Languages;
     using zaldeMex.Settings;
-    using zaldeMex.Xml;
 
     using AvalonWizard;
     using AvalonWizard.Mvvm;
-    using AvalonWizard.Views;
 
     using GALNOTIA.ViewModels.Helpers;
 

@@ -12,16 +12,14 @@ namespace GALNOTIA.ViewModels
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Media;
-    using AvalonWizard.Core;
     using GalaSoft.MvvmLight.Command;
     using GALNOTIA.Common;
     using GALNOTIA.Common.Classes;
     using GALNOTIA.Common.Enums;
     using GALNOTIA.Common.Log;
+    using GALNOTIA.Interfaces;
     using GALNOTIA.Interfaces.UserCode;
     using GALNOTIA.MVVM;
-    using models;
-    using M4.Settings;
     using GALNOTIA.Views;
     using GALNOTIA.ViewModelInterfaces;
     using zaldeMex.Languages;

@@ -20,8 +20,6 @@ namespace GALNOTIA.ViewModels
     using GALNOTIA.ViewModelInterfaces;
     using GALNOTIA.ViewModelInterfaces.Classes;
 
-    using zaldeMex.Languages.Helpers;
-    using zaldeMex.Languages.Vocabulary;
     using zaldeMex.Settings;
     using NLog;
 

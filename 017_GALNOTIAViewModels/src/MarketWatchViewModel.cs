@@ -84,7 +84,7 @@ namespace GALNOTIA.ViewModels
         {
             this._logger = LogManager.GetCurrentClassLogger();
 
-            this.TabType = TabType.Left;
+            this.TabType = TabType.MarketWatch;
             this.Name = ViewNamesTitles.WATCHV_Title;
             this.Title = ViewNamesTitles.WATCHV_Title;
             this.SelectedTabIndex = 0;

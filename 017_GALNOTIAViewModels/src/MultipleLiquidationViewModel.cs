@@ -7,15 +7,14 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GALNOTIA.Commands;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.ViewModelInterfaces;
-using GALNOTIA.Views.Interfaces;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
 using FxServerAdapter;
+using Quote = GALNOTIA.Common.Classes.Quote;
 using GALNOTIA.UserSettings;
 using System.Collections.Concurrent;
 

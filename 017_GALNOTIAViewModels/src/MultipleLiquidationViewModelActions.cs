@@ -1,18 +1,8 @@
 using System.Windows;
 using GALNOTIA.Interfaces;
-using GALNOTIA.IViewModels;
-using EventA = GALNOTIA.IViewModels.EventAggregator;
 using GalaSoft.MvvmLight;
-using GALNOTIA.Common.Converters;
-using GALNOTIA.Common.Enumerators;
-using GALNOTIA.Common.General;
-using FxBrokerLib;
-using GALNOTIA.Common.Helpers;
-using zaldeMex.Settings.Enums;
 using GalaSoft.MvvmLight.Command;
-using FxBroker.Events;
 using GALNOTIA.Common;
-using GALNOTIA.Common.Logging;
 using zaldeMex.Languages;
 
 namespace GALNOTIA.ViewModels

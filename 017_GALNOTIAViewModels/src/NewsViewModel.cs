@@ -44,14 +44,14 @@ namespace GALNOTIA.ViewModels
             Name = ViewNamesTitles.NEWSV_Title;
             Title = ViewNamesTitles.NEWSV_Title;
             Messages = new ObservableCollection<INewsItemViewModel>();
-            TabType = GALNOTIA.Interfaces.UserCode.TabType.NEWSV;
+            TabType = GALNOTIA.Interfaces.UserCode.TabType.News;
 
-            core.Broker.NewsMessagesEvent += new EventHandler<GALNOTIA.Common.Classes.EventArgs<int>>(Broker_NewsMessagesEvent);
+            core.Broker.NewsMessagesEvent += new EventHandler<GALNOTIA.Common.EventArgs<int>>(Broker_NewsMessagesEvent);
             LoadCommand = new RelayCommand(LoadCommandExecute);
             NewsRowDoubleClickCommand = new RelayCommand<INewsItemViewModel>(NewsRowDoubleClickCommandExecute); 
         }
 
-        private void Broker_NewsMessagesEvent(object sender, GALNOTIA.Common.Classes.EventArgs<int> e)
+        private void Broker_NewsMessagesEvent(object sender, GALNOTIA.Common.EventArgs<int> e)
         {
             int maxNewstId = e.Value;
             // With no messages loaded, -1 stands for "none yet", so the first fetch asks for

@@ -8,12 +8,10 @@ using GalaSoft.MvvmLight.Command;
 
 using GALNOTIA.Views.Properties;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.MVVM.Controls;
-using GALNOTIA.MVVM.Interfaces;
 using GALNOTIA.ViewModelInterfaces.Classes;
 
 using zaldeMex.Languages;
-using zaldeMex.Settings.EnvironmentSettings;
+using static zaldeMex.Settings.EnvironmentSettings;
 
 using Environment = zaldeMex.Settings.EnvironmentSettings.Environment;
 using MessageBoxButtonEnum = GALNOTIA.Common.Enums.MessageBoxButtonEnum;

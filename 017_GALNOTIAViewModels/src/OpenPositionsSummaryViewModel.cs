@@ -26,7 +26,7 @@ namespace GALNOTIA.ViewModels
         {
             Name = ViewNamesTitles.OPSV_Title;
             Title = ViewNamesTitles.OPSV_Title;
-            TabType = TabType.OpenPositionsSummaryView;
+            TabType = TabType.OpenPositionsSummary;
 
             _core = core;
 

@@ -11,7 +11,6 @@ using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.ViewModelInterfaces;
 using GalaSoft.MvvmLight.Command;
-using GALNOTIA.ViewModels.Models;
 using zaldeMex.Settings;
 using GALNOTIA.UserSettings;
 using GALNOTIA.Common;

@@ -43,7 +43,7 @@ namespace GALNOTIA.ViewModels
 
 		public int LotSizeDigits { get; private set; }
 
-		public UserSettings.PriceThemeEnum CurrentPriceTheme
+		public GALNOTIA.UserSettings.PriceThemeEnum CurrentPriceTheme
 		{
 			get
 			{
@@ -185,7 +185,7 @@ namespace GALNOTIA.ViewModels
 			base.Dispose(disposing);
 		}
 
-		private void OnPriceThemeChanged(object sender, GALNOTIA.Common.Classes.EventArgs<UserSettings.PriceThemeEnum>  e)
+		private void OnPriceThemeChanged(object sender, GALNOTIA.Common.EventArgs<GALNOTIA.UserSettings.PriceThemeEnum>  e)
 		{
 			OnPropertyChanged("CurrentPriceTheme");
 		}

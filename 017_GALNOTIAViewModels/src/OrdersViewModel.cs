@@ -83,7 +83,7 @@ namespace GALNOTIA.ViewModels
         {
             this.Name = ViewNamesTitles.POV_Title;
             this.Title = ViewNamesTitles.POV_Title;
-            this.TabType = TabType.TM_Layout_Left_Right;
+            this.TabType = TabType.Orders;
 
             this.core = core;
             this.core.Settings.PriceThemeChanged += (sender, args) => OnPropertyChanged("CurrentPriceTheme");

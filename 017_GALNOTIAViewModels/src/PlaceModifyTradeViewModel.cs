@@ -1290,7 +1290,7 @@ namespace GALNOTIA.ViewModels
             priceCommand = new RelayCommand<int>(x => this.SelectPriceType(x));
             
         }
-        public UserSettings.PriceThemeEnum CurrentPriceTheme
+        public GALNOTIA.UserSettings.PriceThemeEnum CurrentPriceTheme
         {
             get { return _core.Settings.PriceTheme; }
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using zaldeMex.Settings;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.Common.Interfaces;
 using GALNOTIA.Common;
 using GALNOTIA.MVVM;
 using GALNOTIA.Interfaces.UserCode;

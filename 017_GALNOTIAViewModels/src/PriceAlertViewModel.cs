@@ -2,7 +2,6 @@ using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 using FxServerAdapter;
+using Quote = GALNOTIA.Common.Classes.Quote;
 using ixroRo;
 
 namespace GALNOTIA.ViewModels

@@ -10,7 +10,6 @@ using NLog;
 using System.Windows;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Enums;
-using GALNOTIA.ViewModels.DialogContent;
 using GALNOTIA.ViewModels.Helpers;
 
 namespace GALNOTIA.ViewModels

@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Command;
 
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.MVVM.Controls;
 using GALNOTIA.ViewModelInterfaces.Classes;
 
 namespace GALNOTIA.ViewModels

@@ -19,7 +19,6 @@ namespace GALNOTIA.ViewModels
 
    using zaldeMex.Languages;
    using zaldeMex.Settings;
-   using GALNOTIA.ViewModels.Constants;
 
    public class SingleLiquidationViewModel : mFViewModelBase
    {

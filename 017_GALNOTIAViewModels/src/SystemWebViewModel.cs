@@ -2,7 +2,6 @@ using System.Windows;
 
 using zaldeMex.Languages;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.MVVM.Controls;
 
 namespace GALNOTIA.ViewModels
 {

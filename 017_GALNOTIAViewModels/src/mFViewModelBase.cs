@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Timers;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
-using FxBroker.Interfaces;
 using GALNOTIA.Interfaces;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using NLog;
 
-namespace GALNOTIA.Common
+namespace GALNOTIA.Common.Log
 {
     /// <summary>
     /// Two NLog loggers: one named after this class for diagnostics, and one named "Journal" for
@@ -12,8 +12,8 @@ namespace GALNOTIA.Common
     /// </summary>
     public static class Log
     {
-        public static readonly Logger Journal;
-        public static readonly Logger Logger;
+        public static readonly NLog.Logger Journal;
+        public static readonly NLog.Logger Logger;
         public static Int32 DefaultStackLevel;
 
         /// <summary>
@@ -70,6 +70,43 @@ namespace GALNOTIA.Common
         [Conditional("DEBUG")]
         public static void Trace(String message, params Object[] parameters)
         {
+        }
+    }
+
+    /// <summary>
+    /// The diagnostics logger as its callers name it, GALNOTIA.Common.Log.Logger.Log(...).
+    /// </summary>
+    public static class Logger
+    {
+        public static void Log(LogLevel level, String message, params Object[] args)
+        {
+            global::GALNOTIA.Common.Log.Log.Logger.Log(level, message, args);
+        }
+
+        public static void Log(LogLevel level, Exception exception)
+        {
+            global::GALNOTIA.Common.Log.Log.Logger.Log(level, exception);
+        }
+
+        public static void Log(LogLevel level, Exception exception, String message, params Object[] args)
+        {
+            global::GALNOTIA.Common.Log.Log.Logger.Log(level, exception, message, args);
+        }
+
+        public static void Log<TArgument1, TArgument2>(LogLevel level, String message, TArgument1 argument1, TArgument2 argument2)
+        {
+            global::GALNOTIA.Common.Log.Log.Logger.Log(level, message, argument1, argument2);
+        }
+    }
+
+    /// <summary>
+    /// The trading journal as its callers name it, GALNOTIA.Common.Log.Journal.Log(...).
+    /// </summary>
+    public static class Journal
+    {
+        public static void Log(LogLevel level, String message)
+        {
+            global::GALNOTIA.Common.Log.Log.Journal.Log(level, message);
         }
     }
 }

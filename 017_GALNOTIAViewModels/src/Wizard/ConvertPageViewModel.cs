@@ -7,11 +7,10 @@ using System.Linq;
 using System.Windows.Input;
 using System.Windows.Media;
 using GalaSoft.MvvmLight.Command;
-using GALNOTIA.Chart.Properties;
+using GALNOTIA.MVVM.Properties;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.ViewModelInterfaces.WizardPages;
 using Microsoft.Win32;
-using zaldeMexLanguages;
 
 #endregion
 

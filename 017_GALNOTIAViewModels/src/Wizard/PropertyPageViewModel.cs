@@ -11,7 +11,7 @@ using AvalonWizard.Mvvm;
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.ViewModelInterfaces.WizardPages;
 using GALNOTIA.Interfaces.UserCode;
-using GALNOTIA.Chart.Properties;
+using GALNOTIA.MVVM.Properties;
 
 namespace GALNOTIA.ViewModels.Wizard
 {

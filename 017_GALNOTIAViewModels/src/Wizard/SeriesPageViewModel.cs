@@ -11,7 +11,7 @@ namespace GALNOTIA.ViewModels.Wizard
 
     using GalaSoft.MvvmLight.Command;
 
-    using GALNOTIA.Chart.Properties;
+    using GALNOTIA.MVVM.Properties;
     using GALNOTIA.Interfaces.UserCode;
     using GALNOTIA.ViewModelInterfaces.WizardPages;
     #endregion

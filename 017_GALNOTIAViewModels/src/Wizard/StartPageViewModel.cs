@@ -344,7 +344,7 @@ namespace GALNOTIA.ViewModels.Wizard
         /// </summary>
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
-        [GALNOTIA.Chart.Properties.NotifyPropertyChangedInvocator]
+        [GALNOTIA.MVVM.Properties.NotifyPropertyChangedInvocator]
         protected virtual void OnPropertyChanged(string propertyName)
         {
             // This null check guards only the case with no subscribers. The event is read twice,

@@ -18,6 +18,8 @@ namespace GALNOTIA.Views.Properties {
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
+        private static global::System.Globalization.CultureInfo TfOBkB0dhv { get { return resourceCulture; } }
+        
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
         internal Resources() {
         }

@@ -121,15 +121,15 @@ namespace GALNOTIA
                 // thread formatting still uses the saved culture.
                 if (czechCultureInfo.Name == core.Settings.CurrentCulture)
                 {
-                    res.Source = new Uri("M4;component/Resources/loc_cs_CZ.xaml");
+                    res.Source = new Uri("/M4;component/Resources/loc_cs_CZ.xaml", UriKind.Relative);
                 }
                 else if (polishCultureInfo.Name == core.Settings.CurrentCulture)
                 {
-                    res.Source = new Uri("M4;component/Resources/loc_pl_PL.xaml");
+                    res.Source = new Uri("/M4;component/Resources/loc_pl_PL.xaml", UriKind.Relative);
                 }
                 else
                 {
-                    res.Source = new Uri("M4;component/Resources/loc_en_US.xaml");
+                    res.Source = new Uri("/M4;component/Resources/loc_en_US.xaml", UriKind.Relative);
                 }
 
                 Current.Resources.MergedDictionaries.Add(res);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 
 namespace GALNOTIA.UserSettings {
@@ -20,9 +21,12 @@ namespace GALNOTIA.UserSettings {
 				resourceDictionary2 = new GALNOTIA.Views.Skins.Themes.ImagesTheme1();
 				break;
 			}
-			// Clearing first drops the previous theme's dictionaries, so brushes from two themes
-			// never coexist; anything else merged at application level is dropped too.
-			Application.Current.Resources.MergedDictionaries.Clear();
+			// Removing first drops the previous theme's dictionaries, so brushes from two themes
+			// never coexist; the language dictionary (loc_*.xaml) merged at start-up stays.
+			foreach (ResourceDictionary merged in Application.Current.Resources.MergedDictionaries.Where(d => d.Source == null || !d.Source.OriginalString.Contains("/Resources/loc_")).ToList())
+				Application.Current.Resources.MergedDictionaries.Remove(merged);
+			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
+			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary2);
 			ResourceDictionary resourceDictionary3 = new ResourceDictionary();
 			resourceDictionary3.Source = new Uri(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39758));
 			ResourceDictionary resourceDictionary4 = new ResourceDictionary();
@@ -31,8 +35,6 @@ namespace GALNOTIA.UserSettings {
 			resourceDictionary5.Source = new Uri(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(40014));
 			// Order matters: later merged dictionaries win on duplicate keys, so the three fixed
 			// dictionaries override the theme brushes and images.
-			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
-			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary2);
 			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary3);
 			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary4);
 			Application.Current.Resources.MergedDictionaries.Add(resourceDictionary5);
