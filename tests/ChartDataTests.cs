@@ -1,15 +1,118 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Text;
+using System.Threading;
 using FeedParsing;
+using FxServerAdapter;
+using GALNOTIA.Common.Enums;
+using Stubs.ChartServer;
+using Stubs.TradingServer;
 using Xunit;
 using zaldeMex.Chart;
 using zaldeMex.Net;
+using zaldeMex.Settings;
+using Bar = GALNOTIA.Common.Classes.Bar;
 
 namespace GALNOTIA.Tests
 {
     public class ChartDataTests
     {
+        /// <summary>A Core logged in to the trading stand-in, whose chartlink names the chart stand-in.</summary>
+        private sealed class Terminal : IDisposable
+        {
+            public readonly ChartDataServer Chart = new ChartDataServer(0);
+            public readonly TradingServer Trading;
+            public readonly Core.Core Core;
+
+            public Terminal(bool login = true)
+            {
+                Chart.Start();
+                Trading = new TradingServer(0, new TradingServerSettings { ChartLink = "127.0.0.1:" + Chart.Port, PriceIntervalMs = 100 }).Start();
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
+                if (login)
+                {
+                    string result = null;
+                    var environment = new EnvironmentSettings.Environment { HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
+                    Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo" }, 0, environment, r => result = r);
+                    Assert.Equal(string.Empty, result);
+                }
+            }
+
+            public List<Bar> History(TimeFrame timeFrame, int count)
+            {
+                List<Bar> bars = null;
+                var ready = new ManualResetEventSlim();
+                string id = Guid.NewGuid().ToString();
+                Action<string, IEnumerable<Bar>> handler = (i, b) => { if (i == id) { bars = b.ToList(); ready.Set(); } };
+                Core.DataProvider.HistoryReady += handler;
+                Core.DataProvider.GetHistory(id, "EUR/USD", timeFrame, count);
+                Assert.True(ready.Wait(10000));
+                Core.DataProvider.HistoryReady -= handler;
+                return bars;
+            }
+
+            public void Dispose()
+            {
+                Core.Dispose();
+                Trading.Stop();
+                Chart.Dispose();
+            }
+        }
+
+        [Fact]
+        public void NewQuoteArrivesForSubscribedSymbol()
+        {
+            using (var t = new Terminal())
+            {
+                var arrived = new ManualResetEventSlim();
+                t.Core.DataProvider.NewQuote += q => { if (q.Symbol == "EUR/USD" && q.BidPrice > 0) arrived.Set(); };
+                t.Core.DataProvider.Subscribe("EUR/USD");
+                Assert.True(arrived.Wait(5000));
+            }
+        }
+
+        [Fact]
+        public void HistoryOfMinuteBarsComesFromTheChartServer()
+        {
+            using (var t = new Terminal())
+            {
+                List<Bar> bars = t.History(TimeFrame.M1, 50);
+                Assert.Equal(50, bars.Count);
+                Assert.All(bars.Zip(bars.Skip(1), (a, b) => b.BarTime - a.BarTime), d => Assert.Equal(TimeSpan.FromMinutes(1), d));
+                Assert.All(bars, b => Assert.True(b.Low <= Math.Min(b.Open, b.Close) && b.High >= Math.Max(b.Open, b.Close)));
+            }
+        }
+
+        [Fact]
+        public void H1HistoryIsBuiltFromThirtyMinuteBars()
+        {
+            using (var t = new Terminal())
+            {
+                List<Bar> hours = t.History(TimeFrame.H1, 20);
+                List<Bar> halves = t.History(TimeFrame.M30, 40);
+                Assert.Equal(20, hours.Count);
+                // The last hour may still be moving; every earlier one joins its two half hours.
+                foreach (Bar hour in hours.Take(19))
+                {
+                    Bar[] parts = halves.Where(b => b.BarTime >= hour.BarTime && b.BarTime < hour.BarTime.AddHours(1)).ToArray();
+                    Assert.Equal(new[] { hour.BarTime, hour.BarTime.AddMinutes(30) }, parts.Select(b => b.BarTime));
+                    Assert.Equal(new[] { parts[0].Open, parts.Max(b => b.High), parts.Min(b => b.Low), parts[1].Close }, new[] { hour.Open, hour.High, hour.Low, hour.Close });
+                }
+            }
+        }
+
+        [Fact]
+        public void HistoryWithoutChartServerIsAnsweredEmpty()
+        {
+            using (var t = new Terminal(login: false))
+            {
+                Assert.Empty(t.History(TimeFrame.H4, 10));
+            }
+        }
+
         private static BufferPackage Package(string text, int size)
         {
             var bp = new BufferPackage { buffer = new byte[size] };

@@ -108,7 +108,7 @@ namespace GALNOTIA.Core
 
             if (!this.UserPreferences.ContainsKey(ENVIRONMENT))
             {
-                this.UserPreferences.TryAdd(ENVIRONMENT, EnvironmentEnum.LIVE.ToString());
+                this.UserPreferences.TryAdd(ENVIRONMENT, EnvironmentEnum.Live.ToString());
             }
 
             if (!this.UserPreferences.ContainsKey(PRICE_THEME))

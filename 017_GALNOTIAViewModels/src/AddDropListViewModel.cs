@@ -246,7 +246,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception exception)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.WATCHV_FailedToLoadWatchListMsg, exception, GALNOTIA.Common.Enums.MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.WATCHV_FailedToLoadWatchListMsg, exception, GALNOTIA.Common.Enums.MessageBoxButtonEnum.Ok);
                 // On a load failure every viewable instrument starts on the available side and
                 // none are chosen.
                 symbolList = new List<string>();
@@ -258,7 +258,7 @@ namespace GALNOTIA.ViewModels
             // An empty list is never saved; the user is warned and nothing is written.
             if (SelectedList.Count == 0)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, ValidationMessages.CHGLSTV_ListEmpty, GALNOTIA.Common.Enums.MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, ValidationMessages.CHGLSTV_ListEmpty, GALNOTIA.Common.Enums.MessageBoxButtonEnum.Ok);
                 return;
             }
             try
@@ -269,7 +269,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception exception)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.WATCHV_FailedToSaveWatchListMsg, exception, GALNOTIA.Common.Enums.MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.WATCHV_FailedToSaveWatchListMsg, exception, GALNOTIA.Common.Enums.MessageBoxButtonEnum.Ok);
             }
             
         }

@@ -418,22 +418,22 @@ namespace GALNOTIA.ViewModels
             // password, reuse, length, confirmation, then complexity.
             if (string.IsNullOrEmpty(OldPassword))
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.CHGPWDV_OldPasswordInvalid, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.CHGPWDV_OldPasswordInvalid, MessageBoxButtonEnum.Ok);
                 return;
             }
             else if(!_passwordAllowReuse && OldPassword == NewPassword)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError,ValidationMessages.CHGPWDV_NewPasswordInvalid, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError,ValidationMessages.CHGPWDV_NewPasswordInvalid, MessageBoxButtonEnum.Ok);
                 return;
             }
             else if (string.IsNullOrEmpty(NewPassword) || NewPassword.Trim().Length < _minPasswordLength)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, string.Format(ValidationMessages.InvalidPasswordLength, _minPasswordLength), MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, string.Format(ValidationMessages.InvalidPasswordLength, _minPasswordLength), MessageBoxButtonEnum.Ok);
                 return;
             }
             else if (NewPassword != ConfirmPassword)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.CHGPWDV_ConfirmPasswordInvalid, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.CHGPWDV_ConfirmPasswordInvalid, MessageBoxButtonEnum.Ok);
                 return;
             }
             else
@@ -443,7 +443,7 @@ namespace GALNOTIA.ViewModels
                     string verifyResult = VerifyPassword(NewPassword);
                     if (verifyResult != "None")
                     {
-                        MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, MessageHelper.GetErrorMessage(verifyResult, _core.CurrentCluture), MessageBoxButtonEnum.OK);
+                        MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, MessageHelper.GetErrorMessage(verifyResult, _core.CurrentCluture), MessageBoxButtonEnum.Ok);
                         return;
                     }
                 }
@@ -477,7 +477,7 @@ namespace GALNOTIA.ViewModels
                 }
                 catch (Exception e)
                 {
-                    MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, e.Message, MessageBoxButtonEnum.OK);
+                    MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, e.Message, MessageBoxButtonEnum.Ok);
                     DialogResult = false;
                 }
                 finally
@@ -498,7 +498,7 @@ namespace GALNOTIA.ViewModels
         {
             // The server's reply code is always shown to the user, whether it means success or
             // failure.
-            MessageDialogViewModel.DisplayMessage(_core, zaldeMex.Languages.Messages.INFORMATION_DIALOG_TITLE, MessageHelper.GetErrorMessage(e.Value, _core.CurrentCluture), MessageBoxButtonEnum.OK);
+            MessageDialogViewModel.DisplayMessage(_core, zaldeMex.Languages.Messages.INFORMATION_DIALOG_TITLE, MessageHelper.GetErrorMessage(e.Value, _core.CurrentCluture), MessageBoxButtonEnum.Ok);
             // _success must be set before Set releases the waiting callback, which reads it
             // straight away.
             _success = e.Value.Equals("OK");

@@ -373,7 +373,7 @@ namespace GALNOTIA.ViewModels
             {
                 // The confirmation is modal. The indicator list was taken before it opened, so
                 // indicators added while it was shown are not deleted.
-                var result = mFViewModelBase.DisplayViewAndWait(this.okXT2HmORL, confirmationViewModel);
+                var result = mFViewModelBase.DisplayViewAndWait(this.core, confirmationViewModel);
                 // Cancelling the confirmation leaves indicators, drawings, the compared series and
                 // the zoom all unchanged, because the method returns before any of them is
                 // touched.
@@ -495,9 +495,9 @@ namespace GALNOTIA.ViewModels
                               select indicator).ToList();
             // Items are matched by ID with IsEqualTo, so an edited copy maps back to the indicator
             // on the chart.
-            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.okXT2HmORL, indicators, (left, right) => left.ID.IsEqualTo(right.ID)))
+            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.core, indicators, (left, right) => left.ID.IsEqualTo(right.ID)))
             {
-                var result = this.okXT2HmORL.ViewFactory.ShowDialogView(itemsListViewModel);
+                var result = this.core.ViewFactory.ShowDialogView(itemsListViewModel);
                 // A null dialog result, which happens when the window is closed without a choice,
                 // is treated like Cancel. Only an explicit true applies the changes.
                 if (result.GetValueOrDefault() == false || result.HasValue == false)
@@ -529,9 +529,9 @@ namespace GALNOTIA.ViewModels
             var expertAdvisors = (from expertAdvisor in expertAdvisorsListView.OfType<IExpertAdvisor>()
                                   select expertAdvisor).ToList();
             // Here the items are compared with ==, not IsEqualTo as in the indicator list.
-            using (var itemsListViewModel = new ObjectsListViewModel<IExpertAdvisor>(this.okXT2HmORL, expertAdvisors, (left, right) => left.ID == right.ID))
+            using (var itemsListViewModel = new ObjectsListViewModel<IExpertAdvisor>(this.core, expertAdvisors, (left, right) => left.ID == right.ID))
             {
-                var result = this.okXT2HmORL.ViewFactory.ShowDialogView(itemsListViewModel);
+                var result = this.core.ViewFactory.ShowDialogView(itemsListViewModel);
                 if (result.GetValueOrDefault() == false || result.HasValue == false)
                 {
                     return;
@@ -584,7 +584,7 @@ namespace GALNOTIA.ViewModels
             // into it.
             using (var scrpitsViewModel = new SettingsViewModel(script))
             {
-                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(scrpitsViewModel);
+                var dialogResult = this.core.ViewFactory.ShowDialogView(scrpitsViewModel);
                 if (dialogResult.GetValueOrDefault() == false || dialogResult.HasValue == false)
                 {
                     return;
@@ -614,7 +614,7 @@ namespace GALNOTIA.ViewModels
 
             using (var indicatorsViewModel = new SettingsViewModel(indicator))
             {
-                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(indicatorsViewModel);
+                var dialogResult = this.core.ViewFactory.ShowDialogView(indicatorsViewModel);
                 if (dialogResult.GetValueOrDefault() == false || dialogResult.HasValue == false)
                 {
                     return;
@@ -644,7 +644,7 @@ namespace GALNOTIA.ViewModels
 
             using (var expertAdvisor = new SettingsViewModel(ea))
             {
-                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(expertAdvisor);
+                var dialogResult = this.core.ViewFactory.ShowDialogView(expertAdvisor);
                 if (dialogResult.GetValueOrDefault() == false || dialogResult.HasValue == false)
                 {
                     return;
@@ -700,7 +700,7 @@ namespace GALNOTIA.ViewModels
             {
                 using (var settingsViewModel = new SettingsViewModel(chartObject))
                 {
-                    var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(settingsViewModel);
+                    var dialogResult = this.core.ViewFactory.ShowDialogView(settingsViewModel);
                     if (dialogResult.GetValueOrDefault() == false || dialogResult.HasValue == false)
                     {
                         this.ChartX.SelectedLineStudyType = LineStudy.StudyTypeEnum.Cursor;
@@ -724,16 +724,16 @@ namespace GALNOTIA.ViewModels
         {
             // A workspace that deserializes to null is logged as a warning and ignored, leaving
             // the chart's current state in place.
-            var chartWorkspace = this.okXT2HmORL.Serializer.Deserialize<ChartWorkspace>(data);
+            var chartWorkspace = this.core.Serializer.Deserialize<ChartWorkspace>(data);
 
             if (chartWorkspace == null)
             {
-                lybT7Pct8Y.Warn("Loaded workspace is null");
+                logger.Warn("Loaded workspace is null");
                 return;
             }
 
             // Load chartx template
-            this.MENTbm5eyP = ChartTemplate.Load(chartWorkspace.ChartXTemplate, this.okXT2HmORL.CodeManager.Indicators.Select(a => a.IndicatorType));
+            this.MENTbm5eyP = ChartTemplate.Load(chartWorkspace.ChartXTemplate, this.core.CodeManager.Indicators.Select(a => a.IndicatorType));
             this.Symbol = chartWorkspace.Symbol;
             this.TimeFrame = chartWorkspace.TimeFrame;
             this.StartBarsCount = chartWorkspace.BarsCount;
@@ -749,7 +749,7 @@ namespace GALNOTIA.ViewModels
             this.SLwT9TfaUa = new List<ChartObject>();
             // The price theme is looked up once, outside the loop, and is used to recolor every
             // restored drawing so they match the current settings.
-            var priceTheme = PriceTheme.GetTheme(this.okXT2HmORL.Settings.PriceTheme);
+            var priceTheme = PriceTheme.GetTheme(this.core.Settings.PriceTheme);
             foreach (var chartObjectData in chartWorkspace.ChartObjects)
             {
                 ChartObject chartObject;
@@ -761,7 +761,7 @@ namespace GALNOTIA.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    lybT7Pct8Y.Log(LogLevel.Error, ex, "Error deserializing chart object");
+                    logger.Log(LogLevel.Error, ex, "Error deserializing chart object");
                     continue;
                 }
 

@@ -59,7 +59,7 @@ namespace GALNOTIA.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        _logger.Log(LogLevel.Error, ex, "Exception on serializing chart object: for item {0}");
+                        logger.Log(LogLevel.Error, ex, "Exception on serializing chart object: for item {0}");
                         continue;
                     }
                     ws.ChartObjects.Add(bytes);
@@ -67,13 +67,13 @@ namespace GALNOTIA.ViewModels
 
                 // If serializing the whole workspace throws, control goes to the outer catch, and
                 // that also returns an empty array.
-                var bytesWorkspace = _core.Serializer.Serialize(ws);
+                var bytesWorkspace = core.Serializer.Serialize(ws);
                 return bytesWorkspace;
 
             }
             catch (Exception ex)
             {
-                _logger.Log(LogLevel.Error, ex, "Exception on saving workspace Chart");
+                logger.Log(LogLevel.Error, ex, "Exception on saving workspace Chart");
                 return new byte[0];
             }
         }
@@ -87,7 +87,7 @@ namespace GALNOTIA.ViewModels
         {
             var chartObjects = ChartX.ChartObjects.Cast<ChartObject>().ToList();
 
-            using (ObjectsListViewModel<ChartObject> lvm = new ObjectsListViewModel<ChartObject>(_core, chartObjects, (chObj1, chObj2) => chObj1.Name == chObj2.Name))
+            using (ObjectsListViewModel<ChartObject> lvm = new ObjectsListViewModel<ChartObject>(core, chartObjects, (chObj1, chObj2) => chObj1.Name == chObj2.Name))
             {
                 if (!String.IsNullOrEmpty(key))
                 {
@@ -96,7 +96,7 @@ namespace GALNOTIA.ViewModels
                     lvm.SelectedItem = chartObjects.SingleOrDefault(chObj => chObj.Name == key);
                 }
 
-                var dialogResult = _core.ViewFactory.ShowDialogView(lvm);
+                var dialogResult = core.ViewFactory.ShowDialogView(lvm);
 
                 if (dialogResult != true) return;
 
@@ -129,9 +129,9 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception ex)
             {
-                _logger.Log(LogLevel.Error, ex, "Exception on loading chart template");
+                logger.Log(LogLevel.Error, ex, "Exception on loading chart template");
 
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg,
+                MessageDialogViewModel.DisplayMessage(core, ViewNamesTitles.MSGBOX_ErrorMsg,
                     string.Format(Messages.Failed_OpenChartTemplateFile, ex.Message), MessageBoxButtonEnum.Ok);
 
                 return null;
@@ -139,11 +139,11 @@ namespace GALNOTIA.ViewModels
 
             // Passing the indicator types lets the template rebuild indicators by their type. A
             // null result means the content could not be loaded.
-            var templ = ChartTemplate.Load(template, _core.CodeManager.Indicators.Select(i => i.GetType()));
+            var templ = ChartTemplate.Load(template, core.CodeManager.Indicators.Select(i => i.GetType()));
 
             if (templ == null)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg,
+                MessageDialogViewModel.DisplayMessage(core, ViewNamesTitles.MSGBOX_ErrorMsg,
                     Messages.Failed_LoadChartTemplate, MessageBoxButtonEnum.Ok);
 
                 return null;
@@ -184,9 +184,9 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception ex)
             {
-                _logger.Log(LogLevel.Error, ex, "Exception on saving chart template");
+                logger.Log(LogLevel.Error, ex, "Exception on saving chart template");
 
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, 
+                MessageDialogViewModel.DisplayMessage(core, ViewNamesTitles.MSGBOX_ErrorMsg, 
                     string.Format(Messages.Failed_SaveChartTemplateFile, ex.Message), MessageBoxButtonEnum.Ok);
             }
         }
@@ -196,7 +196,7 @@ namespace GALNOTIA.ViewModels
         {
             // Always uses the fixed "default.template" name inside the template directory, so each
             // save overwrites the previous default.
-            var templateFile = Path.Combine(_core.FolderManager.ChartTemplateDirectory, "default.template");
+            var templateFile = Path.Combine(core.FolderManager.ChartTemplateDirectory, "default.template");
 
             if (string.IsNullOrEmpty(templateFile)) return;
 
@@ -208,7 +208,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Runs once the core is available. It hooks chart, data and broker events, builds every
         /// menu command, and loads chart settings. The commands are created here because their
-        /// actions depend on _core.
+        /// actions depend on core.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnCoreInitialized(ICore core)
@@ -218,14 +218,14 @@ namespace GALNOTIA.ViewModels
             ChartX.ChartLoaded += OnChartLoaded;
             ChartX.ChartObjectDoubleClicked += OnChartObjectDoubleClicked;
 
-            _core.DataProvider.HistoryReady += DataProviderHistoryReady;
-            _core.DataProvider.NewQuote += DataProviderNewQuote;
+            core.DataProvider.HistoryReady += DataProviderHistoryReady;
+            core.DataProvider.NewQuote += DataProviderNewQuote;
 
-            _core.Broker.OpenPositionsUpdated += BrokerOpenPositionsUpdated;
-            _core.Broker.ExistingOrdersUpdated += BrokerExistingOrdersUpdated;
-            _core.Broker.MarketEventRecordUpdateEvent += BrokerMarketEventRecordUpdateEvent;
+            core.Broker.OpenPositionsUpdated += BrokerOpenPositionsUpdated;
+            core.Broker.ExistingOrdersUpdated += BrokerExistingOrdersUpdated;
+            core.Broker.MarketEventRecordUpdateEvent += BrokerMarketEventRecordUpdateEvent;
 
-            _core.Settings.PriceThemeChanged += SettingsPriceThemeChanged;
+            core.Settings.PriceThemeChanged += SettingsPriceThemeChanged;
 
 
             ResetContextMenuHistoryRecords();
@@ -233,19 +233,19 @@ namespace GALNOTIA.ViewModels
 
             Name = Title;
 
-            SettingsCommand = new RelayCommand(ShowSettingsView, () => _core != null);
+            SettingsCommand = new RelayCommand(ShowSettingsView, () => core != null);
 
-            ExportCommand = new RelayCommand(ExportToExcel, () => _core != null);
+            ExportCommand = new RelayCommand(ExportToExcel, () => core != null);
 
-            PriceStyleCommand = new RelayCommand<ChartPriceStyle>(PriceStyleSelected, style => _core != null);
+            PriceStyleCommand = new RelayCommand<ChartPriceStyle>(PriceStyleSelected, style => core != null);
 
-            PriceStyleSettingsCommand = new RelayCommand(ShowPriceStyleSettingsView, () => _core != null);
+            PriceStyleSettingsCommand = new RelayCommand(ShowPriceStyleSettingsView, () => core != null);
 
-            TimeFrameCommand = new RelayCommand<TimeFrame>(TimeFrameSelected, interval => _core != null);
+            TimeFrameCommand = new RelayCommand<TimeFrame>(TimeFrameSelected, interval => core != null);
 
-            ChartObjectsCommand = new RelayCommand(() => PropertiesForChartObject(null), () => _core != null);
+            ChartObjectsCommand = new RelayCommand(() => PropertiesForChartObject(null), () => core != null);
 
-            AddChartObjectCommand = new RelayCommand<LineStudy.StudyTypeEnum>(AddChartObject, type => _core != null);
+            AddChartObjectCommand = new RelayCommand<LineStudy.StudyTypeEnum>(AddChartObject, type => core != null);
 
             // Both removal commands are enabled only while a chart object is selected.
             RemoverSelectedChartObjectCommand = new RelayCommand(RemoveSelectedChartObject, () => ChartX.SelectedChartObject != null);
@@ -254,67 +254,67 @@ namespace GALNOTIA.ViewModels
 
             // Enabled if the chart holds indicators or the code manager has any indicators
             // defined.
-            RemoveAllIndicatorsCommand = new RelayCommand(RemoveAllIndicators, () => ChartX.Indicators.Count > 0 || _core.CodeManager.Indicators.Count > 0);
+            RemoveAllIndicatorsCommand = new RelayCommand(RemoveAllIndicators, () => ChartX.Indicators.Count > 0 || core.CodeManager.Indicators.Count > 0);
 
             IndicatorsCommand = new RelayCommand(ShowIndicators, () => ChartX != null);
 
-            ExpertAdvisorsCommand = new RelayCommand(ShowExpertAdvisors, () => _core != null);
+            ExpertAdvisorsCommand = new RelayCommand(ShowExpertAdvisors, () => core != null);
 
-            RefreshCommand = new RelayCommand(RefreshChart, () => _core != null);
+            RefreshCommand = new RelayCommand(RefreshChart, () => core != null);
 
-            SaveImageCommand = new RelayCommand(SaveImage, () => _core != null);
+            SaveImageCommand = new RelayCommand(SaveImage, () => core != null);
 
-            PrintCommand = new RelayCommand(PrintChart, () => _core != null);
+            PrintCommand = new RelayCommand(PrintChart, () => core != null);
 
-            LoadTemplateCommand = new RelayCommand(LoadChartTemplateForCurrentChart, () => _core != null);
+            LoadTemplateCommand = new RelayCommand(LoadChartTemplateForCurrentChart, () => core != null);
 
-            SaveTemplateCommand = new RelayCommand(SaveChartTemplateForCurrentChart, () => _core != null);
+            SaveTemplateCommand = new RelayCommand(SaveChartTemplateForCurrentChart, () => core != null);
 
             // The up arrow (code 233) and the buy symbol (82) use green. The down arrow (234) and
             // the sell symbol (83) use red.
-            DrawUpArrow = new RelayCommand(() => AddArrow(233, Colors.Green), () => _core != null);
+            DrawUpArrow = new RelayCommand(() => AddArrow(233, Colors.Green), () => core != null);
 
-            DrawDownArrow = new RelayCommand(() => AddArrow(234, Colors.Red), () => _core != null);
+            DrawDownArrow = new RelayCommand(() => AddArrow(234, Colors.Red), () => core != null);
 
-            DrawBuySymbol = new RelayCommand(() => AddSymbol(82, Colors.Green), () => _core != null);
+            DrawBuySymbol = new RelayCommand(() => AddSymbol(82, Colors.Green), () => core != null);
 
-            DrawSellSymbol = new RelayCommand(() => AddSymbol(83, Colors.Red), () => _core != null);
+            DrawSellSymbol = new RelayCommand(() => AddSymbol(83, Colors.Red), () => core != null);
 
-            ResetZoomCommand = new RelayCommand(ResetZoom, () => _core != null);
+            ResetZoomCommand = new RelayCommand(ResetZoom, () => core != null);
 
-            ResetChartCommand = new RelayCommand(ResetChart, () => _core != null);
+            ResetChartCommand = new RelayCommand(ResetChart, () => core != null);
 
-            CompareChartCommand = new RelayCommand(CompareChart, () => _core != null);
+            CompareChartCommand = new RelayCommand(CompareChart, () => core != null);
 
-            OnClickMarketBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.Market), () => _core != null);
+            OnClickMarketBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.Market), () => core != null);
 
-            OnClickMarketSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.Market), () => _core != null);
+            OnClickMarketSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.Market), () => core != null);
 
-            OnClickLimitStopBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.StopLimit), () => _core != null);
+            OnClickLimitStopBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.StopLimit), () => core != null);
 
-            OnClickLimitStopSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.StopLimit), () => _core != null);
+            OnClickLimitStopSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.StopLimit), () => core != null);
 
-            OnClickLiuidatePositionContextMenuItem = new Command(LiquidatePosition, () => _core != null);
+            OnClickLiuidatePositionContextMenuItem = new Command(LiquidatePosition, () => core != null);
 
-            OnClickTradeRecordContextMenuItem = new Command(ShowTradeHistory, () => _core != null);
+            OnClickTradeRecordContextMenuItem = new Command(ShowTradeHistory, () => core != null);
 
-            OnClickEditPendingOrderContextMenuItem = new Command(ShowPendingOrderWindow, () => _core != null);
+            OnClickEditPendingOrderContextMenuItem = new Command(ShowPendingOrderWindow, () => core != null);
 
-            OnClickDeletePendingOrderContextMenuItem = new Command(DeletePendingOrder, () => _core != null);
+            OnClickDeletePendingOrderContextMenuItem = new Command(DeletePendingOrder, () => core != null);
 
 
             RefreshIndicatorsMenuItems();
 
 
-            _core.DataProvider.ConnectionStatusChanged += DataProvider_ConnectionStatusChanged;
+            core.DataProvider.ConnectionStatusChanged += DataProvider_ConnectionStatusChanged;
 
 
             // Settings that were stored as XML take priority. When there are none, defaults come
             // from the current price and colour themes.
-            if (_core.Settings.ChartSettings != null)
-                _chartSettings = SerializerHelper.XmlDeserialize<ChartSettings>(_core.Settings.ChartSettings);
+            if (core.Settings.ChartSettings != null)
+                _chartSettings = SerializerHelper.XmlDeserialize<ChartSettings>(core.Settings.ChartSettings);
             else
-                _chartSettings = ChartSettings.GetChartSettings(_core.Settings.PriceTheme, _core.Settings.ColorTheme);
+                _chartSettings = ChartSettings.GetChartSettings(core.Settings.PriceTheme, core.Settings.ColorTheme);
 
             // The instrument is selected only when a symbol has already been set.
             if (!(string.IsNullOrWhiteSpace(Symbol)))
@@ -328,7 +328,7 @@ namespace GALNOTIA.ViewModels
             // The menu is rebuilt from scratch each time, sorted by display name.
             IndicatorsMenuItems.Clear();
 
-            var indicators = _core.CodeManager.Indicators.OrderBy(ind => ind.DisplayName);
+            var indicators = core.CodeManager.Indicators.OrderBy(ind => ind.DisplayName);
 
             foreach (var indicator in indicators)
             {
@@ -341,7 +341,7 @@ namespace GALNOTIA.ViewModels
         {
             // A new copy is made through the code manager, so the menu entry's own instance is
             // never added to the chart. A null copy is ignored.
-            var copy = _core.CodeManager.CreateIndicator(indicator);
+            var copy = core.CodeManager.CreateIndicator(indicator);
             if (copy != null)
             {
                 AddIndicator(copy);
@@ -434,7 +434,7 @@ namespace GALNOTIA.ViewModels
             using (var confirmationDialog = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE,
                 Messages.RemoveAllIndicatorsConfirmationMessage, true))
             {
-                var result = mFViewModelBase.DisplayViewAndWait(_core, confirmationDialog);
+                var result = mFViewModelBase.DisplayViewAndWait(core, confirmationDialog);
 
                 if (!result) return;
 
@@ -475,7 +475,7 @@ namespace GALNOTIA.ViewModels
         {
             SetChartWithoutLineMouseMode();
 
-            var path = _core.ViewFactory.ShowSaveFileDialog("PNG Image|*.png", _core.FolderManager.MainDirectory);
+            var path = core.ViewFactory.ShowSaveFileDialog("PNG Image|*.png", core.FolderManager.MainDirectory);
 
             if (string.IsNullOrEmpty(path)) return;
 
@@ -521,12 +521,12 @@ namespace GALNOTIA.ViewModels
                 Instrument
             };
 
-            ChartCompareSelectionViewModel selectionViewModel = new ChartCompareSelectionViewModel(_core, _core.DataProvider.ChartInstruments.Except(dataSource).ToList());
+            ChartCompareSelectionViewModel selectionViewModel = new ChartCompareSelectionViewModel(core, core.DataProvider.ChartInstruments.Except(dataSource).ToList());
 
             bool? result;
             try
             {
-                result = _core.ViewFactory.ShowDialogView(selectionViewModel);
+                result = core.ViewFactory.ShowDialogView(selectionViewModel);
                 if (result != true)
                 {
                     return;
@@ -539,7 +539,7 @@ namespace GALNOTIA.ViewModels
                     ChartX.RemoveSeries(SubInstrument.Symbol);
                 }
 
-                SubInstrument = _core.DataProvider.GetInstrumentBySymbol(selectionViewModel.SelectedSymbol);
+                SubInstrument = core.DataProvider.GetInstrumentBySymbol(selectionViewModel.SelectedSymbol);
                 RequestHistory();
                 ShowPosition = false;
                 IsComparing = true;
@@ -560,8 +560,8 @@ namespace GALNOTIA.ViewModels
                 // A fresh token is made on each request, which lets the history reply for the
                 // comparison be told apart from other history requests.
                 _compareHistoryToken = Guid.NewGuid().ToString();
-                _core.DataProvider.Subscribe(SubInstrument.Symbol);
-                _core.DataProvider.GetHistory(_compareHistoryToken, SubInstrument.Symbol, TimeFrame, StartBarsCount);
+                core.DataProvider.Subscribe(SubInstrument.Symbol);
+                core.DataProvider.GetHistory(_compareHistoryToken, SubInstrument.Symbol, TimeFrame, StartBarsCount);
             }
         }
 
@@ -605,7 +605,7 @@ namespace GALNOTIA.ViewModels
 
             // The colour passed in by the caller is used only under the Background price theme.
             // Every other theme applies red to code 233 and green to all other codes.
-            if (_core.Settings.PriceTheme != PriceThemeEnum.Background)
+            if (core.Settings.PriceTheme != PriceThemeEnum.Background)
             {
                 if (arrowCode == 233)
                 {

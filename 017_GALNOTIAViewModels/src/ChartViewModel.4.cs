@@ -51,7 +51,7 @@ namespace GALNOTIA.ViewModels
             text.Description = command;
             // Outside the FractalCharts theme the colour is fixed, red for one command and green
             // for all others, and the colour passed in is ignored.
-            if (this.okXT2HmORL.Settings.PriceTheme != PriceThemeEnum.FractalCharts)
+            if (this.core.Settings.PriceTheme != PriceThemeEnum.FractalCharts)
             {
                 if (command == IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5682))
                 {
@@ -135,34 +135,34 @@ namespace GALNOTIA.ViewModels
 
                 // Provider and broker events are unhooked so that this disposed view model is not
                 // kept alive or called by them.
-                if (this.okXT2HmORL != null && (this.okXT2HmORL.DataProvider != null))
+                if (this.core != null && (this.core.DataProvider != null))
                 {
                     if (this.XAAToe07xp != null)
                     {
-                        this.okXT2HmORL.DataProvider
+                        this.core.DataProvider
                             .Unsubscribe(XAAToe07xp.Symbol);
                     }
 
-                    this.okXT2HmORL.DataProvider
+                    this.core.DataProvider
                         .HistoryReady -= OnHistoryReady;
 
-                    this.okXT2HmORL.DataProvider
+                    this.core.DataProvider
                         .NewQuote -= OnNewQuote;
 
-                    this.okXT2HmORL.DataProvider
+                    this.core.DataProvider
                         .ConnectionStatusChanged -= onDataProviderConnectionChanged;
 
-                    this.okXT2HmORL.Settings
+                    this.core.Settings
                         .PriceThemeChanged -= QuoteWindow_OnPriceThemeChanged;
                 }
 
-                if (okXT2HmORL != null && okXT2HmORL.Broker != null)
+                if (core != null && core.Broker != null)
                 {
-                    okXT2HmORL.Broker.ExistingOrdersUpdated -= OnExistingOrdersUpdated;
+                    core.Broker.ExistingOrdersUpdated -= OnExistingOrdersUpdated;
 
-                    okXT2HmORL.Broker.OpenPositionsUpdated -= OnOpenPositionsUpdated;
+                    core.Broker.OpenPositionsUpdated -= OnOpenPositionsUpdated;
 
-                    this.okXT2HmORL.Broker.MarketEventRecordUpdateEvent -= BrokerOnMarketEventRecordUpdateEvent;
+                    this.core.Broker.MarketEventRecordUpdateEvent -= BrokerOnMarketEventRecordUpdateEvent;
                 }
             }
         }
@@ -204,7 +204,7 @@ namespace GALNOTIA.ViewModels
                 // loading state set above is always cleared.
                 if (this.Instrument == null)
                 {
-                    lybT7Pct8Y.Warn(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5762) + this.Symbol);
+                    logger.Warn(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5762) + this.Symbol);
                     this.OnCompleteHistoryDownload(Enumerable.Empty<Bar>());
                     return;
                 }
@@ -229,7 +229,7 @@ namespace GALNOTIA.ViewModels
                         break;
                 }
 
-                IList<MarketEventRecord> marketEvents = this.okXT2HmORL.Broker.GetMarketEvents(this.Instrument.Contract, false);
+                IList<MarketEventRecord> marketEvents = this.core.Broker.GetMarketEvents(this.Instrument.Contract, false);
 
                 // Events are added in three passes: instrument, then contract, then common. All
                 // three write into one dictionary keyed by time, so AddMarketEvent decides what
@@ -253,15 +253,15 @@ namespace GALNOTIA.ViewModels
 
                 // The symbol is subscribed before history is requested, so live quotes arriving
                 // during the download are not missed.
-                okXT2HmORL.DataProvider.Subscribe(this.Instrument.Symbol);
-                okXT2HmORL.DataProvider.GetHistory(this.PiHT4WlIwP, this.Symbol, this.TimeFrame, StartBarsCount);
-                lybT7Pct8Y.Log(LogLevel.Trace, string.Format("GetHistory: {0} Count: {1}", Symbol, StartBarsCount));
+                core.DataProvider.Subscribe(this.Instrument.Symbol);
+                core.DataProvider.GetHistory(this.PiHT4WlIwP, this.Symbol, this.TimeFrame, StartBarsCount);
+                logger.Log(LogLevel.Trace, string.Format("GetHistory: {0} Count: {1}", Symbol, StartBarsCount));
                 this.RemoveOldMarketEvents();
             }
             catch (Exception exception)
             {
                 Common.Log.Logger.Log(LogLevel.Error, exception);
-                MessageDialogViewModel.DisplayMessage(okXT2HmORL,
+                MessageDialogViewModel.DisplayMessage(core,
                     ViewNamesTitles.MSGBOX_WarningMsg,
                     Messages.CHART_SERVER_ERROR_DETECTED);
                 // The failure callback is posted only when the caller is off the UI thread; on the
@@ -279,11 +279,11 @@ namespace GALNOTIA.ViewModels
             this.PrepareChartCommand();
             ClearLineStudy();
 
-            using (var p = new ChartSettingsViewModel(this.okXT2HmORL))
+            using (var p = new ChartSettingsViewModel(this.core))
             {
                 p.Settings.Update(this.ChartX.ChartSettings);
 
-                bool? dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(p);
+                bool? dialogResult = this.core.ViewFactory.ShowDialogView(p);
                 // Settings are applied only on an explicit OK, and closing the dialog leaves the
                 // chart unchanged.
                 if (dialogResult != true)
@@ -297,8 +297,8 @@ namespace GALNOTIA.ViewModels
         {
             this.PrepareChartCommand();
             string fileName =
-                this.okXT2HmORL.ViewFactory.ShowSaveFileDialog(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5970),
-                    okXT2HmORL.FolderManager.ReportsDirectory);
+                this.core.ViewFactory.ShowSaveFileDialog(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5970),
+                    core.FolderManager.ReportsDirectory);
             if (string.IsNullOrEmpty(fileName))
                 return;
 
@@ -349,8 +349,8 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception exception)
             {
-                lybT7Pct8Y.Log(LogLevel.Error, exception, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6024));
-                MessageDialogViewModel.DisplayMessage(okXT2HmORL,
+                logger.Log(LogLevel.Error, exception, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6024));
+                MessageDialogViewModel.DisplayMessage(core,
                     ViewNamesTitles.MSGBOX_ErrorMsg,
                     Messages.Internal_Error);
                 return;
@@ -375,11 +375,11 @@ namespace GALNOTIA.ViewModels
 
             if (PriceStyle.HasExtraProperties(style))
             {
-                PriceStyleViewModel vm = new PriceStyleViewModel(okXT2HmORL,
+                PriceStyleViewModel vm = new PriceStyleViewModel(core,
                     new PriceStyle(style, null, null)
                     );
 
-                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(vm);
+                var dialogResult = this.core.ViewFactory.ShowDialogView(vm);
                 if (dialogResult != true)
                 {
                     // Assigning the current style back to itself, for example after a cancelled
@@ -408,10 +408,10 @@ namespace GALNOTIA.ViewModels
             var theStyle = style.Style;
             if (PriceStyle.HasExtraProperties(theStyle))
             {
-                var vm = new PriceStyleViewModel(okXT2HmORL,
+                var vm = new PriceStyleViewModel(core,
                     new PriceStyle(theStyle, ChartX.PriceStyle.Parameter1, ChartX.PriceStyle.Parameter2));
 
-                var dialogResult = this.okXT2HmORL.ViewFactory.ShowDialogView(vm);
+                var dialogResult = this.core.ViewFactory.ShowDialogView(vm);
                 if (dialogResult != true)
                 {
                     ChartX.PriceStyle = ChartX.PriceStyle;
@@ -475,7 +475,7 @@ namespace GALNOTIA.ViewModels
                 this.IAJXfvMGMs = newSide1;
 
 
-                if (this.okXT2HmORL.Broker.IsFastTrading)
+                if (this.core.Broker.IsFastTrading)
                 {
                     this.OnPropertyChanged("BSD");
                     this.OnPropertyChanged("SPD");
@@ -500,7 +500,7 @@ namespace GALNOTIA.ViewModels
                             this.ResetBuyPriceBrush();
 
                         }, this.bdiXy044xG.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
-                        this.okXT2HmORL.Scheduler);
+                        this.core.Scheduler);
 
                     OnPropertyChanged("BuyPriceBrush");
                 }
@@ -522,7 +522,7 @@ namespace GALNOTIA.ViewModels
                             this.ResetPricePriceBrush();
 
                         }, this.zhYXZNV2nL.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
-                        this.okXT2HmORL.Scheduler);
+                        this.core.Scheduler);
 
                     OnPropertyChanged("SellPriceBrush");
                 }
@@ -533,7 +533,7 @@ namespace GALNOTIA.ViewModels
             if (BaWT5bZZ61 && this.Instrument != null && quote.Symbol.EqualsSymbol(this.Instrument.Symbol))
             {
                 var quoteTimeToProviderConvertedTime = quote.Time;
-                if (quoteTimeToProviderConvertedTime.TimeOfDay > okXT2HmORL.Broker.CurrentServerTime.TimeOfDay)
+                if (quoteTimeToProviderConvertedTime.TimeOfDay > core.Broker.CurrentServerTime.TimeOfDay)
                     return;
                 
                 // Quotes may arrive on a provider thread, so chart updates are marshalled to the
@@ -553,7 +553,7 @@ namespace GALNOTIA.ViewModels
             if (BaWT5bZZ61 && this.SubInstrument != null && quote.Symbol.EqualsSymbol(this.SubInstrument.Symbol))
             {
                 var quoteTimeToProviderConvertedTime = quote.Time;
-                if (quoteTimeToProviderConvertedTime.TimeOfDay > okXT2HmORL.Broker.CurrentServerTime.TimeOfDay)
+                if (quoteTimeToProviderConvertedTime.TimeOfDay > core.Broker.CurrentServerTime.TimeOfDay)
                     return;
 
                 if (!ChartX.Dispatcher.CheckAccess())
@@ -596,7 +596,7 @@ namespace GALNOTIA.ViewModels
                 case ConnectionStatus.Connected:
                     // After a reconnect, history is reloaded only if the provider still lists this
                     // symbol; a reconnect therefore reloads the whole chart.
-                    if (this.okXT2HmORL.DataProvider.Instruments.Any(i => i.Symbol == this.Symbol))
+                    if (this.core.DataProvider.Instruments.Any(i => i.Symbol == this.Symbol))
                     {
                         this.DownloadHistory();
                     }

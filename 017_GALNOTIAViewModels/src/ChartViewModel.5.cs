@@ -63,7 +63,7 @@ namespace GALNOTIA.ViewModels
 
 			if (data.Count() < 3)
 			{
-				_logger.Error(String.Format(Resources.NotEnoughData, Title));
+				logger.Error(String.Format(Resources.NotEnoughData, Title));
 
 				Messenger.Default.Send(new CloseLayoutElementMessage(this));
 			
@@ -86,7 +86,7 @@ namespace GALNOTIA.ViewModels
 
 			ChartX.ClearAll();
 			ChartX.Symbol = Symbol;
-			var instrument = _core.DataProvider.GetInstrumentBySymbol(Symbol);
+			var instrument = core.DataProvider.GetInstrumentBySymbol(Symbol);
 			ChartX.DisplayName = instrument == null ? Symbol : instrument.DisplayName;
 
 			var priceChartPanel = ChartX.AddChartPanel();
@@ -177,7 +177,7 @@ namespace GALNOTIA.ViewModels
 				}
 				catch (Exception ex)
 				{
-					_logger.Info(ex, Resources.CheckErrorLog);
+					logger.Info(ex, Resources.CheckErrorLog);
 				}
 			}
 
@@ -225,7 +225,7 @@ namespace GALNOTIA.ViewModels
 			
 			if (data.Count() < 3)
 			{
-				_logger.Error(String.Format(Resources.NotEnoughData, Title));
+				logger.Error(String.Format(Resources.NotEnoughData, Title));
 
 				Messenger.Default.Send(new CloseLayoutElementMessage(this));
 			}
@@ -251,37 +251,37 @@ namespace GALNOTIA.ViewModels
 		private void DataProviderOnBarClosed(object sender, EventArgs e)
 		{
 			// These handlers only queue work onto the UI thread and return without waiting for it.
-			_core.ViewFactory.BeginInvokeInUI(RefreshOnBarClosed);
+			core.ViewFactory.BeginInvokeInUI(RefreshOnBarClosed);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DataProviderOnQuoteReceived(object sender, EventArgs e)
 		{
-			_core.ViewFactory.BeginInvokeInUI(RefreshPruneChart);
+			core.ViewFactory.BeginInvokeInUI(RefreshPruneChart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DataProviderOnEventDataReceived(object sender, mFEventArgs<IList<MarketEventRecord>> e)
 		{
-			_core.ViewFactory.BeginInvokeInUI(PrintQuoteMarketEvents);
+			core.ViewFactory.BeginInvokeInUI(PrintQuoteMarketEvents);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InvokeChartRefresh()
 		{
-			_core.ViewFactory.BeginInvokeInUI(RefreshChart);
+			core.ViewFactory.BeginInvokeInUI(RefreshChart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InvokePositionsRefresh()
 		{
-			_core.ViewFactory.BeginInvokeInUI(RefreshPositions);
+			core.ViewFactory.BeginInvokeInUI(RefreshPositions);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AddPositionsAndOrdersToChart()
 		{
-			foreach (var item in _core.Broker.OpenPositionsNew)
+			foreach (var item in core.Broker.OpenPositionsNew)
 			{
 				if (Symbol == item.Symbol)
 				{
@@ -295,8 +295,8 @@ namespace GALNOTIA.ViewModels
 					// The contingent order is found by a description equal to the position
 					// reference. The pending order is found by that reference plus "-L". The first
 					// match of each is used.
-					var contingentOrder = _core.Broker.OrdersNew.Where(i => i.OrderDescription == item.ServerPositionRef).FirstOrDefault();
-					var pendingOrder = _core.Broker.OrdersNew.Where(i => i.OrderDescription == liqRef).FirstOrDefault();
+					var contingentOrder = core.Broker.OrdersNew.Where(i => i.OrderDescription == item.ServerPositionRef).FirstOrDefault();
+					var pendingOrder = core.Broker.OrdersNew.Where(i => i.OrderDescription == liqRef).FirstOrDefault();
 					
 					chartPos.Points[0].Price = (double)item.OpenPrice;
 					if (item.BuySell == TradeSide.Buy)
@@ -361,7 +361,7 @@ namespace GALNOTIA.ViewModels
 
 			// Only orders in these four statuses are drawn. They are sorted by GroupID so their
 			// line indexes follow group order.
-			var sortedOrders = _core.Broker.OrdersNew.Where(i => i.OrderStatus == OrderStatusEx.Waiting ||
+			var sortedOrders = core.Broker.OrdersNew.Where(i => i.OrderStatus == OrderStatusEx.Waiting ||
 																 i.OrderStatus == OrderStatusEx.Expired ||
 																 i.OrderStatus == OrderStatusEx.Submitted ||
 																 i.OrderStatus == OrderStatusEx.Locked).OrderBy(i => i.GroupID).ToList();

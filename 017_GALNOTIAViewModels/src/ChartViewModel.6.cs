@@ -134,7 +134,7 @@ namespace GALNOTIA.ViewModels
                     }
                     catch (Exception e)
                     {
-                        lybT7Pct8Y.Info(e, @"Updating position and account failed");
+                        logger.Info(e, @"Updating position and account failed");
                     }
                 }
 
@@ -287,7 +287,7 @@ namespace GALNOTIA.ViewModels
         public void ClearLineStudy()
         {
             // RemoveLineStudy only in UI!!!
-            okXT2HmORL.ViewFactory.BeginInvokeInUI(() => ChartX.LineStudyToolBar.DestroyAllItems(true));
+            core.ViewFactory.BeginInvokeInUI(() => ChartX.LineStudyToolBar.DestroyAllItems(true));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -376,7 +376,7 @@ namespace GALNOTIA.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                PriceTheme theme = PriceTheme.GetTheme(okXT2HmORL.Settings.PriceTheme);
+                PriceTheme theme = PriceTheme.GetTheme(core.Settings.PriceTheme);
                 // A positive value gives the positive brush and a negative one the negative brush.
                 // Zero falls through to the neutral brush.
                 if (dt3XPyPFjM > 0)
@@ -414,7 +414,7 @@ namespace GALNOTIA.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                PriceTheme theme = PriceTheme.GetTheme(okXT2HmORL.Settings.PriceTheme);
+                PriceTheme theme = PriceTheme.GetTheme(core.Settings.PriceTheme);
                 if (IAJXfvMGMs > 0)
                 {
                     return theme.ButtonChangePositiveNormalBrush;
@@ -433,7 +433,7 @@ namespace GALNOTIA.ViewModels
             get
             {
                 // The overlay is only shown while the broker is in fast trading mode.
-                if (!okXT2HmORL.Broker.IsFastTrading)
+                if (!core.Broker.IsFastTrading)
                     return Visibility.Collapsed;
 
                 return Visibility.Visible;

@@ -129,25 +129,25 @@ namespace GALNOTIA.ViewModels
             // rather than a side.
             TradeSide tradeSide = TradeSide.None;
             // Only the first open position matching the selected reference is used.
-            var position = okXT2HmORL.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
+            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
             if (position != null)
             {
                 tradeSide = position.BuySell;
             }
 
-            DisplayView(okXT2HmORL, new MultipleLiquidationViewModel(okXT2HmORL, Symbol, tradeSide));
+            DisplayView(core, new MultipleLiquidationViewModel(core, Symbol, tradeSide));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowTradeRecord()
         {
-            var position = okXT2HmORL.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
+            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
             // Nothing is shown if the selected position or its instrument can no longer be found,
             // for example after the position closes.
             if (position == null)
                 return;
 
-            var inst = okXT2HmORL.DataProvider.GetInstrumentBySymbol(position.Symbol);
+            var inst = core.DataProvider.GetInstrumentBySymbol(position.Symbol);
             if (inst == null)
                 return;
 
@@ -189,14 +189,14 @@ namespace GALNOTIA.ViewModels
             var systemMessageItems = new List<SystemMessage>() {new SystemMessage {MessageType = SystemMessage.Type.Info, MessageItems = messageItems, Title = Resources.MNU_Chart_TradeRecord}};
 
             var vm = new SystemMessagesDialogViewModel(systemMessageItems, showCloseButtons: false, floatingWindow: false);
-            DisplayView(okXT2HmORL, vm);
+            DisplayView(core, vm);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ModifySelectedOrder()
         {
             // find order to modify
-            var order = okXT2HmORL.Broker.OrdersNew.FirstOrDefault(o =>
+            var order = core.Broker.OrdersNew.FirstOrDefault(o =>
                 o.ServerOrderRef == K3cXSp3Oh0 &&
                 (o.Status == OrderStatus.Questioned
                     || o.Status == OrderStatus.Pending
@@ -215,7 +215,7 @@ namespace GALNOTIA.ViewModels
             // held in the broker's list.
             var clonedOrder = GlobalHelper.DeepCloneBySerialization(order);
 
-            DisplayView(okXT2HmORL, new PlaceModifyTradeViewModel(okXT2HmORL, clonedOrder, hideProtection: true, isModify: false));
+            DisplayView(core, new PlaceModifyTradeViewModel(core, clonedOrder, hideProtection: true, isModify: false));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -230,14 +230,14 @@ namespace GALNOTIA.ViewModels
             {
                 // This blocks until the user answers. The using block disposes the dialog whatever
                 // the answer is.
-                var confirmed = DisplayViewAndWait(okXT2HmORL, dlg);
+                var confirmed = DisplayViewAndWait(core, dlg);
                 if (confirmed)
                 {
                     try
                     {
                         // Any exception from the broker is swallowed here, so a failed delete
                         // shows no message from this method.
-                        okXT2HmORL.Broker.DeleteOrder(K3cXSp3Oh0);
+                        core.Broker.DeleteOrder(K3cXSp3Oh0);
                     }
                     catch (Exception)
                     {
@@ -390,7 +390,7 @@ namespace GALNOTIA.ViewModels
                 }
 
                 // check open positions for symbol
-                foreach (var pos in okXT2HmORL.Broker.OpenPositionsNew)
+                foreach (var pos in core.Broker.OpenPositionsNew)
                 {
                     // Only positions for this chart's symbol get lines. Positions in other symbols
                     // are left alone here.
@@ -431,11 +431,11 @@ namespace GALNOTIA.ViewModels
                             string liqRef = pos.ServerPositionRef + IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6654);
 
                             // ok search
-                            var ok = okXT2HmORL.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.LimitOrder).FirstOrDefault();
+                            var ok = core.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.LimitOrder).FirstOrDefault();
                             // The take profit and stop orders for a position are the first limit
                             // order and the first stop order tied to its reference on the opposite
                             // side. Any others are ignored.
-                            var sl = okXT2HmORL.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.StopOrder).FirstOrDefault();
+                            var sl = core.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.StopOrder).FirstOrDefault();
 
                             // set initial points
                             liq.Points[0].Price = (double)pos.OpenPrice;
@@ -519,7 +519,7 @@ namespace GALNOTIA.ViewModels
         {
             // A line is orphaned when no open position's reference, with the prefix added, matches
             // its owner name.
-            return !okXT2HmORL.Broker.OpenPositionsNew.Any(y => IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7380) + y.ServerPositionRef == x);
+            return !core.Broker.OpenPositionsNew.Any(y => IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7380) + y.ServerPositionRef == x);
         }
         #endregion Helper methods
     }

@@ -41,7 +41,7 @@ namespace GALNOTIA.ViewModels
                 // Only orders with an empty LiquidationRef get their own line here; orders with a
                 // liquidation reference are handled by the "_Position_Line_Neu_" pass further
                 // down.
-                var orders = okXT2HmORL.Broker.OrdersNew.Where(c => c.LiquidationRef == "").OrderBy(c => c.ServerOrderRef).ToList(); ;
+                var orders = core.Broker.OrdersNew.Where(c => c.LiquidationRef == "").OrderBy(c => c.ServerOrderRef).ToList(); ;
                 // Existing chart objects whose names do not match the ServerOrderRef of a current
                 // order are removed before any line is drawn or updated.
                 var remove = existingObjectName.Where(n => !(orders.Select(c => c.ServerOrderRef).Contains(n))).ToList(); ;
@@ -129,13 +129,13 @@ namespace GALNOTIA.ViewModels
                                 // dictionary.
                                 MouseButtonEventHandler p = (sender, e) =>
                                 {
-                                    if (okXT2HmORL.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
+                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
                                     {
                                         // default settings not exist
-                                        defaultContractSettings = okXT2HmORL.UserSettings.GetDefaultContractSetting(Symbol);
+                                        defaultContractSettings = core.UserSettings.GetDefaultContractSetting(Symbol);
                                     }
 
-                                    Instrument instrument = okXT2HmORL.DataProvider.GetInstrumentBySymbol(Symbol);
+                                    Instrument instrument = core.DataProvider.GetInstrumentBySymbol(Symbol);
                                     Order order = PlaceModifyTradeViewModel.CreateEmptyTrade();
                                     order.BuySell = TradeSide.Buy;
                                     order.Symbol = Symbol;
@@ -151,20 +151,20 @@ namespace GALNOTIA.ViewModels
                                     // "Applied" flag is set; otherwise they are 0.
                                     order.SLOrderPips = defaultContractSettings.SLOrderPipsApplied ? defaultContractSettings.SLOrderPips : 0;
                                     order.TPOrderPips = defaultContractSettings.TPOrderPipsApplied ? defaultContractSettings.TPOrderPips : 0;
-                                    mFViewModelBase.DisplayView(okXT2HmORL, new PlaceModifyTradeViewModel(okXT2HmORL, order, false,
-                                        okXT2HmORL.Broker.IsFastTrading));
+                                    mFViewModelBase.DisplayView(core, new PlaceModifyTradeViewModel(core, order, false,
+                                        core.Broker.IsFastTrading));
 
                                 };
 
                                 MouseButtonEventHandler p2 = (sender, e) =>
                                 {
-                                    if (okXT2HmORL.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
+                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
                                     {
                                         // default settings not exist
-                                        defaultContractSettings = okXT2HmORL.UserSettings.GetDefaultContractSetting(Symbol);
+                                        defaultContractSettings = core.UserSettings.GetDefaultContractSetting(Symbol);
                                     }
 
-                                    Instrument instrument = okXT2HmORL.DataProvider.GetInstrumentBySymbol(Symbol);
+                                    Instrument instrument = core.DataProvider.GetInstrumentBySymbol(Symbol);
                                     Order order = PlaceModifyTradeViewModel.CreateEmptyTrade();
                                     order.BuySell = TradeSide.Sell;
                                     order.Symbol = Symbol;
@@ -174,8 +174,8 @@ namespace GALNOTIA.ViewModels
                                     order.Slippage = defaultContractSettings.Slippage;
                                     order.SLOrderPips = defaultContractSettings.SLOrderPipsApplied ? defaultContractSettings.SLOrderPips : 0;
                                     order.TPOrderPips = defaultContractSettings.TPOrderPipsApplied ? defaultContractSettings.TPOrderPips : 0;
-                                    mFViewModelBase.DisplayView(okXT2HmORL, new PlaceModifyTradeViewModel(okXT2HmORL, order, false,
-                                        okXT2HmORL.Broker.IsFastTrading));
+                                    mFViewModelBase.DisplayView(core, new PlaceModifyTradeViewModel(core, order, false,
+                                        core.Broker.IsFastTrading));
                                 };
 
                                 co.MouseRightButtonUp += p;
@@ -200,7 +200,7 @@ namespace GALNOTIA.ViewModels
                    
                 }
                 List<string> existingObjectName2 = new List<string>();
-                var orders2 = okXT2HmORL.Broker.OrdersNew.Where(c => c.LiquidationRef != "").OrderBy(c => c.ServerOrderRef).ToList();
+                var orders2 = core.Broker.OrdersNew.Where(c => c.LiquidationRef != "").OrderBy(c => c.ServerOrderRef).ToList();
                 foreach (var order2 in orders2)
                 {
                     // LiquidationRef is split on '|' and its first part is taken as the group
@@ -228,8 +228,8 @@ namespace GALNOTIA.ViewModels
                             // requested state count, and a missing one leaves its level as NaN.
                             string liqRef = eon + Language.strRealOrderGen;
 
-                            Order liqOrder = okXT2HmORL.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Limit).FirstOrDefault();
-                            Order slOrder = okXT2HmORL.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Stop).FirstOrDefault();
+                            Order liqOrder = core.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Limit).FirstOrDefault();
+                            Order slOrder = core.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Stop).FirstOrDefault();
 
                             double limitPrice = double.NaN;
                             double stopPrice = double.NaN;
@@ -291,7 +291,7 @@ namespace GALNOTIA.ViewModels
 
                 // The order of the three loops decides which record wins on a shared time: the
                 // instrument's own events first, then the asset-class events, then "SYS" events.
-                var MarketEventRecords = okXT2HmORL.Broker.GetMarketEvents(Instrument.Contract, false); 
+                var MarketEventRecords = core.Broker.GetMarketEvents(Instrument.Contract, false); 
                 string contractCode = "";
                 // The CurrencyType is mapped to the contract code used for asset-class events; any
                 // unlisted type is treated as Forex.
@@ -339,7 +339,7 @@ namespace GALNOTIA.ViewModels
                 }
                 catch (Exception ex)
                 {
-                     lybT7Pct8Y.Info(ex, "Failed to process market events for chart");
+                     logger.Info(ex, "Failed to process market events for chart");
                 }
                 paxTCE2UCk = dict.Values.ToList();
             }

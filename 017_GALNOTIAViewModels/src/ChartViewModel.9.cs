@@ -111,7 +111,7 @@ namespace GALNOTIA.ViewModels
             {
                 logger.Log(LogLevel.Error, exc, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22204));
                 // The exception message is put into the localized error text.
-                MessageDialogViewModel.DisplayMessage(this.core, ViewNamesTitles.MSGBOX_ErrorMsg, string.Format(Messages.Failed_ExportToXLSX, exc.Message), MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(this.core, ViewNamesTitles.MSGBOX_ErrorMsg, string.Format(Messages.Failed_ExportToXLSX, exc.Message), MessageBoxButtonEnum.Ok);
             }
         }
 

@@ -26,7 +26,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         private void TryToClose()
         {
-            var msg = new RequestCloseCodeEditor(this);
+            var msg = new DocumentPanelCloseMessage(this);
             Messenger.Default.Send(msg);
         }
 

@@ -57,7 +57,7 @@ namespace GALNOTIA.ViewModels {
             ErrorsPanel = new ErrorsViewModel();
 
             // Both registrations hold this instance as recipient until Dispose unregisters them.
-            Messenger.Default.Register<OpenFileFromErrorMessage>(this, OpenFileFromErrorMessage);
+            Messenger.Default.Register<TextEditorGoToPositionMessage>(this, OpenFileFromErrorMessage);
             Messenger.Default.Register<DocumentPanelCloseMessage>(this, OnDocumentPanelCloseMessage);
         }
 
@@ -307,7 +307,7 @@ namespace GALNOTIA.ViewModels {
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void OpenFileFromErrorMessage(OpenFileFromErrorMessage message) {
+        void OpenFileFromErrorMessage(TextEditorGoToPositionMessage message) {
             // File names from compiler errors are matched ignoring case.
             var vm = DocumentPanels.FirstOrDefault(p => p.EditedFile.Equals(message.FileName, StringComparison.OrdinalIgnoreCase));
             if (vm == null) {
@@ -361,7 +361,7 @@ namespace GALNOTIA.ViewModels {
             // finalizer.
             if (!disposing) 
                 return;
-            Messenger.Default.Unregister<OpenFileFromErrorMessage>(this);
+            Messenger.Default.Unregister<TextEditorGoToPositionMessage>(this);
             Messenger.Default.Unregister<DocumentPanelCloseMessage>(this);
             // Every tab in DocumentPanels must implement IDisposable, otherwise the cast throws.
             foreach (var d in DocumentPanels)

@@ -16,6 +16,7 @@ using GALNOTIA.ViewModelInterfaces;
 using zaldeMex.Settings;
 using GALNOTIA.Interfaces;
 using FxServerAdapter;
+using Util = GALNOTIA.Common.Util;
 using Quote = GALNOTIA.Common.Classes.Quote;
 
 namespace GALNOTIA.ViewModels
@@ -72,6 +73,35 @@ namespace GALNOTIA.ViewModels
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// With a symbol, closes that contract's positions on the chosen side; with none, every
+        /// open position.
+        /// </summary>
+        public ContractLiquidationViewModel(GALNOTIA.Interfaces.UserCode.ICore core, string symbol, TradeSide tradeSide)
+            : base(core, int.MaxValue)
+        {
+            OkCommand = new GALNOTIA.ViewModels.Helpers.Command(OpenSell);
+            CancelCommand = new GALNOTIA.ViewModels.Helpers.Command(CloseView);
+            MultipleLiqList = new ReadOnlyCollection<KeyValuePair<MultipleLiquidationViewModelActions, string>>(GetLiquationMethod());
+            LiquidationOption = MultipleLiqList[0].Key;
+            TradeSideTypeList = new ReadOnlyCollection<KeyValuePair<TradeSide, string>>(new List<KeyValuePair<TradeSide, string>>
+            {
+                new KeyValuePair<TradeSide, string>(TradeSide.All, EnumTypeNames.TRADE_SIDE_ALL),
+                new KeyValuePair<TradeSide, string>(TradeSide.Buy, EnumTypeNames.TRADE_SIDE_BUY),
+                new KeyValuePair<TradeSide, string>(TradeSide.Sell, EnumTypeNames.TRADE_SIDE_SELL)
+            });
+            SelectedTradeSide = tradeSide;
+            Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
+            LastQuoteDict = new ConcurrentDictionary<string, Quote>();
+            if (!string.IsNullOrEmpty(symbol))
+            {
+                SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == symbol);
+                Symbol = symbol;
+            }
+            _core.DataProvider.NewQuote += _core_NewQuote;
+            LoadOpenPositions();
+        }
+
         public List<KeyValuePair<MultipleLiquidationViewModelActions, string>> GetLiquationMethod()
         {
             // Offers LIFO first and FIFO second, each paired with its display name.
@@ -873,7 +903,7 @@ namespace GALNOTIA.ViewModels
             // open.
             if (_core.Broker.PriceAgentEnable && !_core.Broker.IsPriceAgentConnected)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.Ok);
                 return;
             }
 
@@ -912,7 +942,7 @@ namespace GALNOTIA.ViewModels
 
 			if (!string.IsNullOrEmpty(validationMessage))
 			{
-				MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, validationMessage, MessageBoxButtonEnum.OK);
+				MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, validationMessage, MessageBoxButtonEnum.Ok);
 				return;
 			}
 

@@ -1,6 +1,7 @@
 namespace GALNOTIA.ViewModels
 {
     using FxServerAdapter;
+    using Util = GALNOTIA.Common.Util;
 
     using GALNOTIA.Common;
     using GALNOTIA.Common.Classes;

@@ -298,7 +298,7 @@ namespace GALNOTIA.ViewModels
             else
             {
                 MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg,
-                        Messages.Invalid_Alert_Price, MessageBoxButtonEnum.OK);
+                        Messages.Invalid_Alert_Price, MessageBoxButtonEnum.Ok);
             }
             
         }

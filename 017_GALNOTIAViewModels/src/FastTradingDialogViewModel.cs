@@ -21,7 +21,7 @@ namespace GALNOTIA.ViewModels
 
             // The entry price background comes from the user's price theme, so the dialog matches
             // the price buttons.
-            var theme = UserSettings.PriceTheme.GetTheme(core.Settings.PriceTheme);
+            var theme = GALNOTIA.UserSettings.PriceTheme.GetTheme(core.Settings.PriceTheme);
 
             EntryPriceBackground = theme.ButtonChangeZeroNormalBrush;
             var en_Culture = new System.Globalization.CultureInfo("en-GB");

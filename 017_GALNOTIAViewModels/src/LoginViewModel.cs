@@ -754,7 +754,7 @@ namespace GALNOTIA.ViewModels
                                                     this.userLogin.ic_ok = "IN";
                                                     string prompt = zaldeMex.Languages.MessageHelper.GetLoginMessage(FxConstants.LOGIN_STATUS_NEED_RESET_PASSWORD, this.core.CurrentCluture);
                                                     bool ok = MessageDialogViewModel.DisplayMessage(this.core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_AttentionMsg,
-                                                        prompt, MessageBoxButtonEnum.OKCancel);
+                                                        prompt, MessageBoxButtonEnum.OkCancel);
                                                     if (ok)
                                                     {
                                                         this.ResetPassword();

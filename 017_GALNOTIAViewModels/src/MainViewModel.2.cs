@@ -213,7 +213,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public PriceThemeEnum CurrentPriceTheme
         {
-            get { return f5gt2X8laP.Settings.PriceTheme; }
+            get { return _core.Settings.PriceTheme; }
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public int WindowFontSize
         {
-            get { return f5gt2X8laP.Settings.ScreenFontSize; }
+            get { return _core.Settings.ScreenFontSize; }
         }
 
         public bool ShowCalculator
@@ -342,7 +342,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsFastTrading
         {
-            get { return f5gt2X8laP.Broker.IsFastTrading; }
+            get { return _core.Broker.IsFastTrading; }
         }
 
         public ICommand FastTradingCommand
@@ -444,13 +444,13 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public DateTime ServerTime
         {
-            get { return f5gt2X8laP.Broker.CurrentServerTime; }
+            get { return _core.Broker.CurrentServerTime; }
             private set
             {
                 // The early return compares with the broker's current value, so assigning the time
                 // the broker already holds raises no change event.
-                if (value == f5gt2X8laP.Broker.CurrentServerTime) return;
-                f5gt2X8laP.Broker.CurrentServerTime = value;
+                if (value == _core.Broker.CurrentServerTime) return;
+                _core.Broker.CurrentServerTime = value;
                 OnPropertyChanged("ServerTime");
             }
         }

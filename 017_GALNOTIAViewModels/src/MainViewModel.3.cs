@@ -49,35 +49,35 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MainViewModel(ICore core)
         {
-            Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "#1");
+            Log.Log(NLog.LogLevel.Trace, "#1");
             // Any exception below is logged and swallowed. Commands, subscriptions and the timer
             // set up after the failing step stay unassigned.
             try
             {
-                f5gt2X8laP = core;
+                _core = core;
                 this.TvhxTDsf4b = false;
                 this.CTyxVGe73W = false;
 
-                f5gt2X8laP.Settings.PriceThemeChanged += (sender, e) =>
+                _core.Settings.PriceThemeChanged += (sender, e) =>
                     {
                         // Reset on every theme change. A theme other than Std or Rds therefore
                         // passes an empty string to LoadStyle instead of the previous style name.
                         LH3tORReEO = string.Empty;
 
-                        if (CurrentPriceTheme == PriceThemeEnum.Std)
+                        if (CurrentPriceTheme == PriceThemeEnum.Theme1)
                         {
                             LH3tORReEO = __Res.AppTheme_Std;
                         }
 
-                        if (CurrentPriceTheme == PriceThemeEnum.Rds)
+                        if (CurrentPriceTheme == PriceThemeEnum.Theme2)
                         {
                             LH3tORReEO = __Res.AppTheme_Rds;
                         }
 
-                        f5gt2X8laP.LoadStyle(LH3tORReEO);
+                        _core.LoadStyle(LH3tORReEO);
                     };
 
-                this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture);
+                this.AppTitle = FxConstants.GetPlatformName(_core.CurrentCluture);
                 this.Yl1xNMDHDw = false;
                 this.yZ0t0dp7qq = false;
                 this.f8IxvBfgjT = false;
@@ -91,77 +91,77 @@ namespace GALNOTIA.ViewModels
 
                 ClosingCommand = new RelayCommand(this.ApplicationClosing);
 
-                DoubleClickCommand = new RelayCommand(this.UnlockApp);
+                DoubleClickCommand = new RelayCommand(this.ScrollValueUpdate);
 
-                LoginCommand = new RelayCommand(this.LoginAction);
+                LoginCommand = new RelayCommand(this.CallLogin);
 
-                this.ActivateChartCommand = new RelayCommand(this.ActivateChartAction);
+                this.ActivateChartCommand = new RelayCommand(this.CallRefreshChart);
 
-                this.ShowCodeEditor = new RelayCommand(this.ShowIDE);
+                this.ShowCodeEditor = new RelayCommand(this.LoadCode);
 
-                NewChart = new RelayCommand(this.NewChartExecute);
+                NewChart = new RelayCommand(this.CreateNewMdiChart);
 
-                this.WatchList = new RelayCommand(this.FlyWatchListExecute);
-                this.Journal = new RelayCommand(this.FlyJournalExecute);
+                this.WatchList = new RelayCommand(this.ShowMarketWatch);
+                this.Journal = new RelayCommand(this.ShowJournal);
 
-                this.WithdrawHistory = new RelayCommand(this.WithdrawHistoryExecute);
-                this.PriceAlertHistory = new RelayCommand(this.PriceAlertHistoryExecute);
-                this.NewsCommand = new RelayCommand(this.NewsExecute);
-                this.AnnouncementCommand = new RelayCommand(this.AnnouncementExecute);
-                this.Output = new RelayCommand(this.OutputExecute);
-                this.DisplayChangeConnectionMenuCommand = new RelayCommand(this.DisplayChangeConnectionMenuAction);
-                this.LockScreenCommand = new RelayCommand(this.LockScreenExecute);
-                this.EventSoundSettingCommand = new RelayCommand(this.EventSoundSettingExecute);
-                this.ExitCommand = new RelayCommand(this.ExitExecute);
-                this.ChartSettingsCommand = new RelayCommand(this.ChartSettingsExecute);
+                this.WithdrawHistory = new RelayCommand(this.ShowWithdrawHistory);
+                this.PriceAlertHistory = new RelayCommand(this.ShowPriceAlertHistory);
+                this.NewsCommand = new RelayCommand(this.ShowNewsWindow);
+                this.AnnouncementCommand = new RelayCommand(this.ShowAnalyticsSchedule);
+                this.Output = new RelayCommand(this.ActivateOutputWindow);
+                this.DisplayChangeConnectionMenuCommand = new RelayCommand(this.CallChangeConnection);
+                this.LockScreenCommand = new RelayCommand(this.ScreenLock);
+                this.EventSoundSettingCommand = new RelayCommand(this.ShowEventSoundSettings);
+                this.ExitCommand = new RelayCommand(this.Close);
+                this.ChartSettingsCommand = new RelayCommand(this.ChartSettings);
 
-                this.SaveWorkspaceCommand = new RelayCommand(this.SaveWorkspaceExecute);
-                this.LoadWorkspaceCommand = new RelayCommand(this.LoadWorkspaceExecute);
-                this.LoadDefaultWorkspaceCommand = new RelayCommand(this.LoadDefaultWorkspaceExecute);
+                this.SaveWorkspaceCommand = new RelayCommand(this.SaveWorkspaceDialog);
+                this.LoadWorkspaceCommand = new RelayCommand(this.LoadWorkspaceDialog);
+                this.LoadDefaultWorkspaceCommand = new RelayCommand(this.LoadDefaultWorkspace);
 
                 this.PlaceTrade = new RelayCommand(this.PlaceTradeCommandAction);
-                this.Orders = new RelayCommand(this.OrdersCommandAction);
-                this.ExecutedOrders = new RelayCommand(this.ExecutedOrdersCommandAction);
+                this.Orders = new RelayCommand(this.ActivateOrdersWindow);
+                this.ExecutedOrders = new RelayCommand(this.ActivateExecuteOrdersWindow);
                 this.CancelledOrders = new RelayCommand(this.CancelledOrdersCommandAction);
-                this.LiquidatePositions = new RelayCommand(this.LiquidatePositionsCommandAction);
-                this.OpenPositions = new RelayCommand(this.OpenPositionsCommandAction);
-                this.OpenPositionsSummary = new RelayCommand(this.OpenPositionsSummaryCommandAction);
-                this.Liquidations = new RelayCommand(this.LiquidationsCommandAction);
+                this.LiquidatePositions = new RelayCommand(this.LiquidatePositionCommand);
+                this.OpenPositions = new RelayCommand(this.OpenPositionsCommand);
+                this.OpenPositionsSummary = new RelayCommand(this.OpenPositionsSummaryCommand);
+                this.Liquidations = new RelayCommand(this.LiquidationsCommand);
 
-                this.ConfigContractLotSizeCommand = new RelayCommand(this.ConfigContractLotSize);
-                this.EditPriceAlertCommand = new RelayCommand(this.EditPriceAlert);
+                this.ConfigContractLotSizeCommand = new RelayCommand(this.ContractDefaultsCommand);
+                this.EditPriceAlertCommand = new RelayCommand(this.PriceAlert);
                 this.ChangePasswordCommand = new RelayCommand(this.ChangePasswordExecute);
-                this.LogoutCommand = new RelayCommand(this.LogoutExecute);
+                this.LogoutCommand = new RelayCommand(this.DisconnectCommand);
 
-                this.ChangePriceThemeCommand = new RelayCommand(this.ChangePriceThemeAction);
+                this.ChangePriceThemeCommand = new RelayCommand(this.ChangeTheme);
                 //Place trade orders
                 this.PlaceMarketOrder = new RelayCommand(this.PlaceMarketOrderAcion);
-                this.PlaceEntryOrder = new RelayCommand(this.PlaceEntryOrderAction);
-                this.PlaceSingleLiquidation = new RelayCommand(this.PlaceSingleLiquidationOrderAction);
-                this.PlaceLiquidationOrders = new RelayCommand(this.PlaceLiquidationOrdersAction);
-                this.PlaceLiquidationAll = new RelayCommand(this.PlaceLiquidationAllAction);
-                this.ViewStatement = new RelayCommand(this.ViewStatementExecute);
-                this.ViewCalculator = new RelayCommand(this.ViewCalculatorExecute);
+                this.PlaceEntryOrder = new RelayCommand(this.PlaceLimitOrderCommand);
+                this.PlaceSingleLiquidation = new RelayCommand(this.QuickMarket);
+                this.PlaceLiquidationOrders = new RelayCommand(this.QuickLimit);
+                this.PlaceLiquidationAll = new RelayCommand(this.LiquidateCommand);
+                this.ViewStatement = new RelayCommand(this.StatementCommand);
+                this.ViewCalculator = new RelayCommand(this.CalculatorCommand);
 
-                this.ChangeWatchListCommand = new RelayCommand(this.ChangeWatchListExecute);
+                this.ChangeWatchListCommand = new RelayCommand(this.EditActiveMarketWatchListCommand);
 
-                this.RefreshCommand = new RelayCommand(this.RefreshCommandAction);
-                this.ChartResetCommand = new RelayCommand(this.ChartResetAction);
+                this.RefreshCommand = new RelayCommand(this.RefreshChartCommand);
+                this.ChartResetCommand = new RelayCommand(this.ResetChartCommand);
                 this.AboutCommand = new RelayCommand(this.AboutCommandAction);
                 this.ShowDisclaimersCommand = new RelayCommand(this.ShowDisclaimersCommandAction);
 
-                this.InvokeCalculatorCommand = new RelayCommand(this.InvokeCalculatorAction);
+                this.InvokeCalculatorCommand = new RelayCommand(this.ExternalCalculatorCommand);
 
-                this.InvokeBrowserActionCommand = new RelayCommand<string>(BrowserRenderingCommand);
-                this.InvokeWebViewActionCommand = new RelayCommand<string>(WebHTMLRenderingCommand);
-                ShowDepositCommand = new RelayCommand<string>(this.ShowDepositAction);
-                ShowWithdrawCommand = new RelayCommand<string>(this.ShowWithdrawAction);
+                this.InvokeBrowserActionCommand = new RelayCommand<string>(this.LaunchLink);
+                this.InvokeWebViewActionCommand = new RelayCommand<string>(this.LaunchLinkEmbedded);
+                ShowDepositCommand = new RelayCommand<string>(this.DepositCommand);
+                ShowWithdrawCommand = new RelayCommand<string>(this.WithdrawlCommand);
                 FastTradingCommand = new Command(this.StartFastTrading);
 
                 Documents = new ObservableCollection<ILayoutElementViewModel>();
                 // The handler is attached right after the collection is created, so every document
                 // added later is seen, including ones added during workspace loading.
-                Documents.CollectionChanged += new NotifyCollectionChangedEventHandler(DocumentsOnCollectionChanged);
+                Documents.CollectionChanged += new NotifyCollectionChangedEventHandler(OnCollectionChanged);
 
                 IndicatorsMenuItems = new ObservableCollection<IMenuItemViewModel>();
 
@@ -172,10 +172,10 @@ namespace GALNOTIA.ViewModels
                 this.ZoomIn = new RelayCommand(this.ZoomInCommandAction);
                 this.ZoomOut = new RelayCommand(this.ZoomOutCommandAction);
 
-                this.IndicatorList = new RelayCommand(this.IndicatorListCommandAction);
-                this.ExpertAdvisorList = new RelayCommand(this.ExpertAdvisorListCommandAction);
-                this.ChartObjectsList = new RelayCommand(this.ChartObjectsListCommandAction,
-                                                         this.ChartObjectsListCommandActionIsValid);
+                this.IndicatorList = new RelayCommand(this.ShowIndicatorsList);
+                this.ExpertAdvisorList = new RelayCommand(this.ShowExpertsAdvisorList);
+                this.ChartObjectsList = new RelayCommand(this.ShowChartObjectsList,
+                                                         this.IsActiveChartExist);
                 this.SaveChartTemplate = new RelayCommand(this.SaveChartTemplateAction);
                 this.LoadChartTemplate = new RelayCommand(this.LoadChartTemplateAction);
 
@@ -184,32 +184,32 @@ namespace GALNOTIA.ViewModels
                 // must already be loaded when this view model is built.
                 this.ChangeLanguageMenuInit();
                 this.FontSizeMenuInit();
-                this.HelpMenuInit();
-                this.AccountMenuInit();
-                this.TradeMenuInit();
-                this.ViewMenuInit();
-                this.ChartMenuInit();
+                this.FillHelpMenuItems();
+                this.FillDepositWithdrawalSetting();
+                this.FillCommands();
+                this.FillThemeMenuItems();
+                this.FillScriptMenuItems();
                 // Layout items are resolved through this view model from construction on.
-                this.LayoutItemResolver += this.LayoutItemResolverMethod;
+                this.LayoutItemResolver += this.CreateViewFromStorageParams;
 
                 // MVVM Light's default messenger keys these registrations on this instance as
                 // recipient. They stay active until Messenger.Default.Unregister(this) is called.
-                Messenger.Default.Register<LoginUserChangedMessage>(this, this.LoginUserChangedMessageAction);
-                Messenger.Default.Register<CloseLayoutElementMessage>(this, this.CloseLayoutElementMessageAction);
+                Messenger.Default.Register<LoginUserChangedMessage>(this, this.OnLoginUserChanged);
+                Messenger.Default.Register<CloseLayoutElementMessage>(this, this.ActiveChart_OnClosing);
                 Messenger.Default.Register<LoadWorkspaceMessage>(this, LoadWorkspaceMessageAction);
-                Messenger.Default.Register<ChangeFontSizeMessage>(this, this.ChangeFontSizeMessageAction);
-                Messenger.Default.Register<ActivateChartMessage>(this, this.ActivateChartMessageAction);
-                Messenger.Default.Register<ResetSessionMessage>(this, this.ResetSessionMessepeAction);
+                Messenger.Default.Register<ChangeFontSizeMessage>(this, this.OnChangeFontSize);
+                Messenger.Default.Register<ActivateChartMessage>(this, this.OnActivateChart);
+                Messenger.Default.Register<ResetSessionMessage>(this, this.OnResetSession);
 
                 // Connection, trade-date, server-time and logon events from the data provider and
                 // broker all feed this view model. They are subscribed only after the commands and
                 // menus exist.
-                this.f5gt2X8laP.DataProvider.ConnectionStatusChanged += this.DataProviderOnConnectionStatusChanged;
-                this.f5gt2X8laP.DataProvider.SystemMessageReceived += this.DataProviderOnSystemMessageReceived;
-                this.f5gt2X8laP.DataProvider.ServerMessage += Session_ServerMessage;
-                this.f5gt2X8laP.Broker.TradeDateChanged += this.BrokerOnTradeDateChanged;
-                this.f5gt2X8laP.Broker.ServerTimeReceived += this.BrokerOnServerTimeReceived;
-                this.f5gt2X8laP.Broker.LogonCompleted += this.Broker_LogonCompleted;
+                this._core.DataProvider.ConnectionStatusChanged += this.OnConnectionChanged;
+                this._core.DataProvider.SystemMessageReceived += this.OnSystemEvent;
+                this._core.DataProvider.ServerMessage += OnLogMessage;
+                this._core.Broker.TradeDateChanged += this.OnTradeDateChanged;
+                this._core.Broker.ServerTimeReceived += this.OnHeartBeat;
+                this._core.Broker.LogonCompleted += this.Broker_LogonCompleted;
                 // The account panel starts expanded only when the account menu is configured to be
                 // displayed. A disconnect collapses it again.
                 if (FxConstants.DisplayAccountMenu)
@@ -217,25 +217,25 @@ namespace GALNOTIA.ViewModels
                     this.IsAccountExpanded = true;
                 }
 
-                this.f5gt2X8laP.CodeManager.CodeUpdated += this.CodeManagerOnCodeUpdated;
-                this.f5gt2X8laP.AlertManager.NewAlert += this.AlertManager_NewAlert;
+                this._core.CodeManager.CodeUpdated += this.OnUserCodeChanged;
+                this._core.AlertManager.NewAlert += this.ShowAlertViewOnNewAlert;
                 // Any account update from the broker ends the updating state, whatever the update
                 // contains.
-                this.f5gt2X8laP.Broker.AccountUpdate += (sender, args) => this.UpdatingAccount = false;
-                this.f5gt2X8laP.Broker.AnnouncementMessagesEvent += this.Broker_AnnouncementMessagesEvent;
+                this._core.Broker.AccountUpdate += (sender, args) => this.UpdatingAccount = false;
+                this._core.Broker.AnnouncementMessagesEvent += this.OnServerDateChanged;
 
                 // This timer ticks every second (1e3 ms) and restarts itself because AutoReset is
                 // true. With no SynchronizingObject set, Elapsed runs on a thread-pool thread, not
                 // on the UI thread.
                 this.LLpx3T91QM = new System.Timers.Timer();
                 this.LLpx3T91QM.AutoReset = true;
-                this.LLpx3T91QM.Elapsed += this.Ping_Elapsed;
+                this.LLpx3T91QM.Elapsed += this.OnServerTimeChanged;
                 this.LLpx3T91QM.Interval = 1e3;
                 this.LLpx3T91QM.Start();
             }
             catch (Exception ex)
             {
-                Dsdt7T6QT0.Log(NLog.LogLevel.Error, ex, "while ActivateChartAction()");
+                Log.Log(NLog.LogLevel.Error, ex, "while ActivateChartAction()");
             }
         }
 
@@ -263,20 +263,20 @@ namespace GALNOTIA.ViewModels
                 // environment.
                 if (IsConnected)
                 {
-                    this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture) + " - "
-                        + f5gt2X8laP.Broker.Account.Login;
+                    this.AppTitle = FxConstants.GetPlatformName(_core.CurrentCluture) + " - "
+                        + _core.Broker.Account.Login;
                     Risk = 1;
-                    IsManualConnected = f5gt2X8laP.Broker.Environment.IsManual;
-                    this.IsPathConnected = (!f5gt2X8laP.Broker.Environment.IsManual);
+                    IsManualConnected = _core.Broker.Environment.IsManual;
+                    this.IsPathConnected = (!_core.Broker.Environment.IsManual);
                 }
                 else
                 {
                     // The session timer may not exist yet if the connection drops before it was
                     // created, hence the null check before disabling and disposing it.
-                    if (this.kZTxI9tq1T != null)
+                    if (this.checkSessionTimeout != null)
                     {
-                        this.kZTxI9tq1T.Enabled = false;
-                        this.kZTxI9tq1T.Dispose();
+                        this.checkSessionTimeout.Enabled = false;
+                        this.checkSessionTimeout.Dispose();
                     }
 
                     // On disconnect, every connection-dependent flag is cleared and the title goes
@@ -286,7 +286,7 @@ namespace GALNOTIA.ViewModels
                     this.IsPathConnected = false;
                     this.yZ0t0dp7qq = false;
                     Risk = 1;
-                    this.AppTitle = FxConstants.GetPlatformName(f5gt2X8laP.CurrentCluture);
+                    this.AppTitle = FxConstants.GetPlatformName(_core.CurrentCluture);
                 }
             }
             else if (propertyName == FxConstants.TradeDatePropertyChanged)
@@ -337,10 +337,10 @@ namespace GALNOTIA.ViewModels
                 // screen is shown.
                 if (this.SessionTime < 0)
                 {
-                    this.kZTxI9tq1T.Enabled = false;
+                    this.checkSessionTimeout.Enabled = false;
                     SessionDialogViewModel.DismissMessage();
 
-                    DisplayPinOne(true);
+                    DisconnectCommand(true);
                 }
                 else if (((this.SessionTime < this.SessionTimeout - this.SessionTimeoutAlert))
                          && (this.rRnxd6Ml5g != true))
@@ -349,13 +349,13 @@ namespace GALNOTIA.ViewModels
                     // DisplayMessage returns only when the user answers, so the flag stays set for
                     // as long as the dialog is open.
                     bool isContinue = SessionDialogViewModel.DisplayMessage(
-                        this.f5gt2X8laP,
+                        this._core,
                         ViewNamesTitles.ResourceManager.GetString(
                         ViewNamesTitles.PopupSessionExpire, 
-                        this.f5gt2X8laP.CurrentCluture), 
+                        this._core.CurrentCluture), 
                         MessageHelper.GetErrorMessage(
                         Messages.SESSION_EXPIRING_MESSAGE, 
-                        this.f5gt2X8laP.CurrentCluture), 
+                        this._core.CurrentCluture), 
                         MessageBoxButtonEnum.YesNo);
                     // The flag is cleared after the dialog closes, so the warning can show again
                     // on a later drop below the threshold.
@@ -397,11 +397,11 @@ namespace GALNOTIA.ViewModels
                     new MenuItemViewModel<CultureInfo>(
                         enGb, 
                         enGb.EnglishName, 
-                        this.ChangeCultureCommandAction)
+                        this.ChangeLanguage)
                         {
                             IsChecked =
                                 enGb.Name ==
-                                this.f5gt2X8laP.Settings.CurrentCulture
+                                this._core.Settings.CurrentCulture
                         });
             }
 
@@ -413,11 +413,11 @@ namespace GALNOTIA.ViewModels
                     new MenuItemViewModel<CultureInfo>(
                         chsCn, 
                         Messages.MNU_Country_Simp_Chinese, 
-                        this.ChangeCultureCommandAction)
+                        this.ChangeLanguage)
                         {
                             IsChecked =
                                 chsCn.Name ==
-                                this.f5gt2X8laP.Settings.CurrentCulture
+                                this._core.Settings.CurrentCulture
                         });
             }
 
@@ -427,11 +427,11 @@ namespace GALNOTIA.ViewModels
                     new MenuItemViewModel<CultureInfo>(
                         chtHk, 
                         Messages.MNU_Country_Trad_Chinese, 
-                        this.ChangeCultureCommandAction)
+                        this.ChangeLanguage)
                         {
                             IsChecked =
                                 chtHk.Name ==
-                                this.f5gt2X8laP.Settings.CurrentCulture
+                                this._core.Settings.CurrentCulture
                         });
             }
 
@@ -441,11 +441,11 @@ namespace GALNOTIA.ViewModels
                     new MenuItemViewModel<CultureInfo>(
                         jaJp, 
                         jaJp.NativeName, 
-                        this.ChangeCultureCommandAction)
+                        this.ChangeLanguage)
                         {
                             IsChecked =
                                 jaJp.Name ==
-                                this.f5gt2X8laP.Settings.CurrentCulture
+                                this._core.Settings.CurrentCulture
                         });
             }
         }
@@ -462,15 +462,15 @@ namespace GALNOTIA.ViewModels
             string[] fontNameList;
             // Chinese Simplified, Chinese Traditional and Japanese get their own font name lists.
             // Any other culture, including an unset one, falls back to the English list.
-            if (this.f5gt2X8laP.Settings.CurrentCulture == chsCn.Name)
+            if (this._core.Settings.CurrentCulture == chsCn.Name)
             {
                 fontNameList = FxConstants.FontNamesHans;
             }
-            else if (this.f5gt2X8laP.Settings.CurrentCulture == chtHk.Name)
+            else if (this._core.Settings.CurrentCulture == chtHk.Name)
             {
                 fontNameList = FxConstants.FontNamesHant;
             }
-            else if (this.f5gt2X8laP.Settings.CurrentCulture == jaJp.Name)
+            else if (this._core.Settings.CurrentCulture == jaJp.Name)
             {
                 fontNameList = FxConstants.FontNamesJa;
             }
@@ -490,11 +490,11 @@ namespace GALNOTIA.ViewModels
                     new MenuItemViewModel<int>(
                         FxConstants.FontSizes[fontSizeValue], 
                         fontNameList[fontSizeValue], 
-                        this.ChangeFontSizeCommandAction)
+                        this.ChangeFontSize)
                         {
                             IsChecked =
                                 FxConstants.FontSizes[fontSizeValue] ==
-                                this.f5gt2X8laP.Settings.ScreenFontSize
+                                this._core.Settings.ScreenFontSize
                         });
             }
             // The collection is replaced rather than edited in place, so bindings have to be told
@@ -509,22 +509,22 @@ namespace GALNOTIA.ViewModels
             string strResource = "";
             switch (name)
             {
-                case MenuItemNames.cs:
+                case MenuItemNames.OnlineCS:
                     strResource = Messages.MNU_HelpMenuOnlineCS;
                     break;
-                case MenuItemNames.wc:
+                case MenuItemNames.QQ:
                     strResource = Messages.MNU_HelpMenuQQ;
                     break;
-                case MenuItemNames.ec:
+                case MenuItemNames.ExpertCommentary:
                     strResource = Messages.MNU_HelpMenuExpertCommentary;
                     break;
-                case MenuItemNames.tutorial:
+                case MenuItemNames.Tutorial:
                     strResource = Messages.MNU_HelpMenuTutorial;
                     break;
-                case MenuItemNames.edr:
+                case MenuItemNames.EconData:
                     strResource = Messages.MNU_HelpMenuEconData;
                     break;
-                case MenuItemNames.contact_us:
+                case MenuItemNames.ContactUs:
                     strResource = Messages.MNU_HelpMenuContactUs;
                     break;
                 default:
@@ -543,17 +543,17 @@ namespace GALNOTIA.ViewModels
 
             // Same culture order as the font lists. Any culture not matched here gets the English
             // URL, even if that URL is empty.
-            if (this.f5gt2X8laP.Settings.CurrentCulture == chsCn.Name)
+            if (this._core.Settings.CurrentCulture == chsCn.Name)
             {
                 return menu.UrlHans;
             }
 
-            if (this.f5gt2X8laP.Settings.CurrentCulture == chtHk.Name)
+            if (this._core.Settings.CurrentCulture == chtHk.Name)
             {
                 return menu.UrlHant;
             }
 
-            if (this.f5gt2X8laP.Settings.CurrentCulture == jaJp.Name)
+            if (this._core.Settings.CurrentCulture == jaJp.Name)
             {
                 return menu.UrlJa;
             }

@@ -27,7 +27,6 @@ namespace GALNOTIA.ViewModels
     using NLog;
     using GALNOTIA.ViewModels.Properties;
     using GALNOTIA.UserSettings;
-    using Logger = GALNOTIA.Common.Log.Logger;
 
 
     public partial class MainViewModel: ViewModelBase, IMainViewModel, ILayoutProvider
@@ -39,12 +38,12 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         ImageSource GetImageSource(MenuItemNames url)
         {
-            if (url == MenuItemNames.Quotes) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
-            if (url == MenuItemNames.QQ) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.QQ_Black) : Util.ConvertToImageSource(Properties.Resources.QQ_White);
-            if (url == MenuItemNames.AdminPage) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.Tutorial) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.EconData) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.Deposit) return (core.Settings.ColorTheme == ColorThemeEnum.LIGHT_THEME) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
+            if (url == MenuItemNames.OnlineCS) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
+            if (url == MenuItemNames.QQ) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.QQ_Black) : Util.ConvertToImageSource(Properties.Resources.QQ_White);
+            if (url == MenuItemNames.ExpertCommentary) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.Tutorial) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.EconData) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.Deposit) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
 
             return null;
         }
@@ -60,9 +59,9 @@ namespace GALNOTIA.ViewModels
                 x.Name == MenuItemNames.EconData ||
                 x.Name == MenuItemNames.ContactUs ||
                 x.Name == MenuItemNames.Deposit ||
-                x.Name == MenuItemNames.DepositDemo ||
+                x.Name == MenuItemNames.Deposit ||
                 x.Name == MenuItemNames.Withdrawal ||
-                x.Name == MenuItemNames.WithdrawalDemo)
+                x.Name == MenuItemNames.Withdrawal)
                 ).OrderBy(x => x.Sequence).ToArray();
 
             List<MenuItemConfig> listMenus = new List<MenuItemConfig>();
@@ -72,7 +71,7 @@ namespace GALNOTIA.ViewModels
             // provided item with no usable URL is dropped and the items after it move up a slot.
             foreach( MenuItemConfig c in additionalItems )
             {
-                url = Util.GetURLFromAppLauncher(GetURL(c));
+                url = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(c));
 
                 if( !string.IsNullOrEmpty(url) )
                 {
@@ -95,7 +94,7 @@ namespace GALNOTIA.ViewModels
 
                 HasHelpMenuAdditional1 = true;
 
-                HelpMenuHeader1 = MenuHeaderUnderline(HelpMenuAdditionalItem1.Name);
+                HelpMenuHeader1 = GetHelpMenuResource(HelpMenuAdditionalItem1.Name);
                 HelpMenuCommandParam1 = HelpMenuAdditionalItem1.UrlEN;
                 HelpMenuImageSource1 = GetImageSource(HelpMenuAdditionalItem1.Name);
             }
@@ -106,7 +105,7 @@ namespace GALNOTIA.ViewModels
 
                 HasHelpMenuAdditional2 = true;
 
-                HelpMenuHeader2 = MenuHeaderUnderline(HelpMenuAdditionalItem2.Name);
+                HelpMenuHeader2 = GetHelpMenuResource(HelpMenuAdditionalItem2.Name);
                 HelpMenuCommandParam2 = HelpMenuAdditionalItem2.UrlEN;
                 HelpMenuImageSource2 = GetImageSource(HelpMenuAdditionalItem2.Name);
             }
@@ -117,7 +116,7 @@ namespace GALNOTIA.ViewModels
 
                 HasHelpMenuAdditional3 = true;
 
-                HelpMenuHeader3 = MenuHeaderUnderline(HelpMenuAdditionalItem3.Name);
+                HelpMenuHeader3 = GetHelpMenuResource(HelpMenuAdditionalItem3.Name);
                 HelpMenuCommandParam3 = HelpMenuAdditionalItem3.UrlEN;
                 HelpMenuImageSource3 = GetImageSource(HelpMenuAdditionalItem3.Name);
             }
@@ -136,18 +135,18 @@ namespace GALNOTIA.ViewModels
         void FillHelpMenuItemsSetting()
         {
             HasHelpMenuTutorial = FxConstants.TutorialMenuItem.IsProvided;
-            HelpMenuHeaderTutorial = MenuHeaderUnderline( FxConstants.TutorialMenuItem.Name );
-            HelpMenuCommandParamTutorial = Util.GetURLFromAppLauncher(GetURL(FxConstants.TutorialMenuItem));
+            HelpMenuHeaderTutorial = GetHelpMenuResource( FxConstants.TutorialMenuItem.Name );
+            HelpMenuCommandParamTutorial = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.TutorialMenuItem));
             HelpMenuImageSourceTutorial = GetImageSource( FxConstants.TutorialMenuItem.Name );
 
             HasHelpMenuEconData = FxConstants.EconDataMenuItem.IsProvided;
-            HelpMenuHeaderEconData = MenuHeaderUnderline( FxConstants.EconDataMenuItem.Name );
-            HelpMenuCommandParamEconData = Util.GetURLFromAppLauncher(GetURL(FxConstants.EconDataMenuItem));
+            HelpMenuHeaderEconData = GetHelpMenuResource( FxConstants.EconDataMenuItem.Name );
+            HelpMenuCommandParamEconData = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.EconDataMenuItem));
             HelpMenuImageSourceEconData = GetImageSource( FxConstants.EconDataMenuItem.Name );
 
             HasHelpMenuContactUs = FxConstants.ContactUsMenuItem.IsProvided;
-            HelpMenuHeaderContactUs = MenuHeaderUnderline(FxConstants.ContactUsMenuItem.Name);
-            HelpMenuCommandParamContactUs = Util.GetURLFromAppLauncher(GetURL(FxConstants.ContactUsMenuItem));
+            HelpMenuHeaderContactUs = GetHelpMenuResource(FxConstants.ContactUsMenuItem.Name);
+            HelpMenuCommandParamContactUs = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.ContactUsMenuItem));
             HelpMenuImageSourceContactUs = GetImageSource(FxConstants.ContactUsMenuItem.Name);
         }
 
@@ -156,11 +155,11 @@ namespace GALNOTIA.ViewModels
         {
             try
             {
-                Logger.Log(LogLevel.Info, "Func [FillDepositWithdrawalSetting] starts");
+                Log.Log(LogLevel.Info, "Func [FillDepositWithdrawalSetting] starts");
                 // The real environment uses the live deposit/withdrawal menu items, and every
                 // other environment uses the demo items for mode and URL. Withdrawal availability
                 // still comes from WithdrawalMenuItem.IsProvided in both branches.
-                if (core.Broker.Environment.EnvironmentType == EnvironmentEnum.REAL)
+                if (_core.Broker.Environment.EnvironmentType == EnvironmentEnum.Live)
                 {
                     // EnableOnlineDeposit is tri-state: -1 defers to the menu configuration, 0
                     // forces the feature off and 1 forces it on. Any other value leaves
@@ -179,7 +178,7 @@ namespace GALNOTIA.ViewModels
                     }
 
                     DepositWebMode = FxConstants.DepositMenuItem.WebMode;
-                    DepositUrl = Util.GetURLFromAppLauncher(GetURL(FxConstants.DepositMenuItem));
+                    DepositUrl = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.DepositMenuItem));
 
                     // Same tri-state rule as for deposit: -1 uses configuration, 0 disables, 1
                     // enables, and any other value keeps the previous flag.
@@ -198,7 +197,7 @@ namespace GALNOTIA.ViewModels
                     }
 
                     WithdrawalWebMode = FxConstants.WithdrawalMenuItem.WebMode;
-                    WithdrawalUrl = Util.GetURLFromAppLauncher(GetURL(FxConstants.WithdrawalMenuItem));
+                    WithdrawalUrl = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.WithdrawalMenuItem));
                 }
                 else
                 {
@@ -217,7 +216,7 @@ namespace GALNOTIA.ViewModels
 
 
                     DepositWebMode = FxConstants.DepositDemoMenuItem.WebMode;
-                    DepositUrl = Util.GetURLFromAppLauncher(GetURL(FxConstants.DepositDemoMenuItem));
+                    DepositUrl = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.DepositDemoMenuItem));
 
                     if (AccountInfo.EnableOnlineWithdrawal == -1)
                     {
@@ -234,7 +233,7 @@ namespace GALNOTIA.ViewModels
                     }
 
                     WithdrawalWebMode = FxConstants.WithdrawalDemoMenuItem.WebMode;
-                    WithdrawalUrl = Util.GetURLFromAppLauncher(GetURL(FxConstants.WithdrawalDemoMenuItem));
+                    WithdrawalUrl = Util.GetURLFromAppLauncher(GetURLMenuAccodingToLanguage(FxConstants.WithdrawalDemoMenuItem));
 
                 }
 
@@ -242,7 +241,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception e)
             {
-                Logger.Log(LogLevel.Error, e, "Exception error in FillDepositWithdrawalSetting.");
+                Log.Log(LogLevel.Error, e, "Exception error in FillDepositWithdrawalSetting.");
             }
 
             // Recomputed after the try block so the combined flag still reflects whatever
@@ -262,12 +261,12 @@ namespace GALNOTIA.ViewModels
         void CheckSessionTimeout()
         {
             FirstClosed = false;
-            TimeoutAlertTime = core.Broker.Account.sesstimeoutalert;
-            if (TimeoutAlertTime <= 0) return;
+            SessionTimeoutAlert = _core.Broker.Account.sesstimeoutalert;
+            if (SessionTimeoutAlert <= 0) return;
 
-            TimeoutDisconnectTime = TimeoutAlertTime + core.Broker.Account.sesstimeoutdisconn;
+            SessionTimeout = SessionTimeoutAlert + _core.Broker.Account.sesstimeoutdisconn;
 
-            SessionTimeCount = TimeoutDisconnectTime;
+            SessionTime = SessionTimeout;
             // A new timer is created on every call and the previous one is neither stopped nor
             // unsubscribed here, so repeated calls leave more than one timer ticking.
             checkSessionTimeout = new System.Timers.Timer();
@@ -297,19 +296,19 @@ namespace GALNOTIA.ViewModels
             ColorThemeMenuItems = new ObservableCollection<IMenuItemViewModel>();
 
             ColorThemeMenuItems.Add(new MenuItemViewModel<ColorThemeEnum>(
-                ColorThemeEnum.LIGHT_THEME,
+                ColorThemeEnum.NewAge,
                 Messages.COLOR_THEME1,
-                _ => ColorThemeChange( _ ) )
+                _ => ChangeColorTheme( _ ) )
                 {
-                    IsChecked = ( ColorThemeEnum.LIGHT_THEME == core.Settings.ColorTheme )
+                    IsChecked = ( ColorThemeEnum.NewAge == _core.Settings.ColorTheme )
                 });
 
             ColorThemeMenuItems.Add(new MenuItemViewModel<ColorThemeEnum>(
-                ColorThemeEnum.DARK_THEME,
+                ColorThemeEnum.Dark,
                 Messages.COLOR_THEME2,
-                _ => ColorThemeChange( _ ) )
+                _ => ChangeColorTheme( _ ) )
                 {
-                    IsChecked = ( ColorThemeEnum.DARK_THEME == core.Settings.ColorTheme )
+                    IsChecked = ( ColorThemeEnum.Dark == _core.Settings.ColorTheme )
                 });
 
             OnPropertyChanged("ColorThemeMenuItems");
@@ -322,34 +321,34 @@ namespace GALNOTIA.ViewModels
         void FillScriptMenuItems()
         {
             IndicatorsMenuItems.Clear();
-            foreach (var indicator in core.CodeManager.Indicators.OrderBy(ind => ind.DisplayName))
+            foreach (var indicator in _core.CodeManager.Indicators.OrderBy(ind => ind.DisplayName))
             {
-                IndicatorsMenuItems.Add(new MenuItemViewModel<IIndicator>(indicator, indicator.DisplayName, _ => ShowIndicator(_)));
+                IndicatorsMenuItems.Add(new MenuItemViewModel<IIndicator>(indicator, indicator.DisplayName, _ => AddIndicatorOnChart(_)));
             }
 
             ScriptsMenuItems.Clear();
-            foreach (var script in core.CodeManager.Scripts.OrderBy(script => script.Name))
+            foreach (var script in _core.CodeManager.Scripts.OrderBy(script => script.Name))
             {
-                ScriptsMenuItems.Add(new MenuItemViewModel<IScript>(script, script.Name, _ => ShowScript(_)));
+                ScriptsMenuItems.Add(new MenuItemViewModel<IScript>(script, script.Name, _ => AddScriptOnChart(_)));
             }
 
             EAsMenuItems.Clear();
-            foreach (var ea in core.CodeManager.ExpertAdvisers.OrderBy(ea => ea.Name))
+            foreach (var ea in _core.CodeManager.ExpertAdvisers.OrderBy(ea => ea.Name))
             {
-                EAsMenuItems.Add(new MenuItemViewModel<IExpertAdvisor>(ea, ea.Name, _ => ShowExpertAdvisor(_)));
+                EAsMenuItems.Add(new MenuItemViewModel<IExpertAdvisor>(ea, ea.Name, _ => AddExpertOnChart(_)));
             }
         }
 
         void FillCommands()
         {
-            NewScript = new RelayCommand(() => CreateNewScript());
+            NewScript = new RelayCommand(() => CreateScript());
             EditScript = new RelayCommand(() => EditSelectedScript());
 
-            NewIndicator = new RelayCommand(() => CreateNewIndicator());
+            NewIndicator = new RelayCommand(() => CreateIndicator());
             EditIndicator = new RelayCommand(() => EditSelectedIndicator());
 
-            NewAdvisor = new RelayCommand(() => CreateNewExpertAdvisor());
-            EditAdvisor = new RelayCommand(() => EditSelectedExpertAdvisor());
+            NewAdvisor = new RelayCommand(() => CreateExpert());
+            EditAdvisor = new RelayCommand(() => EditExpert());
 
             GlobalVariables = new RelayCommand(() => OnGlobalVariables());
         }
@@ -362,14 +361,14 @@ namespace GALNOTIA.ViewModels
         void FillConnectionPathsMenu()
         {
             ConnectionPathMenuItems.Clear();
-            var names = core.Broker.Environment.GetRouteNames();
-            var currentPathIdx = core.Broker.CurrentConnectionPathIndex;
-            CurrentConnectionPath = core.Broker.CurrentConnectionDescription;
+            var names = _core.Broker.Environment.GetRouteNames();
+            var currentPathIdx = _core.Broker.CurrentConnectionPathIndex;
+            CurrentConnectionPath = _core.Broker.CurrentConnectionDescription;
             for (var i = 0; i < names.Length; ++i)
             {
                 ConnectionPathMenuItems.Add(new MenuItemViewModel<int>(i,
                     names[i],
-                    val => ConnectPath(val))
+                    val => ChangePath(val))
                     {
                         IsChecked = (i == currentPathIdx),
                     });
@@ -379,9 +378,9 @@ namespace GALNOTIA.ViewModels
         void OnGlobalVariables()
         {
             // The dialog is modal, so the model is disposed only after the dialog has closed.
-            using (EditGlobalVariablesViewModel model = new EditGlobalVariablesViewModel(core))
+            using (EditGlobalVariablesViewModel model = new EditGlobalVariablesViewModel(_core))
             {
-                core.ViewFactory.ShowDialogView<EditGlobalVariablesViewModel>(model);
+                _core.ViewFactory.ShowDialogView<EditGlobalVariablesViewModel>(model);
             }
         }
 
@@ -398,15 +397,15 @@ namespace GALNOTIA.ViewModels
         {
             // Connection callbacks may arrive on a non-UI thread, so the app culture is applied
             // here before any localized Messages text is read.
-            Thread.CurrentThread.CurrentUICulture = core.CurrentCluture;
-            Thread.CurrentThread.CurrentCulture = core.CurrentCluture;
+            Thread.CurrentThread.CurrentUICulture = _core.CurrentCluture;
+            Thread.CurrentThread.CurrentCulture = _core.CurrentCluture;
 
             switch (status)
             {
                 // An in-progress connection is reported as a disconnect in the journal, the same
                 // as NOT_CONNECTED.
-                case ConnectionStatus.IN_PROGRESS:
-                case ConnectionStatus.NOT_CONNECTED:
+                case ConnectionStatus.Reconnecting:
+                case ConnectionStatus.Disconnected:
                     LogReceiver.AddLogMessage(new LogMessageViewModel
                     {
                         Time = new DateTime(DateTime.Now.Ticks, DateTimeKind.Unspecified),
@@ -419,7 +418,7 @@ namespace GALNOTIA.ViewModels
                     IsConnected = false;
                     break;
 
-                case ConnectionStatus.ERROR:
+                case ConnectionStatus.Error:
                     {
                         LogReceiver.AddLogMessage(new LogMessageViewModel
                         {
@@ -430,24 +429,24 @@ namespace GALNOTIA.ViewModels
 
                         Trace.WriteLine("MainViewModel OnConnectionChanged - ERROR ");
                         IsConnected = false;
-                        core.ViewFactory.BeginInvokeInUI(() =>
+                        _core.ViewFactory.BeginInvokeInUI(() =>
                         {
 
                         });
                     }
                     break;
 
-                case ConnectionStatus.SUCCESS:
+                case ConnectionStatus.Connected:
                     {
                         Trace.WriteLine("MainViewModel OnConnectionChanged - SUCCESS ");
                         IsConnected = true;
 
-                        AccountInfo = core.Broker.AccountInfo;
+                        AccountInfo = _core.Broker.AccountInfo;
                         // Forces WPF to re-evaluate CanExecute on commands that depend on the
                         // connection state.
                         CommandManager.InvalidateRequerySuggested();
 
-                        core.ViewFactory.BeginInvokeInUI(() =>
+                        _core.ViewFactory.BeginInvokeInUI(() =>
                         {
 
                         });
@@ -460,15 +459,15 @@ namespace GALNOTIA.ViewModels
         {
             Trace.WriteLine("MainViewModel OnAccountChanged ");
 
-            core.ViewFactory.BeginInvokeInUI(() =>
+            _core.ViewFactory.BeginInvokeInUI(() =>
             {
-                AccountInfo = core.Broker.AccountInfo;
+                AccountInfo = _core.Broker.AccountInfo;
             });
         }
 
         void OnHistoryUpdated()
         {
-            core.ViewFactory.BeginInvokeInUI(() =>
+            _core.ViewFactory.BeginInvokeInUI(() =>
             {
 
             });
@@ -476,7 +475,7 @@ namespace GALNOTIA.ViewModels
 
         void OnTradesUpdated()
         {
-            core.ViewFactory.BeginInvokeInUI(() =>
+            _core.ViewFactory.BeginInvokeInUI(() =>
             {
 
             });
@@ -493,17 +492,17 @@ namespace GALNOTIA.ViewModels
                 var view = createElement();
                 if (view == null) throw new InvalidOperationException();
 
-                AddLayoutElement(view);
+                AddElement(view);
             }
             else
             {
-                MakeLayoutElementActive(existingElement);
+                ActiveElement = existingElement;
             }
         }
 
         void OnUserCodeChanged()
         {
-            core.ViewFactory.BeginInvokeInUI(() => FillScriptMenuItems());
+            _core.ViewFactory.BeginInvokeInUI(() => FillScriptMenuItems());
         }
 
         void OnChangeUserFontCode(string code)
@@ -529,27 +528,27 @@ namespace GALNOTIA.ViewModels
         {
             // Unsubscribes before showing the view so further alerts do not open more windows
             // while this one is open. Resubscription is expected to happen in OnAlertClosing.
-            core.AlertManager.NewAlert -= ShowAlertViewOnNewAlert;
+            _core.AlertManager.NewAlert -= ShowAlertViewOnNewAlert;
 
-            AlertViewModel alertView = new AlertViewModel(core);
-            core.ViewFactory.ShowView<AlertViewModel>(alertView, OnAlertClosing);
+            AlertViewModel alertView = new AlertViewModel(_core);
+            _core.ViewFactory.ShowView<AlertViewModel>(alertView, OnAlertClosing);
         }
 
         void CreateNewMdiChart()
         {
-            ShowWatermark();
-            var instruments = core.DataProvider.ChartInstruments;
-            var symbols = instruments.Select(instr => instr.Code).ToList();
+            UpdateChartsAndGraphsTimeZone();
+            var instruments = _core.DataProvider.ChartInstruments;
+            var symbols = instruments.Select(instr => instr.Symbol).ToList();
 
             // An empty instrument list shows a warning instead of an empty selection dialog.
             if (symbols.Count == 0)
             {
-                MessageDialogViewModel.DisplayMessage(core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.CHART_IS_NOT_AVAILABLE);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_WarningMsg, Messages.CHART_IS_NOT_AVAILABLE);
                 return;
             }
 
-            ChartSelectionViewModel selector = new ChartSelectionViewModel(core, core.DataProvider.ChartInstruments);
-            var dialogResult = core.ViewFactory.ShowDialogView<ChartSelectionViewModel>(selector);
+            ChartSelectionViewModel selector = new ChartSelectionViewModel(_core, _core.DataProvider.ChartInstruments);
+            var dialogResult = _core.ViewFactory.ShowDialogView<ChartSelectionViewModel>(selector);
 
             // A cancelled dialog returns false, and a closed dialog may return null; both abort
             // the operation.
@@ -568,43 +567,43 @@ namespace GALNOTIA.ViewModels
                 }
             }
 
-            AddLayoutElement(new ChartViewModel(core, selector.SelectedSymbol, selector.SelectedTimeFrame, selector.BarsCount));
+            AddElement(new ChartViewModel(_core, selector.SelectedSymbol, selector.SelectedTimeFrame, selector.BarsCount));
         }
 
         void ShowMarketWatch()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new MarketWatchViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new MarketWatchViewModel(_core));
         }
 
         void ShowJournal()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new JournalViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new JournalViewModel(_core));
         }
 
         void ShowWithdrawHistory()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new WithdrawHistoryViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new WithdrawHistoryViewModel(_core));
         }
 
         void ShowPriceAlertHistory()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new PriceAlertHistoryViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new PriceAlertHistoryViewModel(_core));
         }
 
         void ShowNewsWindow()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new NewsViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new NewsViewModel(_core));
         }
 
         void ShowAnalyticsSchedule()
         {
-            ShowWatermark();
-            ShowLayoutElement(() => new AnnouncementViewModel(core));
+            UpdateChartsAndGraphsTimeZone();
+            ShowLayoutElement(() => new AnnouncementViewModel(_core));
         }
     }
 }

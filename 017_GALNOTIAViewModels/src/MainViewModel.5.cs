@@ -38,7 +38,7 @@ namespace GALNOTIA.ViewModels
         private void ActivateOutputWindow()
         {
             this.CheckAccess();
-            OperateWithDockElement<OutputViewModel>(() => new OutputViewModel(f5gt2X8laP));
+            ShowLayoutElement<OutputViewModel>(() => new OutputViewModel(_core));
         }
 
         /// <summary>
@@ -75,9 +75,9 @@ namespace GALNOTIA.ViewModels
         private void ShowEventSoundSettings()
         {
             this.CheckAccess();
-            using (var vm = new EventSoundSettingsViewModel(f5gt2X8laP))
+            using (var vm = new EventSoundSettingsViewModel(_core))
             {
-                mFViewModelBase.DisplayViewAndWait(f5gt2X8laP, vm);
+                mFViewModelBase.DisplayViewAndWait(_core, vm);
             }
         }
 
@@ -89,7 +89,7 @@ namespace GALNOTIA.ViewModels
             this.CheckAccess();
             using (var vm = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, Messages.DO_YOU_WANT_TO_CLOSE_APP_MESSAGE, true))
             {
-                bool result = mFViewModelBase.DisplayViewAndWait(f5gt2X8laP, vm);
+                bool result = mFViewModelBase.DisplayViewAndWait(_core, vm);
                 if (result)
                 {
                     System.Windows.Application.Current.Shutdown();
@@ -107,22 +107,22 @@ namespace GALNOTIA.ViewModels
             // Stored chart settings are XML. When none are stored yet, defaults are built from the
             // current price and colour themes and saved at once, so later calls read the stored
             // copy.
-            if (f5gt2X8laP.Settings.ChartSettings != null)
-                settings = Helpers.SerializerHelper.XmlDeserialize<ChartSettings>(f5gt2X8laP.Settings.ChartSettings);
+            if (_core.Settings.ChartSettings != null)
+                settings = Helpers.SerializerHelper.XmlDeserialize<ChartSettings>(_core.Settings.ChartSettings);
             else
             {
-                settings = GALNOTIA.Chart.Settings.ChartSettings.GetChartSettings(f5gt2X8laP.Settings.PriceTheme, f5gt2X8laP.Settings.ColorTheme);
-                f5gt2X8laP.Settings.ChartSettings = Helpers.SerializerHelper.XmlSerialize(settings);
+                settings = GALNOTIA.Chart.Settings.ChartSettings.GetChartSettings(_core.Settings.PriceTheme, _core.Settings.ColorTheme);
+                _core.Settings.ChartSettings = Helpers.SerializerHelper.XmlSerialize(settings);
             }
-            using (var vm = new ChartSettingsViewModel(f5gt2X8laP))
+            using (var vm = new ChartSettingsViewModel(_core))
             {
                 vm.Settings.Update(settings);
-                var result = this.f5gt2X8laP.ViewFactory.ShowDialogView(vm);
+                var result = this._core.ViewFactory.ShowDialogView(vm);
                 // Settings are written back only when the dialog returns true; false or null
                 // (closed without confirming) keeps the stored XML unchanged.
                 if (result != true)
                     return;
-                f5gt2X8laP.Settings.ChartSettings = Helpers.SerializerHelper.XmlSerialize(vm.Settings);
+                _core.Settings.ChartSettings = Helpers.SerializerHelper.XmlSerialize(vm.Settings);
             }
         }
 
@@ -133,7 +133,7 @@ namespace GALNOTIA.ViewModels
         private void LoadLayout()
         {
             this.CheckAccess();
-            Task.Factory.StartNew(LoadLayoutTask);
+            Task.Factory.StartNew(LoadCurrentLayoutFromTemp);
         }
 
         /// <summary>
@@ -142,12 +142,12 @@ namespace GALNOTIA.ViewModels
         private void CleanGarbage()
         {
             this.CheckAccess();
-            // Documents are cleaned first, then this view model and the shared f5gt2X8laP are
-            // disposed, so this object and everything using f5gt2X8laP must not be used
+            // Documents are cleaned first, then this view model and the shared _core are
+            // disposed, so this object and everything using _core must not be used
             // afterwards.
-            CleanDocuments();
+            OnCloseAllCharts();
             base.Dispose();
-            ((System.IDisposable)f5gt2X8laP).Dispose();
+            ((System.IDisposable)_core).Dispose();
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace GALNOTIA.ViewModels
             this.CheckAccess();
             // Comparison is by culture name, so choosing the current culture does nothing and no
             // restart is asked for.
-            if (this.f5gt2X8laP.Settings.CurrentCulture == c.Name)
+            if (this._core.Settings.CurrentCulture == c.Name)
             {
                 return;
             }
@@ -172,13 +172,13 @@ namespace GALNOTIA.ViewModels
             string newLangConfirmMessage = Messages.ResourceManager.GetString("YOU_NEED_TO_RESTART_APPLICATION_TO_APPLY_CHANGE_MESSAGE", c);
             using (var vm = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, confirmMessage + Environment.NewLine + newLangConfirmMessage, true))
             {
-                bool result = mFViewModelBase.DisplayViewAndWait(this.f5gt2X8laP, vm);
+                bool result = mFViewModelBase.DisplayViewAndWait(this._core, vm);
                 if (result)
                 {
                     // The culture is saved in settings before the restart so the new process
                     // starts with it.
-                    f5gt2X8laP.Settings.CurrentCulture = c.Name;
-                    this.f5gt2X8laP.CurrentCluture = c;
+                    _core.Settings.CurrentCulture = c.Name;
+                    this._core.CurrentCluture = c;
                     this.RestartApp();
                 }
             }
@@ -195,13 +195,13 @@ namespace GALNOTIA.ViewModels
             this.CheckAccess();
             // An unchanged size returns early, so no resources are rewritten and no message is
             // broadcast.
-            if (f5gt2X8laP.Settings.ScreenFontSize == size)
+            if (_core.Settings.ScreenFontSize == size)
                 return;
-            f5gt2X8laP.Settings.ScreenFontSize = size;
+            _core.Settings.ScreenFontSize = size;
             // The "FontSize" resource is stored as a double; WPF font sizes are doubles, and an
             // int value in the resource would not be usable where a double is expected.
             Application.Current.Resources["FontSize"] = System.Convert.ToDouble(size);
-            this.RefreshFontSizes();
+            this.FontSizeMenuInit();
 
             // The message goes out after the settings and resources are updated, so receivers read
             // the new size.
@@ -219,10 +219,10 @@ namespace GALNOTIA.ViewModels
             // obj indexes the route names, and the same index is passed to UpdatePath for the
             // route list, so both lists must be in the same order.
             var confitmMessage = string.Format(Messages.ChangeConnectionConfirmationMessage,
-                                               f5gt2X8laP.Broker.Environment.GetRouteNames()[obj]);
+                                               _core.Broker.Environment.GetRouteNames()[obj]);
             using (var vm = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, confitmMessage, true))
             {
-                var result = mFViewModelBase.DisplayViewAndWait(this.f5gt2X8laP, vm);
+                var result = mFViewModelBase.DisplayViewAndWait(this._core, vm);
                 if (result)
                     UpdatePath(obj, Messages.MSG_Connecting);
             }
@@ -244,7 +244,7 @@ namespace GALNOTIA.ViewModels
             IsWaiting = true;
             IsConnected = false;
             WaitingMessage = waitingMessage;
-            RefreshMenuSource();
+            FillConnectionPathsMenu();
             Task<string> task;
             // Index -1 asks for the best available route; any other value indexes the route list
             // directly. Both branches return an empty string on success and an error text
@@ -255,7 +255,7 @@ namespace GALNOTIA.ViewModels
                     var returnMessage = String.Empty;
                     // Если нет доступных маршрутов, то пробуем найти новый и подключится
                     // к нему, используя Веб-сервис (Best Route Service)
-                    this.f5gt2X8laP.Broker.Environment.UpdateEnvironment();
+                    this._core.Broker.Environment.UpdateEnvironment();
                     // newPathIndex is set to 0 right after UpdateEnvironment, so as written this
                     // branch always returns the best-route-service error and the later branches
                     // are not reached.
@@ -274,8 +274,8 @@ namespace GALNOTIA.ViewModels
                     // Если нет ошибки
                     else
                     {
-                        this.Settings.RouteId = this.f5gt2X8laP.Broker.Environment.JALMEREXRouteList[newPathIndex].EnvironmentType;
-                        this.f5gt2X8laP.BrokerServerName = f5gt2X8laP.Broker.Environment.BrokerServerName;
+                        this.Settings.RouteId = this._core.Broker.Environment.JALMEREXRouteList[newPathIndex].EnvironmentType;
+                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
                     }
                     return returnMessage;
                 });
@@ -287,12 +287,12 @@ namespace GALNOTIA.ViewModels
                     // the list rather than yielding null, so the null check below only covers a
                     // null entry stored in the list; the exception surfaces through task.Result in
                     // WaitPathUpdate.
-                    var pathInfo = this.f5gt2X8laP.Broker.Environment.JALMEREXRouteList.ToList()[pathIndex];
+                    var pathInfo = this._core.Broker.Environment.JALMEREXRouteList.ToList()[pathIndex];
                     // Если индекс найден
                     if (pathInfo != null)
                     {
                         this.Settings.RouteId = pathInfo.EnvironmentType;
-                        this.f5gt2X8laP.BrokerServerName = f5gt2X8laP.Broker.Environment.BrokerServerName;
+                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
                     }
                     else
                         message = Messages.MSG_NoRoutesAvailable;
@@ -328,10 +328,10 @@ namespace GALNOTIA.ViewModels
             string result = task.Result;
             // Properties bound to the UI and the message box must be touched on the dispatcher
             // thread, hence the marshalling. An empty or whitespace result means success.
-            f5gt2X8laP.ViewFactory.BeginInvokeInUI(() =>
+            _core.ViewFactory.BeginInvokeInUI(() =>
                                                  {
                                                      IsWaiting = false;
-                                                     RefreshMenuSource();
+                                                     FillConnectionPathsMenu();
                                                      this.RaisePropertyChanged("CurrentPathInfo");
                                                      if (String.IsNullOrWhiteSpace(result))
                                                      {
@@ -341,7 +341,7 @@ namespace GALNOTIA.ViewModels
                                                      {
                                                          using (var vm = new MessageBoxViewModel(Messages.MSG_TITLE_ConnectFailure, result, MessageBoxButton.OK))
                                                          {
-                                                             mFViewModelBase.DisplayViewAndWait(f5gt2X8laP, vm);
+                                                             mFViewModelBase.DisplayViewAndWait(_core, vm);
                                                          }
                                                      }
                                                  });
@@ -362,15 +362,15 @@ namespace GALNOTIA.ViewModels
             {
 
                 // Обновляем цвета
-                f5gt2X8laP.Settings.ColorTheme = c;
+                _core.Settings.ColorTheme = c;
                 // The order matters: the theme is saved, colours and brushes are reloaded, price
                 // themes are reloaded before the change event fires, and only then is the layout
                 // rebuilt so the new views pick up the new resources.
-                this.SaveSettingsForCurrentUser();
+                this._core.SaveAndLogout();
                 ColorThemeSettings.LoadColorTheme(c);
                 MarginAlertSettings.LoadBrushes();
                 GALNOTIA.UserSettings.PriceTheme.ReloadThemes();
-                f5gt2X8laP.Settings.RaisePriceThemeChanged(f5gt2X8laP.Settings.PriceTheme);
+                _core.Settings.RaisePriceThemeChanged(_core.Settings.PriceTheme);
                 OnPropertyChanged("ColorTheme");
 
                 // Перезагружаем расположение
@@ -380,20 +380,20 @@ namespace GALNOTIA.ViewModels
             {
                 using (var vm = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, Messages.YOU_NEED_TO_RESTART_APPLICATION_TO_APPLY_CHANGE_MESSAGE, true))
                 {
-                    bool result = mFViewModelBase.DisplayViewAndWait(f5gt2X8laP, vm);
+                    bool result = mFViewModelBase.DisplayViewAndWait(_core, vm);
                     if (result)
                     {
-                        f5gt2X8laP.Settings.ColorTheme = c;
+                        _core.Settings.ColorTheme = c;
                         this.RestartApp();
                     }
                 }
             }
             // This and the font update run in both branches, including when the restart dialog is
             // declined, in which case the stored theme is not changed.
-            this.UpdateColorTheme();
+            this.FillThemeMenuItems();
 
             // Обновляем шрифты
-            this.ChangeCurrentFontsByTheme();
+            this.FontSizeMenuInit();
         }
 
         /// <summary>
@@ -413,7 +413,7 @@ namespace GALNOTIA.ViewModels
                 return;
             // The code manager may return null when an instance cannot be created; then nothing is
             // added to the chart.
-            var i = this.f5gt2X8laP.CodeManager.CreateIndicator(indicator);
+            var i = this._core.CodeManager.CreateIndicator(indicator);
             if (i != null)
                 this.ActiveChart.AddIndicator(i);
         }
@@ -428,7 +428,7 @@ namespace GALNOTIA.ViewModels
             this.CheckAccess();
             if (this.ActiveChart == null)
                 return;
-            var s = this.f5gt2X8laP.CodeManager.CreateScript(script);
+            var s = this._core.CodeManager.CreateScript(script);
             if (s != null)
                 this.ActiveChart.AddScript(s);
         }
@@ -443,7 +443,7 @@ namespace GALNOTIA.ViewModels
         {
             if (this.ActiveChart == null)
                 return;
-            var e = this.f5gt2X8laP.CodeManager.CreateExpertAdvisor(expert);
+            var e = this._core.CodeManager.CreateExpertAdvisor(expert);
             if (e != null)
                 this.ActiveChart.AddExpertAdvisor(e);
         }
@@ -451,7 +451,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Загрузить шаблон графика
         /// </summary>
-        private void LoadChartTemplate()
+        private void LoadChartTemplateAction()
         {
             this.CheckAccess();
             if (ActiveChart != null)
@@ -461,7 +461,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Сохранить шаблон графика
         /// </summary>
-        private void SaveChartTemplate()
+        private void SaveChartTemplateAction()
         {
             this.CheckAccess();
             if (ActiveChart != null)
@@ -499,7 +499,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Выполняется уменьшения масштаба графика
         /// </summary>
-        private void ZoomOut()
+        private void ZoomOutCommandAction()
         {
             if (ActiveChart != null)
                 ActiveChart.ZoomOut();
@@ -508,7 +508,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Выполняется увеличения масштаба графика
         /// </summary>
-        private void ZoomIn()
+        private void ZoomInCommandAction()
         {
             if (ActiveChart != null)
                 ActiveChart.ZoomIn();
@@ -546,10 +546,10 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         private void LoadCode()
         {
-            using (var vm = new CodeEditorWindowViewModel(this.f5gt2X8laP))
+            using (var vm = new CodeEditorWindowViewModel(this._core))
             {
                 vm.AddNewTab();
-                this.f5gt2X8laP.ViewFactory.ShowDialogView<CodeEditorWindowViewModel>(vm);
+                this._core.ViewFactory.ShowDialogView<CodeEditorWindowViewModel>(vm);
             }
         }
 
@@ -564,7 +564,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Редактирование скрипта
         /// </summary>
-        private void EditScript()
+        private void EditSelectedScript()
         {
             this.EditCode(CodeType.Script);
         }
@@ -581,7 +581,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Редактирование индикатора
         /// </summary>
-        private void EditIndicator()
+        private void EditSelectedIndicator()
         {
             this.EditCode(CodeType.Indicator);
         }
@@ -610,8 +610,8 @@ namespace GALNOTIA.ViewModels
         /// </param>
         private void EditCode(CodeType c)
         {
-            var vmSelect = new EditCodeViewModel(this.f5gt2X8laP, c);
-            var result = this.f5gt2X8laP.ViewFactory.ShowDialogView(vmSelect);
+            var vmSelect = new EditCodeViewModel(this._core, c);
+            var result = this._core.ViewFactory.ShowDialogView(vmSelect);
             if (result != true)
                 return;
 
@@ -621,13 +621,13 @@ namespace GALNOTIA.ViewModels
                 switch (c)
                 {
                     case CodeType.Indicator:
-                        directory = this.f5gt2X8laP.FolderManager.IndicatorsDirectory;
+                        directory = this._core.FolderManager.IndicatorsDirectory;
                         break;
                     case CodeType.ExpertAdvisor:
-                        directory = this.f5gt2X8laP.FolderManager.EaDirectory;
+                        directory = this._core.FolderManager.EaDirectory;
                         break;
                     case CodeType.Script:
-                        directory = this.f5gt2X8laP.FolderManager.ScriptsDirectory;
+                        directory = this._core.FolderManager.ScriptsDirectory;
                         break;
                     default:
                         throw new InvalidEnumArgumentException("c", (int)c, typeof(CodeType));
@@ -636,22 +636,22 @@ namespace GALNOTIA.ViewModels
             catch (Exception ex)
             {
                 // This text is logged for every code type, not only indicators.
-                Dsdt7T6QT0.Log(LogLevel.Error, ex, "При создании кода индикатора");
+                Log.Log(LogLevel.Error, ex, "При создании кода индикатора");
                 return;
             }
 
             // The file name is the selected item's name plus the user code extension, for example
             // "MyIndicator" plus the extension, placed in the folder for the code type.
-            var filePath = Path.Combine(directory, vmSelect.SelectedItem.Name + this.f5gt2X8laP.UserCodeFileExt);
+            var filePath = Path.Combine(directory, vmSelect.SelectedItem.Name + this._core.UserCodeFileExt);
             if (!File.Exists(filePath))
             {
                 // This message is not localised, unlike the other dialogs here.
                 MessageBox.Show(String.Format("{0} file not found in path:\r\n{1}", c, filePath), "File not found", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
-            var vmEditor = new CodeEditorWindowViewModel(f5gt2X8laP);
+            var vmEditor = new CodeEditorWindowViewModel(_core);
             vmEditor.OpenFile(filePath);
-            this.f5gt2X8laP.ViewFactory.ShowDialogView(vmEditor);
+            this._core.ViewFactory.ShowDialogView(vmEditor);
         }
 
         /// <summary>
@@ -662,8 +662,8 @@ namespace GALNOTIA.ViewModels
         /// </param>
         private void CreateCode(CodeType c)
         {
-            var vmWiz = new WizardViewModel(f5gt2X8laP, c);
-            var result = this.f5gt2X8laP.ViewFactory.ShowDialogView(vmWiz);
+            var vmWiz = new WizardViewModel(_core, c);
+            var result = this._core.ViewFactory.ShowDialogView(vmWiz);
             if (result != true)
                 return;
 
@@ -673,16 +673,16 @@ namespace GALNOTIA.ViewModels
                 switch (c)
                 {
                     case CodeType.Indicator:
-                        code = this.f5gt2X8laP.CodeGenerator.GenerateIndicator(vmWiz.Settings);
-                        directory = this.f5gt2X8laP.FolderManager.IndicatorsDirectory;
+                        code = this._core.CodeGenerator.GenerateIndicator(vmWiz.Settings);
+                        directory = this._core.FolderManager.IndicatorsDirectory;
                         break;
                     case CodeType.ExpertAdvisor:
-                        code = this.f5gt2X8laP.CodeGenerator.GenerateExpertAdvisor(vmWiz.Settings);
-                        directory = this.f5gt2X8laP.FolderManager.EaDirectory;
+                        code = this._core.CodeGenerator.GenerateExpertAdvisor(vmWiz.Settings);
+                        directory = this._core.FolderManager.EaDirectory;
                         break;
                     case CodeType.Script:
-                        code = this.f5gt2X8laP.CodeGenerator.GenerateScript(vmWiz.Settings);
-                        directory = this.f5gt2X8laP.FolderManager.ScriptsDirectory;
+                        code = this._core.CodeGenerator.GenerateScript(vmWiz.Settings);
+                        directory = this._core.FolderManager.ScriptsDirectory;
                         break;
                     default:
                         throw new InvalidEnumArgumentException("c", (int)c, typeof(CodeType));
@@ -691,19 +691,19 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception ex)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, ex, "При создании кода индикатора");
+                Log.Log(LogLevel.Error, ex, "При создании кода индикатора");
                 return;
             }
             // An existing file with the same name is overwritten or kept as TrySaveFile decides;
             // when it fails to save, the editor is not opened.
-            var filePath = Path.Combine(directory, vmWiz.Settings.Name + this.f5gt2X8laP.UserCodeFileExt);
-            if (!TrySaveFile(filePath, code))
+            var filePath = Path.Combine(directory, vmWiz.Settings.Name + this._core.UserCodeFileExt);
+            if (!SaveToFile(filePath, code))
                 return;
 
             //Открываем отредактированный файл в редакторе кода 
-            var vmCodeEditor = new CodeEditorWindowViewModel(f5gt2X8laP);
+            var vmCodeEditor = new CodeEditorWindowViewModel(_core);
             vmCodeEditor.OpenFile(filePath);
-            this.f5gt2X8laP.ViewFactory.ShowDialogView(vmCodeEditor);
+            this._core.ViewFactory.ShowDialogView(vmCodeEditor);
         }
 
         /// <summary>
@@ -725,65 +725,65 @@ namespace GALNOTIA.ViewModels
                 ILayoutElementViewModel vm = null;
                 if (viewBehavior.TabType == TabType.MarketWatch)
                 {
-                    vm = new MarketWatchViewModel(f5gt2X8laP);
+                    vm = new MarketWatchViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.Chart)
                 {
-                    vm = new ChartViewModel(f5gt2X8laP);
+                    vm = new ChartViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.Journal)
                 {
-                    vm = new JournalViewModel(f5gt2X8laP);
+                    vm = new JournalViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.News)
                 {
-                    vm = new NewsViewModel(f5gt2X8laP);
+                    vm = new NewsViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.Announcement)
                 {
-                    vm = new AnnouncementViewModel(f5gt2X8laP);
+                    vm = new AnnouncementViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.Orders)
                 {
-                    vm = new OrdersViewModel(f5gt2X8laP);
+                    vm = new OrdersViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.ExecutedOrders)
                 {
-                    vm = new ExecutedOrdersViewModel(f5gt2X8laP);
+                    vm = new ExecutedOrdersViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.CancelledOrders)
                 {
-                    vm = new CancelledOrdersViewModel(f5gt2X8laP);
+                    vm = new CancelledOrdersViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.OpenPositions)
                 {
-                    vm = new OpenPositionsViewModel(f5gt2X8laP);
+                    vm = new OpenPositionsViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.OpenPositionsSummary)
                 {
-                    vm = new OpenPositionsSummaryViewModel(f5gt2X8laP);
+                    vm = new OpenPositionsSummaryViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.Liquidations)
                 {
-                    vm = new LiquidationsViewModel(f5gt2X8laP);
+                    vm = new LiquidationsViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.OutputWindow)
                 {
-                    vm = new OutputViewModel(f5gt2X8laP);
+                    vm = new OutputViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.WithdrawHistory)
                 {
-                    vm = new WithdrawHistoryViewModel(f5gt2X8laP);
+                    vm = new WithdrawHistoryViewModel(_core);
                 }
                 else if (viewBehavior.TabType == TabType.PriceAlertHistory)
                 {
-                    vm = new PriceAlertHistoryViewModel(f5gt2X8laP);
+                    vm = new PriceAlertHistoryViewModel(_core);
                 }
                 // A tab type with no branch above leaves vm null; it is logged and skipped instead
                 // of throwing, so one unknown tab does not stop the rest of the layout loading.
                 if (vm == null)
                 {
-                    Dsdt7T6QT0.Warn("Загружена вкладка без личного поведения");
+                    Log.Warn("Загружена вкладка без личного поведения");
                     return null;
                 }
                 // Подгружаем ее поведение
@@ -793,7 +793,7 @@ namespace GALNOTIA.ViewModels
                 return vm;
             }
             else
-                Dsdt7T6QT0.Warn("Загружена вкладка без личного поведения");
+                Log.Warn("Загружена вкладка без личного поведения");
             return null;
         }
 
@@ -806,12 +806,12 @@ namespace GALNOTIA.ViewModels
             {
                 // The layout is saved and loaded again so every tab is rebuilt with the new colour
                 // resources; a failure is logged and the current layout stays as it is.
-                var ws = GetWorkspace();
-                LoadWorkspace(ws);
+                var ws = SaveCurrentLayout();
+                LoadLayout(ws);
             }
             catch (Exception exc)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, exc, "При создании вкладки расположения");
+                Log.Log(LogLevel.Error, exc, "При создании вкладки расположения");
             }
         }
 
@@ -823,17 +823,17 @@ namespace GALNOTIA.ViewModels
             try
             {
                 //Диалог сохранения
-                string path = f5gt2X8laP.ViewFactory.ShowSaveFileDialog(GALNOTIA.ViewModels.Languages.Labels.SaveAsTemplate, f5gt2X8laP.FolderManager.WorkspaceDirectory);
+                string path = _core.ViewFactory.ShowSaveFileDialog(GALNOTIA.ViewModels.Languages.Labels.SaveAsTemplate, _core.FolderManager.WorkspaceDirectory);
                 //Смотрим не выбрали ли мы путь
                 if (String.IsNullOrEmpty(path)) return;
                 //Получаем рабочее пространство
-                Workspace workspace = GetWorkspace();
+                Workspace workspace = SaveCurrentLayout();
                 //Сохраняем в выбранном пути
-                System.IO.File.WriteAllBytes(path, f5gt2X8laP.Serializer.Serialize(workspace));
+                System.IO.File.WriteAllBytes(path, _core.Serializer.Serialize(workspace));
             }
             catch (Exception exc)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, exc, "При сохранении рабочего пространства");
+                Log.Log(LogLevel.Error, exc, "При сохранении рабочего пространства");
             }
         }
 
@@ -846,17 +846,17 @@ namespace GALNOTIA.ViewModels
             try
             {
                 //Диалог загрузки
-                string path = f5gt2X8laP.ViewFactory.ShowOpenFileDialog(GALNOTIA.ViewModels.Languages.Labels.SaveAsTemplate, f5gt2X8laP.FolderManager.WorkspaceDirectory);
+                string path = _core.ViewFactory.ShowOpenFileDialog(GALNOTIA.ViewModels.Languages.Labels.SaveAsTemplate, _core.FolderManager.WorkspaceDirectory);
                 //Смотрим не выбрали ли мы путь
                 if (String.IsNullOrEmpty(path)) return;
                 //Десериализуем рабочее пространство из файла
-                Workspace workspace = f5gt2X8laP.Serializer.Deserialize<Workspace>(System.IO.File.ReadAllBytes(path));
+                Workspace workspace = _core.Serializer.Deserialize<Workspace>(System.IO.File.ReadAllBytes(path));
                 //Загружаем рабочее пространства
-                LoadWorkspace(workspace);
+                LoadLayout(workspace);
             }
             catch (Exception exc)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, exc, "При загрузке рабочего пространства");
+                Log.Log(LogLevel.Error, exc, "При загрузке рабочего пространства");
             }
         }
 
@@ -868,23 +868,23 @@ namespace GALNOTIA.ViewModels
             this.CheckAccess();
             try
             {
-                Workspace workspace = GetDefaultWorkspace();
-                LoadWorkspace(workspace);
+                Workspace workspace = NewLayout();
+                LoadLayout(workspace);
             }
             catch (Exception exc)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, exc, "При загрузке рабочего пространства");
+                Log.Log(LogLevel.Error, exc, "При загрузке рабочего пространства");
             }
         }
         
         /// <summary>
         /// Открытие торгового окна
         /// </summary>
-        private void PlaceTrade()
+        private void PlaceTradeCommandAction()
         {
             this.CheckAccess();
             var modifyOrder = PlaceModifyTradeViewModel.CreateEmptyTrade();
-            mFViewModelBase.DisplayView(this.f5gt2X8laP, new PlaceModifyTradeViewModel(this.f5gt2X8laP, modifyOrder, false, false));
+            mFViewModelBase.DisplayView(this._core, new PlaceModifyTradeViewModel(this._core, modifyOrder, false, false));
         }
         /// <summary>
         /// Активация окна заявок
@@ -897,7 +897,7 @@ namespace GALNOTIA.ViewModels
             var doc = Documents.Where(x => x is OrdersViewModel).FirstOrDefault();
             if (doc != null && !doc.IsActive)
                 ActiveElement = doc;
-            OperateWithDockElement<OrdersViewModel>(() => new OrdersViewModel(f5gt2X8laP));
+            ShowLayoutElement<OrdersViewModel>(() => new OrdersViewModel(_core));
         }
 
         /// <summary>
@@ -909,7 +909,7 @@ namespace GALNOTIA.ViewModels
             var doc = Documents.Where(x => x is ExecutedOrdersViewModel).FirstOrDefault();
             if (doc != null && !doc.IsActive)
                 ActiveElement = doc;
-            OperateWithDockElement<ExecutedOrdersViewModel>(() => new ExecutedOrdersViewModel(f5gt2X8laP));
+            ShowLayoutElement<ExecutedOrdersViewModel>(() => new ExecutedOrdersViewModel(_core));
         }
 
         

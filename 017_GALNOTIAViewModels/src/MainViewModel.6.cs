@@ -28,7 +28,7 @@ namespace GALNOTIA.ViewModels
     {
         #region MenuItems Commands
 
-        private void NewWebTraderCommand()
+        private void CancelledOrdersCommandAction()
         {
             UpdateChartsAndGraphsTimeZone();
 
@@ -41,7 +41,7 @@ namespace GALNOTIA.ViewModels
             }
 
             // The factory runs only when no document of this type exists yet.
-            DisplayMdiView<CancelledOrdersViewModel>(() => new CancelledOrdersViewModel(_core));
+            ShowLayoutElement<CancelledOrdersViewModel>(() => new CancelledOrdersViewModel(_core));
         }
 
         private void LiquidatePositionCommand()
@@ -65,7 +65,7 @@ namespace GALNOTIA.ViewModels
                 this.ActiveElement = openpositions;
             }
 
-            DisplayMdiView<OpenPositionsViewModel>(() => new OpenPositionsViewModel(_core));
+            ShowLayoutElement<OpenPositionsViewModel>(() => new OpenPositionsViewModel(_core));
         }
 
         private void OpenPositionsSummaryCommand()
@@ -77,7 +77,7 @@ namespace GALNOTIA.ViewModels
                 this.ActiveElement = summary;
             }
 
-            DisplayMdiView<OpenPositionsSummaryViewModel>(() => new OpenPositionsSummaryViewModel(_core));
+            ShowLayoutElement<OpenPositionsSummaryViewModel>(() => new OpenPositionsSummaryViewModel(_core));
         }
 
         private void LiquidationsCommand()
@@ -89,7 +89,7 @@ namespace GALNOTIA.ViewModels
                 this.ActiveElement = liquidationsviewmodel;
             }
 
-            DisplayMdiView<LiquidationsViewModel>(() => new LiquidationsViewModel(_core));
+            ShowLayoutElement<LiquidationsViewModel>(() => new LiquidationsViewModel(_core));
         }
 
         private void PlaceLimitOrderCommand()
@@ -97,7 +97,7 @@ namespace GALNOTIA.ViewModels
             UpdateChartsAndGraphsTimeZone();
             // The order type is set again after creation so the dialog opens as a limit order
             // whatever the factory leaves in OrderType.
-            Order order = PlaceModifyTradeViewModel.CreateEmptyTrade(TradeType.Limit, TradeSide.Position);
+            Order order = PlaceModifyTradeViewModel.CreateEmptyTrade(TradeType.Limit, TradeSide.Unknown);
             order.OrderType = TradeType.Limit;
             PlaceModifyTradeViewModel modifyLimitViewModel =
                 new PlaceModifyTradeViewModel(_core, order, false, false);
@@ -108,7 +108,7 @@ namespace GALNOTIA.ViewModels
         private void PlaceStopOrderCommand()
         {
             UpdateChartsAndGraphsTimeZone();
-            Order order = PlaceModifyTradeViewModel.CreateEmptyTrade(TradeType.Stop, TradeSide.Position);
+            Order order = PlaceModifyTradeViewModel.CreateEmptyTrade(TradeType.Stop, TradeSide.Unknown);
             order.OrderType = TradeType.Stop;
             PlaceModifyTradeViewModel modifyStopViewModel =
                 new PlaceModifyTradeViewModel(_core, order, false, false);
@@ -132,9 +132,9 @@ namespace GALNOTIA.ViewModels
         private void LiquidateCommand()
         {
             UpdateChartsAndGraphsTimeZone();
-            // A null contract with TradeSide.Both opens liquidation across both sides without a
+            // A null contract with TradeSide.All opens liquidation across both sides without a
             // preselected contract.
-            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, null, TradeSide.Both));
+            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, null, TradeSide.All));
         }
 
         private void CalculatorCommand()
@@ -213,7 +213,7 @@ namespace GALNOTIA.ViewModels
             mFViewModelBase.DisplayView(_core, new ContractDefaultSettingsViewModel(_core));
         }
 
-        private void OptionsCommand()
+        private void ChangePasswordExecute()
         {
             UpdateChartsAndGraphsTimeZone();
             mFViewModelBase.DisplayView(_core, new ChangePasswordViewModel(_core));
@@ -247,10 +247,10 @@ namespace GALNOTIA.ViewModels
             if (silent)
             {
                 MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.ResourceManager.GetString(nameof(ViewNamesTitles.MSGBOX_ErrorMsg), _core.CurrentCluture),
-                    MessageHelper.GetErrorMessage(Messages.SessionTimedOut, _core.CurrentCluture), MessageBoxButtonEnum.OkOnly);
+                    MessageHelper.GetErrorMessage(Messages.SessionTimedOut, _core.CurrentCluture), MessageBoxButtonEnum.Ok);
             }
             // Language and resources are reapplied last, after the connection state is cleared.
-            this.SetLanguageAndResourceDictionary();
+            this.ChangeLanguageMenuInit();
 
         }
 
@@ -260,7 +260,7 @@ namespace GALNOTIA.ViewModels
             mFViewModelBase.DisplayView(_core, new ChangePriceThemeViewModel(_core));
         }
 
-        private void AboutCommand()
+        private void AboutCommandAction()
         {
             UpdateChartsAndGraphsTimeZone();
             var company = FxConstants.GetCompanyName(_core.CurrentCluture);
@@ -276,7 +276,7 @@ namespace GALNOTIA.ViewModels
         }
 
 
-        private void AvalonWizardCommand()
+        private void ShowDisclaimersCommandAction()
         {
             UpdateChartsAndGraphsTimeZone();
             DisclaimersDialogViewModel disclaimer = new DisclaimersDialogViewModel(_core, true);
@@ -298,7 +298,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.CalculatorNotFound, MessageBoxButtonEnum.OkOnly);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.CalculatorNotFound, MessageBoxButtonEnum.Ok);
             }
         }
 
@@ -314,7 +314,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception ex)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.OkOnly);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
             }
         }
 
@@ -327,7 +327,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception ex)
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.OkOnly);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
             }
         }
 
@@ -375,11 +375,11 @@ namespace GALNOTIA.ViewModels
                 // save only if there's no serialized workspace from previous session
                 // or subsequent saves from the same session
                 if (string.IsNullOrEmpty(_LastWorkspace))
-                    _core.Settings.Workspace = _core.Serializer.Serialize(GetCurrentWorkspace());
+                    _core.Settings.Workspace = _core.Serializer.Serialize(SaveCurrentLayout());
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.Error, ex, "SaveWorkspace");
+                Log.Log(LogLevel.Error, ex, "SaveWorkspace");
             }
         }
 
@@ -390,31 +390,31 @@ namespace GALNOTIA.ViewModels
             {
                 // if we don't have a previous session saved, create default workspace
                 Workspace workspace = (_core.Settings.Workspace == null || _core.Settings.Workspace.Length < 5)
-                                    ? GetDefaultWorkspace()
-                                    : _core.Serializer.Deserialize<Workspace>(_core.Settings.Workspace) ?? GetDefaultWorkspace();
+                                    ? NewLayout()
+                                    : _core.Serializer.Deserialize<Workspace>(_core.Settings.Workspace) ?? NewLayout();
 
                 // Reached only if GetDefaultWorkspace returns null; nothing is built in that case.
                 if (workspace == null)
                     return;
 
-                ConstructWorkspace(workspace);
+                LoadLayout(workspace);
 
                 // The announcement opens after the layout is built, and only if it is not already
                 // open from the restored workspace.
                 if (HasAnnouncementFunction && !IsAnnouncementOpen)
-                    AnnouncementCommand();
+                    ShowAnalyticsSchedule();
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.Error, ex, "LoadWorkspace");
+                Log.Log(LogLevel.Error, ex, "LoadWorkspace");
             }
         }
 
-        private void OpenChart(SymbolInfo symbol)
+        private void OpenChart(GALNOTIA.DataServer.CommonObjects.SymbolInfo symbol)
         {
             // New charts open on the hourly time frame with 1000 bars, and take focus and
             // selection.
-            ChartViewModel newChart = new ChartViewModel(_core, symbol.Symbol, TimeFrame.H1, 1000)
+            ChartViewModel newChart = new ChartViewModel(_core, symbol.Name, TimeFrame.H1, 1000)
             {
                 IsActive = true,
                 IsSelected = true
@@ -450,14 +450,14 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return _activeElement;
+                return activeElement;
             }
 
             set
             {
-                if (_activeElement != value)
+                if (activeElement != value)
                 {
-                    _activeElement = value;
+                    activeElement = value;
                     this.OnPropertyChanged("ActiveElement");
                 }
             }
@@ -507,14 +507,14 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return _activeChart;
+                return _selectedChart;
             }
 
             private set
             {
-                if (_activeChart != value)
+                if (_selectedChart != value)
                 {
-                    _activeChart = value;
+                    _selectedChart = value;
                     this.OnPropertyChanged("ActiveChart");
                 }
             }

@@ -75,7 +75,7 @@ namespace GALNOTIA.ViewModels
                     var ws = this.SaveCurrentLayout();
                     // The workspace is serialized in full before the file is created, so a failure
                     // here leaves an empty temp file but never a half-written one.
-                    var wsBinary = this.f5gt2X8laP.Serializer.Serialize(ws);
+                    var wsBinary = this._core.Serializer.Serialize(ws);
                     // The file is created with the exact byte count as its buffer size, so the
                     // write below goes out in a single buffered pass.
                     var stream = File.Create(this.LH3tORReEO, wsBinary.Length, FileOptions.None);
@@ -89,7 +89,7 @@ namespace GALNOTIA.ViewModels
                     // Every failure is only logged, and the caller always gets null whatever the
                     // outcome. The only result of this method is the file on disk and the stored
                     // path.
-                    Dsdt7T6QT0.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
+                    Log.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
                 }
             }
 
@@ -113,7 +113,7 @@ namespace GALNOTIA.ViewModels
                     // includes the empty path left by an earlier load.
                     if (File.Exists(this.LH3tORReEO))
                     {
-                        Workspace ws = this.f5gt2X8laP.Serializer.Deserialize<Workspace>(File.ReadAllBytes(this.LH3tORReEO));
+                        Workspace ws = this._core.Serializer.Deserialize<Workspace>(File.ReadAllBytes(this.LH3tORReEO));
                         // LoadLayout closes the open charts before applying the layout, so the
                         // current tabs are replaced, not merged with the saved ones.
                         this.LoadLayout(ws);
@@ -121,7 +121,7 @@ namespace GALNOTIA.ViewModels
                 }
                 catch (Exception exception)
                 {
-                    Dsdt7T6QT0.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
+                    Log.Log(LogLevel.Error, exception, "The layout was not saved to tmep file");
                 }
                 finally
                 {
@@ -158,17 +158,17 @@ namespace GALNOTIA.ViewModels
                 // directory, not the executable's folder. If the working directory changes, it
                 // will not be found.
                 var newLayoutXmlPath = Path.Combine(Directory.GetCurrentDirectory(), IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16718));
-                Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "TRACE ON NewLayout: " + newLayoutXmlPath);
+                Log.Log(NLog.LogLevel.Trace, "TRACE ON NewLayout: " + newLayoutXmlPath);
                 if (File.Exists(newLayoutXmlPath) == true)
                 {
                     // The starter file holds serialized bytes read with the same serializer as the
                     // temp file. This holds despite the variable name mentioning XML.
-                    return this.f5gt2X8laP.Serializer.Deserialize<Workspace>(File.ReadAllBytes(newLayoutXmlPath));
+                    return this._core.Serializer.Deserialize<Workspace>(File.ReadAllBytes(newLayoutXmlPath));
                 }
             }
             catch (Exception e)
             {
-                Dsdt7T6QT0.Log(NLog.LogLevel.Error, e, "New layout error");
+                Log.Log(NLog.LogLevel.Error, e, "New layout error");
             }
 
             // A missing or unreadable starter file gives null, and callers must handle that case.
@@ -177,7 +177,7 @@ namespace GALNOTIA.ViewModels
 
         private void LoadLayout(Workspace ws)
         {
-            Dsdt7T6QT0.Log(NLog.LogLevel.Trace, "WPFDOCKING   MainViewModel::LoadLayout ON Load");
+            Log.Log(NLog.LogLevel.Trace, "WPFDOCKING   MainViewModel::LoadLayout ON Load");
             try
             {
                 // The busy state is set before the charts are torn down, so the wait cursor covers
@@ -185,14 +185,14 @@ namespace GALNOTIA.ViewModels
                 UIServices.SetBusyState();
                 // The existing charts are closed first, so the layout's ContentIds do not clash
                 // with tabs that are still open.
-                this.CloseAllChartsViewModels();
+                this.OnCloseAllCharts();
                 // Any failure is logged and swallowed. The charts may already be closed, which can
                 // leave the screen with no documents.
                 this.LayoutLoadRequired(ws.Layout, ws);
             }
             catch (Exception e)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, e, "WPFDOCKING  MainViewModel::LoadLayout Load error");
+                Log.Log(LogLevel.Error, e, "WPFDOCKING  MainViewModel::LoadLayout Load error");
             }
         }
 
@@ -219,7 +219,7 @@ namespace GALNOTIA.ViewModels
             }
             catch (Exception e)
             {
-                Dsdt7T6QT0.Log(LogLevel.Error, e, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16908) + path);
+                Log.Log(LogLevel.Error, e, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16908) + path);
                 // The user is told about the failure with a modal box, so this must run on the UI
                 // thread.
                 MessageBox.Show(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16984) + e.Message, IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7966), MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -238,9 +238,9 @@ namespace GALNOTIA.ViewModels
         public bool Login()
         {
             // The login view model is disposed as soon as the dialog returns, whatever the result.
-            using (LoginViewModel logvm = new LoginViewModel(this.f5gt2X8laP))
+            using (LoginViewModel logvm = new LoginViewModel(this._core))
             {
-                var result = this.f5gt2X8laP.ViewFactory.ShowDialogView(logvm, null);
+                var result = this._core.ViewFactory.ShowDialogView(logvm, null);
                 // A cancelled or closed dialog gives null or false, and both count as a failed
                 // login.
                 if (result.HasValue == true && result.Value == true)
@@ -256,7 +256,7 @@ namespace GALNOTIA.ViewModels
         /// The add element.
         /// </summary>
         /// <param name="element">The element.</param>
-        void IMainViewModel.AddElement(ILayoutElementViewModel element)
+        public void AddElement(ILayoutElementViewModel element)
         {
             this.Documents.Add(element);
             // A new element becomes the active and selected tab as soon as it is added.
@@ -268,7 +268,7 @@ namespace GALNOTIA.ViewModels
         /// The remove element.
         /// </summary>
         /// <param name="element">The element.</param>
-        void IMainViewModel.RemoveElement(ILayoutElementViewModel element)
+        public void RemoveElement(ILayoutElementViewModel element)
         {
             this.Documents.Remove(element);
         }
@@ -292,17 +292,17 @@ namespace GALNOTIA.ViewModels
             {
                 // The handler is unsubscribed so the data provider, which can outlive this view
                 // model, does not keep it alive or call into it after disposal.
-                if (this.f5gt2X8laP != null && this.f5gt2X8laP.DataProvider != null)
+                if (this._core != null && this._core.DataProvider != null)
                 {
-                    this.f5gt2X8laP.DataProvider.ConnectionStatusChanged -=
-                        this.DataProvider_ConnectionStatusChanged;
+                    this._core.DataProvider.ConnectionStatusChanged -=
+                        this.OnConnectionChanged;
                 }
 
                 // Each open tab is disposed, but the Documents collection is not cleared.
-                this.Documents.ForEach(x => x.Dispose());
-                if (this.f5gt2X8laP != null && this.f5gt2X8laP.CodeManager != null)
+                this.Documents.ToList().ForEach(x => x.Dispose());
+                if (this._core != null && this._core.CodeManager != null)
                 {
-                    this.f5gt2X8laP.CodeManager.Cleanup();
+                    this._core.CodeManager.Cleanup();
                 }
             }
         }
@@ -316,18 +316,18 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.Awlt9L7osm;
+                return this._accountInfo;
             }
             private set
             {
                 // Equals on the same object, or on two equal objects, raises no notifications, so
                 // the dependent grid rows are only re-evaluated on a real change.
-                if (Equals(value, this.Awlt9L7osm))
+                if (Equals(value, this._accountInfo))
                 {
                     return;
                 }
 
-                this.Awlt9L7osm = value;
+                this._accountInfo = value;
 
                 // The account change is announced along with the derived row-height properties
                 // below, because they have no setters of their own to raise change notifications.

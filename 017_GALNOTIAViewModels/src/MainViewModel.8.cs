@@ -71,14 +71,14 @@ namespace GALNOTIA.ViewModels
         {
             // Holding the lock while the dialog is shown means concurrent system-message batches
             // are displayed one at a time.
-            lock (m_coreInterface)
+            lock (_core)
             {
                 Trace.WriteLine(string.Format("Received {1} system messages at {0}", DateTime.Now, e.Value));
                 var messages = e.Value;
 
                 using (var dialog = new SystemMessagesDialogViewModel(messages, false, true))
                 {
-                    mFViewModelBase.DisplayView(m_coreInterface, dialog);
+                    mFViewModelBase.DisplayView(_core, dialog);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace GALNOTIA.ViewModels
         {
             // Relogin is queued onto the UI thread rather than run on the thread that raised the
             // event.
-            m_coreInterface.ViewFactory.BeginInvokeInUI(() => Relogin());
+            _core.ViewFactory.BeginInvokeInUI(() => Login());
         }
 
         private void OnServerDateChanged(object sender, EventArgs<int> e)
@@ -121,7 +121,7 @@ namespace GALNOTIA.ViewModels
 
                 // The lookup uses the day before the received server date; a value of 0 becomes
                 // -1.
-                var messages = m_coreInterface.Broker.GetAnnouncementMessages(e.Value - 1);
+                var messages = _core.Broker.GetAnnouncementMessages(e.Value - 1);
                 var first = messages.FirstOrDefault();
 
                 // The popup shows only the first announcement returned, and only when its time is
@@ -130,7 +130,7 @@ namespace GALNOTIA.ViewModels
                 // arrives.
                 if (FxConstants.PopupAnnouncement && first != null && first.NewsTime >= TradeDate)
                 {
-                    AnnouncementDetailsViewModel.DisplayView(m_coreInterface, first.NewsID);
+                    AnnouncementDetailsViewModel.DisplayView(_core, first.NewsID);
                 }
             }
         }

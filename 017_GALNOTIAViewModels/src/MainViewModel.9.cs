@@ -16,7 +16,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         static MainViewModel()
         {
-            Dsdt7T6QT0 = LogManager.GetCurrentClassLogger();
+            Log = LogManager.GetCurrentClassLogger();
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         private OpenPositionsViewModel CreatePositionsViewModel()
         {
-            return new OpenPositionsViewModel(f5gt2X8laP);
+            return new OpenPositionsViewModel(_core);
         }
 
         private static bool IsPositionsOrLiquidations(ILayoutElementViewModel c)
@@ -34,7 +34,7 @@ namespace GALNOTIA.ViewModels
 
         private OpenPositionsSummaryViewModel CreatePositionsSummaryViewModel()
         {
-            return new OpenPositionsSummaryViewModel(f5gt2X8laP);
+            return new OpenPositionsSummaryViewModel(_core);
         }
 
         private static bool IsPositionsOrSummary(ILayoutElementViewModel c)
@@ -44,7 +44,7 @@ namespace GALNOTIA.ViewModels
 
         private LiquidationsViewModel CreateLiquidationsViewModel()
         {
-            return new LiquidationsViewModel(f5gt2X8laP);
+            return new LiquidationsViewModel(_core);
         }
 
         private static bool IsMarketWatch(ILayoutElementViewModel c)
@@ -114,7 +114,7 @@ namespace GALNOTIA.ViewModels
             public void ShowFastTradingDialog()
             {
                 Owner.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22324));
-                if (!Owner.f5gt2X8laP.Broker.IsFastTrading)
+                if (!Owner._core.Broker.IsFastTrading)
                 {
                     var dialog = new FastTradingDialogViewModel(core, EnableFastTrading);
                     mFViewModelBase.DisplayViewAndWait(core, dialog);
@@ -164,15 +164,15 @@ namespace GALNOTIA.ViewModels
             {
                 // The flag is set before the change event is raised, so handlers see the new
                 // state.
-                Owner.f5gt2X8laP.Broker.IsFastTrading = true;
-                Owner.f5gt2X8laP.Broker.RaiseIsFastTradingChanged();
+                Owner._core.Broker.IsFastTrading = true;
+                Owner._core.Broker.RaiseIsFastTradingChanged();
                 Owner.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22324));
             }
 
             private void DisableFastTrading()
             {
-                Owner.f5gt2X8laP.Broker.IsFastTrading = false;
-                Owner.f5gt2X8laP.Broker.RaiseIsFastTradingChanged();
+                Owner._core.Broker.IsFastTrading = false;
+                Owner._core.Broker.RaiseIsFastTradingChanged();
                 Owner.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22324));
             }
         }
@@ -189,12 +189,12 @@ namespace GALNOTIA.ViewModels
 
             public string ChangeConnection()
             {
-                return Owner.f5gt2X8laP.DataProvider.ChangeConnection(pathIndex);
+                return Owner._core.DataProvider.ChangeConnection(pathIndex);
             }
 
             public void ContinueConnection()
             {
-                Owner.uM5Aicuo5J(task);
+                Owner.WaitPathUpdate(task);
             }
         }
 
@@ -210,7 +210,7 @@ namespace GALNOTIA.ViewModels
                 // untouched.
                 if (result.Equals(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22146)))
                 {
-                    Owner.aKAAAAfYty(MessageHelper.GetErrorMessage(result, Owner.f5gt2X8laP.CurrentCluture));
+                    MessageDialogViewModel.DisplayMessage(Owner._core, ViewNamesTitles.MSGBOX_ErrorMsg, MessageHelper.GetErrorMessage(result, Owner._core.CurrentCluture));
                     return;
                 }
                 Owner.IsWaiting = false;
@@ -219,16 +219,16 @@ namespace GALNOTIA.ViewModels
                 // success and gets logged.
                 if (!string.IsNullOrEmpty(result))
                 {
-                    MessageDialogViewModel.DisplayMessage(Owner.f5gt2X8laP, ViewNamesTitles.MSGBOX_WarningMsg, result, MessageBoxButtonEnum.OK);
-                    Owner.JAFAN3RUNa();
+                    MessageDialogViewModel.DisplayMessage(Owner._core, ViewNamesTitles.MSGBOX_WarningMsg, result, MessageBoxButtonEnum.Ok);
+                    Owner.FillConnectionPathsMenu();
                     return;
                 }
-                Owner.zhjiAToINW();
+                Owner.FillConnectionPathsMenu();
                 LogReceiver.AddLogMessage(new LogMessageViewModel
                 {
                     Time = new DateTime(DateTime.Now.Ticks, DateTimeKind.Unspecified),
                     Level = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(14140),
-                    Message = string.Format(zaldeMex.Languages.Messages.Connected, Owner.f5gt2X8laP.Broker.CurrentConnectionDescription)
+                    Message = string.Format(zaldeMex.Languages.Messages.Connected, Owner._core.Broker.CurrentConnectionDescription)
                 });
             }
         }

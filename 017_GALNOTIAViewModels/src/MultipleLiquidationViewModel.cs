@@ -14,6 +14,7 @@ using GALNOTIA.ViewModelInterfaces;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
 using FxServerAdapter;
+using Util = GALNOTIA.Common.Util;
 using Quote = GALNOTIA.Common.Classes.Quote;
 using GALNOTIA.UserSettings;
 using System.Collections.Concurrent;
@@ -75,6 +76,24 @@ namespace GALNOTIA.ViewModels
             {
                 return _core.Settings.PriceTheme;
             }
+        }
+
+        /// <summary>
+        /// Closes the open positions of one symbol on one side; the liquidation method picks which
+        /// of them go first.
+        /// </summary>
+        public MultipleLiquidationViewModel(GALNOTIA.Interfaces.UserCode.ICore core, string symbol, TradeSide tradeSide)
+            : base(core, int.MaxValue)
+        {
+            OkCommand = new GALNOTIA.ViewModels.Helpers.Command(Submit);
+            CancelCommand = new GALNOTIA.ViewModels.Helpers.Command(CloseView);
+            MultipleLiqList = new ReadOnlyCollection<KeyValuePair<MultipleLiquidationViewModelActions, string>>(GetLiquationMethod());
+            LiquidationOption = MultipleLiqList[0].Key;
+            SelectedTradeSide = tradeSide;
+            Symbol = symbol;
+            Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
+            SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == symbol);
+            _core.DataProvider.NewQuote += OnNewQuote;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using FxServerAdapter;
+using Util = GALNOTIA.Common.Util;
 using GALNOTIA.Common;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;

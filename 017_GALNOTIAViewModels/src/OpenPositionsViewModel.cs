@@ -347,7 +347,7 @@ namespace GALNOTIA.ViewModels
             // The dialog works on a serialized deep copy, so edits in it never touch the position
             // shown in the grid.
             Position clonedPosition = GlobalHelper.DeepCloneBySerialization(SelectedPosition.Position);
-            DisplayView(m_core, new SingleLiquidationViewModel(m_core, clonedPosition, true, null,null));
+            mFViewModelBase.DisplayView(m_core, new SingleLiquidationViewModel(m_core, clonedPosition, true, null,null));
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, null, null);
             vm.IsStopOrderApplied = true;
             vm.CloseLotStop = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void AddLiquidationStopOrderWithLimitRef(string params1)
@@ -374,7 +374,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, null, !string.IsNullOrEmpty(params1) ? params1 : null);
             vm.IsStopOrderApplied = true;
             vm.CloseLotStop = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, null, null);
             vm.IsLimitOrderApplied = true;
             vm.CloseLotLimit = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void AddLiquidationLimitOrderWithStopRef(string params1)
@@ -397,7 +397,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false,  !string.IsNullOrEmpty(params1) ? params1 : null, null);
             vm.IsLimitOrderApplied = true;
             vm.CloseLotLimit = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void ModifyLiquidationStopOrder()
@@ -409,7 +409,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, null, null);
             vm.IsStopOrderApplied = true;
             vm.CloseLotStop = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void ModifyLiquidationLimitOrder()
@@ -421,7 +421,7 @@ namespace GALNOTIA.ViewModels
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, null, null);
             vm.IsLimitOrderApplied = true;
             vm.CloseLotLimit = clonedPosition.Lot;
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void ModifyLiquidationLimitOrderWithRef(IPositionLiquidationOrder takeProfitorder)
@@ -445,7 +445,7 @@ namespace GALNOTIA.ViewModels
             // An empty OrderRef marks a placeholder take-profit, and it is passed as null so the
             // dialog treats the limit as new.
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false,  stopLossOrderRef, !string.IsNullOrEmpty(takeProfitorder.OrderRef)?takeProfitorder.OrderRef:null);
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
         private void ModifyLiquidationStopOrderWithRef(IPositionLiquidationOrder stopLossOrder)
@@ -468,7 +468,7 @@ namespace GALNOTIA.ViewModels
             // A placeholder stop has an empty OrderRef, and it is passed as null so the dialog
             // creates a new stop instead of editing one.
             var vm = new SingleLiquidationViewModel(m_core, clonedPosition, false, !string.IsNullOrEmpty(stopLossOrder.OrderRef) ? stopLossOrder.OrderRef : null, takeProfitOrderRef);
-            DisplayView(m_core, vm);
+            mFViewModelBase.DisplayView(m_core, vm);
         }
 
 

@@ -15,6 +15,7 @@ using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Common.Log;
+using Logger = GALNOTIA.Common.Log.Logger;
 using GALNOTIA.UserSettings;
 using NLog;
 using GALNOTIA.Views.Properties;
@@ -1279,16 +1280,26 @@ namespace GALNOTIA.ViewModels
             }
         }
 
-        public PlaceModifyTradeViewModel()
-            : base()
+        /// <summary>
+        /// hideProtection and closeSuspendedOrders are accepted as the callers pass them; no member
+        /// of this view model reads them.
+        /// </summary>
+        public PlaceModifyTradeViewModel(GALNOTIA.Interfaces.UserCode.ICore core, Order order, bool isModify = false, bool hideProtection = false, bool closeSuspendedOrders = false)
+            : base(core, int.MaxValue)
         {
             // OK is enabled only once an instrument is chosen. SelectedInstrument raises
             // RaiseCanExecuteChanged whenever it changes.
-            okCommand = new Command((a) => this.OkCommand_Clicked(),
-                (a) => this.CanOk());
-            cancelCommand = new Command((a) => this.CloseView());
+            okCommand = new Command(() => this.OkCommand_Clicked(),
+                () => this.CanOk());
+            cancelCommand = new Command(() => this.CloseView());
             priceCommand = new RelayCommand<int>(x => this.SelectPriceType(x));
-            
+            Order = order;
+            IsModifying = isModify;
+            Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
+            SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == order.Symbol) ?? Instruments.FirstOrDefault();
+            _core.DataProvider.NewQuote += this.DataProvider_NewQuote;
+            _core.Broker.AccountUpdate += AccountBalance_OnPropertyChanged;
+            RefreshTitle();
         }
         public GALNOTIA.UserSettings.PriceThemeEnum CurrentPriceTheme
         {
@@ -2152,7 +2163,7 @@ namespace GALNOTIA.ViewModels
             if (_core.Broker.PriceAgentEnable && (!_core.Broker.IsPriceAgentConnected))
             {
 
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.Ok);
                 if (_core.Broker.IsFastTrading)
                 {
                     Exit();    
@@ -2289,7 +2300,7 @@ namespace GALNOTIA.ViewModels
 
             if (!string.IsNullOrEmpty(errStr))
             {
-                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, errStr, MessageBoxButtonEnum.OK);
+                MessageDialogViewModel.DisplayMessage(_core, ViewNamesTitles.MSGBOX_InputValidationError, errStr, MessageBoxButtonEnum.Ok);
             }
             else // no error, then close the window.
             {

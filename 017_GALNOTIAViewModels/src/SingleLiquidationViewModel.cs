@@ -1016,6 +1016,26 @@ namespace GALNOTIA.ViewModels
          }
       }
 
+      /// <summary>
+      /// Opens on the given position (a copy of it) as a market or entry-order close. The two
+      /// references name the position's existing stop and limit orders, which an entry-order close
+      /// then modifies instead of placing new ones.
+      /// </summary>
+      public SingleLiquidationViewModel(GALNOTIA.Interfaces.UserCode.ICore core, Position position, bool isMarketOrder, string stopOrderRef = null, string limitOrderRef = null)
+         : base(core, int.MaxValue)
+      {
+         this.initialPosition = position;
+         this.OkCommand = new Command(this.ExecuteOk, this.CanExecuteOk);
+         this.CancelCommand = new Command(this.CloseView);
+         this.InitializeOrderEntryMethods();
+         this.InitializeTimeInForceList();
+         this.LoadFilteredPositions(position.Symbol, this._core.Broker.OpenPositionsNew.FirstOrDefault(p => p.ServerPositionRef == position.ServerPositionRef));
+         this.InitializeOrderTypes(isMarketOrder);
+         this.closeAmountStopOnSelectedPositionUpdated = stopOrderRef;
+         this.closeAmountLimitOnSelectedPositionUpdated = limitOrderRef;
+         this._core.DataProvider.NewQuote += this._core_NewQuote;
+      }
+
       public Command OkCommand { get; private set; }
 
       public ICommand CancelCommand { get; private set; }
@@ -1345,7 +1365,7 @@ namespace GALNOTIA.ViewModels
       {
          if (this._core.Broker.PriceAgentEnable && !this._core.Broker.IsPriceAgentConnected)
          {
-            MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.OK);
+            MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_ErrorMsg, Messages.PRICE_SERVER_DISCONNECT, MessageBoxButtonEnum.Ok);
             return;
          }
 
@@ -1426,7 +1446,7 @@ namespace GALNOTIA.ViewModels
 
          if (!string.IsNullOrEmpty(validationErrors))
          {
-            MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_InputValidationError, validationErrors, MessageBoxButtonEnum.OK);
+            MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_InputValidationError, validationErrors, MessageBoxButtonEnum.Ok);
             return;
          }
 

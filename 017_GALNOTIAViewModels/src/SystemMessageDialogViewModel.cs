@@ -181,7 +181,7 @@ namespace GALNOTIA.ViewModels
         /// <summary>
         /// Blocks until the dialog closes and returns the result of DisplayViewAndWait.
         /// </summary>
-        public static bool DisplayMessage(GALNOTIA.Interfaces.UserCode.ICore core,string title, string message, MessageBoxButtonEnum buttons)
+        public static bool DisplayMessage(GALNOTIA.Interfaces.UserCode.ICore core,string title, string message, MessageBoxButtonEnum buttons = MessageBoxButtonEnum.Ok)
         {
             return mFViewModelBase.DisplayViewAndWait(core,new MessageDialogViewModel(title, message, buttons));
         }
@@ -189,7 +189,7 @@ namespace GALNOTIA.ViewModels
         /// exp must not be null. The exception message is added on a new line, for example "Save
         /// failed" followed by "Disk full". The stack trace and inner exceptions are left out.
         /// </summary>
-        public static bool DisplayMessage(GALNOTIA.Interfaces.UserCode.ICore core, string title, string message, Exception exp, MessageBoxButtonEnum buttons)
+        public static bool DisplayMessage(GALNOTIA.Interfaces.UserCode.ICore core, string title, string message, Exception exp, MessageBoxButtonEnum buttons = MessageBoxButtonEnum.Ok)
         {
             return mFViewModelBase.DisplayViewAndWait(core,new MessageDialogViewModel(title, message+System.Environment.NewLine+ exp.Message, buttons));
         }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using FxServerAdapter;
+using Util = GALNOTIA.Common.Util;
 using GalaSoft.MvvmLight.Command;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;

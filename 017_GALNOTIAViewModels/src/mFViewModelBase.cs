@@ -92,7 +92,7 @@ namespace GALNOTIA.ViewModels
             return dialogResult.HasValue && dialogResult.Value;
         }
 
-        protected mFViewModelBase(ICore core, int countDownSecond)
+        protected mFViewModelBase(ICore core, int countDownSecond = 0)
         {
             if (core == null)
                 throw new ArgumentNullException("core");

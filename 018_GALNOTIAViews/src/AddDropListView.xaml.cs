@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Caliburn.Micro;
-using Common;
-using Common.DragAndDrop;
 
 namespace GALNOTIA.Views
 {

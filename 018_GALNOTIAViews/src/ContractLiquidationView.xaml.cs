@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using System.Windows.Threading;
-using Caliburn.Micro;
 using GALNOTIA.Common;
 using zaldeMex.Languages;
 using NLog;

@@ -46,7 +46,7 @@ namespace GALNOTIA.Views
             // The cast assumes the sender is always a DoubleUpDown and throws for any other
             // control.
             var duo = (Xceed.Wpf.Toolkit.DoubleUpDown)sender;
-            new MessageBox(string.Format(Resources.TWV_MSG_InvalidNumber, duo.Tag, duo.Text),
+            new MessageBox(string.Format(Properties.Resources.TWV_MSG_InvalidNumber, duo.Tag, duo.Text),
                 ViewNamesTitles.MSGBOX_InputValidationError).ShowDialog();
         }
         #endregion Methods

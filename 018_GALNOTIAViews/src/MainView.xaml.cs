@@ -5,7 +5,6 @@ using GALNOTIA.Common;
 using GALNOTIA.Common.Log;
 using System.Windows.Input;
 using GALNOTIA.Interfaces;
-using Caliburn.Micro;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Threading;
 using GALNOTIA.ViewModelInterfaces.Classes;

@@ -45,7 +45,7 @@ namespace GALNOTIA.Views
         {
             // The cast throws unless this handler is attached only to DoubleUpDown controls.
             var duo = (Xceed.Wpf.Toolkit.DoubleUpDown)sender;
-            new MessageBox(string.Format(Resources.TWV_MSG_InvalidNumber, duo.Tag, duo.Text),
+            new MessageBox(string.Format(Properties.Resources.TWV_MSG_InvalidNumber, duo.Tag, duo.Text),
                 ViewNamesTitles.MSGBOX_InputValidationError).ShowDialog();
         }
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Caliburn.Micro;
 using GALNOTIA.Common;
 using GALNOTIA.ViewModelInterfaces;
 using Xceed.Wpf.Toolkit;

@@ -920,6 +920,24 @@ namespace zaldeMex.Settings {
             }
         }
 
+
+        /// <summary>
+        /// Culture names of the languages the menus offer, and the property names the main view
+        /// model reacts to.
+        /// </summary>
+        public const string CULTURE_ENGLISH = "en-GB";
+        public const string CULTURE_CHINESE_SIMPLIFIED = "zh-CN";
+        public const string CULTURE_CHINESE_TRADITIONAL = "zh-HK";
+        public const string CULTURE_JAPANESE = "ja-JP";
+        public const string IsConnectedPropertyChanged = "IsConnected";
+        public const string TradeDatePropertyChanged = "TradeDate";
+        public const string ActivatedChanged = "Activated";
+        public const string ActiveChartChanged = "ActiveChart";
+        public const string AccountBalancePropertyChanged = "AccountInfo";
+        public const string SessionTimePropertyChanged = "SessionTime";
+        public const string FontSizeMenuItemsPropertyChanged = "FontSizeMenuItems";
+        public const string space = " ";
+
         #endregion
     }
 }

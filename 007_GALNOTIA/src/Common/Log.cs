@@ -83,6 +83,11 @@ namespace GALNOTIA.Common.Log
             global::GALNOTIA.Common.Log.Log.Logger.Log(level, message, args);
         }
 
+        public static void Debug(String message)
+        {
+            global::GALNOTIA.Common.Log.Log.Logger.Debug(message);
+        }
+
         public static void Log(LogLevel level, Exception exception)
         {
             global::GALNOTIA.Common.Log.Log.Logger.Log(level, exception);

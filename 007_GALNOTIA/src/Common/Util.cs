@@ -139,6 +139,15 @@ namespace GALNOTIA.Common
             return IsMadeOf(text, "0123456789.-");
         }
 
+        /// <summary>
+        /// Called by views before they load their XAML: the calling thread's UI culture, by which
+        /// the resource texts are chosen, follows the culture the user chose (set at start-up).
+        /// </summary>
+        public static void ChangeLanguage()
+        {
+            System.Threading.Thread.CurrentThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        }
+
         private static bool IsMadeOf(string text, string allowed)
         {
             foreach (char c in text)

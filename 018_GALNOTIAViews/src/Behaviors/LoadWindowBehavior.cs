@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.Windows.Interactivity;
 using GALNOTIA.Common.Log;
 using NLog;
+using Logger = GALNOTIA.Common.Log.Logger;
 
 namespace GALNOTIA.Views.Behaviors
 {

@@ -10,7 +10,7 @@ namespace GALNOTIA.Views.CodeEditor
     public partial class CodeEditorWindowView : Window
     {
         /// <summary>
-        /// The window holds only an empty grid and sets no content here.
+        /// The window's content is defined in its XAML; nothing is set here.
         /// </summary>
         public CodeEditorWindowView()
         {

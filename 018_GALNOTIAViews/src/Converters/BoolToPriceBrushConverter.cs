@@ -50,9 +50,9 @@ namespace GALNOTIA.Views.Converters
             // background whatever the side.
             if (isSelected)
             {
-                // Only TradeSide.Cell gets BuyBackground; every other side value gets
+                // Only TradeSide.Sell gets BuyBackground; every other side value gets
                 // SellBackground.
-                if (BuySell == TradeSide.Cell)
+                if (BuySell == TradeSide.Sell)
                     return priceTheme.BuyBackground;
 
                 return priceTheme.SellBackground;

@@ -23,13 +23,13 @@ namespace GALNOTIA.Views.Converters
 
             switch (instrument)
             {
-                case EventSoundEnum.DEAL:
+                case EventSoundEnum.DEAL_EVENT:
                     return EnumTypeNames.DEAL_EVENT;
-                case EventSoundEnum.ORDER:
+                case EventSoundEnum.ORDER_EVENT:
                     return EnumTypeNames.ORDER_EVENT;
-                case EventSoundEnum.ASK_ALERT:
+                case EventSoundEnum.ASK_ALERT_EVENT:
                     return EnumTypeNames.ASK_ALERT_EVENT;
-                case EventSoundEnum.BID_ALERT:
+                case EventSoundEnum.BID_ALERT_EVENT:
                     return EnumTypeNames.BID_ALERT_EVENT;
                 case EventSoundEnum.LOST_CONNECTION:
                     return EnumTypeNames.LOST_CONNECTION;

@@ -22,11 +22,11 @@ namespace GALNOTIA.Views.Converters
 
             switch (instrument)
             {
-                case PriceAlertGoodTill.TODAY:
+                case PriceAlertGoodTill.Day:
                     return EnumTypeNames.GOODTILL_TODAY;
-                case PriceAlertGoodTill.WEEK:
+                case PriceAlertGoodTill.Week:
                     return EnumTypeNames.GOODTILL_WEEK;
-                case PriceAlertGoodTill.MONTH:
+                case PriceAlertGoodTill.Month:
                     return EnumTypeNames.GOODTILL_MONTH;
                 // Unknown values fall back to the month text, the same as MONTH.
                 default:

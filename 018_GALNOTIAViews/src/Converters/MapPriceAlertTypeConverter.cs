@@ -22,13 +22,13 @@ namespace GALNOTIA.Views.Converters
 
             switch (instrument)
             {
-                case PriceAlertTypeEnum.BID_HIGHER:
+                case PriceAlertTypeEnum.PRICE_HIGHER:
                     return EnumTypeNames.PRICEALERT_BID_HIGHER;
-                case PriceAlertTypeEnum.BID_LOWER:
+                case PriceAlertTypeEnum.PRICE_LOWER:
                     return EnumTypeNames.PRICEALERT_BID_LOWER;
-                case PriceAlertTypeEnum.ASK_HIGHER:
+                case PriceAlertTypeEnum.PRICE_HIGHER_ASK:
                     return EnumTypeNames.PRICEALERT_ASK_HIGHER;
-                case PriceAlertTypeEnum.ASK_LOWER:
+                case PriceAlertTypeEnum.PRICE_LOWER_ASK:
                     return EnumTypeNames.PRICEALERT_ASK_LOWER;
                 // Unmapped types show the bid-higher text, which hides new enum members until they
                 // get a case.

@@ -20,7 +20,7 @@ namespace GALNOTIA.Views.Converters
             switch (instrument)
             {
                 // NEW is shown as processing, not as "new".
-                case WithdrawalStatusEnum.NEW:
+                case WithdrawalStatusEnum.PROCESSING:
                     return EnumTypeNames.WITHDRAW_STATUS_PROCESSING;
                 case WithdrawalStatusEnum.VERIFIED:
                     return EnumTypeNames.WITHDRAW_STATUS_VERIFIED;

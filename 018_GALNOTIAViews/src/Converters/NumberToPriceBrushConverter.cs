@@ -58,15 +58,15 @@ namespace GALNOTIA.Views.Converters
             {
                 switch (priceType)
                 {
-                    case PriceTypeEnum.ButtonNormal:
+                    case PriceTypeEnum.ButtonBackgroundNormal:
                         return theme.ButtonChangePositiveNormalBrush;
-                    case PriceTypeEnum.ButtonHighlight:
+                    case PriceTypeEnum.ButtonBackgroundHighlight:
                         return theme.ButtonChangePositiveHighlightBrush;
-                    case PriceTypeEnum.BoxNormal:
+                    case PriceTypeEnum.BoxBackgroundNormal:
                         return theme.BoxChangePositiveNormalBrush;
-                    case PriceTypeEnum.BoxHighlight:
+                    case PriceTypeEnum.BoxBackgroundHighlight:
                         return theme.BoxChangePositiveHighlightBrush;
-                    case PriceTypeEnum.AbsoluteValue:
+                    case PriceTypeEnum.NumberForeground:
                         return theme.PositiveNumberBrush;
                     default:
                         // An unlisted priceType gives null rather than a fallback brush; the same
@@ -79,15 +79,15 @@ namespace GALNOTIA.Views.Converters
             {
                 switch (priceType)
                 {
-                    case PriceTypeEnum.ButtonNormal:
+                    case PriceTypeEnum.ButtonBackgroundNormal:
                         return theme.ButtonChangeNegativeNormalBrush;
-                    case PriceTypeEnum.ButtonHighlight:
+                    case PriceTypeEnum.ButtonBackgroundHighlight:
                         return theme.ButtonChangeNegativeHighlightBrush;
-                    case PriceTypeEnum.BoxNormal:
+                    case PriceTypeEnum.BoxBackgroundNormal:
                         return theme.BoxChangeNegativeNormalBrush;
-                    case PriceTypeEnum.BoxHighlight:
+                    case PriceTypeEnum.BoxBackgroundHighlight:
                         return theme.BoxChangeNegativeHighlightBrush;
-                    case PriceTypeEnum.AbsoluteValue:
+                    case PriceTypeEnum.NumberForeground:
                         return theme.NegativeNumberBrush;
                     default:
                         return null;
@@ -97,15 +97,15 @@ namespace GALNOTIA.Views.Converters
             // Exactly zero falls through to here; decimal compares 0 and 0.00 as equal.
             switch (priceType)
             {
-                case PriceTypeEnum.ButtonNormal:
+                case PriceTypeEnum.ButtonBackgroundNormal:
                     return theme.ButtonChangeZeroNormalBrush;
-                case PriceTypeEnum.ButtonHighlight:
+                case PriceTypeEnum.ButtonBackgroundHighlight:
                     return theme.ButtonChangeZeroHighlightBrush;
-                case PriceTypeEnum.BoxNormal:
+                case PriceTypeEnum.BoxBackgroundNormal:
                     return theme.BoxChangeZeroNormalBrush;
-                case PriceTypeEnum.BoxHighlight:
+                case PriceTypeEnum.BoxBackgroundHighlight:
                     return theme.BoxChangeZeroHighlightBrush;
-                case PriceTypeEnum.AbsoluteValue:
+                case PriceTypeEnum.NumberForeground:
                     return theme.ZeroNumberBrush;
                 default:
                     return null;

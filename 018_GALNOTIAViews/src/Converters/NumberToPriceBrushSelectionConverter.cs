@@ -13,9 +13,9 @@ namespace GALNOTIA.Views.Converters
     class NumberToPriceBrushSelectionConverter : MarkupExtension, IMultiValueConverter
     {
         /// <summary>
-        /// Defaults to ButtonNew when the markup does not set priceType.
+        /// Defaults to ButtonBackgroundNormal when the markup does not set priceType.
         /// </summary>
-        PriceTypeEnum priceType_= PriceTypeEnum.ButtonNew;
+        PriceTypeEnum priceType_= PriceTypeEnum.ButtonBackgroundNormal;
 
         public PriceTypeEnum priceType
         {
@@ -59,7 +59,7 @@ namespace GALNOTIA.Views.Converters
             bool isSelectedRow = (bool)values[2];
             // The theme is looked up on every conversion, so a theme change in values[1] recolours
             // at once.
-            PriceTheme pt = PriceTheme.GetTheme((UserSettings.PriceThemeEnum)values[1]);
+            PriceTheme pt = PriceTheme.GetTheme((GALNOTIA.UserSettings.PriceThemeEnum)values[1]);
 
             // Only the sign matters: for example 0.5 takes the positive brush, -0.5 the negative
             // and 0 the zero brush.
@@ -67,15 +67,15 @@ namespace GALNOTIA.Views.Converters
             {
                 switch (priceType)
                 {
-                    case PriceTypeEnum.ButtonNew:
+                    case PriceTypeEnum.ButtonBackgroundNormal:
                         return pt.ButtonChangePositiveNormalBrush;
-                    case PriceTypeEnum.ButtonHighlight:
+                    case PriceTypeEnum.ButtonBackgroundHighlight:
                         return pt.ButtonChangePositiveHighlightBrush;
-                    case PriceTypeEnum.BoxNew:
+                    case PriceTypeEnum.BoxBackgroundNormal:
                         return pt.BoxChangePositiveNormalBrush;
-                    case PriceTypeEnum.BoxHighlight:
+                    case PriceTypeEnum.BoxBackgroundHighlight:
                         return pt.BoxChangePositiveHighlightBrush;
-                    case PriceTypeEnum.Numbers:
+                    case PriceTypeEnum.NumberForeground:
                         return pt.PositiveNumberBrush;
                     default:
                         return null;
@@ -85,15 +85,15 @@ namespace GALNOTIA.Views.Converters
             {
                 switch (priceType)
                 {
-                    case PriceTypeEnum.ButtonNew:
+                    case PriceTypeEnum.ButtonBackgroundNormal:
                         return pt.ButtonChangeNegativeNormalBrush;
-                    case PriceTypeEnum.ButtonHighlight:
+                    case PriceTypeEnum.ButtonBackgroundHighlight:
                         return pt.ButtonChangeNegativeHighlightBrush;
-                    case PriceTypeEnum.BoxNew:
+                    case PriceTypeEnum.BoxBackgroundNormal:
                         return pt.BoxChangeNegativeNormalBrush;
-                    case PriceTypeEnum.BoxHighlight:
+                    case PriceTypeEnum.BoxBackgroundHighlight:
                         return pt.BoxChangeNegativeHighlightBrush;
-                    case PriceTypeEnum.Numbers:
+                    case PriceTypeEnum.NumberForeground:
                         return pt.NegativeNumberBrush;
                     default:
                         return null;
@@ -103,15 +103,15 @@ namespace GALNOTIA.Views.Converters
             {
                 switch (priceType)
                 {
-                    case PriceTypeEnum.ButtonNew:
+                    case PriceTypeEnum.ButtonBackgroundNormal:
                         return pt.ButtonChangeZeroNormalBrush;
-                    case PriceTypeEnum.ButtonHighlight:
+                    case PriceTypeEnum.ButtonBackgroundHighlight:
                         return pt.ButtonChangeZeroHighlightBrush;
-                    case PriceTypeEnum.BoxNew:
+                    case PriceTypeEnum.BoxBackgroundNormal:
                         return pt.BoxChangeZeroNormalBrush;
-                    case PriceTypeEnum.BoxHighlight:
+                    case PriceTypeEnum.BoxBackgroundHighlight:
                         return pt.BoxChangeZeroHighlightBrush;
-                    case PriceTypeEnum.Numbers:
+                    case PriceTypeEnum.NumberForeground:
                         // Only zero numbers honour row selection, taking the selected-row
                         // foreground so they stay readable on the highlight.
                         if (isSelectedRow)

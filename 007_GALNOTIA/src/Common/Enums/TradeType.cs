@@ -10,6 +10,8 @@ namespace GALNOTIA.Common.Enums
         Limit,
         Stop,
         Normal,
-        Cancel
+        Cancel,
+        MarketIfTouched,
+        MarketIfTouchedMarketClose
     }
 }

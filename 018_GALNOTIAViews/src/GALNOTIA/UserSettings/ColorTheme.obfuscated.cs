@@ -12,7 +12,7 @@ namespace GALNOTIA.UserSettings {
 			ResourceDictionary resourceDictionary = null;
 			ResourceDictionary resourceDictionary2 = null;
 			switch (theme) {
-			case ColorThemeEnum.ColorTheme_Light:
+			case ColorThemeEnum.Theme2:
 				resourceDictionary = new GALNOTIA.Views.Skins.Themes.BrushesTheme2();
 				resourceDictionary2 = new GALNOTIA.Views.Skins.Themes.ImagesTheme2();
 				break;

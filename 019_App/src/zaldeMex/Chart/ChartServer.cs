@@ -62,13 +62,15 @@ namespace zaldeMex.Chart
             tcpClient = client;
             IsRunning = true;
             new Thread(Read) { IsBackground = true }.Start(client);
-            Send("LOGIN|" + (int)serverType);
 
+            // Requests sent by ConnectionCompleted handlers are answered before the login, so the
+            // instrument list is in when PlatformLogin is raised.
             EventHandler handler = ConnectionCompleted;
             if (handler != null)
             {
                 handler(this, System.EventArgs.Empty);
             }
+            Send("LOGIN|" + (int)serverType);
         }
 
         public void Stop()

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GALNOTIA.UserSettings;
+using Xunit;
+using zaldeMex.Settings;
+
+namespace GALNOTIA.Tests
+{
+    /// <summary>
+    /// Cores share the settings folder, so these tests run alone.
+    /// </summary>
+    [CollectionDefinition("Core", DisableParallelization = true)]
+    public class CoreCollection
+    {
+    }
+
+    /// <summary>
+    /// What Core saves, as the next Core loads it. The user's application data folder is pointed
+    /// at a fresh temp folder for each test.
+    /// </summary>
+    [Collection("Core")]
+    public class CoreTests : IDisposable
+    {
+        private readonly string _configHome;
+        private readonly string _oldConfigHome;
+
+        public CoreTests()
+        {
+            _configHome = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
+            _oldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _configHome);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfigHome);
+            Directory.Delete(_configHome, true);
+        }
+
+        private static Core.Core NewCore()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            var core = new Core.Core();
+            core.Settings.CheckAndInitialiseDefaults();
+            return core;
+        }
+
+        [Fact]
+        public void SettingsAndContractDefaultsAreSavedAndLoaded()
+        {
+            using (var core = NewCore())
+            {
+                core.Settings.UserName = "trader";
+                core.Settings.PriceTheme = PriceThemeEnum.Theme2;
+                core.UserSettings.SaveContractDefaultSettingsDictionary(new Dictionary<string, ContractSetting>
+                {
+                    { "EURUSD", new ContractSetting { Symbol = "EURUSD", LotSize = 2.5m, Slippage = 3 } },
+                    { "USDJPY", new ContractSetting { Symbol = "USDJPY", LotSize = 0m } }
+                });
+            }
+
+            using (var core = NewCore())
+            {
+                Assert.Equal("trader", core.Settings.UserName);
+                Assert.Equal(PriceThemeEnum.Theme2, core.Settings.PriceTheme);
+                var setting = core.UserSettings.GetContractSetting("EURUSD");
+                Assert.Equal(2.5m, setting.LotSize);
+                Assert.Equal(3, setting.Slippage);
+                // A lot size that is not above zero is not kept.
+                Assert.Null(core.UserSettings.GetContractSetting("USDJPY"));
+                Assert.Equal(new Dictionary<string, decimal> { { "EURUSD", 2.5m } }, core.UserSettings.GetOrderQuantitySettings());
+            }
+        }
+
+        [Fact]
+        public void GlobalVariablesAreSavedAndOnesUnusedFor28DaysDroppedOnLoad()
+        {
+            using (var core = NewCore())
+            {
+                core.GlobalManager.SetGlobalVariable("fresh", 1.5);
+                core.GlobalManager.SetGlobalVariable("stale", 2);
+                core.GlobalManager.Variables.Single(v => v.Key == "stale").LastUsage = DateTime.UtcNow.AddDays(-29);
+            }
+
+            using (var core = NewCore())
+            {
+                Assert.Equal(1.5, core.GlobalManager.GetGlobalVariable("fresh"));
+                Assert.False(core.GlobalManager.IsGlobalVariableExist("stale"));
+                Assert.Equal(1, core.GlobalManager.GlobalVariablesTotal());
+            }
+        }
+
+        [Fact]
+        public void WatchListIsSavedAndReadBack()
+        {
+            using (var core = NewCore())
+            {
+                Assert.Empty(core.DataProvider.GetWatchListSymbols());
+                core.DataProvider.SaveWatchListSymbols(new List<string> { "EURUSD", "USDJPY" });
+            }
+
+            using (var core = NewCore())
+            {
+                Assert.Equal(new[] { "EURUSD", "USDJPY" }, core.DataProvider.GetWatchListSymbols());
+            }
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GALNOTIA.Common.Classes;
+using GALNOTIA.Interfaces.UserCode;
+using Xunit;
+
+namespace GALNOTIA.Tests
+{
+    /// <summary>
+    /// User code through Core's code tools: the wizard's settings become a source file in the code
+    /// folder, the builder compiles the folder, the manager holds and creates the objects.
+    /// </summary>
+    public class UserCodeTests : IDisposable
+    {
+        private readonly GALNOTIA.Core.Core _core;
+        private readonly List<string> _files = new List<string>();
+
+        public UserCodeTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            _core = new GALNOTIA.Core.Core();
+        }
+
+        public void Dispose()
+        {
+            _files.ForEach(File.Delete);
+            _core.CodeManager.Cleanup();
+        }
+
+        [Fact]
+        public void GeneratedIndicatorComputesItsSeriesOverTheChartBars()
+        {
+            string name = "Median" + Guid.NewGuid().ToString("N");
+            var settings = new IndicatorCodeSettings
+            {
+                Name = name,
+                Body = "protected override int Start() { for (int i = 0; i < Bars; i++) Series[0].Values[i] = (High[i] + Low[i]) / 2; return 0; }"
+            };
+            settings.Series.Add(new IndicatorSeries("Median"));
+            Assert.False(Build(_core.FolderManager.IndicatorsDirectory, name, _core.CodeGenerator.GenerateIndicator(settings)).Errors.HasErrors);
+
+            IIndicator indicator = _core.CodeManager.CreateIndicator(_core.CodeManager.CustomIndicators.Single(i => i.Name == name));
+            indicator.SetCore(_core);
+            indicator.SetChart(new TestChart(3));
+            Assert.True(indicator.BaseInit());
+            indicator.BaseStart();
+
+            // Values run oldest first; bar i has High 12 + i and Low 10 + i.
+            Assert.Equal(new[] { 11.0, 12.0, 13.0 }, indicator.Series[0].Values);
+            Assert.Contains(_core.CodeManager.Indicators, i => i.Name == name);
+        }
+
+        [Fact]
+        public void GeneratedExpertAdvisorRunsOnEveryNewQuote()
+        {
+            string name = "Follower" + Guid.NewGuid().ToString("N");
+            var settings = new ExpertAdvisorCodeSettings
+            {
+                Name = name,
+                Body = "protected override int Start() { Ticks++; LastClose = Close[0]; return 0; }"
+            };
+            settings.Properties.Add(new Property("Int32", "Ticks", "0"));
+            settings.Properties.Add(new Property("double", "LastClose", "0.0"));
+            Build(_core.FolderManager.EaDirectory, name, _core.CodeGenerator.GenerateExpertAdvisor(settings));
+
+            IExpertAdvisor ea = _core.CodeManager.CreateExpertAdvisor(_core.CodeManager.ExpertAdvisers.Single(e => e.Name == name));
+            var chart = new TestChart(2);
+            ea.SetChart(chart);
+            ea.BaseInit();
+            ea.BaseStart();
+            chart.Bars.Add(new Bar { BarTime = chart.Bars[1].BarTime.AddMinutes(1), High = 20, Low = 18, Close = 19.5m });
+            ea.NewQuoteIncome();
+
+            Assert.Equal(2, Read(ea, "Ticks"));
+            Assert.Equal(19.5, Read(ea, "LastClose"));
+        }
+
+        [Fact]
+        public void RebuiltIndicatorTakesOverTheParametersOfTheOldOne()
+        {
+            string name = "Average" + Guid.NewGuid().ToString("N");
+            var settings = new IndicatorCodeSettings { Name = name };
+            settings.Properties.Add(new Property("Int32", "Period", "14"));
+            settings.Series.Add(new IndicatorSeries("Main"));
+            Build(_core.FolderManager.IndicatorsDirectory, name, _core.CodeGenerator.GenerateIndicator(settings));
+            IIndicator old = _core.CodeManager.CreateIndicator(_core.CodeManager.CustomIndicators.Single(i => i.Name == name));
+            old.GetType().GetProperty("Period").SetValue(old, 20);
+            old.Series[0].Width = 3;
+
+            bool updated = false;
+            _core.CodeManager.CodeUpdated += () => updated = true;
+            _core.CodeBuilder.CompileCode();
+            IIndicator rebuilt = _core.CodeManager.CreateIndicator(_core.CodeManager.CustomIndicators.Single(i => i.Name == name));
+            rebuilt.UpdateProperties(old);
+
+            Assert.True(updated);
+            Assert.NotEqual(old.GetType(), rebuilt.GetType());
+            Assert.Equal(20, Read(rebuilt, "Period"));
+            Assert.Equal(3, rebuilt.Series[0].Width);
+        }
+
+        [Fact]
+        public void SyntaxErrorIsReportedWithItsLineAndLoadsNothing()
+        {
+            string name = "Broken" + Guid.NewGuid().ToString("N");
+            var settings = new IndicatorCodeSettings { Name = name, Body = "protected override int Start() { return 0 }" };
+            string code = _core.CodeGenerator.GenerateIndicator(settings);
+            int line = code.Replace("\r\n", "\n").Split('\n').ToList().FindIndex(l => l.Contains("return 0 }")) + 1;
+            bool updated = false;
+            _core.CodeManager.CodeUpdated += () => updated = true;
+
+            CompilerResults results = Build(_core.FolderManager.IndicatorsDirectory, name, code);
+
+            CompilerError error = results.Errors.Cast<CompilerError>().Single(e => !e.IsWarning);
+            Assert.Equal(line, error.Line);
+            Assert.Equal(name + _core.UserCodeFileExt, Path.GetFileName(error.FileName));
+            Assert.False(updated);
+            Assert.DoesNotContain(_core.CodeManager.CustomIndicators, i => i.Name == name);
+        }
+
+        private CompilerResults Build(string directory, string name, string code)
+        {
+            string file = Path.Combine(directory, name + _core.UserCodeFileExt);
+            File.WriteAllText(file, code);
+            _files.Add(file);
+            CompilerResults results = null;
+            Action<CompilerResults> handler = r => results = r;
+            _core.CodeBuilder.CodeCompiled += handler;
+            _core.CodeBuilder.CompileCode();
+            _core.CodeBuilder.CodeCompiled -= handler;
+            return results;
+        }
+
+        private static object Read(object userCode, string property)
+        {
+            return userCode.GetType().GetProperty(property).GetValue(userCode);
+        }
+
+        private class TestChart : IChart
+        {
+            public TestChart(int count)
+            {
+                Bars = Enumerable.Range(0, count)
+                    .Select(i => new Bar { BarTime = new DateTime(2024, 1, 1).AddMinutes(i), Open = 11 + i, High = 12 + i, Low = 10 + i, Close = 11 + i })
+                    .ToList();
+            }
+
+            public string Symbol
+            {
+                get { return "EURUSD"; }
+            }
+
+            public List<Bar> Bars { get; private set; }
+        }
+    }
+}
