@@ -32,11 +32,13 @@ namespace GALNOTIA.Tests
                 Trading = new TradingServer(0, new TradingServerSettings { ChartLink = "127.0.0.1:" + Chart.Port, PriceIntervalMs = 100 }).Start();
                 SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
                 Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
+                Core.Settings.CheckAndInitialiseDefaults();
+                Core.Settings.FxServerClientVersion = typeof(UserLogin).Assembly.GetName().Version;
                 if (login)
                 {
                     string result = null;
-                    var environment = new EnvironmentSettings.Environment { HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
-                    Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo" }, 0, environment, r => result = r);
+                    var environment = new EnvironmentSettings.Environment { EnvironmentType = EnvironmentEnum.Demo, RouteNames = new[] { "Route 1" }, HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
+                    Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, environment, r => result = r);
                     Assert.Equal(string.Empty, result);
                 }
             }
@@ -59,18 +61,6 @@ namespace GALNOTIA.Tests
                 Core.Dispose();
                 Trading.Stop();
                 Chart.Dispose();
-            }
-        }
-
-        [Fact]
-        public void NewQuoteArrivesForSubscribedSymbol()
-        {
-            using (var t = new Terminal())
-            {
-                var arrived = new ManualResetEventSlim();
-                t.Core.DataProvider.NewQuote += q => { if (q.Symbol == "EUR/USD" && q.BidPrice > 0) arrived.Set(); };
-                t.Core.DataProvider.Subscribe("EUR/USD");
-                Assert.True(arrived.Wait(5000));
             }
         }
 

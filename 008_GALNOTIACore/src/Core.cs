@@ -4,8 +4,10 @@ namespace GALNOTIA.Core
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.IO;
+    using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
+    using System.Windows;
     using GALNOTIA.Interfaces;
     using GALNOTIA.Interfaces.UserCode;
     using Logger = GALNOTIA.Common.Log.Logger;
@@ -13,6 +15,8 @@ namespace GALNOTIA.Core
 
     public class Core : ICore, IDisposable
     {
+        private string _style;
+
         public Core()
         {
             // Serializer and FolderManager must exist before LoadSettigs, which reads the settings
@@ -85,6 +89,27 @@ namespace GALNOTIA.Core
         public string TerminalCompany { get; private set; }
 
         public string TerminalName { get; private set; }
+
+        public string BrokerServerName { get; set; }
+
+        /// <summary>
+        /// Replaces the style dictionary loaded last with the one at the given URI; an empty name
+        /// only removes the last one.
+        /// </summary>
+        public void LoadStyle(string style)
+        {
+            var dictionaries = Application.Current.Resources.MergedDictionaries;
+            foreach (var loaded in dictionaries.Where(d => d.Source != null && d.Source.OriginalString == _style).ToList())
+            {
+                dictionaries.Remove(loaded);
+            }
+
+            _style = style;
+            if (!string.IsNullOrEmpty(style))
+            {
+                dictionaries.Add(new ResourceDictionary { Source = new Uri(style, UriKind.RelativeOrAbsolute) });
+            }
+        }
 
         public void Dispose()
         {

@@ -44,6 +44,10 @@ namespace GALNOTIA.Interfaces.UserCode
 
         string UserCodeFileExt { get; }
 
+        string BrokerServerName { get; set; }
+
+        void LoadStyle(string style);
+
         string UserCodeDll { get; set; }
 
         void SaveAndLogout();

@@ -63,7 +63,7 @@ namespace GALNOTIA.ViewModels
             var fromDate = Util.AddBusinessDays(_core.Broker.TradeDate, -1 * _howManyDaysCanceledOrders);
             // An empty LiquidationRef marks an order that is not a liquidation; a null value would
             // also be dropped.
-            var dataPresenter = _core.Broker.CancelledOrdersNew.Where(o => (o.CancellationTime >= fromDate) && (o.LiquidationRef == ""))
+            var dataPresenter = _core.Broker.CancelledOrdersNew.Where(o => (o.CancellationDate >= fromDate) && (o.LiquidationRef == ""))
                 .OrderBy(c => c.SortedOrderRef).Select(c => new OrderViewModel(_core, c));
             foreach (var vm in dataPresenter)
             {

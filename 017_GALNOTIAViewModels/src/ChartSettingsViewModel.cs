@@ -127,10 +127,10 @@ namespace GALNOTIA.ViewModels
             : base(core)
         {
             _isLoaded = false;
-            _selectedScheme = Settings.SelectedScheme;
+            _selectedScheme = ChartSettings.GetChartSettings(_core.Settings.PriceTheme, _core.Settings.ColorTheme);
             // _settings is a separate object from the selected scheme, so edits in the dialog stay
             // off the scheme until Update copies into them.
-            _settings = ChartSettings.GetChartSettings(_core.Settings.PriceTheme, Settings.SelectedScheme);
+            _settings = _selectedScheme.Clone();
             PriceStyles = new ObservableCollection<KeyValuePair<ChartPriceStyle, string>>(EnumTypeNames.GetInstance().GetPriceStyles());
             PriceStyleCommand = new RelayCommand<ChartPriceStyle>(OnPriceStyleSelected);
             OkCommand = new RelayCommand(() => { DialogResult = true; });

@@ -241,7 +241,7 @@ namespace GALNOTIA.ViewModels
         ///     <para>Gets the lot size text</para>
         /// </summary>
         public string LotSizeText =>
-            this.Dg8Tp5gD0l == null ? "" : this.Dg8Tp5gD0l.LotSize.ToString(this.Dg8Tp5gD0l.LotStringFormat);
+            this.contractSetting == null ? "" : this.contractSetting.LotSize.ToString(this.contractSetting.LotStringFormat);
 
         /// <summary>
         ///     <para>Gets or sets a value indicating whether show crosshairs</para>
@@ -316,7 +316,7 @@ namespace GALNOTIA.ViewModels
         {
             // Any drawing still being placed is finished and the active drawing tool is cleared
             // before the view changes, so a half-drawn object is not left tied to the old scale.
-            this.FinalizeChartObject();
+            this.SetChartWithoutLineMouseMode();
             this.ClearLineStudy();
             // Zooms by a tenth of the loaded bars, truncated toward zero. With 250 records the
             // step is 25 bars; with fewer than 10 records the step is 0.
@@ -331,7 +331,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public void ZoomOut()
         {
-            this.FinalizeChartObject();
+            this.SetChartWithoutLineMouseMode();
             this.ClearLineStudy();
             this.ChartX.ZoomOut((int)(this.ChartX.RecordCount * 0.1));
             this.ChartX.MoveToLastBar();
@@ -342,7 +342,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public void ResetZoom()
         {
-            this.FinalizeChartObject();
+            this.SetChartWithoutLineMouseMode();
             this.ClearLineStudy();
             this.ChartX.ResetZoom();
             // Each panel has its own Y scale, so every panel index from 0 to PanelsCount - 1 is
@@ -361,7 +361,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public void ResetChart()
         {
-            this.FinalizeChartObject();
+            this.SetChartWithoutLineMouseMode();
             this.ClearLineStudy();
             // The list is copied with ToList before any deletion, so DeleteIndicator does not
             // change the collection while it is being walked. Indicators marked IsChartHolder are
@@ -495,7 +495,7 @@ namespace GALNOTIA.ViewModels
                               select indicator).ToList();
             // Items are matched by ID with IsEqualTo, so an edited copy maps back to the indicator
             // on the chart.
-            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.core, indicators, (left, right) => left.ID.IsEqualTo(right.ID)))
+            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.core, indicators, (left, right) => string.Equals(left.ID, right.ID)))
             {
                 var result = this.core.ViewFactory.ShowDialogView(itemsListViewModel);
                 // A null dialog result, which happens when the window is closed without a choice,
@@ -529,7 +529,7 @@ namespace GALNOTIA.ViewModels
             var expertAdvisors = (from expertAdvisor in expertAdvisorsListView.OfType<IExpertAdvisor>()
                                   select expertAdvisor).ToList();
             // Here the items are compared with ==, not IsEqualTo as in the indicator list.
-            using (var itemsListViewModel = new ObjectsListViewModel<IExpertAdvisor>(this.core, expertAdvisors, (left, right) => left.ID == right.ID))
+            using (var itemsListViewModel = new ObjectsListViewModel<IExpertAdvisor>(this.core, expertAdvisors, (left, right) => left.Id == right.Id))
             {
                 var result = this.core.ViewFactory.ShowDialogView(itemsListViewModel);
                 if (result.GetValueOrDefault() == false || result.HasValue == false)
@@ -541,7 +541,7 @@ namespace GALNOTIA.ViewModels
                 {
                     // Expert advisors are deleted by ID, while indicators are deleted by object
                     // reference.
-                    this.ChartX.DeleteExpertAdvisor(item.ID);
+                    this.ChartX.DeleteExpertAdvisor(item.Id);
                 }
 
                 foreach (var item in itemsListViewModel.ItemsToUpdate)
@@ -666,7 +666,7 @@ namespace GALNOTIA.ViewModels
         {
             // Any drawing in progress is finished first, so switching tools never leaves two
             // objects open at once.
-            this.FinalizeChartObject();
+            this.SetChartWithoutLineMouseMode();
 
             // Choosing the tool that is already active acts as a toggle: it clears the tool and
             // creates no object.
@@ -733,7 +733,7 @@ namespace GALNOTIA.ViewModels
             }
 
             // Load chartx template
-            this.MENTbm5eyP = ChartTemplate.Load(chartWorkspace.ChartXTemplate, this.core.CodeManager.Indicators.Select(a => a.IndicatorType));
+            this.loadChartTemplatePendingData = ChartTemplate.Load(chartWorkspace.ChartXTemplate, this.core.CodeManager.Indicators.Select(a => a.GetType()));
             this.Symbol = chartWorkspace.Symbol;
             this.TimeFrame = chartWorkspace.TimeFrame;
             this.StartBarsCount = chartWorkspace.BarsCount;
@@ -743,7 +743,7 @@ namespace GALNOTIA.ViewModels
             this.SavedLastActiveDatetime = chartWorkspace.LastActiveDatetime;
             // The title is built only after Symbol and TimeFrame are set, because it is derived
             // from them.
-            this.CreateWindowTitle();
+            this.SetTitles();
 
             // Prepare objects
             this.SLwT9TfaUa = new List<ChartObject>();
@@ -766,7 +766,7 @@ namespace GALNOTIA.ViewModels
                 }
 
                 // Set colors
-                this.SetPriceObjColor(chartObject, priceTheme);
+                this.ResetHistoryObjectColors(chartObject, priceTheme);
 
                 // Add cached object
                 this.SLwT9TfaUa.Add(chartObject);

@@ -218,12 +218,12 @@ namespace GALNOTIA.ViewModels
             ChartX.ChartLoaded += OnChartLoaded;
             ChartX.ChartObjectDoubleClicked += OnChartObjectDoubleClicked;
 
-            core.DataProvider.HistoryReady += DataProviderHistoryReady;
-            core.DataProvider.NewQuote += DataProviderNewQuote;
+            core.DataProvider.HistoryReady += OnHistoryReady;
+            core.DataProvider.NewQuote += OnNewQuote;
 
             core.Broker.OpenPositionsUpdated += BrokerOpenPositionsUpdated;
             core.Broker.ExistingOrdersUpdated += BrokerExistingOrdersUpdated;
-            core.Broker.MarketEventRecordUpdateEvent += BrokerMarketEventRecordUpdateEvent;
+            core.Broker.MarketEventRecordUpdateEvent += DataProviderOnEventDataReceived;
 
             core.Settings.PriceThemeChanged += SettingsPriceThemeChanged;
 
@@ -233,22 +233,22 @@ namespace GALNOTIA.ViewModels
 
             Name = Title;
 
-            SettingsCommand = new RelayCommand(ShowSettingsView, () => core != null);
+            SettingsCommand = new RelayCommand(EditChartSettings, () => core != null);
 
-            ExportCommand = new RelayCommand(ExportToExcel, () => core != null);
+            ExportCommand = new RelayCommand(ExportChartReport, () => core != null);
 
-            PriceStyleCommand = new RelayCommand<ChartPriceStyle>(PriceStyleSelected, style => core != null);
+            PriceStyleCommand = new RelayCommand<ChartPriceStyle>(ChangePriceStyle, style => core != null);
 
-            PriceStyleSettingsCommand = new RelayCommand(ShowPriceStyleSettingsView, () => core != null);
+            PriceStyleSettingsCommand = new RelayCommand(EditPriceStyle, () => core != null);
 
-            TimeFrameCommand = new RelayCommand<TimeFrame>(TimeFrameSelected, interval => core != null);
+            TimeFrameCommand = new RelayCommand<TimeFrame>(ChangeTimeFrame, interval => core != null);
 
             ChartObjectsCommand = new RelayCommand(() => PropertiesForChartObject(null), () => core != null);
 
             AddChartObjectCommand = new RelayCommand<LineStudy.StudyTypeEnum>(AddChartObject, type => core != null);
 
             // Both removal commands are enabled only while a chart object is selected.
-            RemoverSelectedChartObjectCommand = new RelayCommand(RemoveSelectedChartObject, () => ChartX.SelectedChartObject != null);
+            RemoverSelectedChartObjectCommand = new RelayCommand(RemoveSelectedLineStudies, () => ChartX.SelectedChartObject != null);
 
             RemoveAllChartObjectsCommand = new RelayCommand(RemoveAllChartObjects, () => ChartX.SelectedChartObject != null);
 
@@ -276,9 +276,9 @@ namespace GALNOTIA.ViewModels
 
             DrawDownArrow = new RelayCommand(() => AddArrow(234, Colors.Red), () => core != null);
 
-            DrawBuySymbol = new RelayCommand(() => AddSymbol(82, Colors.Green), () => core != null);
+            DrawBuySymbol = new RelayCommand(() => AddArrow(82, Colors.Green), () => core != null);
 
-            DrawSellSymbol = new RelayCommand(() => AddSymbol(83, Colors.Red), () => core != null);
+            DrawSellSymbol = new RelayCommand(() => AddArrow(83, Colors.Red), () => core != null);
 
             ResetZoomCommand = new RelayCommand(ResetZoom, () => core != null);
 
@@ -286,33 +286,33 @@ namespace GALNOTIA.ViewModels
 
             CompareChartCommand = new RelayCommand(CompareChart, () => core != null);
 
-            OnClickMarketBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.Market), () => core != null);
+            OnClickMarketBuyContextMenuItem = new Command(() => Buy(), () => core != null);
 
-            OnClickMarketSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.Market), () => core != null);
+            OnClickMarketSellContextMenuItem = new Command(() => Sell(), () => core != null);
 
-            OnClickLimitStopBuyContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Buy, OrderTypeEnum.StopLimit), () => core != null);
+            OnClickLimitStopBuyContextMenuItem = new Command(() => PlaceLimitStopOrderBuy(), () => core != null);
 
-            OnClickLimitStopSellContextMenuItem = new Command(() => SendOrder(OrderSideEnum.Sell, OrderTypeEnum.StopLimit), () => core != null);
+            OnClickLimitStopSellContextMenuItem = new Command(() => PlaceLimitStopOrderSell(), () => core != null);
 
-            OnClickLiuidatePositionContextMenuItem = new Command(LiquidatePosition, () => core != null);
+            OnClickLiuidatePositionContextMenuItem = new Command(ShowMultipleLiquidation, () => core != null);
 
-            OnClickTradeRecordContextMenuItem = new Command(ShowTradeHistory, () => core != null);
+            OnClickTradeRecordContextMenuItem = new Command(ShowTradeRecord, () => core != null);
 
-            OnClickEditPendingOrderContextMenuItem = new Command(ShowPendingOrderWindow, () => core != null);
+            OnClickEditPendingOrderContextMenuItem = new Command(ModifySelectedOrder, () => core != null);
 
-            OnClickDeletePendingOrderContextMenuItem = new Command(DeletePendingOrder, () => core != null);
+            OnClickDeletePendingOrderContextMenuItem = new Command(DeleteSelectedOrder, () => core != null);
 
 
             RefreshIndicatorsMenuItems();
 
 
-            core.DataProvider.ConnectionStatusChanged += DataProvider_ConnectionStatusChanged;
+            core.DataProvider.ConnectionStatusChanged += onDataProviderConnectionChanged;
 
 
             // Settings that were stored as XML take priority. When there are none, defaults come
             // from the current price and colour themes.
             if (core.Settings.ChartSettings != null)
-                _chartSettings = SerializerHelper.XmlDeserialize<ChartSettings>(core.Settings.ChartSettings);
+                _chartSettings = Helpers.SerializerHelper.XmlDeserialize<ChartSettings>(core.Settings.ChartSettings);
             else
                 _chartSettings = ChartSettings.GetChartSettings(core.Settings.PriceTheme, core.Settings.ColorTheme);
 
@@ -408,10 +408,10 @@ namespace GALNOTIA.ViewModels
             // chart loaded are then each started on their own task, so they may run concurrently
             // and out of order.
             ChartX.ChartLoaded -= OnChartLoaded;
-            _chartLoaded = true;
-            while (_chartLoadDelayedCalls.Count != 0)
+            _isLoaded = true;
+            while (queueOnChartLoaded.Count != 0)
             {
-                var task = new Task(_chartLoadDelayedCalls.Dequeue());
+                var task = new Task(queueOnChartLoaded.Dequeue());
                 task.Start();
             }
         }
@@ -605,7 +605,7 @@ namespace GALNOTIA.ViewModels
 
             // The colour passed in by the caller is used only under the Background price theme.
             // Every other theme applies red to code 233 and green to all other codes.
-            if (core.Settings.PriceTheme != PriceThemeEnum.Background)
+            if (core.Settings.PriceTheme != PriceThemeEnum.Mid)
             {
                 if (arrowCode == 233)
                 {

@@ -38,7 +38,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void AddCommandText(string command, System.Windows.Media.Color getColor)
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             // Without a buy or sell symbol selected, the command only clears the current line
             // study and adds no text.
             if (!this.ChartX.BuySymbolSelected && !this.ChartX.SellSymbolSelected)
@@ -51,7 +51,7 @@ namespace GALNOTIA.ViewModels
             text.Description = command;
             // Outside the FractalCharts theme the colour is fixed, red for one command and green
             // for all others, and the colour passed in is ignored.
-            if (this.core.Settings.PriceTheme != PriceThemeEnum.FractalCharts)
+            if (this.core.Settings.PriceTheme != PriceThemeEnum.Trade)
             {
                 if (command == IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5682))
                 {
@@ -83,7 +83,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void OpenChartObjectsList()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             this.ShowChartObjectsList();
         }
 
@@ -91,7 +91,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveSelectedLineStudies()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             // The selection is copied to a list first, because removing studies while iterating
             // the live collection would change it mid-loop.
             var b = ((System.Collections.Generic.List<object>)((GALNOTIA.StockChartX.StockChartX)ChartX).SelectedObjectsCollection).OfType<GALNOTIA.StockChartX.LineStudies.LineStudy>().ToList();
@@ -101,7 +101,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveAllChartObjects()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             ChartX.RemoveAllChartObject();
         }
 
@@ -122,11 +122,11 @@ namespace GALNOTIA.ViewModels
                 {
                     // Queued actions are drained before the chart is disposed. An exception stops
                     // the draining, and the actions still queued are dropped.
-                    Action action = Gy7TLkMSyV.Dequeue();
+                    Action action = _positionActionQueue.Dequeue();
                     while (action != null)
                     {
                         action();
-                        action = Gy7TLkMSyV.Dequeue();
+                        action = _positionActionQueue.Dequeue();
                     }
                 }
                 catch (Exception) { }
@@ -153,16 +153,16 @@ namespace GALNOTIA.ViewModels
                         .ConnectionStatusChanged -= onDataProviderConnectionChanged;
 
                     this.core.Settings
-                        .PriceThemeChanged -= QuoteWindow_OnPriceThemeChanged;
+                        .PriceThemeChanged -= SettingsPriceThemeChanged;
                 }
 
                 if (core != null && core.Broker != null)
                 {
-                    core.Broker.ExistingOrdersUpdated -= OnExistingOrdersUpdated;
+                    core.Broker.ExistingOrdersUpdated -= BrokerExistingOrdersUpdated;
 
-                    core.Broker.OpenPositionsUpdated -= OnOpenPositionsUpdated;
+                    core.Broker.OpenPositionsUpdated -= BrokerOpenPositionsUpdated;
 
-                    this.core.Broker.MarketEventRecordUpdateEvent -= BrokerOnMarketEventRecordUpdateEvent;
+                    this.core.Broker.MarketEventRecordUpdateEvent -= DataProviderOnEventDataReceived;
                 }
             }
         }
@@ -185,12 +185,12 @@ namespace GALNOTIA.ViewModels
                 string contractCode = null;
                 // The lambda captures contractCode by reference, so it sees the value chosen by
                 // the switch below, not the null it starts with.
-                Action<MarketEventRecord> addMarketEvent = record => this.AddMarketEvent(dict, record, contractCode);
+                Action<MarketEventRecord> addMarketEvent = record => this.AddMarketEventRecord(dict, record);
 
                 // Guarantee that all initial actions are invoked prior to this one.
-                if (this.XLZT8hleiq == false)
+                if (this._isLoaded == false)
                 {
-                    this.ck6T0eV6XU.Enqueue(this.DownloadHistory);
+                    this.queueOnChartLoaded.Enqueue(this.DownloadHistory);
                     return;
                 }
 
@@ -205,7 +205,7 @@ namespace GALNOTIA.ViewModels
                 if (this.Instrument == null)
                 {
                     logger.Warn(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5762) + this.Symbol);
-                    this.OnCompleteHistoryDownload(Enumerable.Empty<Bar>());
+                    this.ChartOnChartDataLoaded(Enumerable.Empty<Bar>());
                     return;
                 }
 
@@ -239,12 +239,12 @@ namespace GALNOTIA.ViewModels
                     addMarketEvent(record);
                 }
 
-                foreach (MarketEventRecord record in marketEvents.Where(r => this.IsContractMarketEvent(r, contractCode)))
+                foreach (MarketEventRecord record in marketEvents.Where(r => IsContractMarketEvent(r, contractCode)))
                 {
                     addMarketEvent(record);
                 }
 
-                foreach (MarketEventRecord record in marketEvents.Where(IsCommonMarketEvent))
+                foreach (MarketEventRecord record in marketEvents.Where(IsBulletinMarketEvent))
                 {
                     addMarketEvent(record);
                 }
@@ -276,7 +276,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void EditChartSettings()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             ClearLineStudy();
 
             using (var p = new ChartSettingsViewModel(this.core))
@@ -295,7 +295,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void ExportChartReport()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             string fileName =
                 this.core.ViewFactory.ShowSaveFileDialog(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5970),
                     core.FolderManager.ReportsDirectory);
@@ -318,21 +318,12 @@ namespace GALNOTIA.ViewModels
                         indicatorsHeaders.Add(i == 1 ? indicator.Name : indicator.Name + "_" + i);
                         // Series values are reversed so that their order matches the bar rows they
                         // are paired with by index below.
-                        indicatorsValues.Add(series.Values.Reverse().Select(dbl => dbl.FixDbl(true)).ToList());
+                        indicatorsValues.Add(series.Values.Reverse().Select(ToNullable).ToList());
                         i++;
                     }
                 }
 
-                barsInfo = this.ChartX.Bars.Select(b => new Helpers.ChartReportRow()
-                {
-                    DateTimeStamp = b.DateTimeStamp,
-                    Days = b.Days,
-                    TimeSpan = b.TimeSpan,
-                    Index = b.Index,
-                    Ask = b.AskClose,
-                    Bid = b.BidClose,
-                    Popularity = b.Popularity,
-                }).ToList();
+                barsInfo = this.ChartX.Bars.Select(CreateReportRow).ToList();
 
                 for (int k = 0; k < barsInfo.Count; k++)
                 {
@@ -358,13 +349,13 @@ namespace GALNOTIA.ViewModels
 
             // Writing the file runs off the UI thread; the rows are fully built beforehand, so the
             // task does not read the chart.
-            Task.Factory.StartNew(() => this.SaveChartReport(fileName, indicatorsHeaders, barsInfo));
+            Task.Factory.StartNew(() => this.GenerateBarsReport(fileName, barsInfo, indicatorsHeaders));
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void ChangePriceStyle(ChartPriceStyle style)
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             ClearLineStudy();
 
             // Picking the current style again does nothing and opens no dialog.
@@ -388,7 +379,7 @@ namespace GALNOTIA.ViewModels
                     return;
                 }
 
-                ChartX.PriceStyle = vm.Result;
+                ChartX.PriceStyle = vm.GetResult();
             }
             else
             {
@@ -401,7 +392,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void EditPriceStyle()
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             ClearLineStudy();
 
             PriceStyle style = ChartX.PriceStyle;
@@ -418,7 +409,7 @@ namespace GALNOTIA.ViewModels
                     return;
                 }
 
-                ChartX.PriceStyle = vm.Result;
+                ChartX.PriceStyle = vm.GetResult();
             }
             else
             {
@@ -431,7 +422,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void ChangeTimeFrame(TimeFrame timeFrame)
         {
-            this.PrepareChartCommand();
+            this.SetChartWithoutLineMouseMode();
             ClearLineStudy();
             TimeFrame = timeFrame;
             RaiseChangeBarSizeQueue();
@@ -444,14 +435,14 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void OnNewQuote(Quote quote)
         {
-            if (this.Instrument != null && quote.Symbol.EqualsSymbol(Instrument.Symbol))
+            if (this.Instrument != null && GlobalHelper.EqualsSymbol(quote.Symbol, Instrument.Symbol))
             {
                 #region server time
 
                 // With no previous quote the reference price is 0, so the first quote compares as
                 // a rise on both sides (for example 1.2345 against 0 gives 1).
-                decimal currentPrice = this.HNFXd60iQN == null ? 0 :
-                GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
+                decimal currentPrice = this.lastQuote == null ? 0 :
+                GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, lastQuote.BSD, lastQuote.AskPriceAdjusted, lastQuote.BidPriceAdjusted);
 
                 decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, quote.BSD, quote.AskPriceAdjusted, quote.BidPriceAdjusted);
 
@@ -460,8 +451,8 @@ namespace GALNOTIA.ViewModels
                 int newSide = price.CompareTo(currentPrice);
                 var oldSide = this.dt3XPyPFjM;
 
-                decimal sellCurrentPrice = this.HNFXd60iQN == null ? 0 :
-                    GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
+                decimal sellCurrentPrice = this.lastQuote == null ? 0 :
+                    GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, lastQuote.BSD, lastQuote.AskPriceAdjusted, lastQuote.BidPriceAdjusted);
 
                 decimal sellPrice = TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, quote.BSD, quote.AskPriceAdjusted, quote.BidPriceAdjusted);
 
@@ -470,7 +461,7 @@ namespace GALNOTIA.ViewModels
 
                 // The last quote and both directions are stored before the brush work below, so
                 // the next quote compares against this one.
-                this.HNFXd60iQN = quote;
+                this.lastQuote = quote;
                 this.dt3XPyPFjM = newSide;
                 this.IAJXfvMGMs = newSide1;
 
@@ -497,7 +488,7 @@ namespace GALNOTIA.ViewModels
                     TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.bdiXy044xG.Token)
                         .ContinueWith(t =>
                         {
-                            this.ResetBuyPriceBrush();
+                            this.ResetRollNotification(t);
 
                         }, this.bdiXy044xG.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
                         this.core.Scheduler);
@@ -519,7 +510,7 @@ namespace GALNOTIA.ViewModels
                     TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.zhYXZNV2nL.Token)
                         .ContinueWith(t =>
                         {
-                            this.ResetPricePriceBrush();
+                            this.ResetVolatilityNotification(t);
 
                         }, this.zhYXZNV2nL.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
                         this.core.Scheduler);
@@ -530,7 +521,7 @@ namespace GALNOTIA.ViewModels
             }
             // Quotes that carry a time of day later than the broker server's current time are
             // dropped. Only the time of day is compared, so the check ignores the date.
-            if (BaWT5bZZ61 && this.Instrument != null && quote.Symbol.EqualsSymbol(this.Instrument.Symbol))
+            if (_isChartLoaded && this.Instrument != null && GlobalHelper.EqualsSymbol(quote.Symbol, this.Instrument.Symbol))
             {
                 var quoteTimeToProviderConvertedTime = quote.Time;
                 if (quoteTimeToProviderConvertedTime.TimeOfDay > core.Broker.CurrentServerTime.TimeOfDay)
@@ -540,17 +531,17 @@ namespace GALNOTIA.ViewModels
                 // chart's dispatcher.
                 if (!ChartX.Dispatcher.CheckAccess())
                 {
-                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.AddQuoteToChart(quote)));
+                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.UpdateInstrumentChartData(quote)));
                 }
                 else
                 {
-                    AddQuoteToChart(quote);
+                    UpdateInstrumentChartData(quote);
                 }
 
                 return;
             }
 
-            if (BaWT5bZZ61 && this.SubInstrument != null && quote.Symbol.EqualsSymbol(this.SubInstrument.Symbol))
+            if (_isChartLoaded && this.SubInstrument != null && GlobalHelper.EqualsSymbol(quote.Symbol, this.SubInstrument.Symbol))
             {
                 var quoteTimeToProviderConvertedTime = quote.Time;
                 if (quoteTimeToProviderConvertedTime.TimeOfDay > core.Broker.CurrentServerTime.TimeOfDay)
@@ -558,11 +549,11 @@ namespace GALNOTIA.ViewModels
 
                 if (!ChartX.Dispatcher.CheckAccess())
                 {
-                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.AddQuoteToSubChart(quote)));
+                    ChartX.Dispatcher.BeginInvoke(new Action(()=>this.UpdateSubInstrumentChartData(quote)));
                 }
                 else
                 {
-                    AddQuoteToSubChart(quote);
+                    UpdateSubInstrumentChartData(quote);
                 }
 
                 return;
@@ -578,12 +569,12 @@ namespace GALNOTIA.ViewModels
             // other id are ignored.
             if (requestId == this.PiHT4WlIwP)
             {
-                OnCompleteHistoryDownload(bars);
+                ChartOnChartDataLoaded(bars);
                 return;
             }
-            if (requestId == ffdTavIFY8)
+            if (requestId == _compareHistoryToken)
             {
-                OnComplete1HistoryDownload(bars);
+                ChartOnChartDataLoaded2(bars);
                 return;
             }
         }

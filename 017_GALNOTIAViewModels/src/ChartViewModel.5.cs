@@ -79,7 +79,7 @@ namespace GALNOTIA.ViewModels
 			ChartTemplate templateBuffer = null;
 			// The template is buffered only when no template was assigned. An assigned template
 			// replaces it further down.
-			if (_assignedTemplate == null)
+			if (loadChartTemplatePendingData == null)
 			{
 				templateBuffer = ChartX.ChartTemplate;
 			}
@@ -136,7 +136,7 @@ namespace GALNOTIA.ViewModels
 			// Template precedence is: an assigned template first, then settings saved for restore,
 			// then the buffered template. Each assigned or restore value is used once and then
 			// cleared.
-			if (_assignedTemplate == null)
+			if (loadChartTemplatePendingData == null)
 			{
 				if (_restoreChartSettings != null)
 				{
@@ -150,23 +150,23 @@ namespace GALNOTIA.ViewModels
 			}
 			else
 			{
-				ChartX.ChartTemplate = _assignedTemplate;
+				ChartX.ChartTemplate = loadChartTemplatePendingData;
 				// The assigned template wins, so any pending restore settings are discarded as
 				// well.
-				_assignedTemplate = null;
+				loadChartTemplatePendingData = null;
 				_restoreChartSettings = null;
 			}
 
 			DisplayAdvisors();
 			ChartX.InitializeAllExpertAdvisors();
-			DrawChartObjects(chartObjects);
+			RestoreChartObjects(chartObjects);
 
 			if (ShowPosition)
 			{
 				AddPositionsAndOrdersToChart();
 			}
 
-			// Drawing the events holds _syncRoot so _marketEvents is read under the same lock as
+			// Drawing the events holds _syncRoot so marketEvents is read under the same lock as
 			// its other users. A failure is logged and does not abort the rest of the load.
 			lock (_syncRoot)
 			{
@@ -251,19 +251,19 @@ namespace GALNOTIA.ViewModels
 		private void DataProviderOnBarClosed(object sender, EventArgs e)
 		{
 			// These handlers only queue work onto the UI thread and return without waiting for it.
-			core.ViewFactory.BeginInvokeInUI(RefreshOnBarClosed);
+			core.ViewFactory.BeginInvokeInUI(RefreshChart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DataProviderOnQuoteReceived(object sender, EventArgs e)
 		{
-			core.ViewFactory.BeginInvokeInUI(RefreshPruneChart);
+			core.ViewFactory.BeginInvokeInUI(RefreshChart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DataProviderOnEventDataReceived(object sender, mFEventArgs<IList<MarketEventRecord>> e)
 		{
-			core.ViewFactory.BeginInvokeInUI(PrintQuoteMarketEvents);
+			core.ViewFactory.BeginInvokeInUI(DrawMarketEvents);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -275,7 +275,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InvokePositionsRefresh()
 		{
-			core.ViewFactory.BeginInvokeInUI(RefreshPositions);
+			core.ViewFactory.BeginInvokeInUI(AddPositionsAndOrdersToChart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -295,8 +295,8 @@ namespace GALNOTIA.ViewModels
 					// The contingent order is found by a description equal to the position
 					// reference. The pending order is found by that reference plus "-L". The first
 					// match of each is used.
-					var contingentOrder = core.Broker.OrdersNew.Where(i => i.OrderDescription == item.ServerPositionRef).FirstOrDefault();
-					var pendingOrder = core.Broker.OrdersNew.Where(i => i.OrderDescription == liqRef).FirstOrDefault();
+					var contingentOrder = core.Broker.OrdersNew.Where(i => i.LiquidationRef == item.ServerPositionRef).FirstOrDefault();
+					var pendingOrder = core.Broker.OrdersNew.Where(i => i.LiquidationRef == liqRef).FirstOrDefault();
 					
 					chartPos.Points[0].Price = (double)item.OpenPrice;
 					if (item.BuySell == TradeSide.Buy)
@@ -316,12 +316,12 @@ namespace GALNOTIA.ViewModels
 					{
 						// On each line, point 1 carries the limit level (type 2) and point 2 the
 						// stop level (type 3). A missing order leaves the point untouched.
-						chartPos.Points[1].Price = (double)contingentOrder.RequestedPrice;
+						chartPos.Points[1].Price = (double)contingentOrder.Price;
 						chartPos.Points[1].Type = 2;
 					}
 					if (pendingOrder != null)
 					{
-						chartPos.Points[2].Price = (double)pendingOrder.RequestedPrice;
+						chartPos.Points[2].Price = (double)pendingOrder.Price;
 						chartPos.Points[2].Type = 3;
 					}
 
@@ -330,7 +330,7 @@ namespace GALNOTIA.ViewModels
 						var x = args.GetPosition(chartPos.Chart).X;
 						var chartStartTimeScale = ChartX.ChartDateTime(x);
 
-						ShowOrderPrompt(chartPos, item, chartPos.Points[0].Price, chartStartTimeScale, false, false);
+						SelectPositionLine(item);
 					};
 
 					MouseButtonEventHandler p2 = (sender, args) =>
@@ -361,10 +361,10 @@ namespace GALNOTIA.ViewModels
 
 			// Only orders in these four statuses are drawn. They are sorted by GroupID so their
 			// line indexes follow group order.
-			var sortedOrders = core.Broker.OrdersNew.Where(i => i.OrderStatus == OrderStatusEx.Waiting ||
-																 i.OrderStatus == OrderStatusEx.Expired ||
-																 i.OrderStatus == OrderStatusEx.Submitted ||
-																 i.OrderStatus == OrderStatusEx.Locked).OrderBy(i => i.GroupID).ToList();
+			var sortedOrders = core.Broker.OrdersNew.Where(i => i.Status == OrderStatus.Pending ||
+																 i.Status == OrderStatus.Expired ||
+																 i.Status == OrderStatus.Submitted ||
+																 i.Status == OrderStatus.Locked).OrderBy(i => i.SortedOrderRef).ToList();
 			
 			foreach (var item in sortedOrders)
 			{
@@ -376,7 +376,7 @@ namespace GALNOTIA.ViewModels
 					chartPos.Name = "Order No. " + item.ServerOrderRef;
 					chartPos.LotSize = item.RequestedLot;
 
-					chartPos.Points[0].Price = (double)item.RequestedPrice;
+					chartPos.Points[0].Price = (double)item.Price;
 
 					if (item.BuySell == TradeSide.Buy)
 					{
@@ -408,7 +408,7 @@ namespace GALNOTIA.ViewModels
 						var x = args.GetPosition(chartPos.Chart).X;
 						var chartStartTimeScale = ChartX.ChartDateTime(x);
 
-						ShowOrderPrompt(chartPos, item, chartPos.Points[0].Price, chartStartTimeScale, false, false);
+						SelectOrderLine(item);
 					};
 
 					MouseButtonEventHandler p2 = (sender, args) =>
@@ -479,7 +479,7 @@ namespace GALNOTIA.ViewModels
 			if (TimeFrame == TimeFrame.D1 || TimeFrame == TimeFrame.W1)
 				return;
 
-			foreach (var item in _marketEvents)
+			foreach (var item in marketEvents)
 			{
 				// Events with no contents get no marker.
 				if (item.EventContents.Count <= 0) continue;
@@ -518,7 +518,7 @@ namespace GALNOTIA.ViewModels
 			if (TimeFrame == TimeFrame.D1 || TimeFrame == TimeFrame.W1)
 				return;
 
-			foreach (var item in _marketEvents)
+			foreach (var item in marketEvents)
 			{
 				var objectTime = GetCHartObjectTime(item.EventTime);
 
@@ -557,7 +557,7 @@ namespace GALNOTIA.ViewModels
 
 			foreach (var mev in marketEvents)
 			{
-				var marketEvent = _marketEvents.Where(i => i.EventID == mev.EventID).FirstOrDefault();
+				var marketEvent = marketEvents.Where(i => i.EventID == mev.EventID).FirstOrDefault();
 
 				if (marketEvent != null)
 				{

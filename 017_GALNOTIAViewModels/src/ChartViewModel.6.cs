@@ -357,16 +357,16 @@ namespace GALNOTIA.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (HNFXd60iQN == null)
+                if (lastQuote == null)
                 {
                     // This placeholder is shown until price data is available for the buy side.
                     return "---.-----";
                 }
 
-                decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
+                decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Buy, lastQuote.BSD, lastQuote.AskPriceAdjusted, lastQuote.BidPriceAdjusted);
                 // The number of decimals follows the instrument's Digits setting, so each symbol
                 // shows its own quote precision.
-                string format = "{0:" + GlobalHelper.GetQuoteFormat(HNFXd60iQN.Digits) + "}";
+                string format = "{0:" + GlobalHelper.GetQuoteFormat(lastQuote.Digits) + "}";
                 return string.Format(format, price);
             }
         }
@@ -397,14 +397,14 @@ namespace GALNOTIA.ViewModels
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (HNFXd60iQN == null)
+                if (lastQuote == null)
                 {
                     // This placeholder is shown until price data is available for the sell side.
                     return "---.-----";
                 }
 
-                decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, HNFXd60iQN.BSD, HNFXd60iQN.AskPriceAdjusted, HNFXd60iQN.BidPriceAdjusted);
-                string format = "{0:" + GlobalHelper.GetQuoteFormat(HNFXd60iQN.Digits) + "}";
+                decimal price = TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, lastQuote.BSD, lastQuote.AskPriceAdjusted, lastQuote.BidPriceAdjusted);
+                string format = "{0:" + GlobalHelper.GetQuoteFormat(lastQuote.Digits) + "}";
                 return string.Format(format, price);
             }
         }
@@ -550,13 +550,13 @@ namespace GALNOTIA.ViewModels
             var item = ChartX.GetPanelByIndex(GetMainPanelIndex());
             // The price under the cursor is captured when the menu opens, so the actions use the
             // price where the user clicked.
-            dNbXJqJFuY = item.CurrentPrice;
+            contextMenuPriceValue = item.CurrentPrice;
             // The position items are shown only when the flag has been set before the menu opened.
             // The flag is then reset at the end of this method.
-            LiuidatePositionContextMenuVisibility = (A5YXTPC7ey) ? Visibility.Visible : Visibility.Collapsed;
-            TradeRecordContextMenuVisibility = (A5YXTPC7ey) ? Visibility.Visible : Visibility.Collapsed;
-            EditPendingContextMenuVisibility = (mxxXXrLem6) ? Visibility.Visible : Visibility.Collapsed;
-            DeletePendingContextMenuVisibility = (mxxXXrLem6) ? Visibility.Visible : Visibility.Collapsed;
+            LiuidatePositionContextMenuVisibility = (isPositionLineClicked) ? Visibility.Visible : Visibility.Collapsed;
+            TradeRecordContextMenuVisibility = (isPositionLineClicked) ? Visibility.Visible : Visibility.Collapsed;
+            EditPendingContextMenuVisibility = (isOrderLineClicked) ? Visibility.Visible : Visibility.Collapsed;
+            DeletePendingContextMenuVisibility = (isOrderLineClicked) ? Visibility.Visible : Visibility.Collapsed;
             // The setters raise no change notice themselves, so each visibility change is
             // announced here explicitly.
             OnPropertyChanged(nameof(LiuidatePositionContextMenuVisibility));
@@ -564,8 +564,8 @@ namespace GALNOTIA.ViewModels
             OnPropertyChanged(nameof(EditPendingContextMenuVisibility));
             OnPropertyChanged(nameof(DeletePendingContextMenuVisibility));
             // Both flags are reset so the next menu shows these items only if they are set again.
-            A5YXTPC7ey = false;
-            mxxXXrLem6 = false;
+            isPositionLineClicked = false;
+            isOrderLineClicked = false;
         }
 
         #endregion Base ContextMenu

@@ -45,7 +45,7 @@ namespace GALNOTIA.ViewModels
             // Extra properties can only be edited when something is selected and the current price
             // style has such properties.
             if (ChartViewModelHasSelectedObject())
-                return ChartX.PriceStyle.Style.HasExtraProperties();
+                return PriceStyle.HasExtraProperties(ChartX.PriceStyle.Style);
 
             return false;
         }
@@ -60,7 +60,7 @@ namespace GALNOTIA.ViewModels
         bool CanExecuteChartCommand()
         {
             // Chart commands need a started chart and are disabled while it loads.
-            return IsChartStarted() && !IsChartLoading;
+            return _isChartLoaded && !IsChartLoading;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,7 +80,7 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool CanExecuteChartAction()
         {
-            return IsChartStarted() && !IsChartLoading;
+            return _isChartLoaded && !IsChartLoading;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,13 +101,13 @@ namespace GALNOTIA.ViewModels
         void ShowWinningClosedTrades()
         {
             // Closed trades with code 233 are drawn in green and those with code 234 in red.
-            this.ClosedTradeLine(233, System.Windows.Media.Colors.Green);
+            this.AddArrow(233, System.Windows.Media.Colors.Green);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowLosingClosedTrades()
         {
-            this.ClosedTradeLine(234, System.Windows.Media.Colors.Red);
+            this.AddArrow(234, System.Windows.Media.Colors.Red);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -125,23 +125,23 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowMultipleLiquidation()
         {
-            // If the selected position is not open, the liquidation dialog gets TradeSide.None
+            // If the selected position is not open, the liquidation dialog gets TradeSide.Unknown
             // rather than a side.
-            TradeSide tradeSide = TradeSide.None;
+            TradeSide tradeSide = TradeSide.Unknown;
             // Only the first open position matching the selected reference is used.
-            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
+            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == clickedPositionRef);
             if (position != null)
             {
                 tradeSide = position.BuySell;
             }
 
-            DisplayView(core, new MultipleLiquidationViewModel(core, Symbol, tradeSide));
+            mFViewModelBase.DisplayView(core, new MultipleLiquidationViewModel(core, Symbol, tradeSide));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowTradeRecord()
         {
-            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == T97XUPyYEg);
+            var position = core.Broker.OpenPositionsNew.FirstOrDefault(pos => pos.ServerPositionRef == clickedPositionRef);
             // Nothing is shown if the selected position or its instrument can no longer be found,
             // for example after the position closes.
             if (position == null)
@@ -154,7 +154,7 @@ namespace GALNOTIA.ViewModels
             // Both formats are built at run time from the instrument, so prices show the
             // instrument's digits and lots show the precision of its lot increment.
             string quoteFormat = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6998) + GlobalHelper.GetQuoteFormat(inst.Digits) + IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7008);
-            string amountFormat = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6998) + Util.GetUpDownStringFormatForValue(inst.IncrementalTradeLot) + IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7008);
+            string amountFormat = IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6998) + GALNOTIA.Common.Util.GetUpDownStringFormatForValue(inst.IncrementalTradeLot) + IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(7008);
 
             #region Message items
 
@@ -170,7 +170,7 @@ namespace GALNOTIA.ViewModels
             // increment.
             messageItems.Add(new KeyValuePair<string, string>(Messages.LOTS, string.Format(amountFormat, position.Amount / inst.ContractSize)));
             messageItems.Add(new KeyValuePair<string, string>(Messages.REQUESTED_PRICE, string.Format(quoteFormat, position.OpenPrice)));
-            messageItems.Add(new KeyValuePair<string, string>(Messages.SERVER_ORDER_REF, T97XUPyYEg));
+            messageItems.Add(new KeyValuePair<string, string>(Messages.SERVER_ORDER_REF, clickedPositionRef));
 
             // A limit or stop price of zero or less counts as not set, so a fixed placeholder text
             // is shown instead of a price.
@@ -186,10 +186,10 @@ namespace GALNOTIA.ViewModels
 
             #endregion
 
-            var systemMessageItems = new List<SystemMessage>() {new SystemMessage {MessageType = SystemMessage.Type.Info, MessageItems = messageItems, Title = Resources.MNU_Chart_TradeRecord}};
+            var systemMessageItems = new List<SystemMessage>() {new SystemMessage {MessageType = SystemMessage.Type.Information, MessageItems = messageItems, Title = Resources.MNU_Chart_TradeRecord}};
 
-            var vm = new SystemMessagesDialogViewModel(systemMessageItems, showCloseButtons: false, floatingWindow: false);
-            DisplayView(core, vm);
+            var vm = new SystemMessagesDialogViewModel(systemMessageItems, false, false);
+            mFViewModelBase.DisplayView(core, vm);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -197,7 +197,7 @@ namespace GALNOTIA.ViewModels
         {
             // find order to modify
             var order = core.Broker.OrdersNew.FirstOrDefault(o =>
-                o.ServerOrderRef == K3cXSp3Oh0 &&
+                o.ServerOrderRef == clickedOrderRef &&
                 (o.Status == OrderStatus.Questioned
                     || o.Status == OrderStatus.Pending
                     || o.Status == OrderStatus.Working
@@ -208,36 +208,36 @@ namespace GALNOTIA.ViewModels
 
             // An empty selected order reference, or an order that is not in one of the modifiable
             // statuses, opens no dialog.
-            if (K3cXSp3Oh0 == "" || order == null)
+            if (clickedOrderRef == "" || order == null)
                 return;
 
             // The dialog works on a deep copy, so edits made in it never change the order object
             // held in the broker's list.
             var clonedOrder = GlobalHelper.DeepCloneBySerialization(order);
 
-            DisplayView(core, new PlaceModifyTradeViewModel(core, clonedOrder, hideProtection: true, isModify: false));
+            mFViewModelBase.DisplayView(core, new PlaceModifyTradeViewModel(core, clonedOrder, hideProtection: true, isModify: false));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void DeleteSelectedOrder()
         {
             // Without a selected order reference there is nothing to confirm or delete.
-            if (K3cXSp3Oh0 == "")
+            if (clickedOrderRef == "")
                 return;
 
-            var dlg = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, string.Format(Messages.DELETE_ORDER_CONFIRMATION_MESSAGE_FORMAT, K3cXSp3Oh0), true);
+            var dlg = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, string.Format(Messages.DELETE_ORDER_CONFIRMATION_MESSAGE_FORMAT, clickedOrderRef), true);
             using (dlg)
             {
                 // This blocks until the user answers. The using block disposes the dialog whatever
                 // the answer is.
-                var confirmed = DisplayViewAndWait(core, dlg);
+                var confirmed = mFViewModelBase.DisplayViewAndWait(core, dlg);
                 if (confirmed)
                 {
                     try
                     {
                         // Any exception from the broker is swallowed here, so a failed delete
                         // shows no message from this method.
-                        core.Broker.DeleteOrder(K3cXSp3Oh0);
+                        core.Broker.DeleteOrder(clickedOrderRef);
                     }
                     catch (Exception)
                     {
@@ -250,19 +250,19 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool IsSelectedPosition(Position x)
         {
-            return x.ServerPositionRef == this.T97XUPyYEg;
+            return x.ServerPositionRef == this.clickedPositionRef;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool IsTradeRecordPosition(Position x)
         {
-            return x.ServerPositionRef == this.T97XUPyYEg;
+            return x.ServerPositionRef == this.clickedPositionRef;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool IsModifiableSelectedOrder(Order x)
         {
-            if (x.ServerOrderRef != K3cXSp3Oh0)
+            if (x.ServerOrderRef != clickedOrderRef)
                 return false;
 
             switch (x.Status)
@@ -324,9 +324,9 @@ namespace GALNOTIA.ViewModels
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static ChartReportRow CreateReportRow(Bar c)
+        static Helpers.ChartReportRow CreateReportRow(Bar c)
         {
-            return new ChartReportRow() { Bar = c }; 
+            return new Helpers.ChartReportRow() { Bar = c }; 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -431,11 +431,11 @@ namespace GALNOTIA.ViewModels
                             string liqRef = pos.ServerPositionRef + IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6654);
 
                             // ok search
-                            var ok = core.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.LimitOrder).FirstOrDefault();
+                            var ok = core.Broker.OrdersNew.Where(s => s.LiquidationRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderType == GALNOTIA.Common.Enums.TradeType.Limit).FirstOrDefault();
                             // The take profit and stop orders for a position are the first limit
                             // order and the first stop order tied to its reference on the opposite
                             // side. Any others are ignored.
-                            var sl = core.Broker.OrdersNew.Where(s => s.PosServerRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderPrically == OrderPriority.StopOrder).FirstOrDefault();
+                            var sl = core.Broker.OrdersNew.Where(s => s.LiquidationRef == pos.ServerPositionRef && s.BuySell != pos.BuySell && s.OrderType == GALNOTIA.Common.Enums.TradeType.Stop).FirstOrDefault();
 
                             // set initial points
                             liq.Points[0].Price = (double)pos.OpenPrice;
@@ -446,13 +446,13 @@ namespace GALNOTIA.ViewModels
                                 // A liquidation trades against the position, so a buy position
                                 // gets a sell point here. A side other than Buy or Sell leaves the
                                 // point's side and type at their defaults.
-                                liq.Points[0].Side = TradeSide.Sell;
-                                liq.Points[0].Type = OrderPriority.Liquidation;
+                                liq.Points[0].Side = (int)TradeSide.Sell;
+                                liq.Points[0].Type = (int)OrderPriority.Liquidation;
                             }
                             else if (pos.BuySell == TradeSide.Sell)
                             {
-                                liq.Points[0].Side = TradeSide.Buy;
-                                liq.Points[0].Type = OrderPriority.Liquidation;
+                                liq.Points[0].Side = (int)TradeSide.Buy;
+                                liq.Points[0].Type = (int)OrderPriority.Liquidation;
                             }
 
                             // set ok points 
@@ -460,13 +460,13 @@ namespace GALNOTIA.ViewModels
                             {
                                 // Point 1 holds the limit order and point 2 holds the stop order.
                                 // If an order is missing, its point keeps its initial values.
-                                liq.Points[1].Price = (double)ok.RequestedPrice;
-                                liq.Points[1].Type = ok.OrderPrically;
+                                liq.Points[1].Price = (double)ok.Price;
+                                liq.Points[1].Type = (int)OrderPriority.LimitOrder;
                             }
                             if (sl != null)
                             {
-                                liq.Points[2].Price = (double)sl.RequestedPrice;
-                                liq.Points[2].Type = sl.OrderPrically;
+                                liq.Points[2].Price = (double)sl.Price;
+                                liq.Points[2].Type = (int)OrderPriority.StopOrder;
                             }
 
 
@@ -496,7 +496,7 @@ namespace GALNOTIA.ViewModels
                             liq.MouseLeftButtonUp += p2;
 
                             // queue unsubscription of the click events
-                            Gy7TLkMSyV.Enqueue(new Action(() =>
+                            _positionActionQueue.Enqueue(new Action(() =>
                             {
                                 liq.MouseRightButtonUp -= p1;
                                 liq.MouseLeftButtonUp -= p2;
@@ -504,10 +504,10 @@ namespace GALNOTIA.ViewModels
 
                             // The line is only added after its handlers and points are set, so it
                             // appears fully formed.
-                            ChartX.AddChartPositions((ChartObject)liq, nAATjfrJ7T);
+                            ChartX.AddChartPositions((ChartObject)liq, _lastTradesCount);
                             // Each new position line gets its own key from this counter, so two
                             // lines added in one pass never share a key.
-                            nAATjfrJ7T++; // use a new key for the next line
+                            _lastTradesCount++; // use a new key for the next line
                         }
                     }
                 }

@@ -59,7 +59,7 @@ namespace GALNOTIA.ViewModels
                             if (objOrder != null)
                             {
                             
-                            double requestedPrice = Decimal.ToDouble(o.RequestedPrice);
+                            double requestedPrice = Decimal.ToDouble(o.Price);
                             // A zero take-profit or stop price is turned into NaN, which the line
                             // shows as "no level". A 1.2500 limit becomes 1.25, and a 0 limit
                             // becomes NaN.
@@ -97,7 +97,7 @@ namespace GALNOTIA.ViewModels
                                 // Point 0 is the entry price. Side 0 means buy and side 1 means
                                 // sell, and both use type 1. Any other side leaves Side and Type
                                 // at their defaults.
-                                co.Points[0].Price = Decimal.ToDouble(o.RequestedPrice);
+                                co.Points[0].Price = Decimal.ToDouble(o.Price);
                                 if (o.BuySell == TradeSide.Buy)
                                 {
                                     co.Points[0].Side = 0;
@@ -129,7 +129,7 @@ namespace GALNOTIA.ViewModels
                                 // dictionary.
                                 MouseButtonEventHandler p = (sender, e) =>
                                 {
-                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
+                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out zaldeMex.Settings.ContractSetting defaultContractSettings) == false)
                                     {
                                         // default settings not exist
                                         defaultContractSettings = core.UserSettings.GetDefaultContractSetting(Symbol);
@@ -144,7 +144,7 @@ namespace GALNOTIA.ViewModels
                                     // size. For example, 2 lots with a contract size of 100000
                                     // gives 200000.
                                     order.RequestedLot = instrument.ContractSize;
-                                    order.RequestedAmount = defaultContractSettings.LotSize * instrument.ContractSize;
+                                    order.Quantity = defaultContractSettings.LotSize * instrument.ContractSize;
                                     order.ContractSize = instrument.ContractSize;
                                     order.Slippage = defaultContractSettings.Slippage;
                                     // Stop-loss and take-profit pips are only prefilled when their
@@ -158,7 +158,7 @@ namespace GALNOTIA.ViewModels
 
                                 MouseButtonEventHandler p2 = (sender, e) =>
                                 {
-                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out DefaultContractSettings defaultContractSettings) == false)
+                                    if (core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(Symbol, out zaldeMex.Settings.ContractSetting defaultContractSettings) == false)
                                     {
                                         // default settings not exist
                                         defaultContractSettings = core.UserSettings.GetDefaultContractSetting(Symbol);
@@ -169,7 +169,7 @@ namespace GALNOTIA.ViewModels
                                     order.BuySell = TradeSide.Sell;
                                     order.Symbol = Symbol;
                                     order.RequestedLot = instrument.ContractSize;
-                                    order.RequestedAmount = defaultContractSettings.LotSize * instrument.ContractSize; 
+                                    order.Quantity = defaultContractSettings.LotSize * instrument.ContractSize; 
                                     order.ContractSize = instrument.ContractSize;
                                     order.Slippage = defaultContractSettings.Slippage;
                                     order.SLOrderPips = defaultContractSettings.SLOrderPipsApplied ? defaultContractSettings.SLOrderPips : 0;
@@ -189,12 +189,12 @@ namespace GALNOTIA.ViewModels
                                     co.MouseRightButtonUp -= p;
                                     co.MouseLeftButtonUp -= p2;
                                 };
-                                Gy7TLkMSyV.Enqueue(a);
+                                _positionActionQueue.Enqueue(a);
 
-                                // nAATjfrJ7T goes up by one after every added line, so each new
+                                // _lastTradesCount goes up by one after every added line, so each new
                                 // line gets the next index.
-                                ChartX.AddChartPositions(co, nAATjfrJ7T);
-                                nAATjfrJ7T++;                             
+                                ChartX.AddChartPositions(co, _lastTradesCount);
+                                _lastTradesCount++;                             
                             }
                         }
                    
@@ -228,15 +228,15 @@ namespace GALNOTIA.ViewModels
                             // requested state count, and a missing one leaves its level as NaN.
                             string liqRef = eon + Language.strRealOrderGen;
 
-                            Order liqOrder = core.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Limit).FirstOrDefault();
-                            Order slOrder = core.Broker.OrdersNew.Where(c => c.OrderRef == liqRef && c.RequestedState == OrderRequestState.OrderRequestStateRequested && c.PendingType == OrderType.Stop).FirstOrDefault();
+                            Order liqOrder = core.Broker.OrdersNew.Where(c => c.LiquidationRef == liqRef && c.Status == OrderStatus.Pending && c.OrderType == GALNOTIA.Common.Enums.TradeType.Limit).FirstOrDefault();
+                            Order slOrder = core.Broker.OrdersNew.Where(c => c.LiquidationRef == liqRef && c.Status == OrderStatus.Pending && c.OrderType == GALNOTIA.Common.Enums.TradeType.Stop).FirstOrDefault();
 
                             double limitPrice = double.NaN;
                             double stopPrice = double.NaN;
                             if (liqOrder != null)
-                                limitPrice = Decimal.ToDouble(liqOrder.RequestedPrice);
+                                limitPrice = Decimal.ToDouble(liqOrder.Price);
                             if (slOrder != null)
-                                stopPrice = Decimal.ToDouble(slOrder.RequestedPrice);
+                                stopPrice = Decimal.ToDouble(slOrder.Price);
                        
                             // Only the take-profit and stop points are compared and edited here;
                             // the entry point and lot size of these lines are left as they are.
@@ -264,26 +264,26 @@ namespace GALNOTIA.ViewModels
 
                 Action<MarketEventRecord>  ADD_MARKETEVENT = (c) =>
                         {
-                            string strEventId = string.Format("{0}_EventID_{1}", c.Time.ToString("yyyyMMddHHmmss"), c.EventID);
-                            // When the time is already present, c.Time equals the stored
+                            string strEventId = string.Format("{0}_EventID_{1}", c.EventTime.ToString("yyyyMMddHHmmss"), c.EventID);
+                            // When the time is already present, c.EventTime equals the stored
                             // EventTime, so the "later" branch never replaces it. The first record
                             // read for a time is the one kept.
-                            if (dict.ContainsKey(c.Time) == false)
+                            if (dict.ContainsKey(c.EventTime) == false)
                             {
-                                dict[c.Time] = new MarketEvent()
+                                dict[c.EventTime] = new MarketEvent()
                                 {
                                     EventID = strEventId,
-                                    EventTime = c.Time,
-                                    EventContents = c.EventContents == null ? null : c.EventContents.ToList()
+                                    EventTime = c.EventTime,
+                                    EventContents = new[] { c.EventContent1, c.EventContent2, c.EventContent3 }.Where(t => !string.IsNullOrEmpty(t)).ToList()
                                 };
                             }
-                            else if (c.Time > dict[c.Time].EventTime)
+                            else if (c.EventTime > dict[c.EventTime].EventTime)
                             {
-                                dict[c.Time] = new MarketEvent()
+                                dict[c.EventTime] = new MarketEvent()
                                 {
                                     EventID = strEventId,
-                                    EventTime = c.Time,
-                                    EventContents = c.EventContents == null ? null : c.EventContents.ToList()
+                                    EventTime = c.EventTime,
+                                    EventContents = new[] { c.EventContent1, c.EventContent2, c.EventContent3 }.Where(t => !string.IsNullOrEmpty(t)).ToList()
                                 };
                             }
                         };
@@ -334,7 +334,7 @@ namespace GALNOTIA.ViewModels
                     // level, and the cached list below is still replaced afterwards.
                     lock (mt0XmRljJu)
                     {
-                        UpdateUI(dict.Values.ToList());
+                        DrawMarketEvents(dict.Values.ToList());
                     }
                 }
                 catch (Exception ex)

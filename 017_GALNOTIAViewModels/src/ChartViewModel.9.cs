@@ -26,9 +26,9 @@ namespace GALNOTIA.ViewModels
         {
             // A symbol-specific setting takes precedence. TryGetValue writes the field even when
             // it fails, so the fallback assignment is needed to leave a usable setting.
-            if (!this.core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(this.Symbol, out this.userSetting))
+            if (!this.core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(this.Symbol, out this.contractSetting))
             {
-                this.userSetting = this.core.UserSettings.GetDefaultContractSetting(this.Symbol);
+                this.contractSetting = this.core.UserSettings.GetDefaultContractSetting(this.Symbol);
             }
             // Notifies bindings that depend on the reloaded settings.
             this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(5098));
@@ -99,13 +99,13 @@ namespace GALNOTIA.ViewModels
         /// <param name="file"></param>
         /// <param name="barsInfo"></param>
         /// <param name="indicatorsHeaders"></param>
-        private void GenerateBarsReport(string file, List<ChartReportRow> barsInfo, List<string> indicatorsHeaders)
+        private void GenerateBarsReport(string file, List<Helpers.ChartReportRow> barsInfo, List<string> indicatorsHeaders)
         {
             // Export failures are logged and reported to the user instead of being thrown to the
             // caller.
             try
             {
-                ReportsManager.GenerateBarsReport(file, barsInfo, indicatorsHeaders);
+                Helpers.ReportsManager.GenerateBarsReport(file, barsInfo, indicatorsHeaders);
             }
             catch (Exception exc)
             {
@@ -142,15 +142,15 @@ namespace GALNOTIA.ViewModels
             trade.BuySell = TradeSide.Sell;
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.userSetting.LotSize * inst.ContractSize;
-            trade.RequestedAmount = this.userSetting.LotSize * inst.ContractSize;
+            trade.RequestedLot = this.contractSetting.LotSize * inst.ContractSize;
+            trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
             
-            trade.Slippage = this.userSetting.Slippage;
+            trade.Slippage = this.contractSetting.Slippage;
             // Stop loss and take profit pips are used only when their applied flags are set, and 0
             // is passed otherwise.
-            trade.SLOrderPips = this.userSetting.SLOrderPipsApplied ? this.userSetting.SLOrderPips : 0;
-            trade.TPOrderPips = this.userSetting.TPOrderPipsApplied ? this.userSetting.TPOrderPips : 0;
+            trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
+            trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
             mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, this.core.Broker.IsFastTrading));
         }
@@ -165,17 +165,17 @@ namespace GALNOTIA.ViewModels
             trade.BuySell = TradeSide.Buy;
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.userSetting.LotSize;
+            trade.RequestedLot = this.contractSetting.LotSize;
             // The amount is lots times contract size. For example, 2 lots of a 100000 contract
             // give 200000.
-            trade.RequestedAmount = this.userSetting.LotSize * inst.ContractSize;
+            trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
-            trade.Slippage = this.userSetting.Slippage;
+            trade.Slippage = this.contractSetting.Slippage;
 
             // Stop loss and take profit pips are used only when their applied flags are set, and 0
             // is passed otherwise.
-            trade.SLOrderPips = this.userSetting.SLOrderPipsApplied ? this.userSetting.SLOrderPips : 0;
-            trade.TPOrderPips = this.userSetting.TPOrderPipsApplied ? this.userSetting.TPOrderPips : 0;
+            trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
+            trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
             mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, false));
         }
@@ -193,19 +193,19 @@ namespace GALNOTIA.ViewModels
             // stop order. For example, with an open price of 1.2000, a click at 1.1950 gives a
             // limit order and a click at 1.2050 gives a stop order. With no quote the open price
             // is 0, so any positive clicked price gives a stop order.
-            var trade = PlaceModifyTradeViewModel.CreateEmptyTrade((decimal)this.contextMenuPriceValue < openPrice ? TradeType.LimitOrder : TradeType.StopOrder, TradeSide.Buy);
+            var trade = PlaceModifyTradeViewModel.CreateEmptyTrade((decimal)this.contextMenuPriceValue < openPrice ? TradeType.Limit : TradeType.Stop, TradeSide.Buy);
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.userSetting.LotSize;
-            trade.RequestedAmount = this.userSetting.LotSize * inst.ContractSize;
+            trade.RequestedLot = this.contractSetting.LotSize;
+            trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
-            trade.Slippage = this.userSetting.Slippage;
+            trade.Slippage = this.contractSetting.Slippage;
 
-            trade.SLOrderPips = this.userSetting.SLOrderPipsApplied ? this.userSetting.SLOrderPips : 0;
-            trade.TPOrderPips = this.userSetting.TPOrderPipsApplied ? this.userSetting.TPOrderPips : 0;
+            trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
+            trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
             // The order price is the chart price where the context menu was opened.
-            trade.RequestedPrice = (decimal)this.contextMenuPriceValue;
+            trade.Price = (decimal)this.contextMenuPriceValue;
 
             mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, false));
         }
@@ -220,15 +220,15 @@ namespace GALNOTIA.ViewModels
             trade.BuySell = TradeSide.Sell;
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.userSetting.LotSize;
-            trade.RequestedAmount = this.userSetting.LotSize * inst.ContractSize;
+            trade.RequestedLot = this.contractSetting.LotSize;
+            trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
-            trade.Slippage = this.userSetting.Slippage;
+            trade.Slippage = this.contractSetting.Slippage;
 
-            trade.SLOrderPips = this.userSetting.SLOrderPipsApplied ? this.userSetting.SLOrderPips : 0;
-            trade.TPOrderPips = this.userSetting.TPOrderPipsApplied ? this.userSetting.TPOrderPips : 0;
+            trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
+            trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
-            trade.RequestedPrice = (decimal)this.contextMenuPriceValue;
+            trade.Price = (decimal)this.contextMenuPriceValue;
 
             mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, false));
         }
@@ -245,18 +245,18 @@ namespace GALNOTIA.ViewModels
             // This mirrors the buy case: a sell above the open price becomes a limit order, and
             // one at or below it a stop order. With no quote the open price is 0, so any positive
             // clicked price gives a limit order.
-            var trade = PlaceModifyTradeViewModel.CreateEmptyTrade((decimal)this.contextMenuPriceValue > openPrice ? TradeType.LimitOrder : TradeType.StopOrder, TradeSide.Sell);
+            var trade = PlaceModifyTradeViewModel.CreateEmptyTrade((decimal)this.contextMenuPriceValue > openPrice ? TradeType.Limit : TradeType.Stop, TradeSide.Sell);
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.userSetting.LotSize;
-            trade.RequestedAmount = this.userSetting.LotSize * inst.ContractSize;
+            trade.RequestedLot = this.contractSetting.LotSize;
+            trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
-            trade.Slippage = this.userSetting.Slippage;
+            trade.Slippage = this.contractSetting.Slippage;
 
-            trade.SLOrderPips = this.userSetting.SLOrderPipsApplied ? this.userSetting.SLOrderPips : 0;
-            trade.TPOrderPips = this.userSetting.TPOrderPipsApplied ? this.userSetting.TPOrderPips : 0;
+            trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
+            trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
-            trade.RequestedPrice = (decimal)this.contextMenuPriceValue;
+            trade.Price = (decimal)this.contextMenuPriceValue;
 
             mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, false));
         }
@@ -297,8 +297,8 @@ namespace GALNOTIA.ViewModels
                     // Only orders with a set price are considered. If several match, the first one
                     // is used, and if none match no view opens.
                     var limitOrder = this.core.Broker.OrdersNew
-                        .Where(o => o.RequestedPrice > 0)
-                        .Where(o => IsActiveLiquidationOrder(o, positionCopy, TradeType.LimitOrder))
+                        .Where(o => o.Price > 0)
+                        .Where(o => IsActiveLiquidationOrder(o, positionCopy, TradeType.Limit))
                         .FirstOrDefault();
                     if (limitOrder != null)
                     {
@@ -311,8 +311,8 @@ namespace GALNOTIA.ViewModels
                     // The same lookup as for the limit order, but for the stop order linked to the
                     // position.
                     var stopOrder = this.core.Broker.OrdersNew
-                        .Where(o => o.RequestedPrice > 0)
-                        .Where(o => IsActiveLiquidationOrder(o, positionCopy, TradeType.StopOrder))
+                        .Where(o => o.Price > 0)
+                        .Where(o => IsActiveLiquidationOrder(o, positionCopy, TradeType.Stop))
                         .FirstOrDefault();
                     if (stopOrder != null)
                     {

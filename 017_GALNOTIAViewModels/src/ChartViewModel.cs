@@ -130,7 +130,7 @@ namespace GALNOTIA.ViewModels
             ChartX = new ChartX(core)
             {
                 Symbol = string.Empty,
-                TimeFrame = TimeFrame.M60
+                TimeFrame = TimeFrame.H1
             };
             ChartX.StaticYAxis = FxConstants.DefaultChartStaticYAxisEnable;
 
@@ -141,8 +141,8 @@ namespace GALNOTIA.ViewModels
             {
                 try
                 {
-                    VerifyOrder(OrderSide.Buy);
-                    core.Broker.PlaceMarketOrder(OrderSide.Buy, Symbol, Quantity);
+                    VerifyOrder(TradeSide.Buy);
+                    core.Broker.PlaceMarketOrder(TradeSide.Buy, Symbol, Quantity);
                 }
                 catch
                 {
@@ -154,8 +154,8 @@ namespace GALNOTIA.ViewModels
             {
                 try
                 {
-                    VerifyOrder(OrderSide.Sell);
-                    core.Broker.PlaceMarketOrder(OrderSide.Sell, Symbol, Quantity);
+                    VerifyOrder(TradeSide.Sell);
+                    core.Broker.PlaceMarketOrder(TradeSide.Sell, Symbol, Quantity);
                 }
                 catch
                 {
@@ -237,8 +237,8 @@ namespace GALNOTIA.ViewModels
             {
                 try
                 {
-                    VerifyOrder(OrderSide.Buy);
-                    core.Broker.PlaceMarketOrder(OrderSide.Buy, Symbol, Quantity);
+                    VerifyOrder(TradeSide.Buy);
+                    core.Broker.PlaceMarketOrder(TradeSide.Buy, Symbol, Quantity);
                 }
                 catch
                 {
@@ -250,8 +250,8 @@ namespace GALNOTIA.ViewModels
             {
                 try
                 {
-                    VerifyOrder(OrderSide.Sell);
-                    core.Broker.PlaceMarketOrder(OrderSide.Sell, Symbol, Quantity);
+                    VerifyOrder(TradeSide.Sell);
+                    core.Broker.PlaceMarketOrder(TradeSide.Sell, Symbol, Quantity);
                 }
                 catch
                 {

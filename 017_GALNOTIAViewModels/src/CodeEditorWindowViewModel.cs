@@ -380,5 +380,19 @@ namespace GALNOTIA.ViewModels {
             set { DialogResult = value; }
         }
 
+
+        /// <summary>
+        /// Title of a tab not saved yet, and the filter of the C# file dialogs.
+        /// </summary>
+        private static class Constants
+        {
+            public const string TempFileName = "New File";
+            public const string CsExtension = "C# files (*.cs)|*.cs";
+        }
+
+        private static class ExceptionMessages
+        {
+            public const string FileNotExists = "The file does not exist";
+        }
     }
 }

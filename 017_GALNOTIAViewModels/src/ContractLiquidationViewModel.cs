@@ -289,7 +289,7 @@ namespace GALNOTIA.ViewModels
                 {
                     records = LiqPositions;
                 }
-                else if (SelectedTradeSide == TradeSide.Both)
+                else if (SelectedTradeSide == TradeSide.All)
                 {
                     records = LiqPositionsAll;
                 }

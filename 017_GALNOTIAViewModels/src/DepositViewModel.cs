@@ -880,7 +880,7 @@ namespace GALNOTIA.ViewModels
                     // unavailable.
                     if (accountInfo.EnableOnlineDeposit == -1)
                     {
-                        if (this._core.Broker.Environment.EnvironmentType == EnvironmentEnum.Real)
+                        if (this._core.Broker.Environment.EnvironmentType == EnvironmentEnum.Live)
                         {
                             available = FxConstants.DepositMenuItem.IsProvided;
                         }
@@ -913,7 +913,7 @@ namespace GALNOTIA.ViewModels
                     // environment's menu setting, 0 blocks, and 1 allows.
                     if (accountInfo.EnableOnlineWithdrawal == -1)
                     {
-                        if (this._core.Broker.Environment.EnvironmentType == EnvironmentEnum.Real)
+                        if (this._core.Broker.Environment.EnvironmentType == EnvironmentEnum.Live)
                         {
                             available = FxConstants.DepositMenuItem.IsProvided;
                         }

@@ -178,7 +178,7 @@ namespace GALNOTIA.ViewModels
 
             Init();
             
-            SelectedTimeInForce = PriceAlertGoodTill.DAY;
+            SelectedTimeInForce = PriceAlertGoodTill.Day;
             // Reads LastQuote filled by Init; if GetQuote returned null for this symbol this line
             // throws.
             AlertPrice = LastQuote.BidPriceAdjusted;
@@ -312,20 +312,20 @@ namespace GALNOTIA.ViewModels
             bool valid = true;
             switch (priceAlertType)
             {
-                case (PriceAlertTypeEnum.BIDGREATER):
+                case (PriceAlertTypeEnum.PRICE_HIGHER):
                     if (LastQuote.BidPriceAdjusted > AlertPrice)
                         valid = false;
                     break;
-                case (PriceAlertTypeEnum.BIDLESS):
+                case (PriceAlertTypeEnum.PRICE_LOWER):
                     if (LastQuote.BidPriceAdjusted < AlertPrice)
                         valid = false;
                     break;
                 // The BIDASK cases compare against the ask price only.
-                case (PriceAlertTypeEnum.BIDASKGREATER):
+                case (PriceAlertTypeEnum.PRICE_HIGHER_ASK):
                     if (LastQuote.AskPriceAdjusted > AlertPrice)
                         valid = false;
                     break;
-                case (PriceAlertTypeEnum.BIDASKLESS):
+                case (PriceAlertTypeEnum.PRICE_LOWER_ASK):
                     if (LastQuote.AskPriceAdjusted < AlertPrice)
                         valid = false;
                     break;

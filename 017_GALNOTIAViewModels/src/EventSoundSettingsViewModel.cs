@@ -175,23 +175,23 @@ namespace GALNOTIA.ViewModels
         {
             Console.WriteLine(this.SelectedSoundFile + " - " + this.SelectedEvent);
 
-            if (this.SelectedEvent == EventSoundEnum.CompletedDeal.ToString())
+            if (this.SelectedEvent == EventSoundEnum.DEAL_EVENT.ToString())
             {
                 this.core.Settings.DealEventSound = this.SelectedSoundFile;
             }
-            else if (this.SelectedEvent == EventSoundEnum.OrderAccepted.ToString())
+            else if (this.SelectedEvent == EventSoundEnum.ORDER_EVENT.ToString())
             {
                 this.core.Settings.OrderEventSound = this.SelectedSoundFile;
             }
-            else if (this.SelectedEvent == EventSoundEnum.LostConnection.ToString())
+            else if (this.SelectedEvent == EventSoundEnum.LOST_CONNECTION.ToString())
             {
                 this.core.Settings.LostConnectionSound = this.SelectedSoundFile;
             }
-            else if (this.SelectedEvent == EventSoundEnum.ReceivedToAskSubscribedRatesAlert.ToString())
+            else if (this.SelectedEvent == EventSoundEnum.ASK_ALERT_EVENT.ToString())
             {
                 this.core.Settings.AskAlertEventSound = this.SelectedSoundFile;
             }
-            else if (this.SelectedEvent == EventSoundEnum.ReceivedToBidSubscribedRatesAlert.ToString())
+            else if (this.SelectedEvent == EventSoundEnum.BID_ALERT_EVENT.ToString())
             {
                 this.core.Settings.BidAlertEventSound = this.SelectedSoundFile;
             }
@@ -276,23 +276,23 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SelectSoundFileForEvent()
         {
-            if (this.selectedEvent == EventSoundEnum.CompletedDeal.ToString())
+            if (this.selectedEvent == EventSoundEnum.DEAL_EVENT.ToString())
             {
                 this.SelectedSoundFile = this.core.Settings.DealEventSound;
             }
-            else if (this.selectedEvent == EventSoundEnum.OrderAccepted.ToString())
+            else if (this.selectedEvent == EventSoundEnum.ORDER_EVENT.ToString())
             {
                 this.SelectedSoundFile = this.core.Settings.OrderEventSound;
             }
-            else if (this.selectedEvent == EventSoundEnum.LostConnection.ToString())
+            else if (this.selectedEvent == EventSoundEnum.LOST_CONNECTION.ToString())
             {
                 this.SelectedSoundFile = this.core.Settings.LostConnectionSound;
             }
-            else if (this.selectedEvent == EventSoundEnum.ReceivedToBidSubscribedRatesAlert.ToString())
+            else if (this.selectedEvent == EventSoundEnum.BID_ALERT_EVENT.ToString())
             {
                 this.SelectedSoundFile = this.core.Settings.BidAlertEventSound;
             }
-            else if (this.selectedEvent == EventSoundEnum.ReceivedToAskSubscribedRatesAlert.ToString())
+            else if (this.selectedEvent == EventSoundEnum.ASK_ALERT_EVENT.ToString())
             {
                 this.SelectedSoundFile = this.core.Settings.AskAlertEventSound;
             }

@@ -38,12 +38,12 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         ImageSource GetImageSource(MenuItemNames url)
         {
-            if (url == MenuItemNames.OnlineCS) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
-            if (url == MenuItemNames.QQ) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.QQ_Black) : Util.ConvertToImageSource(Properties.Resources.QQ_White);
-            if (url == MenuItemNames.ExpertCommentary) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.Tutorial) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.EconData) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : Util.ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
-            if (url == MenuItemNames.Deposit) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? Util.ConvertToImageSource(Properties.Resources.Online_CS_Black) : Util.ConvertToImageSource(Properties.Resources.Online_CS_White);
+            if (url == MenuItemNames.OnlineCS) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.Online_CS_Black) : ConvertToImageSource(Properties.Resources.Online_CS_White);
+            if (url == MenuItemNames.QQ) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.QQ_Black) : ConvertToImageSource(Properties.Resources.QQ_White);
+            if (url == MenuItemNames.ExpertCommentary) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.Tutorial) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.EconData) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.Expert_Commentary_Black) : ConvertToImageSource(Properties.Resources.Expert_Commentary_White);
+            if (url == MenuItemNames.Deposit) return (_core.Settings.ColorTheme == ColorThemeEnum.NewAge) ? ConvertToImageSource(Properties.Resources.Online_CS_Black) : ConvertToImageSource(Properties.Resources.Online_CS_White);
 
             return null;
         }
@@ -555,7 +555,7 @@ namespace GALNOTIA.ViewModels
             if (dialogResult != true) return;
 
             ILayoutElementViewModel existingOrder=null;
-            existingOrder = Documents.Where(_ => _.LayoutTag == AddChartType.LAYOUTTAG_NEW_CHART).FirstOrDefault();
+            existingOrder = Documents.Where(_ => _.ContentId == AddChartType.LAYOUTTAG_NEW_CHART).FirstOrDefault();
 
             // A document already tagged as a new chart is only activated. A new chart is still
             // added after that regardless.

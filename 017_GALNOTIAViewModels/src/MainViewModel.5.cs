@@ -246,58 +246,11 @@ namespace GALNOTIA.ViewModels
             WaitingMessage = waitingMessage;
             FillConnectionPathsMenu();
             Task<string> task;
-            // Index -1 asks for the best available route; any other value indexes the route list
-            // directly. Both branches return an empty string on success and an error text
-            // otherwise, which WaitPathUpdate turns into IsConnected or a failure dialog.
-            if (pathIndex == -1)
-                task = Task.Factory.StartNew(() =>
-                {
-                    var returnMessage = String.Empty;
-                    // Если нет доступных маршрутов, то пробуем найти новый и подключится
-                    // к нему, используя Веб-сервис (Best Route Service)
-                    this._core.Broker.Environment.UpdateEnvironment();
-                    // newPathIndex is set to 0 right after UpdateEnvironment, so as written this
-                    // branch always returns the best-route-service error and the later branches
-                    // are not reached.
-                    int newPathIndex = 0;
-                    
-                    // Если возникла ошибка, если нет ответа от сервера
-                    if (newPathIndex == 0)
-                    {
-                        returnMessage = Messages.MSG_ErrorRouteBestRouteService;
-                    }
-                    // Если нет доступных маршрутов
-                    else if (newPathIndex < 0)
-                    {
-                        returnMessage = Messages.MSG_NoRoutesAvailable;
-                    }
-                    // Если нет ошибки
-                    else
-                    {
-                        this.Settings.RouteId = this._core.Broker.Environment.JALMEREXRouteList[newPathIndex].EnvironmentType;
-                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
-                    }
-                    return returnMessage;
-                });
-            else
-                task = Task.Factory.StartNew(() =>
-                {
-                    string message = String.Empty;
-                    // ToList()[pathIndex] throws ArgumentOutOfRangeException for an index outside
-                    // the list rather than yielding null, so the null check below only covers a
-                    // null entry stored in the list; the exception surfaces through task.Result in
-                    // WaitPathUpdate.
-                    var pathInfo = this._core.Broker.Environment.JALMEREXRouteList.ToList()[pathIndex];
-                    // Если индекс найден
-                    if (pathInfo != null)
-                    {
-                        this.Settings.RouteId = pathInfo.EnvironmentType;
-                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
-                    }
-                    else
-                        message = Messages.MSG_NoRoutesAvailable;
-                    return message;
-                });
+            // The data provider switches the broker to the route with this index; it returns an
+            // empty string on success and an error text otherwise, which WaitPathUpdate turns
+            // into IsConnected or a failure dialog.
+            var connection = new ConnectionClosure { Owner = this, pathIndex = pathIndex };
+            task = Task.Factory.StartNew(connection.ChangeConnection);
             // The wait runs on a separate pool task so the UI thread is never blocked by
             // task.Wait; the result is marshalled back through BeginInvokeInUI.
             Task.Factory.StartNew(() => WaitPathUpdate(task));
@@ -646,7 +599,7 @@ namespace GALNOTIA.ViewModels
             if (!File.Exists(filePath))
             {
                 // This message is not localised, unlike the other dialogs here.
-                MessageBox.Show(String.Format("{0} file not found in path:\r\n{1}", c, filePath), "File not found", MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show(String.Format("{0} file not found in path:\r\n{1}", c, filePath), "File not found", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             var vmEditor = new CodeEditorWindowViewModel(_core);

@@ -467,9 +467,9 @@ namespace GALNOTIA.ViewModels
         {
             // Only chart, mini chart and graph documents have a ChartX; the null checks skip any
             // whose chart control is not created yet. Nearly every menu command calls this first
-            // so time-zone offsets start fresh.
+            // so the charts redraw their time axis.
             foreach (var doc in Documents.Where(m => m is ChartViewModel || m is MiniChartViewModel || m is GraphViewModel))
-                (doc as IChartViewModel)?.ChartX?.ZoneOffset.Reset();
+                (doc as IChartViewModel)?.ChartX?.Update();
         }
 
 
@@ -479,7 +479,7 @@ namespace GALNOTIA.ViewModels
         public IChartViewModel GetActiveChart()
         {
             // Set all charts to not active
-            Documents.Where(w => w is IChartViewModel).ForEach(m => (m as IChartViewModel).IsActiveChart = false);
+            Documents.Where(w => w is IChartViewModel).ToList().ForEach(m => (m as IChartViewModel).IsActiveChart = false);
 
             // The focused element wins when it is a chart; otherwise the most recently active
             // chart, graph or mini chart is picked by LastActiveChartTime. With no chart documents
@@ -490,7 +490,7 @@ namespace GALNOTIA.ViewModels
             if( chartOrOtherDocument == null)
                 chartOrOtherDocument = Documents
                     .Where(m => m is ChartViewModel || m is GraphViewModel || m is MiniChartViewModel)
-                    .OrderByDescending(m => (m as IChartViewModel).LastActiveChartTime)
+                    .OrderByDescending(m => (m as IChartViewModel).LastActiveDateTime)
                     .FirstOrDefault() as IChartViewModel;
 
             // Set the chart to be active

@@ -44,7 +44,7 @@ namespace GALNOTIA.ViewModels
             var ws = new Workspace { Layout = this.LayoutSaveRequired() };
             // Documents are stored with the most recently updated first. This order is what the
             // saved IdToType map is filled in.
-            foreach (ILayoutElementViewModel viewModel in this.Documents.OrderByDescending(x => x.LastUpdated))
+            foreach (ILayoutElementViewModel viewModel in this.Documents.OrderByDescending(x => x.LastActiveDateTime))
             {
                 var viewWorkspace = new ViewWorkspace { TabType = viewModel.TabType, TabWorkspace = viewModel.SaveWorkspace() };
                 ws.IdToType.Add(viewModel.ContentId, viewWorkspace);

@@ -822,8 +822,8 @@ namespace GALNOTIA.ViewModels
                 BuySell = TradeSide.Buy,
                 Side = TradeSide.Buy,
                 Type = type,
-                Status = OrderStatus.New,
-                RequestedAmount = viewModel.LotSize * viewModel.ContractSize,
+                Status = OrderStatus.Pending,
+                Quantity = viewModel.LotSize * viewModel.ContractSize,
                 RequestedLot = viewModel.LotSize,
                 BSD = viewModel.BSD,
                 Slippage = viewModel.Slippage,
@@ -831,12 +831,12 @@ namespace GALNOTIA.ViewModels
                 TPOrderPips = viewModel.TPOrderPipsApplied ? viewModel.TPOrderPips : 0,
                 ServerOrderRef = string.Empty,
                 OCORefs = new List<string>(),
-                GoodTill = TimeInForce.None,
+                GoodTill = TimeInForce.Unknown,
                 OrderType = type,
                 OrderID = string.Empty,
                 ContractName = viewModel.ContractName,
-                OcoLimitGoodTill = TimeInForce.None,
-                OcoStopGoodTill = TimeInForce.None
+                OcoLimitGoodTill = TimeInForce.Unknown,
+                OcoStopGoodTill = TimeInForce.Unknown
             };
 
             mFViewModelBase.DisplayView(
@@ -870,8 +870,8 @@ namespace GALNOTIA.ViewModels
                 BuySell = TradeSide.Sell,
                 Side = TradeSide.Sell,
                 Type = type,
-                Status = OrderStatus.New,
-                RequestedAmount = viewModel.LotSize * viewModel.ContractSize,
+                Status = OrderStatus.Pending,
+                Quantity = viewModel.LotSize * viewModel.ContractSize,
                 RequestedLot = viewModel.LotSize,
                 BSD = viewModel.BSD,
                 Slippage = viewModel.Slippage,
@@ -879,12 +879,12 @@ namespace GALNOTIA.ViewModels
                 TPOrderPips = viewModel.TPOrderPipsApplied ? viewModel.TPOrderPips : 0,
                 ServerOrderRef = string.Empty,
                 OCORefs = new List<string>(),
-                GoodTill = TimeInForce.None,
+                GoodTill = TimeInForce.Unknown,
                 OrderType = type,
                 OrderID = string.Empty,
                 ContractName = viewModel.ContractName,
-                OcoLimitGoodTill = TimeInForce.None,
-                OcoStopGoodTill = TimeInForce.None
+                OcoLimitGoodTill = TimeInForce.Unknown,
+                OcoStopGoodTill = TimeInForce.Unknown
             };
 
             mFViewModelBase.DisplayView(

@@ -19,6 +19,7 @@ namespace GALNOTIA.ViewModels
         /// FIFO closes oldest positions first; LIFO closes newest first.
         /// </summary>
         LiquidateFIFO = 2,
-        LiquidateLIFO = 3
+        LiquidateLIFO = 3,
+        CancelLiquidation = 4
     }
 }

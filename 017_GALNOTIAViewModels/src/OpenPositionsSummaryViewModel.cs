@@ -193,21 +193,21 @@ namespace GALNOTIA.ViewModels
         }
 
         /// <summary>
-        /// Closes both sides of the selected instrument; TradeSide.None means no side filter.
+        /// Closes both sides of the selected instrument; TradeSide.All means no side filter.
         /// </summary>
         private void ExecuteCloseAll()
         {
             if (SelectedPositionSummary == null) return;
             var symbol = SelectedPositionSummary.Instrument.Symbol;
-            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, symbol, TradeSide.None));
+            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, symbol, TradeSide.All));
         }
 
         /// <summary>
-        /// A null symbol with TradeSide.None asks the liquidation view for every open position.
+        /// A null symbol with TradeSide.All asks the liquidation view for every open position.
         /// </summary>
         private void ExecuteLiquidateAllPositions()
         {
-            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, null, TradeSide.None));
+            mFViewModelBase.DisplayView(_core, new ContractLiquidationViewModel(_core, null, TradeSide.All));
         }
 
         private bool CanCloseBuy()

@@ -274,27 +274,27 @@ namespace GALNOTIA.ViewModels
                                    // take-profit partner is the active close-limit order whose
                                    // ServerOrderRef equals the stop's OCORef. Orders with a
                                    // RequestedPrice of zero or less never take part.
-                                   var orders1 = m_core.Broker.OrdersNew.Where(c1 => c1.RequestedPrice > 0).
-                                           Where(o => (o.IsActiveTrade() && o.Status != OrderStatus.CancelledByBroker && o.OrderType == TradeType.CloseStop
+                                   var orders1 = m_core.Broker.OrdersNew.Where(c1 => c1.Price > 0).
+                                           Where(o => (o.IsActiveTrade() && o.Status != OrderStatus.Cancelled && o.OrderType == TradeType.Stop
                                                && o.LiquidationMethod == Constants.FX_LIQUIDATION_METHOD_STOP_LIMIT
                                                && GetLiquidationPositionRef(o) == c.ServerPositionRef)).
                                                Select(o =>
                                                {
-                                                   Order order = m_core.Broker.OrdersNew.Where(c1 => c1.RequestedPrice > 0).FirstOrDefault(o1 => o1.ServerOrderRef == o.OCORef && o1.IsActiveTrade() && o1.Status != OrderStatus.CancelledByBroker && o1.OrderType == TradeType.CloseLimit && o1.LiquidationMethod == Constants.FX_LIQUIDATION_METHOD_STOP_LIMIT);
+                                                   Order order = m_core.Broker.OrdersNew.Where(c1 => c1.Price > 0).FirstOrDefault(o1 => o1.ServerOrderRef == o.OCORef && o1.IsActiveTrade() && o1.Status != OrderStatus.Cancelled && o1.OrderType == TradeType.Limit && o1.LiquidationMethod == Constants.FX_LIQUIDATION_METHOD_STOP_LIMIT);
                                                    // When no partner limit exists, the limit side is a
                                                    // placeholder whose OCORef is the stop's own ref.
                                                    // The add-limit dialog can then link the new order
                                                    // to this stop.
-                                                   return new LiquidationPair { Limit = new PositionLiquidationOrder { Price = order != null ? string.Format(priceFormatString, order.RequestedPrice) : "", LotSize = order != null ? string.Format(lotFormatString, order.RequestedLot) : "", OrderRef = order != null ? order.ServerOrderRef : "", OCORef = order != null ? order.OCORef : o.ServerOrderRef, IsPlaceHolder = order == null, PlaceHolderVisibility = (order == null) ? Visibility.Visible : Visibility.Collapsed, OrderVisibility = order != null ? Visibility.Visible : Visibility.Collapsed }, Stop = new PositionLiquidationOrder { Price = string.Format(priceFormatString, o.RequestedPrice), LotSize = string.Format(lotFormatString, o.RequestedLot), OrderRef = o.ServerOrderRef, OCORef = o.OCORef, IsPlaceHolder = false, PlaceHolderVisibility = Visibility.Collapsed, OrderVisibility = Visibility.Visible } };
+                                                   return new LiquidationPair { Limit = new PositionLiquidationOrder { Price = order != null ? string.Format(priceFormatString, order.Price) : "", LotSize = order != null ? string.Format(lotFormatString, order.RequestedLot) : "", OrderRef = order != null ? order.ServerOrderRef : "", OCORef = order != null ? order.OCORef : o.ServerOrderRef, IsPlaceHolder = order == null, PlaceHolderVisibility = (order == null) ? Visibility.Visible : Visibility.Collapsed, OrderVisibility = order != null ? Visibility.Visible : Visibility.Collapsed }, Stop = new PositionLiquidationOrder { Price = string.Format(priceFormatString, o.Price), LotSize = string.Format(lotFormatString, o.RequestedLot), OrderRef = o.ServerOrderRef, OCORef = o.OCORef, IsPlaceHolder = false, PlaceHolderVisibility = Visibility.Collapsed, OrderVisibility = Visibility.Visible } };
                                                }
                                            );
                                    // These are limit orders that are not already paired with a
                                    // stop. orders1 is a lazy query, so it is evaluated again for
                                    // every limit tested here, and each evaluation repeats the
                                    // partner lookup.
-                                   var orders2 = m_core.Broker.OrdersNew.Where(c1 => c1.RequestedPrice > 0).Where(o => (o.IsActiveTrade()
-                                       && o.Status != OrderStatus.CancelledByBroker
-                                       && o.OrderType == TradeType.CloseLimit
+                                   var orders2 = m_core.Broker.OrdersNew.Where(c1 => c1.Price > 0).Where(o => (o.IsActiveTrade()
+                                       && o.Status != OrderStatus.Cancelled
+                                       && o.OrderType == TradeType.Limit
                                        && o.LiquidationMethod == Constants.FX_LIQUIDATION_METHOD_STOP_LIMIT
                                        && GetLiquidationPositionRef(o) == c.ServerPositionRef
                                        && !orders1.Any(c1=> c1.Limit.OrderRef == o.ServerOrderRef)))
@@ -303,7 +303,7 @@ namespace GALNOTIA.ViewModels
                                                        // A lone limit gets a placeholder stop that carries
                                                        // the limit's ServerOrderRef as its OCORef, so the
                                                        // add-stop action can link to it.
-                                                       return new LiquidationPair { Limit = new PositionLiquidationOrder { Price = string.Format(priceFormatString, o.RequestedPrice), LotSize = string.Format(lotFormatString, o.RequestedLot), OrderRef = o.ServerOrderRef, IsPlaceHolder = false, PlaceHolderVisibility = Visibility.Collapsed, OrderVisibility = Visibility.Visible }, Stop = new PositionLiquidationOrder { Price = "", LotSize = "", OrderRef = "", OCORef = o.ServerOrderRef, IsPlaceHolder = true, PlaceHolderVisibility = Visibility.Visible, OrderVisibility = Visibility.Collapsed } };
+                                                       return new LiquidationPair { Limit = new PositionLiquidationOrder { Price = string.Format(priceFormatString, o.Price), LotSize = string.Format(lotFormatString, o.RequestedLot), OrderRef = o.ServerOrderRef, IsPlaceHolder = false, PlaceHolderVisibility = Visibility.Collapsed, OrderVisibility = Visibility.Visible }, Stop = new PositionLiquidationOrder { Price = "", LotSize = "", OrderRef = "", OCORef = o.ServerOrderRef, IsPlaceHolder = true, PlaceHolderVisibility = Visibility.Visible, OrderVisibility = Visibility.Collapsed } };
                                                    }
                                                );
                                    // Stops and limits are built as two lists with the same order,

@@ -139,7 +139,7 @@ namespace GALNOTIA.ViewModels
                     {
                         // This runs on a worker thread and reads Orders there, while a refresh on
                         // the UI thread may be clearing and refilling it at the same moment.
-                        ReportsManager.GenerateOrdersReport(c, 
+                        Helpers.ReportsManager.GenerateOrdersReport(c, 
                             this.Orders.Select(model => model.Order).ToList());
                     }
                     catch (Exception e)

@@ -90,7 +90,7 @@ namespace GALNOTIA.ViewModels
             // An order is listed when it has no liquidation reference, or when it is an active
             // trade whose status is not ACTIVE. OCO entry legs are never listed. The initial list
             // is sorted by SortedOrderRef.
-            this.Orders = new ObservableCollection<IOrderViewModel>(this.core.Broker.OrdersNew.Where(c => (c.LiquidationRef == "" || (c.IsActiveTrade() && c.Status != OrderStatus.ACTIVE)) &&(c.OrderType != TradeType.OrderOCOEntry)).OrderBy(c => c.SortedOrderRef).Select(order => new OrderViewModel(this.core, order)));
+            this.Orders = new ObservableCollection<IOrderViewModel>(this.core.Broker.OrdersNew.Where(c => (c.LiquidationRef == "" || (c.IsActiveTrade() && c.Status != OrderStatus.Received)) &&(c.OrderType != TradeType.OrderOCOEntry)).OrderBy(c => c.SortedOrderRef).Select(order => new OrderViewModel(this.core, order)));
 
 
             // listen for price updates
@@ -217,7 +217,7 @@ namespace GALNOTIA.ViewModels
                 // Rebuilds the whole list from the broker with the same filter as the constructor,
                 // but sorted by ServerOrderRef.
                 var orderList = core.Broker.OrdersNew
-                    .Where(c => (c.LiquidationRef == "" || (c.IsActiveTrade() && c.Status != OrderStatus.ACTIVE)) &&(c.OrderType != TradeType.OrderOCOEntry))
+                    .Where(c => (c.LiquidationRef == "" || (c.IsActiveTrade() && c.Status != OrderStatus.Received)) &&(c.OrderType != TradeType.OrderOCOEntry))
                     .OrderBy(c => c.ServerOrderRef).ToList();
 
                 foreach (var order in orderList)
@@ -234,13 +234,13 @@ namespace GALNOTIA.ViewModels
 
             // Only orders in one of these seven statuses can be amended. For any other status the
             // command does nothing.
-            if (SelectedOrder.Order.Status != OrderStatus.ACTIVE &&
+            if (SelectedOrder.Order.Status != OrderStatus.Received &&
                 SelectedOrder.Order.Status != OrderStatus.LIMIT &&
                 SelectedOrder.Order.Status != OrderStatus.STOP &&
                 SelectedOrder.Order.Status != OrderStatus.PARTIALLY_CANCELLED &&
-                SelectedOrder.Order.Status != OrderStatus.PARTIALLY_FULFILLED &&
+                SelectedOrder.Order.Status != OrderStatus.PartialDeal &&
                 SelectedOrder.Order.Status != OrderStatus.FORCED_TRIGGER &&
-                SelectedOrder.Order.Status != OrderStatus.PENDING)
+                SelectedOrder.Order.Status != OrderStatus.Pending)
             { return; }
 
             // The order view models are rebuilt on every broker update, so the dialog gets a deep
@@ -256,13 +256,13 @@ namespace GALNOTIA.ViewModels
             if (SelectedOrder == null)
             { return; }
 
-            if (SelectedOrder.Order.Status != OrderStatus.ACTIVE &&
+            if (SelectedOrder.Order.Status != OrderStatus.Received &&
                 SelectedOrder.Order.Status != OrderStatus.LIMIT &&
                 SelectedOrder.Order.Status != OrderStatus.STOP &&
                 SelectedOrder.Order.Status != OrderStatus.PARTIALLY_CANCELLED &&
-                SelectedOrder.Order.Status != OrderStatus.PARTIALLY_FULFILLED &&
+                SelectedOrder.Order.Status != OrderStatus.PartialDeal &&
                 SelectedOrder.Order.Status != OrderStatus.FORCED_TRIGGER &&
-                SelectedOrder.Order.Status != OrderStatus.PENDING)
+                SelectedOrder.Order.Status != OrderStatus.Pending)
             { return; }
 
             // Orders with a liquidation reference cannot have a limit set. Only orders whose
@@ -281,13 +281,13 @@ namespace GALNOTIA.ViewModels
             if (SelectedOrder == null)
             { return; }
 
-            if (SelectedOrder.Order.Status != OrderStatus.ACTIVE &&
+            if (SelectedOrder.Order.Status != OrderStatus.Received &&
                 SelectedOrder.Order.Status != OrderStatus.LIMIT &&
                 SelectedOrder.Order.Status != OrderStatus.STOP &&
                 SelectedOrder.Order.Status != OrderStatus.PARTIALLY_CANCELLED &&
-                SelectedOrder.Order.Status != OrderStatus.PARTIALLY_FULFILLED &&
+                SelectedOrder.Order.Status != OrderStatus.PartialDeal &&
                 SelectedOrder.Order.Status != OrderStatus.FORCED_TRIGGER &&
-                SelectedOrder.Order.Status != OrderStatus.PENDING)
+                SelectedOrder.Order.Status != OrderStatus.Pending)
             { return; }
 
             // As with the limit, orders with a liquidation reference cannot have a stop set.
@@ -309,11 +309,11 @@ namespace GALNOTIA.ViewModels
 
             // Deletion allows fewer statuses than amending: LIMIT and STOP orders are not deleted
             // here.
-            if (SelectedOrder.Order.Status != OrderStatus.ACTIVE &&
+            if (SelectedOrder.Order.Status != OrderStatus.Received &&
                 SelectedOrder.Order.Status != OrderStatus.PARTIALLY_CANCELLED &&
-                SelectedOrder.Order.Status != OrderStatus.PARTIALLY_FULFILLED &&
+                SelectedOrder.Order.Status != OrderStatus.PartialDeal &&
                 SelectedOrder.Order.Status != OrderStatus.FORCED_TRIGGER &&
-                SelectedOrder.Order.Status != OrderStatus.PENDING)
+                SelectedOrder.Order.Status != OrderStatus.Pending)
             { return; }
 
             // The reference is read before the dialog opens. The confirmed delete then targets the
@@ -339,11 +339,11 @@ namespace GALNOTIA.ViewModels
             // five statuses as single delete. Checked rows in other statuses are silently left
             // out.
             List<string> selectedOrderReferences = Orders.Where(item => item.IsChecked &&
-                    (item.Order.Status == OrderStatus.ACTIVE ||
+                    (item.Order.Status == OrderStatus.Received ||
                     item.Order.Status == OrderStatus.PARTIALLY_CANCELLED ||
-                    item.Order.Status == OrderStatus.PARTIALLY_FULFILLED ||
+                    item.Order.Status == OrderStatus.PartialDeal ||
                     item.Order.Status == OrderStatus.FORCED_TRIGGER ||
-                    item.Order.Status == OrderStatus.PENDING))
+                    item.Order.Status == OrderStatus.Pending))
                 .Select(item => item.Order.ServerOrderRef).ToList();
 
             // With nothing eligible the joined string is empty and no dialog is shown. For three

@@ -1350,17 +1350,17 @@ namespace GALNOTIA.ViewModels
         {
             List<KeyValuePair<string, string>> tifList = EnumConversionHelper.GetGoodtillList();
             TimeInForceList = new ReadOnlyCollection<KeyValuePair<string, string>>(tifList);
-            if (orderTif == TimeInForce.Friday && FxConstants.HasGoodtillFriday)
+            if (orderTif == TimeInForce.Week && FxConstants.HasGoodtillFriday)
             {
-                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.Friday.ToString();
+                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.Week.ToString();
             }
-            else if (orderTif == TimeInForce.Today && FxConstants.HasGoodtillToday)
+            else if (orderTif == TimeInForce.Day && FxConstants.HasGoodtillToday)
             {
-                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.Today.ToString();
+                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.Day.ToString();
             }
-            else if (orderTif == TimeInForce.Cancel && FxConstants.HasGoodtillCancel)
+            else if (orderTif == TimeInForce.GTC && FxConstants.HasGoodtillCancel)
             {
-                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.Cancel.ToString();
+                SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = TimeInForce.GTC.ToString();
             }
             else
             {
@@ -1368,30 +1368,30 @@ namespace GALNOTIA.ViewModels
                 SelectedOrderTimeInForce = SelectedStopOrderTimeInForce = SelectedLimitOrderTimeInForce = tifList[0].Key;
             }
 
-            if (stopTif == TimeInForce.Friday && FxConstants.HasGoodtillFriday)
+            if (stopTif == TimeInForce.Week && FxConstants.HasGoodtillFriday)
             {
-                SelectedStopOrderTimeInForce = TimeInForce.Friday.ToString();
+                SelectedStopOrderTimeInForce = TimeInForce.Week.ToString();
             }
-            else if (stopTif == TimeInForce.Today && FxConstants.HasGoodtillToday)
+            else if (stopTif == TimeInForce.Day && FxConstants.HasGoodtillToday)
             {
-                SelectedStopOrderTimeInForce = TimeInForce.Today.ToString();
+                SelectedStopOrderTimeInForce = TimeInForce.Day.ToString();
             }
-            else if (stopTif == TimeInForce.Cancel && FxConstants.HasGoodtillCancel)
+            else if (stopTif == TimeInForce.GTC && FxConstants.HasGoodtillCancel)
             {
-                SelectedStopOrderTimeInForce = TimeInForce.Cancel.ToString();
+                SelectedStopOrderTimeInForce = TimeInForce.GTC.ToString();
             }
 
-            if (limitTif == TimeInForce.Friday && FxConstants.HasGoodtillFriday)
+            if (limitTif == TimeInForce.Week && FxConstants.HasGoodtillFriday)
             {
-                SelectedLimitOrderTimeInForce = TimeInForce.Friday.ToString();
+                SelectedLimitOrderTimeInForce = TimeInForce.Week.ToString();
             }
-            else if (limitTif == TimeInForce.Today && FxConstants.HasGoodtillToday)
+            else if (limitTif == TimeInForce.Day && FxConstants.HasGoodtillToday)
             {
-                SelectedLimitOrderTimeInForce = TimeInForce.Today.ToString();
+                SelectedLimitOrderTimeInForce = TimeInForce.Day.ToString();
             }
-            else if (limitTif == TimeInForce.Cancel && FxConstants.HasGoodtillCancel)
+            else if (limitTif == TimeInForce.GTC && FxConstants.HasGoodtillCancel)
             {
-                SelectedLimitOrderTimeInForce = TimeInForce.Cancel.ToString();
+                SelectedLimitOrderTimeInForce = TimeInForce.GTC.ToString();
             }
         }
 
@@ -1447,11 +1447,11 @@ namespace GALNOTIA.ViewModels
 
             if (LeftEntryIsChecked)
             {
-                LeftEntryPrice = order.RequestedPrice;
+                LeftEntryPrice = order.Price;
             }
             else
             {
-                RightEntryPrice = order.RequestedPrice;
+                RightEntryPrice = order.Price;
             }
         }
 
@@ -2143,7 +2143,7 @@ namespace GALNOTIA.ViewModels
                 Side = tradeSide,
                 Status = OrderStatus.Unknown,
                 ServerOrderRef = string.Empty,
-                GoodTill = TimeInForce.UnknownOrder,
+                GoodTill = TimeInForce.Unknown,
                 ExpirationDate = DateTime.UtcNow.AddDays(1)
             };
             return (order);
@@ -2192,7 +2192,7 @@ namespace GALNOTIA.ViewModels
                         {
                             Order.Slippage = 0;
                         }
-                        Order.GoodTill = TimeInForce.UnknownOrder;
+                        Order.GoodTill = TimeInForce.Unknown;
                         Order.OCORefs = null;
                         Order.PriceTag = LastQuote.PriceTag;
                         Order.QuoteID = LastQuote.QuoteID;
@@ -2220,7 +2220,7 @@ namespace GALNOTIA.ViewModels
 
                     // -1 prices and pips, and UnknownOrder, mark stop, limit and trailing stop as
                     // not set.
-                    Order.OcoStopGoodTill = Order.OcoLimitGoodTill = TimeInForce.UnknownOrder;
+                    Order.OcoStopGoodTill = Order.OcoLimitGoodTill = TimeInForce.Unknown;
 
                     if (IsStopOrderApplied)
                     {
@@ -2526,5 +2526,21 @@ namespace GALNOTIA.ViewModels
         private ICommand cancelCommand; 
 
         private RelayCommand<int> priceCommand;
+
+        private GALNOTIA.ViewModelInterfaces.PriceType selectedPriceType;
+
+        /// <summary>
+        /// The price (rate, stop loss or take profit) that PriceCommand last picked.
+        /// </summary>
+        public GALNOTIA.ViewModelInterfaces.PriceType SelectedPriceType
+        {
+            get { return selectedPriceType; }
+        }
+
+        private void SelectPriceType(int priceType)
+        {
+            selectedPriceType = (GALNOTIA.ViewModelInterfaces.PriceType)priceType;
+            OnPropertyChanged("SelectedPriceType");
+        }
     }
 }

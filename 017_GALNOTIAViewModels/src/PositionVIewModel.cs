@@ -127,8 +127,8 @@ namespace GALNOTIA.ViewModels
             // "123R1". Only orders still in PendingNewOrder status count, and the first match of
             // each type is used.
             var liqRef = Position.ServerPositionRef + "R";
-            var limitOrder = _core.Broker.OrdersNew.Where(o => o.LiquidationRef.StartsWith(liqRef) && o.OrderType == TradeType.Limit && o.Status == OrderStatus.PendingNewOrder).FirstOrDefault();
-            var stopOrder = _core.Broker.OrdersNew.Where(o => o.LiquidationRef.StartsWith(liqRef) && o.OrderType == TradeType.Stop && o.Status == OrderStatus.PendingNewOrder).FirstOrDefault();
+            var limitOrder = _core.Broker.OrdersNew.Where(o => o.LiquidationRef.StartsWith(liqRef) && o.OrderType == TradeType.Limit && o.Status == OrderStatus.Pending).FirstOrDefault();
+            var stopOrder = _core.Broker.OrdersNew.Where(o => o.LiquidationRef.StartsWith(liqRef) && o.OrderType == TradeType.Stop && o.Status == OrderStatus.Pending).FirstOrDefault();
 
             // When no matching order exists, the position's limit fields are reset to 0, an empty
             // string and Unknown. This keeps a cancelled or filled order from leaving stale values
@@ -136,10 +136,10 @@ namespace GALNOTIA.ViewModels
             if (limitOrder != null)
             {
                 Position.LimitOrderRef = limitOrder.ServerOrderRef;
-                Position.LimitOrderPrice = limitOrder.RequestedPrice;
+                Position.LimitOrderPrice = limitOrder.Price;
                 Position.LimitOrderGoodTill = limitOrder.GoodTill;
-                Position.LimitOrderAmount = limitOrder.RequestedAmount;
-                this.LimitOrderPrice = limitOrder.RequestedPrice;
+                Position.LimitOrderAmount = limitOrder.Quantity;
+                this.LimitOrderPrice = limitOrder.Price;
             }
             else
             {
@@ -153,14 +153,14 @@ namespace GALNOTIA.ViewModels
             if (stopOrder != null)
             {
                 Position.StopOrderRef = stopOrder.ServerOrderRef;
-                Position.StopOrderPrice = stopOrder.RequestedPrice;
+                Position.StopOrderPrice = stopOrder.Price;
                 Position.StopOrderGoodTill = stopOrder.GoodTill;
-                Position.StopOrderAmount = stopOrder.RequestedAmount;
+                Position.StopOrderAmount = stopOrder.Quantity;
                 // Trailing pips of zero or less are stored as 0, so 0 always means no trailing
                 // stop.
                 Position.TrailingStopPips = (stopOrder.TrailingStopPips > 0) ? stopOrder.TrailingStopPips : 0;
                 this.TrailingStopPips = Position.TrailingStopPips;
-                this.StopOrderPrice = stopOrder.RequestedPrice;
+                this.StopOrderPrice = stopOrder.Price;
             }
             else
             {

@@ -135,7 +135,7 @@ namespace GALNOTIA.ViewModels
             }
             else if (e.Value.Mode == 4 && e.Value.Mode != null)
             {
-                MessageDialogViewModel.DisplayMessage(Core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, zaldeMex.Languages.MessageHelper.GetErrorMessage("20004", Core.CurrentCluture), MessageBoxButtonEnum.Information);
+                MessageDialogViewModel.DisplayMessage(Core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, zaldeMex.Languages.MessageHelper.GetErrorMessage("20004", Core.CurrentCluture), MessageBoxButtonEnum.Ok);
             }
         }
 

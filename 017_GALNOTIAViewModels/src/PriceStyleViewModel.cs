@@ -27,6 +27,14 @@ namespace GALNOTIA.ViewModels
             CancelCommand = new RelayCommand(() => DialogResult = false);
         }
 
+        /// <summary>
+        /// The style as edited, read by the caller once the dialog is confirmed.
+        /// </summary>
+        public PriceStyle GetResult()
+        {
+            return Style;
+        }
+
         internal PriceStyle Style
         {
             get

@@ -123,7 +123,7 @@ namespace GALNOTIA.ViewModels
                     columnIndex = 1;
                     rowIndex++;
                     Order order = orders[i];
-                    ws.Cell(rowIndex, columnIndex++).Value = order.Id;
+                    ws.Cell(rowIndex, columnIndex++).Value = order.ServerOrderRef;
                     ws.Cell(rowIndex, columnIndex++).Value = order.OpenDate;
                     ws.Cell(rowIndex, columnIndex++).Value = order.Type.ToString();
                     ws.Cell(rowIndex, columnIndex++).Value = order.Side.ToString();

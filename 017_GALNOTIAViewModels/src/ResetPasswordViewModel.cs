@@ -49,7 +49,7 @@ namespace GALNOTIA.ViewModels
             CancelCommand = new RelayCommand(Cancel);
 
             // Any environment other than Real is treated as the e-mail case.
-            if (environment ==EnvironmentEnum.Real)
+            if (environment ==EnvironmentEnum.Live)
                 SecretLabel = ViewNamesTitles.LBL_ID_PASSWORD;
             else
                 SecretLabel = ViewNamesTitles.LBL_EMAIL;
@@ -173,7 +173,7 @@ namespace GALNOTIA.ViewModels
             {
                 // The message matches the label chosen in the constructor: ID or passport for the
                 // real environment, e-mail otherwise.
-                if (environmemt == EnvironmentEnum.Real)
+                if (environmemt == EnvironmentEnum.Live)
                     MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.RESPWDV_IDPasportEmpty);
                 else
                     MessageDialogViewModel.DisplayMessage(this._core, ViewNamesTitles.MSGBOX_InputValidationError, ValidationMessages.RESPWDV_IDEMailEmpty);

@@ -1182,7 +1182,7 @@ namespace GALNOTIA.ViewModels
       {
          // The close-side price and bounds need a position with a side and a quote; without them
          // the screen keeps its last values.
-         if (this.SelectedPosition == null || this.SelectedPosition.BuySell == TradeSide.None || this.LastQuote == null)
+         if (this.SelectedPosition == null || this.SelectedPosition.BuySell == TradeSide.Unknown || this.LastQuote == null)
          {
             return;
          }
@@ -1209,7 +1209,7 @@ namespace GALNOTIA.ViewModels
 
       private void UpdateLiquidationContentInfo()
       {
-         if (this.SelectedPosition == null || this.SelectedPosition.BuySell == TradeSide.None || this.LastQuote == null)
+         if (this.SelectedPosition == null || this.SelectedPosition.BuySell == TradeSide.Unknown || this.LastQuote == null)
          {
             return;
          }
@@ -1470,7 +1470,7 @@ namespace GALNOTIA.ViewModels
          }
 
          return order.IsActiveTrade()
-            && order.Status != OrderStatus.CancelPending
+            && order.Status != OrderStatus.Cancelling
             && order.OrderType == orderType
             && order.LiquidationMethod == LiquidationMethodPosition
             && order.ServerOrderRef == orderRef
@@ -1495,8 +1495,8 @@ namespace GALNOTIA.ViewModels
          }
 
          return EnumConversionHelper.GetTimeInForce(this.SelectedStopOrderTimeInForce) != order.GoodTill
-            || order.RequestedAmount != this.CloseAmountStop
-            || order.RequestedPrice != this.StopOrderPrice
+            || order.Quantity != this.CloseAmountStop
+            || order.Price != this.StopOrderPrice
             || this.SelectedPosition.TrailingStopPips != this.TrailingStopPips;
       }
 
@@ -1514,8 +1514,8 @@ namespace GALNOTIA.ViewModels
          }
 
          return EnumConversionHelper.GetTimeInForce(this.SelectedLimitOrderTimeInForce) != order.GoodTill
-            || order.RequestedAmount != this.CloseAmountLimit
-            || order.RequestedPrice != this.LimitOrderPrice;
+            || order.Quantity != this.CloseAmountLimit
+            || order.Price != this.LimitOrderPrice;
       }
 
       private void AppendLotSizeError(StringBuilder builder, decimal lot)

@@ -793,7 +793,7 @@ namespace GALNOTIA.ViewModels
 
             // Names, interest and the side titles are refreshed only from quotes of this source;
             // quotes from other sources keep the last values.
-            if (quote.Source == QuoteSource.FXServer)
+            if (quote.Source == QuoteSource.Contract)
             {
                 ContractName = quote.ContractName;
                 DisplayName = quote.DisplayName;

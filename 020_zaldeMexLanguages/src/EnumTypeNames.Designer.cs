@@ -15,6 +15,13 @@ namespace zaldeMex.Languages {
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
         internal EnumTypeNames() {
         }
+        
+        /// <summary>
+        ///   An instance, for the lists built on these names (e.g. GetPriceStyles in the view models).
+        /// </summary>
+        public static EnumTypeNames GetInstance() {
+            return new EnumTypeNames();
+        }
         /// <summary>
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>

@@ -938,6 +938,20 @@ namespace zaldeMex.Settings {
         public const string FontSizeMenuItemsPropertyChanged = "FontSizeMenuItems";
         public const string space = " ";
 
+        /// <summary>
+        /// Login statuses the login dialog answers with the OTP, identity check and reset password
+        /// steps; the server's codes are not in the tree, so each is its own name.
+        /// </summary>
+        public const string LOGIN_STATUS_OTP = "LOGIN_STATUS_OTP";
+        public const string LOGIN_STATUS_IDENTITY_CHECK = "LOGIN_STATUS_IDENTITY_CHECK";
+        public const string LOGIN_STATUS_NEED_RESET_PASSWORD = "LOGIN_STATUS_NEED_RESET_PASSWORD";
+
+        /// <summary>
+        /// The page, under Account.web, that shows a news item for its encrypted query string;
+        /// announcements open the same query on the same page.
+        /// </summary>
+        public const string LanguageQueryString = "BinaryTrade.aspx";
+
         #endregion
     }
 }

@@ -149,6 +149,10 @@ namespace GALNOTIA.StockChartX
         public bool RealTimeXLabels { get; set; }
         public bool DisableZoomArea { get; set; }
         public bool ThreeDStyle { get; set; }
+        public int VolumeDivisor { get; set; }
+        public DoubleCollection VerticalGridLinePattern { get; set; }
+        public DoubleCollection HorizontalGridLinePattern { get; set; }
+        public bool UseVolumeUpDownColors { get; set; }
         public string FontFace { get; set; }
         public int ScalePrecision { get; set; }
         public decimal DefaultOrderQuantity { get; set; }
@@ -358,6 +362,15 @@ namespace GALNOTIA.StockChartX
         public void AppendOHLCVValues(string symbol, DateTime timestamp, decimal open, decimal high, decimal low, decimal close, long volume, bool isEmpty)
         {
             AppendOHLCVValues(symbol, timestamp, (double)open, (double)high, (double)low, (double)close, (double)volume, isEmpty);
+        }
+
+        public void AppendOHLCValues(string symbol, DateTime timestamp, double open, double high, double low, double close)
+        {
+            int index = EnsureRecord(timestamp);
+            SetRecordValue(symbol + ":" + SeriesTypeOHLC.Open, index, open);
+            SetRecordValue(symbol + ":" + SeriesTypeOHLC.High, index, high);
+            SetRecordValue(symbol + ":" + SeriesTypeOHLC.Low, index, low);
+            SetRecordValue(symbol + ":" + SeriesTypeOHLC.Close, index, close);
         }
 
         public void EditValueByRecord(string name, int record, double? value)

@@ -519,7 +519,7 @@ namespace Stubs.TradingServer
                     account.Orders.Remove(order.Ref);
                     order.DoneTime = DateTime.Now;
                     account.Cancelled.Add(order);
-                    var deleted = new Body { { stringResources.IdxOfAccounts, 1 } };
+                    var deleted = new Body { { stringResources.IdxOfAccounts, 1 }, { stringResources.IdxOfApplicationRef, account.Login } };
                     AddOrder(deleted, 1, account, order, true);
                     Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
                     foreach (Session s in SessionsOf(account))
@@ -532,7 +532,7 @@ namespace Stubs.TradingServer
                     return;
                 }
                 Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, order.Ref, null);
-                var record = new Body { { stringResources.IdxOfAccounts, 1 } };
+                var record = new Body { { stringResources.IdxOfAccounts, 1 }, { stringResources.IdxOfApplicationRef, account.Login } };
                 AddOrder(record, 1, account, order, false);
                 Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, record);
             }
@@ -606,7 +606,7 @@ namespace Stubs.TradingServer
             order.DealPrice = price;
             order.DealRef = NextRef();
             account.Executed.Add(order);
-            var deleted = new Body { { stringResources.IdxOfAccounts, 1 } };
+            var deleted = new Body { { stringResources.IdxOfAccounts, 1 }, { stringResources.IdxOfApplicationRef, account.Login } };
             AddOrder(deleted, 1, account, order, true);
             Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
             Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, new List<Order> { order }));

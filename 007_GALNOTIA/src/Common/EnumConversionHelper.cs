@@ -342,6 +342,10 @@ namespace GALNOTIA.Common
                     result = GALNOTIA.Common.Enums.TradeType.Stop;
                     break;
 
+                case FxServerOrder.OrderType.LimitStop:
+                    result = GALNOTIA.Common.Enums.TradeType.OrderOCOEntry;
+                    break;
+
                 case FxServerOrder.OrderType.Cancel:
                     result = GALNOTIA.Common.Enums.TradeType.Cancel;
                     break;

@@ -50,7 +50,7 @@ namespace GALNOTIA.Common
         /// <summary>
         /// Symbols are equal regardless of letter case.
         /// </summary>
-        public static bool EqualsSymbol(string symbol1, string symbol2)
+        public static bool EqualsSymbol(this string symbol1, string symbol2)
         {
             return string.Equals(symbol1, symbol2, StringComparison.OrdinalIgnoreCase);
         }

@@ -27,7 +27,7 @@ namespace GALNOTIA.Common
         /// <summary>
         /// Decimal places a value needs, trailing zeros left out, e.g. 0.010 gives 2.
         /// </summary>
-        public static int GetDecimalPlaces(decimal value)
+        public static int GetDecimalPlaces(this decimal value)
         {
             decimal normalized = value / 1.000000000000000000000000000000000m;
             return (decimal.GetBits(normalized)[3] >> 16) & 0xFF;
@@ -148,6 +148,15 @@ namespace GALNOTIA.Common
             System.Threading.Thread.CurrentThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentCulture;
         }
 
+        /// <summary>
+        /// The address a help or account menu item opens. The program is started directly, not by
+        /// an app launcher that would rewrite it, so the configured address is used as it is.
+        /// </summary>
+        public static string GetURLFromAppLauncher(string url)
+        {
+            return url;
+        }
+
         private static bool IsMadeOf(string text, string allowed)
         {
             foreach (char c in text)
@@ -158,6 +167,27 @@ namespace GALNOTIA.Common
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Reads the decoded reply of the identity check page, a query string such as
+        /// "userid=U1&result=0": its result number when the reply is for this user, else -1.
+        /// </summary>
+        public static int IdentityCheckPass(string userId, string reply)
+        {
+            string replyUser = null;
+            int result = -1;
+            foreach (string pair in (reply ?? string.Empty).TrimStart('?').Split('&'))
+            {
+                string[] parts = pair.Split(new[] { '=' }, 2);
+                if (parts.Length != 2)
+                    continue;
+                if (parts[0] == "userid")
+                    replyUser = Uri.UnescapeDataString(parts[1]);
+                else if (parts[0] == "result" && !int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
+                    result = -1;
+            }
+            return replyUser == userId ? result : -1;
         }
     }
 }

@@ -126,7 +126,7 @@ namespace GALNOTIA.ViewModels.Helpers
 
                     Order order = orders[i];
 
-                    worksheet.Cell(currentRow, col++).Value = order.Id;
+                    worksheet.Cell(currentRow, col++).Value = order.ServerOrderRef;
                     worksheet.Cell(currentRow, col++).Value = order.OpenDate;
                     worksheet.Cell(currentRow, col++).Value = order.Type.ToString();
                     worksheet.Cell(currentRow, col++).Value = order.Side.ToString();

@@ -115,8 +115,8 @@ namespace GALNOTIA.ViewModels.UserSettings
 
         private void InitializePriceThemes()
         {
-            var themeOne = new KeyValuePair<PriceThemeEnum, string>(PriceThemeEnum.PriceTheme1, EnumTypeNames.PRICE_THEME_1);
-            var themeTwo = new KeyValuePair<PriceThemeEnum, string>(PriceThemeEnum.PriceTheme2, EnumTypeNames.PRICE_THEME_2);
+            var themeOne = new KeyValuePair<PriceThemeEnum, string>(PriceThemeEnum.Theme1, EnumTypeNames.PRICE_THEME_1);
+            var themeTwo = new KeyValuePair<PriceThemeEnum, string>(PriceThemeEnum.Theme2, EnumTypeNames.PRICE_THEME_2);
 
             this.PriceThemes = new ObservableCollection<KeyValuePair<PriceThemeEnum, string>>()
                                    {
@@ -125,7 +125,7 @@ namespace GALNOTIA.ViewModels.UserSettings
                                    };
             // Any stored value other than PriceTheme1 selects the second theme, so a value outside
             // these two still gets a selection.
-            if (this._core.Settings.PriceTheme == PriceThemeEnum.PriceTheme1)
+            if (this._core.Settings.PriceTheme == PriceThemeEnum.Theme1)
             {
                 // The selected pair is one of the instances in PriceThemes, so the bound list can
                 // match it.

@@ -346,7 +346,7 @@ namespace GALNOTIA.ViewModels.Wizard
                         usedNames.AddRange(_core.CodeManager.CustomIndicators.Select(c => c.Name));
                         usedNames.AddRange(_core.CodeManager.Indicators.Select(c => c.Name));
                         break;
-                    case CodeType.Expert:
+                    case CodeType.ExpertAdvisor:
                         usedNames.AddRange(_core.CodeManager.ExpertAdvisers.Select(c => c.Name));
                         break;
                     case CodeType.Script:
@@ -404,5 +404,16 @@ namespace GALNOTIA.ViewModels.Wizard
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
+
+        /// <summary>
+        /// Texts of the name check.
+        /// </summary>
+        private static class Resources
+        {
+            public const string EXPERTADVISOR_NAMEREQUIRED = "The name is required";
+            public const string EXPERTADVISOR_NAMEEXISTS = "A {0} with this name already exists";
+            public const string EXPERTADVISOR_NAMEVALIDATIONERROR = "The name is not valid";
+            public const string INDICATOR_NAMECANNOTHAVELESSTHANTHREECHARACTERS = "The name cannot have less than three characters";
+        }
     }
 }

@@ -53,6 +53,52 @@ namespace GALNOTIA.Common.Classes
         public string RejectReason { get; set; }
         public DateTime CancellationDate { get; set; }
 
+        public string OrderID { get; set; }
+        public string LiquidationMethod { get; set; }
+        public decimal RequestedLot { get; set; }
+        public bool BSD { get; set; }
+        public int SLOrderPips { get; set; }
+        public int TPOrderPips { get; set; }
+        public DateTime ExpirationDate { get; set; }
+        public DateTime DealTime { get; set; }
+
+        /// <summary>
+        /// Trade record fields of the orders report.
+        /// </summary>
+        public DateTime OpenDate { get; set; }
+        public decimal OpenPrice { get; set; }
+        public DateTime CloseDate { get; set; }
+        public decimal ClosePrice { get; set; }
+        public decimal TradeCommission { get; set; }
+        public decimal AgentCommission { get; set; }
+        public decimal Swap { get; set; }
+        public decimal Profit { get; set; }
+
+        /// <summary>
+        /// The server reference left-padded with zeros to width 10, so text order is numeric order
+        /// (as Position.SortedPositionRef).
+        /// </summary>
+        public string SortedOrderRef
+        {
+            get { return (ServerOrderRef ?? string.Empty).PadLeft(10, '0'); }
+        }
+
+        /// <summary>
+        /// The order linked with this one (one-cancels-other), if any.
+        /// </summary>
+        public string OCORef
+        {
+            get { return OCORefs != null && OCORefs.Count > 0 ? OCORefs[0] : null; }
+        }
+
+        /// <summary>
+        /// True while the order still works at the server: sent, taken up, received or partly dealt.
+        /// </summary>
+        public bool IsActiveTrade()
+        {
+            return Status == OrderStatus.Pending || Status == OrderStatus.TakeUp || Status == OrderStatus.Received || Status == OrderStatus.PartialDeal;
+        }
+
         /// <summary>
         /// Builds the client order from a server order: the requested amount and price become
         /// Quantity and Price, and the server enums are converted to the client ones.
@@ -89,7 +135,13 @@ namespace GALNOTIA.Common.Classes
                 AutoCancelOrder = fxOrder.AutoCancelOrder,
                 Comment = fxOrder.Comment,
                 RejectReason = fxOrder.RejectReason,
-                CancellationDate = fxOrder.CancellationDate
+                CancellationDate = fxOrder.CancellationDate,
+                OrderID = fxOrder.OrderID,
+                LiquidationMethod = fxOrder.LiquidationMethod,
+                RequestedLot = fxOrder.ContractSize != 0 ? (decimal)(fxOrder.request.RequestedAmount / fxOrder.ContractSize) : 0,
+                DealTime = fxOrder.deals != null && fxOrder.deals.Count > 0 ? fxOrder.deals[fxOrder.deals.Count - 1].time : fxOrder.request.time,
+                OpenDate = fxOrder.deals != null && fxOrder.deals.Count > 0 ? fxOrder.deals[0].time : fxOrder.request.time,
+                OpenPrice = (decimal)fxOrder.ExecutionPrice
             };
         }
     }

@@ -14,6 +14,27 @@ namespace GALNOTIA.Common.Enums
         PartialDeal,
         Cancelled,
         Cancelling,
-        Received
+        Received,
+
+        // Statuses the order views test for that the dealing server never reports.
+        LIMIT,
+        STOP,
+        PARTIALLY_CANCELLED,
+        FORCED_TRIGGER,
+
+        // Statuses the chart tests for that the dealing server never reports.
+        Questioned,
+        Working,
+        ModifyAccepted,
+        BenefittedMovedSL,
+        BenefittedMovedTP,
+        Accepted,
+        Liquidated,
+        WaitingSubmit,
+        PendingSubmit,
+        PreSubmitted,
+        Submitted,
+        Expired,
+        Locked
     }
 }

@@ -12,6 +12,7 @@ namespace GALNOTIA.Common.Enums
         Normal,
         Cancel,
         MarketIfTouched,
-        MarketIfTouchedMarketClose
+        MarketIfTouchedMarketClose,
+        OrderOCOEntry
     }
 }

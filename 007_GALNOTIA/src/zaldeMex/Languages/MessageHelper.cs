@@ -16,6 +16,12 @@ namespace zaldeMex.Languages
         public const string MSG_CODE_TRADE_LOT_MIN = "620";
         public const string MSG_CODE_TRADE_LOT_MULTIPLE = "621";
 
+        /// <summary>
+        /// The login status the broker hands back untranslated when the account is already logged
+        /// in (FxBroker.ConnectWithRetry).
+        /// </summary>
+        public const string LOGIN_STATUS_NOT_RIGHT = "error.USER_ALREADY_LOGGED_IN";
+
         public static string GetBuySellDisplayName(FxServerOrder.BuySellType buySell)
         {
             FxServerOrder.BuySellType buySellType = buySell;
