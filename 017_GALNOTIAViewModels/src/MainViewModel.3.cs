@@ -184,8 +184,8 @@ namespace GALNOTIA.ViewModels
                 // must already be loaded when this view model is built.
                 this.ChangeLanguageMenuInit();
                 this.FontSizeMenuInit();
-                this.FillHelpMenuItems();
-                this.FillDepositWithdrawalSetting();
+                this.HelpMenuInit();
+                this.AccountMenuInit();
                 this.FillCommands();
                 this.FillThemeMenuItems();
                 this.FillScriptMenuItems();
