@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using FeedParsing;
+using FxServer.BaseFinance;
 using FxServerAdapter;
 using GALNOTIA.Common.Enums;
 using Stubs.ChartServer;
@@ -35,12 +36,15 @@ namespace GALNOTIA.Tests
                 Core.Settings.CheckAndInitialiseDefaults();
                 Core.Settings.FxServerClientVersion = typeof(UserLogin).Assembly.GetName().Version;
                 if (login)
-                {
-                    string result = null;
-                    var environment = new EnvironmentSettings.Environment { EnvironmentType = EnvironmentEnum.Demo, RouteNames = new[] { "Route 1" }, HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
-                    Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, environment, r => result = r);
-                    Assert.Equal(string.Empty, result);
-                }
+                    Login();
+            }
+
+            public void Login()
+            {
+                string result = null;
+                var environment = new EnvironmentSettings.Environment { EnvironmentType = EnvironmentEnum.Demo, RouteNames = new[] { "Route 1" }, HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
+                Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, environment, r => result = r);
+                Assert.Equal(string.Empty, result);
             }
 
             public List<Bar> History(TimeFrame timeFrame, int count)
@@ -91,6 +95,42 @@ namespace GALNOTIA.Tests
                     Assert.Equal(new[] { hour.BarTime, hour.BarTime.AddMinutes(30) }, parts.Select(b => b.BarTime));
                     Assert.Equal(new[] { parts[0].Open, parts.Max(b => b.High), parts.Min(b => b.Low), parts[1].Close }, new[] { hour.Open, hour.High, hour.Low, hour.Close });
                 }
+            }
+        }
+
+        /// <summary>
+        /// DataManager raises NewQuote from the contract price updates only when a symbol first
+        /// arrives, and only for symbols subscribed (reference counted) and viewable; the later
+        /// moving prices update GetQuote without raising it again. (The price-stream path, which
+        /// raises NewQuote on every quote, is binary under the new price-stream protocol that
+        /// FxBroker always turns on, and carries no quotes.)
+        /// </summary>
+        [Fact]
+        public void NewQuoteComesOnceForSubscribedSymbolsAndNotAfterUnsubscribing()
+        {
+            using (var t = new Terminal(login: false))
+            {
+                string eurUsd = string.Format(ri.UserText24, "EUR", "USD");
+                string usdJpy = string.Format(ri.UserText24, "USD", "JPY");
+                string eurJpy = string.Format(ri.UserText24, "EUR", "JPY");
+                var seen = new List<Tuple<string, decimal>>();
+                t.Core.DataProvider.NewQuote += q => { lock (seen) seen.Add(Tuple.Create(q.Symbol, q.BidPrice)); };
+                t.Core.DataProvider.Subscribe(eurUsd);
+                t.Core.DataProvider.Subscribe(usdJpy);
+                t.Core.DataProvider.Subscribe(usdJpy);
+                t.Core.DataProvider.Unsubscribe(usdJpy);
+                t.Core.DataProvider.Subscribe(eurJpy);
+                t.Core.DataProvider.Unsubscribe(eurJpy);
+                t.Login();
+
+                Assert.True(SpinWait.SpinUntil(() => { lock (seen) return seen.Count >= 2; }, 10000));
+                decimal bid;
+                lock (seen)
+                    bid = seen.Single(q => q.Item1 == eurUsd).Item2;
+                Assert.InRange(bid, 1.05m, 1.15m);
+                Assert.True(SpinWait.SpinUntil(() => t.Core.DataProvider.GetQuote(eurUsd).BidPrice != bid, 10000));
+                lock (seen)
+                    Assert.Equal(new[] { eurUsd, usdJpy }, seen.Select(q => q.Item1).OrderBy(s => s));
             }
         }
 

@@ -8,6 +8,7 @@ using GALNOTIA.Common.Enums;
 using Stubs.TradingServer;
 using Xunit;
 using zaldeMex.Settings;
+using Quote = GALNOTIA.Common.Classes.Quote;
 using TradeType = GALNOTIA.Common.Enums.TradeType;
 
 namespace GALNOTIA.Tests
@@ -22,15 +23,16 @@ namespace GALNOTIA.Tests
 
         private sealed class Session : IDisposable
         {
-            public readonly TradingServerSettings Settings = new TradingServerSettings { PriceIntervalMs = 100, ChartLink = "" };
+            public readonly TradingServerSettings Settings;
             public readonly TradingServer Server;
             public readonly Core.Core Core;
             public readonly FxBroker.FxBroker Broker;
             public bool LogonCompleted;
             public string LoginResult;
 
-            public Session(string password = "demo")
+            public Session(string password = "demo", int priceIntervalMs = 100)
             {
+                Settings = new TradingServerSettings { PriceIntervalMs = priceIntervalMs, ChartLink = "" };
                 Server = new TradingServer(0, Settings).Start();
                 SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
                 Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
@@ -110,6 +112,50 @@ namespace GALNOTIA.Tests
 
                 session.Broker.ClosePosition(position.ServerPositionRef, position.Amount, 0, 0, position.Amount, position.OpenPrice, position.BuySell);
                 Assert.True(session.WaitFor(() => session.Broker.OpenPositionsNew.Count == 0));
+            }
+        }
+
+        [Fact]
+        public void CloseAllPositionsClosesEveryListedPosition()
+        {
+            using (var session = new Session())
+            {
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", 10000, session.Bid("USD/JPY")));
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "EUR/JPY", 20000, session.Bid("EUR/JPY")));
+                Assert.True(session.WaitFor(() => session.Broker.OpenPositionsNew.Count == 2));
+
+                var positions = session.Broker.OpenPositionsNew.ToList();
+                var quotes = positions.Select(p => session.Core.DataProvider.LatestQuotesList.Single(q => q.ContractName == p.ContractName)).ToList();
+                var contracts = quotes.Select(q => new LiquidateContract { Contract = q.ContractName, Bid = (double)q.BidPriceAdjusted, Ask = (double)q.AskPriceAdjusted, Tag = q.PriceTag }).ToList();
+                var orders = positions.Select(p => new FxServerOrder(p.Symbol, p.ContractName, p.ServerPositionRef, (double)p.Amount)).ToList();
+                session.Broker.CloseAllPositions(TradeSide.Buy, 0, contracts, orders);
+                Assert.True(session.WaitFor(() => session.Broker.OpenPositionsNew.Count == 0));
+            }
+        }
+
+        /// <summary>
+        /// Prices stand still (no price tick within the test), so the figures can be worked out
+        /// from the quotes the data provider holds: a buy's profit is its amount times the bid's
+        /// rise over the open price, already in the account currency (JPY) for USD/JPY.
+        /// </summary>
+        [Fact]
+        public void AccountFiguresFollowTheQuotes()
+        {
+            using (var session = new Session(priceIntervalMs: 3600000))
+            {
+                Assert.True(session.WaitFor(() => session.Core.DataProvider.Instruments.Count == session.Settings.Contracts.Length));
+                Assert.Equal(session.Settings.Contracts.Length, session.Core.DataProvider.Instruments.Select(i => i.Symbol).Distinct().Count());
+
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", 10000, session.Bid("USD/JPY")));
+                Assert.True(session.WaitFor(() => session.Broker.OpenPositionsNew.Count == 1));
+                Position position = session.Broker.OpenPositionsNew.Single();
+                Quote quote = session.Core.DataProvider.LatestQuotesList.Single(q => q.ContractName == "USD/JPY");
+                decimal profit = 10000 * (quote.BidPriceAdjusted - position.OpenPrice);
+                Assert.NotEqual(0m, profit);
+                Assert.True(session.WaitFor(() => session.Broker.AccountInfo.Profit == profit), session.Broker.AccountInfo.Profit + " != " + profit);
+                var account = session.Broker.AccountInfo;
+                Assert.Equal((decimal)session.Settings.Balance + profit, account.Equity);
+                Assert.Equal(account.Equity - account.UsedMargin, account.UsableMargin);
             }
         }
 

@@ -60,6 +60,8 @@ namespace GALNOTIA.Tests
                 Client.SingleCancelledOrderUpdate += o => events.Enqueue("SingleCancelledOrderUpdate");
                 Client.SinglePositionUpdate += p => events.Enqueue("SinglePositionUpdate");
                 Client.SinglePositionDelete += p => events.Enqueue("SinglePositionDelete");
+                Client.SingleLiquidationHistoryUpdate += p => events.Enqueue("SingleLiquidationHistoryUpdate");
+                Client.LiquidationHistoryUpdate += p => events.Enqueue("LiquidationHistoryUpdate");
                 Client.PendingDealAccept += o => events.Enqueue("PendingDealAccept");
                 Client.PendingDealReject += o => events.Enqueue("PendingDealReject");
                 Client.PendingOrderAccept += o => events.Enqueue("PendingOrderAccept");
@@ -150,6 +152,7 @@ namespace GALNOTIA.Tests
 
                 session.Client.ClosePosition(position.ServerPositionRef, 10000, 0, 0, position.Amount, position.Price, position.BuySell);
                 Assert.True(session.WaitFor(() => session.Client.OpenPositions.Count == 0 && session.Saw("SinglePositionDelete")));
+                Assert.True(session.WaitFor(() => session.Client.ClosedPositions.Count == 1 && session.Saw("LiquidationHistoryUpdate")));
             }
         }
 

@@ -128,6 +128,11 @@ namespace GALNOTIA.ViewModels
 
 			_isChartLoaded = true;
 
+			// The settings queued by the constructor need the loaded chart; they run here once, on
+			// the chart's thread.
+			while (onLoadedActions.Count != 0)
+				onLoadedActions.Dequeue()();
+
 			if (Instrument != null)
 			{
 				priceChartPanel.YAxisScalePrecision = Instrument.Digits;
@@ -275,7 +280,7 @@ namespace GALNOTIA.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InvokePositionsRefresh()
 		{
-			core.ViewFactory.BeginInvokeInUI(AddPositionsAndOrdersToChart);
+			core.ViewFactory.BeginInvokeInUI(RefreshPositions);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

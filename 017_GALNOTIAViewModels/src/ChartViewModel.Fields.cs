@@ -103,6 +103,16 @@ namespace GALNOTIA.ViewModels
             RequestHistory();
         }
 
+        /// <summary>
+        /// Brings the position, liquidation and order lines in line with the broker: new ones are
+        /// drawn, changed ones edited, closed ones removed.
+        /// </summary>
+        private void RefreshPositions()
+        {
+            UpdateLiquidationLines();
+            UpdateChartOrder();
+        }
+
         private void BrokerOpenPositionsUpdated(object sender, EventArgs e)
         {
             InvokePositionsRefresh();

@@ -133,6 +133,8 @@ namespace Stubs.TradingServer
                 session.Client.Close();
             else if (sc == IDDictionary.SERVER_DEAL_SERVICE_TYPE && fc == IDDictionary.SERVER_DEAL_REQUEST_DEAL)
                 OnDeal(session.Account, request);
+            else if (sc == IDDictionary.SERVER_DEAL_SERVICE_TYPE && fc == IDDictionary.SERVER_DEAL_REQUEST_MULTIPLE_LIQUIDATE)
+                OnLiquidateAll(session.Account, request);
             else if (sc == IDDictionary.SERVER_ORDER_SERVICE_TYPE && fc == IDDictionary.SERVER_ORDER_REQUEST_ORDER)
                 OnOrder(session.Account, request);
             else if (sc == mCrypto.Cryptography.Services.UserMgmt && fc == mCrypto.Cryptography.Functions.ChangePasswordRequest)
@@ -209,10 +211,14 @@ namespace Stubs.TradingServer
             }
         }
 
-        /// <summary>Every contract's price; with settings, also its decimals and unit amount.</summary>
+        /// <summary>
+        /// Every contract's price with its quotation time as price tag; with settings, also its
+        /// decimals, unit amount and its base and counter currency (the halves of "BASE/COUNTER").
+        /// </summary>
         private Body PriceBody(bool withSettings)
         {
             var body = new Body { { StBookKeeper.PriceString, contracts.Count } };
+            string tag = DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture);
             for (int i = 1; i <= contracts.Count; i++)
             {
                 Contract c = contracts[i - 1];
@@ -221,9 +227,15 @@ namespace Stubs.TradingServer
                 {
                     body.Add(string.Format(StBookKeeper.DECIMALS, i), c.Digits);
                     body.Add(string.Format(StBookKeeper.UNITAMOUNT, i), settings.ContractSize);
+                    body.Add(string.Format(StBookKeeper.CURR1, i), c.Name.Split('/')[0]);
+                    body.Add(string.Format(StBookKeeper.CURR2, i), c.Name.Split('/')[1]);
+                    // The user may view and trade every contract (the client's "true" text).
+                    body.Add(string.Format(StBookKeeper.CANVIEW, i), ri.UserText27);
+                    body.Add(string.Format(StBookKeeper.CANTRADE, i), ri.UserText27);
                 }
                 body.Add(string.Format(StBookKeeper.BID, i), c.Bid);
                 body.Add(string.Format(StBookKeeper.ASK, i), c.Ask);
+                body.Add(string.Format(StBookKeeper.QUOTATIONTIME, i), tag);
             }
             return body;
         }
@@ -273,10 +285,11 @@ namespace Stubs.TradingServer
                 { "DD0024[1](FXGroup)", settings.GroupCode },
                 { "DD0011[1](Balance)", account.Balance },
                 { "DD0012[1](CreditLimit)", account.Credit },
-                { "DD0013[1](PartialEquity)", account.Balance + pl },
+                { "DD0013[1](PartialEquity)", account.Balance + account.Credit },
                 { "DD0014[1](MarginType)", MarginType.RatioNet },
                 { "DD0016[1](MarginCurrency)", settings.Currency },
                 { "DD0017[1](SettlementCurrency)", settings.Currency },
+                { "DD0020[1](FixedSettlementExchangeRate)", 1 },
                 { "DD0023[1](NewPositionMargin)", margin },
                 { "DD0025[1](CurrentProfitAndLoss)", pl },
                 { "DD0050[1](TradableMargin)", account.Balance + account.Credit + pl - margin },
@@ -358,9 +371,9 @@ namespace Stubs.TradingServer
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_CANCEL_ORDER_HISTORY, new Body { { Crypto03.exec2(new byte[] { 0x6b, 0x94, 0x69 }), account.Login } });
         }
 
-        private void Reply(Account account, int serviceCode, FxResponse request, string orderRef, string rejectCode)
+        private void Reply(Account account, int serviceCode, FxResponse request, string orderRef, string rejectCode, string pid = null)
         {
-            var body = new Body { { H.GHkRvHVHQ1(25140), account.Login }, { H.GHkRvHVHQ1(26732), Get(request, "PID") } };
+            var body = new Body { { H.GHkRvHVHQ1(25140), account.Login }, { H.GHkRvHVHQ1(26732), pid ?? Get(request, "PID") } };
             if (rejectCode == null)
             {
                 body.Add(H.GHkRvHVHQ1(38436), H.GHkRvHVHQ1(26036));
@@ -417,6 +430,31 @@ namespace Stubs.TradingServer
                     var position = Open(account, c, buy, amount, buy ? c.Ask : c.Bid);
                     Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, position.Ref, null);
                     Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { position }, false));
+                }
+                Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+            }
+        }
+
+        /// <summary>
+        /// Close all: each position the request lists (sPosnRef1.., amount rAmt1..) is closed and
+        /// answered as a single close is, under its own id (sLiqRef1..).
+        /// </summary>
+        private void OnLiquidateAll(Account account, FxResponse request)
+        {
+            lock (sync)
+            {
+                int count;
+                int.TryParse(Get(request, "iORLst"), out count);
+                for (int i = 1; i <= count; i++)
+                {
+                    string positionRef = Get(request, "sPosnRef" + i);
+                    if (!account.Positions.ContainsKey(positionRef))
+                    {
+                        Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, null, "order_not_found", Get(request, "sLiqRef" + i));
+                        continue;
+                    }
+                    Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, positionRef, null, Get(request, "sLiqRef" + i));
+                    Close(account, positionRef, Number(request, "rAmt" + i));
                 }
                 Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
             }

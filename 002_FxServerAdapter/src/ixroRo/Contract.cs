@@ -84,7 +84,9 @@ namespace ixroRo
 		public bool BaseDirectQuote;
 		public bool CounterDirectQuote;
 		public bool AllowTrade;
-		public bool AllowView;
+		/// <summary>The account's own view permission, which no reply carries: a contract the account
+		/// holds is viewable while the server's CANVIEW (GlobalAllowView) and its trade permission allow it.</summary>
+		public bool AllowView = true;
 		public bool GlobalAllowTrade;
 		public bool GlobalAllowView;
 		public bool Suspended;
