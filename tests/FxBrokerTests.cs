@@ -1,10 +1,14 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
 using Stubs.TradingServer;
 using Xunit;
 using zaldeMex.Settings;
@@ -156,6 +160,32 @@ namespace GALNOTIA.Tests
                 var account = session.Broker.AccountInfo;
                 Assert.Equal((decimal)session.Settings.Balance + profit, account.Equity);
                 Assert.Equal(account.Equity - account.UsedMargin, account.UsableMargin);
+            }
+        }
+
+        /// <summary>
+        /// Under the configured protocol (VERSION_18) a refused deal comes back as a pending-order
+        /// reject, which the broker reports with the order-event sound (its dialog is for V1_0).
+        /// </summary>
+        [Fact]
+        public void RefusedOrderIsReportedWithTheOrderSound()
+        {
+            var log = new MemoryTarget { Layout = "${message}" };
+            SimpleConfigurator.ConfigureForTargetLogging(log, LogLevel.Trace);
+            try
+            {
+                using (var session = new Session())
+                {
+                    session.Core.Settings.OrderEventSound = "refused.wav";
+                    string sound = Path.Combine(session.Core.FolderManager.SoundDirectory, "refused.wav");
+                    Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
+                    Assert.True(session.WaitFor(() => log.Logs.Any(l => l.Contains(sound))), string.Join("\n", log.Logs.Where(l => !l.Contains("Price")).Skip(25).Take(200)));
+                    Assert.Empty(session.Broker.OpenPositionsNew);
+                }
+            }
+            finally
+            {
+                LogManager.Configuration = null;
             }
         }
 

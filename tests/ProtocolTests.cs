@@ -28,6 +28,7 @@ namespace GALNOTIA.Tests
             public readonly TradingServer Server;
             public readonly fxServerClient Client;
             public FxServerAccountInfo Account;
+            public IList<NewsMessage> News;
             private readonly ConcurrentQueue<string> events = new ConcurrentQueue<string>();
 
             public Session(string password = "demo", Action<TradingServerSettings> configure = null)
@@ -70,6 +71,8 @@ namespace GALNOTIA.Tests
                 Client.AcceptedOrderDelete += o => events.Enqueue("AcceptedOrderDelete");
                 Client.OrderExecuted += l => events.Enqueue("OrderExecuted");
                 Client.HeartBeat += (s, e) => events.Enqueue("HeartBeat");
+                Client.NewsMessagesEvent += (s, e) => { News = e.Value; events.Enqueue("News"); };
+                Client.ChangePasswordReplyEvent += (s, e) => events.Enqueue("ChangePasswordReply " + e.Value);
                 Client.Connect("127.0.0.1", Server.Port);
             }
 
@@ -194,6 +197,30 @@ namespace GALNOTIA.Tests
 
                 session.Client.RequestCancelledOrderHistory(DateTime.Today, DateTime.Today);
                 Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(orderRef)));
+            }
+        }
+
+        [Fact]
+        public void NewsArrivesAfterLogin()
+        {
+            using (var session = new Session(configure: s => s.News.Add("Second")))
+            {
+                Assert.True(session.WaitFor("News"));
+                Assert.Equal(session.Settings.News, session.News.Select(n => n.MessageEng));
+                Assert.All(session.News, n => Assert.Equal(1, n.Exists));
+            }
+        }
+
+        [Fact]
+        public void PasswordChangeIsAnsweredOKAndAWrongOldPasswordIsRefused()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                session.Client.ChangePassword("N/A", "wrong", "secret");
+                Assert.True(session.WaitFor("ChangePasswordReply E0022"));
+                session.Client.ChangePassword("N/A", "demo", "secret");
+                Assert.True(session.WaitFor("ChangePasswordReply OK"));
             }
         }
 

@@ -439,14 +439,15 @@ namespace FxServerAdapter
         }
 
         /// <summary>
-        /// Every other S6F1 status: the RS code is passed to each account as a system message.
+        /// Every other S6F1 status, the echo of a client request such as a password change: the RS
+        /// code ("OK" when the change succeeded) is passed to each account as its reply.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S6F1_Failed_TradeType_Has_Not_Been_Closed(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
             foreach (FxServerAccountInfo info in o.Values)
             {
-                info.AddNotify(UpdateMessage.UpdateType.SystemMessage, "", this.ContentPairs["RS"], "", null);
+                info.AddNotify(UpdateMessage.UpdateType.ChangePasswordReply, "", this.ContentPairs["RS"], "", null);
             }
         }
 

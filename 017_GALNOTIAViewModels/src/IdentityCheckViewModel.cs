@@ -100,7 +100,7 @@ namespace GALNOTIA.ViewModels
             this.userId = userid;
 
             this.environment = environment;
-            this.Url = "http://identity.example:8080/LoginIdentityCheck.aspx?server=" + this.environment.IdentityCheckURL + "&userid=" + Uri.EscapeDataString(userid ?? string.Empty) + "&lang=" + Uri.EscapeDataString(lang ?? string.Empty);
+            this.Url = "http://" + this.environment.IdentityCheckURL + ":8080/LoginIdentityCheck.aspx?server=" + this.environment.IdentityCheckURL + "&userid=" + Uri.EscapeDataString(userid ?? string.Empty) + "&lang=" + Uri.EscapeDataString(lang ?? string.Empty);
         }
         #endregion
     }

@@ -117,9 +117,7 @@ namespace GALNOTIA.ViewModels
             set
             {
                 _closeTrigger = value;
-                // Raises "Closing" instead of the property name; a view that binds to CloseTrigger
-                // would watch for that name.
-                OnPropertyChanged("Closing");
+                OnPropertyChanged("CloseTrigger");
             }
 
         }

@@ -390,6 +390,7 @@ namespace Stubs.TradingServer
         /// <summary>
         /// A market deal: method 0 opens a position at the current price, method 2 closes the
         /// positions named in the liquidation reference ("ref-amount", several joined by commas).
+        /// A deal for an unknown contract or over the largest amount is refused.
         /// </summary>
         private void OnDeal(Account account, FxResponse request)
         {
@@ -420,7 +421,7 @@ namespace Stubs.TradingServer
                         Close(account, dash > 0 ? item.Substring(0, dash) : item, dash > 0 && double.TryParse(item.Substring(dash + 1), out part) ? part : amount);
                     }
                 }
-                else if (c == null || amount <= 0)
+                else if (c == null || amount <= 0 || amount > settings.MaxAmount)
                 {
                     Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, null, "0");
                     return;

@@ -39,6 +39,8 @@ namespace Stubs.TradingServer
         /// <summary>"name:price:digits" each.</summary>
         public string[] Contracts = { "USD/JPY:150.000:3", "EUR/USD:1.10000:5", "EUR/JPY:162.000:3", "GBP/JPY:190.000:3", "AUD/JPY:98.000:3" };
         public double ContractSize = 10000;
+        /// <summary>The largest amount one deal may carry; a larger one is refused.</summary>
+        public double MaxAmount = 1000000;
         public int PriceIntervalMs = 500;
         /// <summary>S8F7 and the pairs the client reads as hex go out with hex lengths, as the
         /// client decodes them when its UserLogin.isHexDecode is on (FxConstants.HexDecode).</summary>

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using GALNOTIA.Common.Enums;
 
 namespace GALNOTIA.Common
@@ -38,13 +36,7 @@ namespace GALNOTIA.Common
         /// </summary>
         public static T DeepCloneBySerialization<T>(T obj)
         {
-            using (MemoryStream stream = new MemoryStream())
-            {
-                BinaryFormatter formatter = new BinaryFormatter();
-                formatter.Serialize(stream, obj);
-                stream.Position = 0;
-                return (T)formatter.Deserialize(stream);
-            }
+            return ixroRo.mfUtility.DeepCloneBySerialization(obj);
         }
 
         /// <summary>
