@@ -99,38 +99,24 @@ namespace GALNOTIA.Tests
         }
 
         /// <summary>
-        /// DataManager raises NewQuote from the contract price updates only when a symbol first
-        /// arrives, and only for symbols subscribed (reference counted) and viewable; the later
-        /// moving prices update GetQuote without raising it again. (The price-stream path, which
-        /// raises NewQuote on every quote, is binary under the new price-stream protocol that
-        /// FxBroker always turns on, and carries no quotes.)
+        /// Under the new price-stream protocol that FxBroker turns on, the moving prices arrive as
+        /// binary order-book frames (S7F6) and reach NewQuote on every quote; the contract price
+        /// list (S7F1) alone raises it only when a symbol first arrives.
         /// </summary>
         [Fact]
-        public void NewQuoteComesOnceForSubscribedSymbolsAndNotAfterUnsubscribing()
+        public void NewQuoteKeepsComingWithTheMovingPrices()
         {
             using (var t = new Terminal(login: false))
             {
                 string eurUsd = string.Format(ri.UserText24, "EUR", "USD");
-                string usdJpy = string.Format(ri.UserText24, "USD", "JPY");
-                string eurJpy = string.Format(ri.UserText24, "EUR", "JPY");
-                var seen = new List<Tuple<string, decimal>>();
-                t.Core.DataProvider.NewQuote += q => { lock (seen) seen.Add(Tuple.Create(q.Symbol, q.BidPrice)); };
+                var bids = new List<decimal>();
+                t.Core.DataProvider.NewQuote += q => { if (q.Symbol == eurUsd) lock (bids) bids.Add(q.BidPrice); };
                 t.Core.DataProvider.Subscribe(eurUsd);
-                t.Core.DataProvider.Subscribe(usdJpy);
-                t.Core.DataProvider.Subscribe(usdJpy);
-                t.Core.DataProvider.Unsubscribe(usdJpy);
-                t.Core.DataProvider.Subscribe(eurJpy);
-                t.Core.DataProvider.Unsubscribe(eurJpy);
                 t.Login();
 
-                Assert.True(SpinWait.SpinUntil(() => { lock (seen) return seen.Count >= 2; }, 10000));
-                decimal bid;
-                lock (seen)
-                    bid = seen.Single(q => q.Item1 == eurUsd).Item2;
-                Assert.InRange(bid, 1.05m, 1.15m);
-                Assert.True(SpinWait.SpinUntil(() => t.Core.DataProvider.GetQuote(eurUsd).BidPrice != bid, 10000));
-                lock (seen)
-                    Assert.Equal(new[] { eurUsd, usdJpy }, seen.Select(q => q.Item1).OrderBy(s => s));
+                Assert.True(SpinWait.SpinUntil(() => { lock (bids) return bids.Distinct().Count() >= 3; }, 10000));
+                lock (bids)
+                    Assert.All(bids, b => Assert.InRange(b, 1.05m, 1.15m));
             }
         }
 

@@ -171,7 +171,7 @@ namespace GALNOTIA.Tests
         public void RefusedOrderIsReportedWithTheOrderSound()
         {
             var log = new MemoryTarget { Layout = "${message}" };
-            SimpleConfigurator.ConfigureForTargetLogging(log, LogLevel.Trace);
+            SimpleConfigurator.ConfigureForTargetLogging(new FileTarget { FileName = "/tmp/reject.log", Layout = "${logger} ${message} ${exception}" }, LogLevel.Trace);
             try
             {
                 using (var session = new Session())
@@ -179,7 +179,7 @@ namespace GALNOTIA.Tests
                     session.Core.Settings.OrderEventSound = "refused.wav";
                     string sound = Path.Combine(session.Core.FolderManager.SoundDirectory, "refused.wav");
                     Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
-                    Assert.True(session.WaitFor(() => log.Logs.Any(l => l.Contains(sound))), string.Join("\n", log.Logs.Where(l => !l.Contains("Price")).Skip(25).Take(200)));
+                    Assert.True(session.WaitFor(() => log.Logs.Any(l => l.Contains(sound))), string.Join("\n", new System.Collections.Generic.List<string>(log.Logs).Where(l => !l.Contains("Process Pricing") && !l.Contains("price setting")).Skip(20).Take(200)));
                     Assert.Empty(session.Broker.OpenPositionsNew);
                 }
             }

@@ -302,7 +302,7 @@ namespace FxServerAdapter
                 int nIndex = 0;
                 while (message[nIndex] != delimiter) { nIndex++; }
                 string adtst = System.Text.Encoding.UTF8.GetString(message.GetRange(0, nIndex).ToArray());//銘柄名
-                Body += "cc" + DelimiterChar + adtst + DelimiterChar2;//銘柄
+                Body += "Contracts_Count" + DelimiterChar + 1 + DelimiterChar2 + "idC_Name1" + DelimiterChar + adtst + DelimiterChar2;//銘柄
                 Body += "bc" + DelimiterChar + adtstlxs + DelimiterChar2;//区分
                 nIndex++;
 
@@ -323,13 +323,13 @@ namespace FxServerAdapter
                 if (nIndex > nDateStart)
                 {
                     string adtstdate = System.Text.Encoding.UTF8.GetString(message.GetRange(nDateStart, nIndex - nDateStart).ToArray());
-                    Body += "aa" + DelimiterChar + adtstdate + DelimiterChar2;//建日
+                    Body += "idC_PriceTag1" + DelimiterChar + adtstdate + DelimiterChar2;//建日
                 }
                 nIndex++;
 
                 //約定数
                 var count = int.Parse((message.GetRange(nIndex, 1)).ToArray()[0].ToString());
-                Body += "db" + DelimiterChar + count + DelimiterChar2;
+                Body += "ContractMarket_Count1" + DelimiterChar + count + DelimiterChar2;
                 nIndex++;
 
                 for (int index = 0; index < count; index++)
@@ -337,32 +337,32 @@ namespace FxServerAdapter
                     // 約定値段
                     if ((sbyte)message.GetRange(nIndex, 1)[0] == (sbyte)-128)
                     {
-                        Body += $"da_{index + 1}" + DelimiterChar + "0" + DelimiterChar2;
-                        Body += $"ds_{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//約定数量
+                        Body += $"idC_Buy{index + 1}" + DelimiterChar + "0" + DelimiterChar2;
+                        Body += $"ContractMarket_Quantity{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//約定数量
                         nIndex++;
                     }
                     else
                     {
-                        Body += $"da_{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2;
+                        Body += $"idC_Buy{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2;
                         nIndex += 4;
 
-                        Body += $"ds_{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 3).ToArray(), 0) + DelimiterChar2;//約定数量
+                        Body += $"ContractMarket_Quantity{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 3).ToArray(), 0) + DelimiterChar2;//約定数量
                         nIndex += 3;
                     }
 
                     // 数量
                     if ((sbyte)message.GetRange(nIndex, 1)[0] == (sbyte)-128)
                     {
-                        Body += $"aa_{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//取引所No
-                        Body += $"ab_{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//約定No
+                        Body += $"idC_Ask{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//取引所No
+                        Body += $"ContractMarket_IsBuy{index + 1}" + DelimiterChar + "0" + DelimiterChar2;//約定No
                         nIndex++;
                     }
                     else
                     {
-                        Body += $"aa_{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2;//取引所No
+                        Body += $"idC_Ask{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2;//取引所No
                         nIndex += 4;
 
-                        Body += $"ab_{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 3).ToArray(), 0) + DelimiterChar2;//約定No
+                        Body += $"ContractMarket_IsBuy{index + 1}" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 3).ToArray(), 0) + DelimiterChar2;//約定No
                         nIndex += 3;
                     }
                 }

@@ -728,14 +728,14 @@ namespace GALNOTIA.ViewModels
                                         {
                                             this.ErrorMessage = zaldeMex.Languages.MessageHelper.GetErrorMessage(s, this.core.CurrentCluture);
                                         }
-                                        else if (s.Equals(zaldeMex.Settings.FxConstants.LOGIN_STATUS_OTP))
+                                        else if (s.Equals(zaldeMex.Languages.MessageHelper.GetLoginMessage(zaldeMex.Settings.FxConstants.LOGIN_STATUS_OTP, this.core.CurrentCluture)))
                                         {
                                             
                                             this.IsLoginIn = true;
                                             needRetry = false;
                                             mFViewModelBase.DisplayView(this.core, new OTPasswordViewModel(this.core, this.UserName, this.Password, this.SelectedPathIndex, this.TUProduct));
                                         }
-                                        else if (s.Equals(zaldeMex.Settings.FxConstants.LOGIN_STATUS_IDENTITY_CHECK))
+                                        else if (s.Equals(zaldeMex.Languages.MessageHelper.GetLoginMessage(zaldeMex.Settings.FxConstants.LOGIN_STATUS_IDENTITY_CHECK, this.core.CurrentCluture)))
                                         {
                                             needRetry = false;
                                             this.IsLoginIn = true;

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using FxServerAdapter;
 using FxServer.BaseFinance;
 using G = zaldeMex.CustomIO;
@@ -596,6 +597,7 @@ namespace Stubs.TradingServer
         private void Tick()
         {
             Body prices;
+            List<byte[]> stream;
             lock (sync)
             {
                 foreach (Contract c in contracts)
@@ -605,6 +607,7 @@ namespace Stubs.TradingServer
                     c.Ask = Math.Round(c.Bid + c.Spread, c.Digits);
                 }
                 prices = PriceBody(false);
+                stream = contracts.Select(StreamFrame).ToList();
                 foreach (Account account in accounts.Values)
                 {
                     foreach (Alert alert in account.Alerts.Where(a => a.Active == 1 && a.Type != 2 && a.Type != 3))
@@ -632,6 +635,40 @@ namespace Stubs.TradingServer
             }
             foreach (Session s in SessionsOf(null))
                 Send(s, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, prices);
+            foreach (Session s in SessionsOf(null))
+                foreach (byte[] frame in stream)
+                    SendFrame(s, frame);
+        }
+
+        /// <summary>
+        /// The price stream of the new price-stream protocol that the client turns on: an
+        /// unencrypted S7F6 frame "13 07 06 LenHi LenLo" whose body is the contract name, 0x11, the
+        /// quotation time, 0x11, the level count (1), then the bid and the ask, each as a 4-byte
+        /// big-endian price in units of the contract's last decimal and a 3-byte amount.
+        /// </summary>
+        private byte[] StreamFrame(Contract c)
+        {
+            var body = new List<byte>(Encoding.UTF8.GetBytes(c.Name + '\x11' + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture) + '\x11')) { 1 };
+            foreach (double price in new[] { c.Bid, c.Ask })
+            {
+                long units = (long)Math.Round(price * Math.Pow(10, c.Digits)), amount = (long)settings.ContractSize;
+                body.AddRange(new[] { (byte)(units >> 24), (byte)(units >> 16), (byte)(units >> 8), (byte)units, (byte)(amount >> 16), (byte)(amount >> 8), (byte)amount });
+            }
+            body.InsertRange(0, new byte[] { 0x13, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_STREAM_ORDERBOOK, (byte)(body.Count >> 8), (byte)body.Count });
+            return body.ToArray();
+        }
+
+        private void SendFrame(Session session, byte[] frame)
+        {
+            try
+            {
+                lock (session.SendLock)
+                    session.Stream.Write(frame, 0, frame.Length);
+            }
+            catch (Exception)
+            {
+                session.Client.Close();
+            }
         }
 
         /// <summary>
