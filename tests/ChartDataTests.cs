@@ -100,8 +100,9 @@ namespace GALNOTIA.Tests
 
         /// <summary>
         /// Under the new price-stream protocol that FxBroker turns on, the moving prices arrive as
-        /// binary order-book frames (S7F6) and reach NewQuote on every quote; the contract price
-        /// list (S7F1) alone raises it only when a symbol first arrives.
+        /// binary order-book frames (S7F6) and reach NewQuote on every quote, with the book's level
+        /// when the login allows price depth; the contract price list (S7F1) alone raises it only
+        /// when a symbol first arrives.
         /// </summary>
         [Fact]
         public void NewQuoteKeepsComingWithTheMovingPrices()
@@ -109,14 +110,19 @@ namespace GALNOTIA.Tests
             using (var t = new Terminal(login: false))
             {
                 string eurUsd = string.Format(ri.UserText24, "EUR", "USD");
-                var bids = new List<decimal>();
-                t.Core.DataProvider.NewQuote += q => { if (q.Symbol == eurUsd) lock (bids) bids.Add(q.BidPrice); };
+                var quotes = new List<GALNOTIA.Common.Classes.Quote>();
+                t.Core.DataProvider.NewQuote += q => { if (q.Symbol == eurUsd) lock (quotes) quotes.Add(q); };
                 t.Core.DataProvider.Subscribe(eurUsd);
                 t.Login();
 
-                Assert.True(SpinWait.SpinUntil(() => { lock (bids) return bids.Distinct().Count() >= 3; }, 10000));
-                lock (bids)
-                    Assert.All(bids, b => Assert.InRange(b, 1.05m, 1.15m));
+                Assert.True(SpinWait.SpinUntil(() => { lock (quotes) return quotes.Select(q => q.BidPrice).Distinct().Count() >= 3; }, 10000));
+                lock (quotes)
+                {
+                    Assert.All(quotes, q => Assert.InRange(q.BidPrice, 1.05m, 1.15m));
+                    var level = quotes.Last().OrderBook.Single();
+                    Assert.Equal(new[] { quotes.Last().BidPrice, quotes.Last().AskPrice }, new[] { level.Bid, level.Ask });
+                    Assert.True(level.BidLot > 0 && level.AskLot == level.BidLot);
+                }
             }
         }
 

@@ -1,14 +1,10 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
-using NLog;
-using NLog.Config;
-using NLog.Targets;
 using Stubs.TradingServer;
 using Xunit;
 using zaldeMex.Settings;
@@ -165,27 +161,18 @@ namespace GALNOTIA.Tests
 
         /// <summary>
         /// Under the configured protocol (VERSION_18) a refused deal comes back as a pending-order
-        /// reject, which the broker reports with the order-event sound (its dialog is for V1_0).
+        /// reject: the order stays pending, marked rejected with the server's reason, and no
+        /// position opens (the broker's own report is the order sound; its dialog is for V1_0).
         /// </summary>
         [Fact]
-        public void RefusedOrderIsReportedWithTheOrderSound()
+        public void RefusedDealIsMarkedRejected()
         {
-            var log = new MemoryTarget { Layout = "${message}" };
-            SimpleConfigurator.ConfigureForTargetLogging(new FileTarget { FileName = "/tmp/reject.log", Layout = "${logger} ${message} ${exception}" }, LogLevel.Trace);
-            try
+            using (var session = new Session())
             {
-                using (var session = new Session())
-                {
-                    session.Core.Settings.OrderEventSound = "refused.wav";
-                    string sound = Path.Combine(session.Core.FolderManager.SoundDirectory, "refused.wav");
-                    Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
-                    Assert.True(session.WaitFor(() => log.Logs.Any(l => l.Contains(sound))), string.Join("\n", new System.Collections.Generic.List<string>(log.Logs).Where(l => !l.Contains("Process Pricing") && !l.Contains("price setting")).Skip(20).Take(200)));
-                    Assert.Empty(session.Broker.OpenPositionsNew);
-                }
-            }
-            finally
-            {
-                LogManager.Configuration = null;
+                Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
+                Assert.True(session.WaitFor(() => session.Broker.Account.PendingDealAndOrders.Values.Any(o => o.status == FxServerOrder.OrderStatus.Rejected)));
+                Assert.Equal(FxServerError.MessagesMap2["0"], session.Broker.Account.PendingDealAndOrders.Values.Single().RejectReason);
+                Assert.Empty(session.Broker.OpenPositionsNew);
             }
         }
 

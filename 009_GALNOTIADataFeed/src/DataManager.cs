@@ -306,16 +306,16 @@ namespace GALNOTIA.DataFeed
 
                         if (depth != string.Empty)
                         {
-                            // Levels are separated by '|', fields by ';'. A level is kept only
+                            // Levels are separated by ',', fields by '|'. A level is kept only
                             // when it has exactly four fields that all parse as numbers in the
                             // current culture; others are skipped.
-                            var depthdetails = depth.Split('|');
+                            var depthdetails = depth.Split(',');
 
                             decimal totalBid = 0;
                             decimal totalAsk = 0;
                             for (int i = 0; i < depthdetails.Length; i++)
                             {
-                                var depthdata = depthdetails[i].Split(';');
+                                var depthdata = depthdetails[i].Split('|');
                                 decimal quote;
                                 decimal volumebid;
                                 decimal asksVol;

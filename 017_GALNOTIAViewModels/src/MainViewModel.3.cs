@@ -200,6 +200,7 @@ namespace GALNOTIA.ViewModels
                 Messenger.Default.Register<ChangeFontSizeMessage>(this, this.OnChangeFontSize);
                 Messenger.Default.Register<ActivateChartMessage>(this, this.OnActivateChart);
                 Messenger.Default.Register<ResetSessionMessage>(this, this.OnResetSession);
+                Messenger.Default.Register<SelectedSymbolChangedMessage>(this, m => this.OpenChart(new GALNOTIA.DataServer.CommonObjects.SymbolInfo { Name = m.Symbol }));
 
                 // Connection, trade-date, server-time and logon events from the data provider and
                 // broker all feed this view model. They are subscribed only after the commands and

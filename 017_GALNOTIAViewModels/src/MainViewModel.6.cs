@@ -118,15 +118,15 @@ namespace GALNOTIA.ViewModels
         private void QuickLimit()
         {
             UpdateChartsAndGraphsTimeZone();
-            // The last argument selects the limit form here and the market form in QuickMarket;
-            // both start from a blank position.
-            mFViewModelBase.DisplayView(_core, new SingleLiquidationViewModel(_core, new Position(), true));
+            // The last argument (isMarketOrder) selects the limit form here and the market form
+            // in QuickMarket; both start from a blank position.
+            mFViewModelBase.DisplayView(_core, new SingleLiquidationViewModel(_core, new Position(), false));
         }
 
         private void QuickMarket()
         {
             UpdateChartsAndGraphsTimeZone();
-            mFViewModelBase.DisplayView(_core, new SingleLiquidationViewModel(_core, new Position(), false));
+            mFViewModelBase.DisplayView(_core, new SingleLiquidationViewModel(_core, new Position(), true));
         }
 
         private void LiquidateCommand()

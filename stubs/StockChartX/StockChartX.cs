@@ -226,25 +226,6 @@ namespace GALNOTIA.StockChartX
                 panel.Height = height;
         }
 
-        /// <summary>
-        /// Closes a panel unless a handler cancels it; its series go with it.
-        /// </summary>
-        public void ClosePanel(int index)
-        {
-            var panel = GetPanelByIndex(index);
-            if (panel == null) return;
-            var args = new ChartPanelBeforeCloseEventArgs(panel);
-            var handler = ChartPanelBeforeClose;
-            if (handler != null)
-                handler(this, args);
-            if (args.CancelClose) return;
-            foreach (var series in panel.SeriesList.ToList())
-                RemoveSeries(series.Name);
-            _panels.Remove(panel);
-            for (int i = 0; i < _panels.Count; i++)
-                _panels[i].Index = i;
-        }
-
         public Series GetSeriesByName(string name)
         {
             return _series.FirstOrDefault(s => s.Name == name);

@@ -37,7 +37,7 @@ namespace Stubs.TradingServer
 
         private class Order
         {
-            public string Ref, Contract, LiquidationMethod, LiquidationRef, Trailing;
+            public string Ref, Contract, LiquidationMethod, LiquidationRef, Trailing, OcoRef;
             public bool Buy, Stop;
             public double Price, Amount;
             public int GoodTill;
@@ -184,6 +184,7 @@ namespace Stubs.TradingServer
                     { H.GHkRvHVHQ1(25210), settings.GroupCode },
                     { H.GHkRvHVHQ1(38392), string.Join(H.GHkRvHVHQ1(26982), contracts.Select(c => c.Name)) },
                     { H.GHkRvHVHQ1(52204), settings.ChartLink },
+                    { H.GHkRvHVHQ1(52554), 1 },
                 });
                 Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, PriceBody(true));
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, account.Positions.Values.ToList(), false));
@@ -318,6 +319,7 @@ namespace Stubs.TradingServer
             body.Add(string.Format(stringResources.IdxOfTrailingStopPips, i), o.Trailing);
             body.Add(string.Format(stringResources.IdxOfLiquidationMethod, i), o.LiquidationMethod);
             body.Add(string.Format(stringResources.IdxOfLiquidationRef, i), o.LiquidationRef);
+            body.Add(string.Format(stringResources.IdxOfOCORefs, i), o.OcoRef);
         }
 
         private Body ExecutedBody(Account account, List<Order> orders)
@@ -528,6 +530,11 @@ namespace Stubs.TradingServer
             lock (sync)
             {
                 string action = Get(request, mCrypto.Cryptography.Tags.OrderAction);
+                if (action == "Add" && Get(request, "LiquidationMethod") == ((int)ixroRo.LiquidationMethod.CancelExistingOrderCreateNewOCOOrder).ToString())
+                {
+                    OnLiquidationOrders(account, request);
+                    return;
+                }
                 Order order;
                 if (action == "Add")
                 {
@@ -556,14 +563,7 @@ namespace Stubs.TradingServer
                 }
                 else if (action == "c")
                 {
-                    account.Orders.Remove(order.Ref);
-                    order.DoneTime = DateTime.Now;
-                    account.Cancelled.Add(order);
-                    var deleted = new Body { { stringResources.IdxOfAccounts, 1 }, { stringResources.IdxOfApplicationRef, account.Login } };
-                    AddOrder(deleted, 1, account, order, true);
-                    Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
-                    foreach (Session s in SessionsOf(account))
-                        SendCancelled(s, account, new List<Order> { order });
+                    Cancel(account, order);
                     return;
                 }
                 else if (!Set(order, request))
@@ -576,6 +576,79 @@ namespace Stubs.TradingServer
                 AddOrder(record, 1, account, order, false);
                 Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, record);
             }
+        }
+
+        /// <summary>A working order leaves the list and joins the cancelled ones.</summary>
+        private void Cancel(Account account, Order order)
+        {
+            account.Orders.Remove(order.Ref);
+            order.DoneTime = DateTime.Now;
+            account.Cancelled.Add(order);
+            var deleted = new Body { { stringResources.IdxOfAccounts, 1 }, { stringResources.IdxOfApplicationRef, account.Login } };
+            AddOrder(deleted, 1, account, order, true);
+            Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, deleted);
+            foreach (Session s in SessionsOf(account))
+                SendCancelled(s, account, new List<Order> { order });
+        }
+
+        /// <summary>
+        /// The liquidation orders of the position that LiquidationRef ("ref-amount") names, by
+        /// "cancel existing order, create new OCO order": the limit and stop orders the request
+        /// names are cancelled, then a limit at PriceLimit and a stop at PriceStop are placed where
+        /// above 0, each for its own amount and good-till, OCO to each other. They name the
+        /// position as "ref|TBD", the form the client splits the position ref from.
+        /// </summary>
+        private void OnLiquidationOrders(Account account, FxResponse request)
+        {
+            string liquidationRef = Get(request, "LiquidationRef");
+            int dash = liquidationRef.LastIndexOf('-');
+            Position position;
+            if (!account.Positions.TryGetValue(dash > 0 ? liquidationRef.Substring(0, dash) : liquidationRef, out position))
+            {
+                Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, null, "order_not_found");
+                return;
+            }
+            List<Order> existing = new[] { Get(request, "OcoProfitOrderReference"), Get(request, "OcoStopOrderReference") }.Where(account.Orders.ContainsKey).Select(r => account.Orders[r]).ToList();
+            var legs = new List<Order>();
+            foreach (string leg in new[] { "Profit", "Stop" })
+            {
+                double price = Number(request, leg == "Stop" ? "PriceStop" : "PriceLimit");
+                if (price <= 0)
+                    continue;
+                int goodTill;
+                int.TryParse(Get(request, "Oco" + leg + "GoodTillType"), out goodTill);
+                legs.Add(new Order
+                {
+                    Ref = NextRef(),
+                    Contract = position.Contract,
+                    Buy = Get(request, "BuySell") == FxServerOrder.BuySellType.B.ToString(),
+                    Stop = leg == "Stop",
+                    Price = price,
+                    Amount = Number(request, "Oco" + leg + "OrderAmount"),
+                    GoodTill = goodTill,
+                    Time = DateTime.Now,
+                    LiquidationMethod = Get(request, "LiquidationMethod"),
+                    LiquidationRef = position.Ref + "|TBD",
+                    Trailing = leg == "Stop" && Get(request, "TrailingStopSize") != string.Empty ? Get(request, "TrailingStopSize") : "-1",
+                });
+            }
+            if (legs.Count + existing.Count == 0)
+            {
+                Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, null, "order_not_found");
+                return;
+            }
+            Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, legs.Concat(existing).First().Ref, null);
+            foreach (Order order in existing)
+                Cancel(account, order);
+            var record = new Body { { stringResources.IdxOfAccounts, legs.Count }, { stringResources.IdxOfApplicationRef, account.Login } };
+            for (int i = 0; i < legs.Count; i++)
+            {
+                legs[i].OcoRef = legs.Count == 2 ? legs[1 - i].Ref : null;
+                account.Orders[legs[i].Ref] = legs[i];
+                AddOrder(record, i + 1, account, legs[i], false);
+            }
+            if (legs.Count > 0)
+                Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, record);
         }
 
         /// <summary>Takes price, amount, good-till and trailing stop of an add or edit.</summary>
@@ -692,8 +765,12 @@ namespace Stubs.TradingServer
                 { "orderserverref", order.Ref },
                 { "dealserverref", order.DealRef },
             });
-            int dash = order.LiquidationRef == null ? -1 : order.LiquidationRef.LastIndexOf('-');
-            string positionRef = dash > 0 ? order.LiquidationRef.Substring(0, dash) : order.LiquidationRef;
+            string liquidationRef = order.LiquidationRef == null ? null : order.LiquidationRef.Split('|')[0];
+            int dash = liquidationRef == null ? -1 : liquidationRef.LastIndexOf('-');
+            string positionRef = dash > 0 ? liquidationRef.Substring(0, dash) : liquidationRef;
+            Order partner;
+            if (order.OcoRef != null && account.Orders.TryGetValue(order.OcoRef, out partner))
+                Cancel(account, partner);
             if (!string.IsNullOrEmpty(positionRef) && account.Positions.ContainsKey(positionRef))
                 Close(account, positionRef, order.Amount);
             else

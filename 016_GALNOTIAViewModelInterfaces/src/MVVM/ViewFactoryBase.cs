@@ -27,12 +27,21 @@ namespace GALNOTIA.MVVM
 
         public bool? ShowDialogView<T>(T viewModel, object context = null)
         {
+            // View models open views from worker threads too (login replies, countdowns); windows
+            // are made and shown on the UI thread.
+            if (!Application.Current.Dispatcher.CheckAccess())
+                return Application.Current.Dispatcher.Invoke(() => ShowDialogView(viewModel, context));
             Window window = CreateWindow(viewModel, context as string, true);
             return window.ShowDialog();
         }
 
         public void ShowView<T>(T viewModel, Action onClosed = null, string context = null)
         {
+            if (!Application.Current.Dispatcher.CheckAccess())
+            {
+                Application.Current.Dispatcher.Invoke(() => ShowView(viewModel, onClosed, context));
+                return;
+            }
             Window window = CreateWindow(viewModel, context, false);
             if (onClosed != null)
                 window.Closed += (sender, e) => onClosed();
@@ -73,9 +82,17 @@ namespace GALNOTIA.MVVM
             ViewModelBase model = viewModel as ViewModelBase;
             if (model != null)
             {
-                PropertyChangedEventHandler handler = (sender, e) =>
+                PropertyChangedEventHandler handler = null;
+                bool closed = false;
+                handler = (sender, e) =>
                 {
-                    if (e.PropertyName == "DialogResult" && model.DialogResult.HasValue)
+                    // View models set DialogResult from worker and timer threads too; the window
+                    // is only touched on its own thread, and not after it has closed.
+                    if (!window.Dispatcher.CheckAccess())
+                        window.Dispatcher.BeginInvoke(handler, sender, e);
+                    else if (closed)
+                        return;
+                    else if (e.PropertyName == "DialogResult" && model.DialogResult.HasValue)
                     {
                         if (modal && window.IsVisible)
                             window.DialogResult = model.DialogResult;
@@ -88,7 +105,7 @@ namespace GALNOTIA.MVVM
                         window.Activate();
                 };
                 model.PropertyChanged += handler;
-                window.Closed += (sender, e) => model.PropertyChanged -= handler;
+                window.Closed += (sender, e) => { closed = true; model.PropertyChanged -= handler; };
             }
             return window;
         }

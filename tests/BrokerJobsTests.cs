@@ -1,0 +1,155 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using FxServerAdapter;
+using GALNOTIA.Common.Classes;
+using GALNOTIA.Common.Enums;
+using ixroRo;
+using Stubs.TradingServer;
+using Xunit;
+using zaldeMex.Settings;
+using TradeType = GALNOTIA.Common.Enums.TradeType;
+
+namespace GALNOTIA.Tests
+{
+    /// <summary>
+    /// The account statement's query and the liquidation orders of a position, through the broker
+    /// as Core builds it, logged in to the trading-server stand-in.
+    /// </summary>
+    public class BrokerJobsTests
+    {
+        private sealed class Session : IDisposable
+        {
+            public readonly TradingServer Server;
+            public readonly Core.Core Core;
+            public readonly FxBroker.FxBroker Broker;
+            public readonly EnvironmentSettings.Environment Environment;
+            public bool LogonCompleted;
+
+            public Session()
+            {
+                Server = new TradingServer(0, new TradingServerSettings { PriceIntervalMs = 100, ChartLink = "" }).Start();
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
+                Core.Settings.CheckAndInitialiseDefaults();
+                Core.Settings.FxServerClientVersion = typeof(FxServerAccountInfo).Assembly.GetName().Version;
+                Broker = (FxBroker.FxBroker)Core.Broker;
+                Broker.LogonCompleted += (s, e) => LogonCompleted = true;
+                Environment = new EnvironmentSettings.Environment
+                {
+                    EnvironmentType = EnvironmentEnum.Demo,
+                    RouteNames = new[] { "Route 1" },
+                    HostIPs = new[] { "127.0.0.1" },
+                    Ports = new[] { Server.Port },
+                    MessageProtocolVersion = MessageProtocolVersion.VERSION_18,
+                    ReportGroup = "1"
+                };
+                Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, Environment, r => { });
+            }
+
+            public bool WaitFor(Func<bool> condition)
+            {
+                return SpinWait.SpinUntil(condition, 10000);
+            }
+
+            /// <summary>A bought position of 10000 USD/JPY, opened at the market.</summary>
+            public Position OpenPosition()
+            {
+                decimal bid = (decimal)Broker.Account.TradableContracts["USD/JPY"].bid;
+                Broker.PlaceOrder(new Order { OrderType = TradeType.Market, BuySell = TradeSide.Buy, ContractName = "USD/JPY", Quantity = 10000, CurrentPrice = bid });
+                Assert.True(WaitFor(() => Broker.OpenPositionsNew.Count == 1));
+                return Broker.OpenPositionsNew.Single();
+            }
+
+            /// <summary>
+            /// As the single-liquidation dialog submits them: the reference price is the limit
+            /// price, else the stop price; an order reference "0" asks for a new order.
+            /// </summary>
+            public void SubmitLiquidationOrders(Position position, decimal limit, decimal stop, string limitRef = "0", string stopRef = "0")
+            {
+                Instrument instrument = Core.DataProvider.GetInstrumentBySymbol(position.Symbol);
+                Broker.SubmitLiquidationOrders(position.ServerPositionRef, instrument.Symbol, instrument.ContractName, instrument.ContractSize, position.Amount, position.BuySell, limit != 0 ? limit : stop, stop, TimeInForce.GTC, limit, TimeInForce.Day, position.Amount, position.OpenPrice, -1, "", limitRef, stopRef, limit != 0 ? position.Amount : 0, stop != 0 ? position.Amount : 0);
+            }
+
+            public void Dispose()
+            {
+                Core.Dispose();
+                Server.Stop();
+            }
+        }
+
+        private static bool IsLiquidationOrderOf(Order order, Position position, TradeType type)
+        {
+            return order.OrderType == type && order.LiquidationRef.Split('|')[0] == position.ServerPositionRef && order.BuySell != position.BuySell;
+        }
+
+        /// <summary>
+        /// The statement page's query is encrypted; decoded as the broker decodes its web replies,
+        /// it asks for the statement (func 48) of the logged-in account for the dates chosen.
+        /// </summary>
+        [Fact]
+        public void StatementQueryCarriesTheAccountAndTheDates()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor(() => session.LogonCompleted));
+                DateTime from = new DateTime(2026, 11, 2), to = new DateTime(2026, 12, 1, 23, 59, 59);
+                string query = session.Broker.FormatStatmentQueryString(from, to);
+                Assert.DoesNotContain("func=", query);
+
+                var fields = session.Broker.DecodeIdentifyCheckResultString(session.Environment, query).Split('&').Select(f => f.Split('=')).ToDictionary(f => f[0], f => f[1]);
+                Assert.Equal("48", fields["func"]);
+                Assert.Equal("demo", fields["me"]);
+                Assert.Equal(from, mfUtility.ParseDateTime(fields["fdate"], mfUtility.DateFormat_DateTime_0));
+                Assert.Equal(to, mfUtility.ParseDateTime(fields["tdate"], mfUtility.DateFormat_DateTime_0));
+            }
+        }
+
+        [Fact]
+        public void LiquidationOrdersAttachToThePosition()
+        {
+            using (var session = new Session())
+            {
+                Position position = session.OpenPosition();
+                decimal limit = position.OpenPrice + 5, stop = position.OpenPrice - 5;
+                session.SubmitLiquidationOrders(position, limit, stop);
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 2
+                    && session.Broker.OrdersNew.Any(o => IsLiquidationOrderOf(o, position, TradeType.Limit))
+                    && session.Broker.OrdersNew.Any(o => IsLiquidationOrderOf(o, position, TradeType.Stop))));
+
+                Order limitOrder = session.Broker.OrdersNew.Single(o => o.OrderType == TradeType.Limit);
+                Order stopOrder = session.Broker.OrdersNew.Single(o => o.OrderType == TradeType.Stop);
+                Assert.Equal(new[] { limit, position.Amount }, new[] { limitOrder.Price, limitOrder.Quantity });
+                Assert.Equal(new[] { stop, position.Amount }, new[] { stopOrder.Price, stopOrder.Quantity });
+                Assert.Equal(new[] { TimeInForce.Day, TimeInForce.GTC }, new[] { limitOrder.GoodTill, stopOrder.GoodTill });
+                Assert.Equal(limitOrder.ServerOrderRef, stopOrder.OCORef);
+            }
+        }
+
+        /// <summary>
+        /// The references of the position's existing orders go with the request: a new stop
+        /// replaces the one it names, and a request without prices removes it.
+        /// </summary>
+        [Fact]
+        public void LiquidationOrderIsReplacedAndRemovedByItsReference()
+        {
+            using (var session = new Session())
+            {
+                Position position = session.OpenPosition();
+                session.SubmitLiquidationOrders(position, 0, position.OpenPrice - 5);
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1 && IsLiquidationOrderOf(session.Broker.OrdersNew[0], position, TradeType.Stop)));
+                Order first = session.Broker.OrdersNew.Single();
+
+                session.SubmitLiquidationOrders(position, 0, position.OpenPrice - 6, stopRef: first.ServerOrderRef);
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1 && session.Broker.OrdersNew[0].Price == position.OpenPrice - 6 && IsLiquidationOrderOf(session.Broker.OrdersNew[0], position, TradeType.Stop)
+                    && session.Broker.CancelledOrdersNew.Any(o => o.ServerOrderRef == first.ServerOrderRef)));
+                Order second = session.Broker.OrdersNew.Single();
+
+                session.SubmitLiquidationOrders(position, 0, 0, stopRef: second.ServerOrderRef);
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 0 && session.Broker.CancelledOrdersNew.Any(o => o.ServerOrderRef == second.ServerOrderRef)));
+                Assert.Single(session.Broker.OpenPositionsNew);
+            }
+        }
+    }
+}
