@@ -54,12 +54,16 @@ namespace GALNOTIA.ViewModels
 
         private void OnChangeFontSize(ChangeFontSizeMessage c)
         {
-            OnPropertyChanged("States");
+            OnPropertyChanged("WindowFontSize");
         }
 
         private void OnActivateChart(ActivateChartMessage c)
         {
-            if (ActiveChart != null) ActiveElement = ActiveChart;
+            // A chart sends itself to be made the active one; other senders re-activate the current chart.
+            var chart = c.Sender as IChartViewModel ?? ActiveChart;
+            if (chart == null) return;
+            ActiveElement = chart;
+            ActiveChart = GetActiveChart();
         }
 
         private void OnResetSession(ResetSessionMessage c)
