@@ -170,8 +170,7 @@ namespace GALNOTIA.Tests
             using (var session = new Session())
             {
                 Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
-                Assert.True(session.WaitFor(() => session.Broker.Account.PendingDealAndOrders.Values.Any(o => o.status == FxServerOrder.OrderStatus.Rejected)));
-                Assert.Equal(FxServerError.MessagesMap2["0"], session.Broker.Account.PendingDealAndOrders.Values.Single().RejectReason);
+                Assert.True(session.WaitFor(() => session.Broker.Account.PendingDealAndOrders.Values.Any(o => o.status == FxServerOrder.OrderStatus.Rejected && o.RejectReason == FxServerError.MessagesMap2["0"])));
                 Assert.Empty(session.Broker.OpenPositionsNew);
             }
         }

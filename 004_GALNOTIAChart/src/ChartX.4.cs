@@ -99,7 +99,7 @@ namespace GALNOTIA.Chart
             Dispose(false);
         }
         /// <summary>
-        /// Follows the standard dispose pattern. The flag at the top is cleared even when called
+        /// Follows the standard dispose pattern. The flag at the top is set even when called
         /// from the finalizer. Managed members such as the thread, the event handler and the timer
         /// are touched only when disposing is true.
         /// </summary>
