@@ -431,7 +431,7 @@ namespace GALNOTIA.ViewModels
                         IsConnected = false;
                         _core.ViewFactory.BeginInvokeInUI(() =>
                         {
-
+                            mFViewModelBase.DisplayViewAndWait(_core, new ConnectionLostViewModel(_core));
                         });
                     }
                     break;
