@@ -115,12 +115,14 @@ namespace GALNOTIA.Tests
                 t.Core.DataProvider.Subscribe(eurUsd);
                 t.Login();
 
-                Assert.True(SpinWait.SpinUntil(() => { lock (quotes) return quotes.Select(q => q.BidPrice).Distinct().Count() >= 3; }, 10000));
+                Assert.True(SpinWait.SpinUntil(() => { lock (quotes) return quotes.Select(q => q.BidPrice).Distinct().Count() >= 3 && quotes.Any(q => q.OrderBook != null && q.OrderBook.Count > 0); }, 10000));
                 lock (quotes)
                 {
                     Assert.All(quotes, q => Assert.InRange(q.BidPrice, 1.05m, 1.15m));
-                    var level = quotes.Last().OrderBook.Single();
-                    Assert.Equal(new[] { quotes.Last().BidPrice, quotes.Last().AskPrice }, new[] { level.Bid, level.Ask });
+                    // The contract list's price updates carry no order book; the streamed quotes do.
+                    var streamed = quotes.Last(q => q.OrderBook != null && q.OrderBook.Count > 0);
+                    var level = streamed.OrderBook.Single();
+                    Assert.Equal(new[] { streamed.BidPrice, streamed.AskPrice }, new[] { level.Bid, level.Ask });
                     Assert.True(level.BidLot > 0 && level.AskLot == level.BidLot);
                 }
             }

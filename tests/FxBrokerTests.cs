@@ -156,6 +156,10 @@ namespace GALNOTIA.Tests
                 var account = session.Broker.AccountInfo;
                 Assert.Equal((decimal)session.Settings.Balance + profit, account.Equity);
                 Assert.Equal(account.Equity - account.UsedMargin, account.UsableMargin);
+                // The stand-in's account is RatioNet: the net amount at the ask, converted from the base
+                // into the settlement currency, times the position's margin ratio.
+                var rate = new ExchangeRate("USD", session.Broker.Account.SettlementCurrency, session.Core.DataProvider.LatestQuotesList);
+                Assert.Equal(Math.Round(10000 * (decimal)rate.AskPriceAdjusted * (decimal)session.Settings.MarginRatio, 2), account.UsedMargin);
             }
         }
 

@@ -32,15 +32,6 @@ MaxAmountRatioNet,
 MaxAmountRatioNoNet,
 TalvitiaFixedNet,
 TalvitiaFixedNoNet,
-OpenPrice,
-OpenPriceHedged,
-CrossCurrency,
-Symbol,
-Hedged,
-Gross,
-SettlementHedged,
-HedgedFixed,
-GrossFixed,
 MarginBasicPlan
 }
 public enum MessageProtocolVersion {

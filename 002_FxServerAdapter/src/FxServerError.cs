@@ -21,37 +21,31 @@ namespace FxServerAdapter
         private static ConcurrentDictionary<string, string> currentMessages;
 
         /// <summary>
-        /// The loaders give each language the entries that the replies look up directly; the
-        /// application adds the server message texts over them.
+        /// The codes that the replies look up in MessagesMap2 directly. Their texts are not in
+        /// the tree, so each language map holds every code as its own text; the application adds
+        /// the server message texts over them.
         /// </summary>
+        private static readonly string[] DirectMessageCodes = { "0", "OXUserError", "Unknown API Error", "order_not_found" };
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void English_Messages()
         {
-            ConcurrentDictionary<string, string> map = LanguageMaps[1033];
-            map["0"] = "Server error: ";
-            map["OXUserError"] = "The request was rejected by the gateway.";
-            map["Unknown API Error"] = "Unknown API error.";
-            map["order_not_found"] = "Order not found.";
+            foreach (string code in DirectMessageCodes)
+                LanguageMaps[1033][code] = code;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Chinese_Traditional_Messages()
         {
-            ConcurrentDictionary<string, string> map = LanguageMaps[1028];
-            map["0"] = "伺服器錯誤：";
-            map["OXUserError"] = "請求被網關拒絕。";
-            map["Unknown API Error"] = "未知的API錯誤。";
-            map["order_not_found"] = "找不到訂單。";
+            foreach (string code in DirectMessageCodes)
+                LanguageMaps[1028][code] = code;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Chinese_Simplified_Messages()
         {
-            ConcurrentDictionary<string, string> map = LanguageMaps[2052];
-            map["0"] = "服务器错误：";
-            map["OXUserError"] = "请求被网关拒绝。";
-            map["Unknown API Error"] = "未知的API错误。";
-            map["order_not_found"] = "找不到订单。";
+            foreach (string code in DirectMessageCodes)
+                LanguageMaps[2052][code] = code;
         }
     }
 }

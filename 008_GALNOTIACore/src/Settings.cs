@@ -178,6 +178,12 @@ namespace GALNOTIA.Core
         [ProtoMember(5)]
         public ConcurrentDictionary<string, string> UserPreferences { get; set; }
 
+        /// <summary>
+        /// The environment type of the route last chosen in the connection menu.
+        /// </summary>
+        [ProtoMember(6)]
+        public EnvironmentEnum RouteId { get; set; }
+
         public string UserName
         {
             get { return this.UserPreferences[USER_NAME]; }

@@ -356,7 +356,7 @@ namespace GALNOTIA.FxBroker
             decimal num = new decimal(0);
             try
             {
-                if (Account.MarginType == FxServerAdapter.MarginType.OpenPrice || Account.MarginType == FxServerAdapter.MarginType.OpenPriceHedged)
+                if (Account.MarginType == FxServerAdapter.MarginType.FixedOpenPriceA || Account.MarginType == FxServerAdapter.MarginType.FixedOpenPriceB)
                 {
                     num = (decimal)Account.OpenPriceMargin;
                 }
@@ -376,29 +376,29 @@ namespace GALNOTIA.FxBroker
                             {
                                 switch (Account.MarginType)
                                 {
-                                    case FxServerAdapter.MarginType.CrossCurrency:
+                                    case FxServerAdapter.MarginType.RatioNet:
                                         num += this.CalculateCrossCurrencyMargin(symbol, instrument);
                                         continue;
-                                    case FxServerAdapter.MarginType.Symbol:
+                                    case FxServerAdapter.MarginType.RatioNoNet:
                                         num += this.CalculateSymbolMargin(symbol, instrument);
                                         continue;
-                                    case FxServerAdapter.MarginType.Hedged:
+                                    case FxServerAdapter.MarginType.FixedNet:
                                         num += this.CalculateHedgeMargin(symbol);
                                         continue;
-                                    case FxServerAdapter.MarginType.Gross:
+                                    case FxServerAdapter.MarginType.FixedNoNet:
                                         num += this.CalculateSingleSideMargin(symbol);
                                         continue;
                                     // The third argument selects the settlement-hedged variant;
                                     // CalculateNetMargin passes 2 for the same method.
-                                    case FxServerAdapter.MarginType.SettlementHedged:
+                                    case FxServerAdapter.MarginType.MaxAmountRatioNet:
                                         num += this.CalculateHedgedMarginInSettlement(symbol, instrument, 1);
                                         continue;
-                                    // The Fixed models share the formulas of Hedged and Gross
+                                    // The Talvitia models share the formulas of FixedNet and FixedNoNet
                                     // here.
-                                    case FxServerAdapter.MarginType.HedgedFixed:
+                                    case FxServerAdapter.MarginType.TalvitiaFixedNet:
                                         num += this.CalculateHedgeMargin(symbol);
                                         continue;
-                                    case FxServerAdapter.MarginType.GrossFixed:
+                                    case FxServerAdapter.MarginType.TalvitiaFixedNoNet:
                                         num += this.CalculateSingleSideMargin(symbol);
                                         continue;
                                     // Margin types not listed add nothing.

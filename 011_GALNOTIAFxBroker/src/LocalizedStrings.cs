@@ -1,17 +1,17 @@
 // The texts and message codes of the password reset and the day-end notice, which only FxBroker
-// reads.
+// reads; their text tables are not in the tree, so each text is its own name.
 namespace zaldeMex.Languages
 {
     internal static class LocalizedStrings
     {
         internal static string StrErrorResetingPassword
         {
-            get { return "Error resetting the password."; }
+            get { return "StrErrorResetingPassword"; }
         }
 
         internal static string StrPasswordResetSentMessage
         {
-            get { return "The password reset has been sent."; }
+            get { return "StrPasswordResetSentMessage"; }
         }
     }
 

@@ -28,6 +28,8 @@ namespace GALNOTIA.Interfaces.UserCode
 
         string Environment { get; set; }
 
+        zaldeMex.Settings.EnvironmentEnum RouteId { get; set; }
+
         string DisclaimerVersion { get; set; }
 
         string DealEventSound { get; set; }

@@ -216,15 +216,15 @@ namespace GALNOTIA.ViewModels
         /// </param>
         private void ChangePath(int obj)
         {
-            // obj indexes the route names, and the same index is passed to UpdatePath for the
-            // route list, so both lists must be in the same order.
+            // obj indexes the route names, and the same index is passed to the data provider as
+            // the connection path, so both lists must be in the same order.
             var confitmMessage = string.Format(Messages.ChangeConnectionConfirmationMessage,
                                                _core.Broker.Environment.GetRouteNames()[obj]);
             using (var vm = new ConfirmationDialogViewModel(Messages.CONFIRMATION_DIALOG_TITLE, confitmMessage, true))
             {
                 var result = mFViewModelBase.DisplayViewAndWait(this._core, vm);
                 if (result)
-                    UpdatePath(obj, Messages.MSG_Connecting);
+                    ChangeConnectionPath(obj, Messages.MSG_Connecting);
             }
         }
 
@@ -246,11 +246,58 @@ namespace GALNOTIA.ViewModels
             WaitingMessage = waitingMessage;
             FillConnectionPathsMenu();
             Task<string> task;
-            // The data provider switches the broker to the route with this index; it returns an
-            // empty string on success and an error text otherwise, which WaitPathUpdate turns
-            // into IsConnected or a failure dialog.
-            var connection = new ConnectionClosure { Owner = this, pathIndex = pathIndex };
-            task = Task.Factory.StartNew(connection.ChangeConnection);
+            // Index -1 asks for the best available route; any other value indexes the route list
+            // directly. Both branches return an empty string on success and an error text
+            // otherwise, which WaitPathUpdate turns into IsConnected or a failure dialog.
+            if (pathIndex == -1)
+                task = Task.Factory.StartNew(() =>
+                {
+                    var returnMessage = String.Empty;
+                    // Если нет доступных маршрутов, то пробуем найти новый и подключится
+                    // к нему, используя Веб-сервис (Best Route Service)
+                    this._core.Broker.Environment.UpdateEnvironment();
+                    // newPathIndex is set to 0 right after UpdateEnvironment, so as written this
+                    // branch always returns the best-route-service error and the later branches
+                    // are not reached.
+                    int newPathIndex = 0;
+                    
+                    // Если возникла ошибка, если нет ответа от сервера
+                    if (newPathIndex == 0)
+                    {
+                        returnMessage = Messages.MSG_ErrorRouteBestRouteService;
+                    }
+                    // Если нет доступных маршрутов
+                    else if (newPathIndex < 0)
+                    {
+                        returnMessage = Messages.MSG_NoRoutesAvailable;
+                    }
+                    // Если нет ошибки
+                    else
+                    {
+                        this.Settings.RouteId = this._core.Broker.Environment.JALMEREXRouteList[newPathIndex].EnvironmentType;
+                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
+                    }
+                    return returnMessage;
+                });
+            else
+                task = Task.Factory.StartNew(() =>
+                {
+                    string message = String.Empty;
+                    // ToList()[pathIndex] throws ArgumentOutOfRangeException for an index outside
+                    // the list rather than yielding null, so the null check below only covers a
+                    // null entry stored in the list; the exception surfaces through task.Result in
+                    // WaitPathUpdate.
+                    var pathInfo = this._core.Broker.Environment.JALMEREXRouteList.ToList()[pathIndex];
+                    // Если индекс найден
+                    if (pathInfo != null)
+                    {
+                        this.Settings.RouteId = pathInfo.EnvironmentType;
+                        this._core.BrokerServerName = _core.Broker.Environment.BrokerServerName;
+                    }
+                    else
+                        message = Messages.MSG_NoRoutesAvailable;
+                    return message;
+                });
             // The wait runs on a separate pool task so the UI thread is never blocked by
             // task.Wait; the result is marshalled back through BeginInvokeInUI.
             Task.Factory.StartNew(() => WaitPathUpdate(task));

@@ -20,6 +20,14 @@ namespace GALNOTIA.ViewModels
         }
 
         /// <summary>
+        /// The core's saved settings.
+        /// </summary>
+        private ISettings Settings
+        {
+            get { return _core.Settings; }
+        }
+
+        /// <summary>
         /// Each call builds a new panel view model; nothing here caches or reuses an earlier one.
         /// </summary>
         private OpenPositionsViewModel CreatePositionsViewModel()
@@ -175,6 +183,20 @@ namespace GALNOTIA.ViewModels
                 Owner._core.Broker.RaiseIsFastTradingChanged();
                 Owner.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(22324));
             }
+        }
+
+        /// <summary>
+        /// Connects through the chosen path with the data provider, then waits for the result as
+        /// UpdatePath does.
+        /// </summary>
+        private void ChangeConnectionPath(int pathIndex, string waitingMessage)
+        {
+            IsWaiting = true;
+            IsConnected = false;
+            WaitingMessage = waitingMessage;
+            var closure = new ConnectionClosure { Owner = this, pathIndex = pathIndex };
+            closure.task = Task.Factory.StartNew<string>(closure.ChangeConnection);
+            Task.Factory.StartNew(closure.ContinueConnection);
         }
 
         /// <summary>

@@ -29,11 +29,7 @@ namespace zaldeMex.Settings
 
         static EnvironmentSettings()
         {
-            SettingsFile file;
-            using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileName)))
-            {
-                file = (SettingsFile)new XmlSerializer(typeof(SettingsFile)).Deserialize(stream);
-            }
+            SettingsFile file = Load();
             Live = file.Live;
             Demo = file.Demo;
             AppUpdateURL = file.AppUpdateURL;
@@ -43,6 +39,14 @@ namespace zaldeMex.Settings
             RegisterDemoAccountPage_tc = file.RegisterDemoAccountPage_tc;
             RegisterDemoAccountPage_sc = file.RegisterDemoAccountPage_sc;
             RegisterDemoAccountPage_ja = file.RegisterDemoAccountPage_ja;
+        }
+
+        private static SettingsFile Load()
+        {
+            using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileName)))
+            {
+                return (SettingsFile)new XmlSerializer(typeof(SettingsFile)).Deserialize(stream);
+            }
         }
 
         /// <summary>
@@ -64,11 +68,46 @@ namespace zaldeMex.Settings
             public string ReportGroup;
             public string ResetPasswordURL;
             public string IdentityCheckURL;
+            public string BrokerServerName;
 
             public string[] GetRouteNames()
             {
                 return RouteNames;
             }
+
+            /// <summary>
+            /// One entry per route, in the order of RouteNames, so a route name's index is its path index.
+            /// </summary>
+            [XmlIgnore]
+            public PathInfo[] JALMEREXRouteList
+            {
+                get
+                {
+                    var list = new PathInfo[RouteNames.Length];
+                    for (int i = 0; i < list.Length; i++)
+                        list[i] = new PathInfo { EnvironmentType = EnvironmentType };
+                    return list;
+                }
+            }
+
+            /// <summary>
+            /// Reads this environment's routes (names, hosts and ports) again from the settings file.
+            /// </summary>
+            public void UpdateEnvironment()
+            {
+                var source = EnvironmentType == EnvironmentEnum.Live ? Load().Live : Load().Demo;
+                RouteNames = source.RouteNames;
+                HostIPs = source.HostIPs;
+                Ports = source.Ports;
+            }
+        }
+
+        /// <summary>
+        /// One route of an environment.
+        /// </summary>
+        public class PathInfo
+        {
+            public EnvironmentEnum EnvironmentType;
         }
 
         /// <summary>

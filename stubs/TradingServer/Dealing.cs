@@ -259,6 +259,7 @@ namespace Stubs.TradingServer
                 body.Add("OpenPrice" + i, p.Price);
                 body.Add("OpenLot" + i, p.Amount);
                 body.Add("ContractRate" + i, settings.ContractSize);
+                body.Add("Init_Margin_Ratio" + i, settings.MarginRatio * 100);
             }
             return body;
         }

@@ -1,15 +1,15 @@
 namespace GALNOTIA.ViewModels.Languages
 {
     /// <summary>
-    /// Texts of the code wizard pages.
+    /// Texts of the code wizard pages; their table is not in the tree, so each text is its own name.
     /// </summary>
     public static class Localization
     {
-        public const string Wizard_HeaderProperties = "Properties";
-        public const string Wizard_Property = "Property";
-        public const string WizardValidation_WrongName = "Wrong name";
-        public const string Wizard_NameIsActive = "A {0} with this name already exists";
-        public const string Wizard_NameIsNotValid = "The name is not valid";
+        public const string Wizard_HeaderProperties = "Wizard_HeaderProperties";
+        public const string Wizard_Property = "Wizard_Property";
+        public const string WizardValidation_WrongName = "WizardValidation_WrongName";
+        public const string Wizard_NameIsActive = "Wizard_NameIsActive {0}";
+        public const string Wizard_NameIsNotValid = "Wizard_NameIsNotValid";
     }
 
     /// <summary>
@@ -17,6 +17,6 @@ namespace GALNOTIA.ViewModels.Languages
     /// </summary>
     public static class Labels
     {
-        public const string SaveAsTemplate = "Workspace|*.workspace";
+        public const string SaveAsTemplate = "SaveAsTemplate|*.workspace";
     }
 }
