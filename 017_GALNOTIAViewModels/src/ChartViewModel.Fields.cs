@@ -281,9 +281,9 @@ namespace GALNOTIA.ViewModels
         {
             public const string FunctionBegin = "Begin";
             public const string FunctionEnd = "End";
-            public const string NotEnoughData = "Not enough data for {0}";
-            public const string CheckErrorLog = "See the error log";
-            public const string MNU_Chart_TradeRecord = "Trade Record";
+            public const string NotEnoughData = "NotEnoughData {0}";
+            public const string CheckErrorLog = "CheckErrorLog";
+            public const string MNU_Chart_TradeRecord = "MNU_Chart_TradeRecord";
         }
 
         /// <summary>

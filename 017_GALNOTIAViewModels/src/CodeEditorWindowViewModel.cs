@@ -386,13 +386,13 @@ namespace GALNOTIA.ViewModels {
         /// </summary>
         private static class Constants
         {
-            public const string TempFileName = "New File";
-            public const string CsExtension = "C# files (*.cs)|*.cs";
+            public const string TempFileName = "TempFileName";
+            public const string CsExtension = "CsExtension|*.cs";
         }
 
         private static class ExceptionMessages
         {
-            public const string FileNotExists = "The file does not exist";
+            public const string FileNotExists = "FileNotExists";
         }
     }
 }

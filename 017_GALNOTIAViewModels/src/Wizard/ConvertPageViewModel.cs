@@ -410,10 +410,10 @@ namespace GALNOTIA.ViewModels.Wizard
         /// </summary>
         private static class Resources
         {
-            public const string EXPERTADVISOR_NAMEREQUIRED = "The name is required";
-            public const string EXPERTADVISOR_NAMEEXISTS = "A {0} with this name already exists";
-            public const string EXPERTADVISOR_NAMEVALIDATIONERROR = "The name is not valid";
-            public const string INDICATOR_NAMECANNOTHAVELESSTHANTHREECHARACTERS = "The name cannot have less than three characters";
+            public const string EXPERTADVISOR_NAMEREQUIRED = "EXPERTADVISOR_NAMEREQUIRED";
+            public const string EXPERTADVISOR_NAMEEXISTS = "EXPERTADVISOR_NAMEEXISTS {0}";
+            public const string EXPERTADVISOR_NAMEVALIDATIONERROR = "EXPERTADVISOR_NAMEVALIDATIONERROR";
+            public const string INDICATOR_NAMECANNOTHAVELESSTHANTHREECHARACTERS = "INDICATOR_NAMECANNOTHAVELESSTHANTHREECHARACTERS";
         }
     }
 }
