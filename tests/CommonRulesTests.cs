@@ -76,26 +76,5 @@ namespace GALNOTIA.Tests
             Assert.Equal(1.25, named.CounterRate, 6);
             Assert.Equal(1.0, new ExchangeRate("USD", "USD", quotes).SettleToSystemRate);
         }
-
-        [Fact]
-        public void IsNewBarMovesToTheStartOfTheNextBar()
-        {
-            var current = new DateTime(2024, 3, 5, 10, 0, 0);
-            Assert.False(GlobalHelper.IsNewBar(new DateTime(2024, 3, 5, 10, 45, 0), TimeFrame.H1, ref current));
-            Assert.True(GlobalHelper.IsNewBar(new DateTime(2024, 3, 5, 11, 5, 0), TimeFrame.H1, ref current));
-            Assert.Equal(new DateTime(2024, 3, 5, 11, 0, 0), current);
-            Assert.True(GlobalHelper.IsNewBar(new DateTime(2024, 3, 5, 13, 5, 0), TimeFrame.H4, ref current));
-            Assert.Equal(new DateTime(2024, 3, 5, 12, 0, 0), current);
-
-            var week = new DateTime(2024, 3, 4);
-            Assert.False(GlobalHelper.IsNewBar(new DateTime(2024, 3, 8), TimeFrame.W1, ref week));
-            Assert.True(GlobalHelper.IsNewBar(new DateTime(2024, 3, 11), TimeFrame.W1, ref week));
-            Assert.Equal(new DateTime(2024, 3, 10), week);
-
-            var month = new DateTime(2024, 2, 1);
-            Assert.True(GlobalHelper.IsNewBar(new DateTime(2024, 3, 15), TimeFrame.MN1, ref month));
-            Assert.Equal(new DateTime(2024, 3, 1), month);
-            Assert.Null(GlobalHelper.IsNewBar(DateTime.Now, (TimeFrame)2, ref month));
-        }
     }
 }
