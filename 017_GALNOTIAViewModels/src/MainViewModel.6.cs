@@ -467,9 +467,9 @@ namespace GALNOTIA.ViewModels
         {
             // Only chart, mini chart and graph documents have a ChartX; the null checks skip any
             // whose chart control is not created yet. Nearly every menu command calls this first
-            // so the charts redraw their time axis.
+            // so time-zone offsets start fresh.
             foreach (var doc in Documents.Where(m => m is ChartViewModel || m is MiniChartViewModel || m is GraphViewModel))
-                (doc as IChartViewModel)?.ChartX?.Update();
+                (doc as IChartViewModel)?.ChartX?.ZoneOffset.Reset();
         }
 
 

@@ -20,6 +20,17 @@ using GALNOTIA.StockChartX.PaintObjects.Types;
 
 namespace GALNOTIA.StockChartX
 {
+    /// <summary>
+    /// The time-zone offset of the chart's time axis. The stand-in draws no axis and keeps no
+    /// offset, so Reset has nothing to clear.
+    /// </summary>
+    public class ZoneOffset
+    {
+        public void Reset()
+        {
+        }
+    }
+
     public enum ScaleAlignmentTypeEnum
     {
         Right,
@@ -819,6 +830,11 @@ namespace GALNOTIA.StockChartX
         {
             Update(false);
         }
+
+        /// <summary>
+        /// The time-zone offset of the time axis.
+        /// </summary>
+        public ZoneOffset ZoneOffset { get; } = new ZoneOffset();
 
         /// <summary>
         /// Repaints the trade lines at the current scale; nothing happens while frozen.
