@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 
@@ -33,5 +35,13 @@ namespace FxServerAdapter
         /// A non-nullable DateTime, so a record that is never set carries DateTime.MinValue.
         /// </summary>
         public DateTime EventTime;
+
+        /// <summary>
+        /// The non-empty ones of the three contents, in order.
+        /// </summary>
+        public IEnumerable<string> EventContents
+        {
+            get { return new[] { EventContent1, EventContent2, EventContent3 }.Where(t => !string.IsNullOrEmpty(t)); }
+        }
     }
 }

@@ -495,7 +495,7 @@ namespace GALNOTIA.ViewModels
                               select indicator).ToList();
             // Items are matched by ID with IsEqualTo, so an edited copy maps back to the indicator
             // on the chart.
-            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.core, indicators, (left, right) => string.Equals(left.ID, right.ID)))
+            using (var itemsListViewModel = new ObjectsListViewModel<IIndicator>(this.core, indicators, (left, right) => left.ID.IsEqualTo(right.ID)))
             {
                 var result = this.core.ViewFactory.ShowDialogView(itemsListViewModel);
                 // A null dialog result, which happens when the window is closed without a choice,

@@ -274,7 +274,7 @@ namespace GALNOTIA.ViewModels
                                 {
                                     EventID = strEventId,
                                     EventTime = c.EventTime,
-                                    EventContents = new[] { c.EventContent1, c.EventContent2, c.EventContent3 }.Where(t => !string.IsNullOrEmpty(t)).ToList()
+                                    EventContents = c.EventContents == null ? null : c.EventContents.ToList()
                                 };
                             }
                             else if (c.EventTime > dict[c.EventTime].EventTime)
@@ -283,7 +283,7 @@ namespace GALNOTIA.ViewModels
                                 {
                                     EventID = strEventId,
                                     EventTime = c.EventTime,
-                                    EventContents = new[] { c.EventContent1, c.EventContent2, c.EventContent3 }.Where(t => !string.IsNullOrEmpty(t)).ToList()
+                                    EventContents = c.EventContents == null ? null : c.EventContents.ToList()
                                 };
                             }
                         };

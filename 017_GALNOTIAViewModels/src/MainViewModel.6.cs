@@ -479,7 +479,7 @@ namespace GALNOTIA.ViewModels
         public IChartViewModel GetActiveChart()
         {
             // Set all charts to not active
-            Documents.Where(w => w is IChartViewModel).ToList().ForEach(m => (m as IChartViewModel).IsActiveChart = false);
+            Documents.Where(w => w is IChartViewModel).ForEach(m => (m as IChartViewModel).IsActiveChart = false);
 
             // The focused element wins when it is a chart; otherwise the most recently active
             // chart, graph or mini chart is picked by LastActiveChartTime. With no chart documents

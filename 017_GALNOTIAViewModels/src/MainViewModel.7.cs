@@ -299,7 +299,7 @@ namespace GALNOTIA.ViewModels
                 }
 
                 // Each open tab is disposed, but the Documents collection is not cleared.
-                this.Documents.ToList().ForEach(x => x.Dispose());
+                this.Documents.ForEach(x => x.Dispose());
                 if (this._core != null && this._core.CodeManager != null)
                 {
                     this._core.CodeManager.Cleanup();
