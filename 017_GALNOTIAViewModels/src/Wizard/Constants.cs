@@ -5,7 +5,7 @@ namespace GALNOTIA.ViewModels.Wizard.Constants
     /// </summary>
     internal static class Constants
     {
-        public const string CustomIndicatorString = "Custom Indicator";
+        public const string CustomIndicatorString = "CustomIndicatorString";
         public const string AllowCancelString = "AllowCancel";
         public const string AllowNextString = "AllowNext";
         public const string AllowBackString = "AllowBack";
