@@ -180,8 +180,8 @@ namespace GALNOTIA.Chart
             => InternalObjectPropertyGet<Interfaces.UserCode.color>(name, obj => obj.Color);
 
         /// <summary>
-        /// Returns the pen's DashStyle as an int. The level style getter below casts LevelStyle the
-        /// same way.
+        /// Returns the object's MqlDashStyle as an int. The level style getter below converts the
+        /// WPF DashStyle of LevelStyle through CodeBase.DashStyleToInt instead.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Interfaces.UserCode.ChartResult<int> GetObjectStyle(string name)

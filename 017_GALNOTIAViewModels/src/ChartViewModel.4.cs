@@ -183,8 +183,6 @@ namespace GALNOTIA.ViewModels
             {
                 var dict = new Dictionary<DateTime, MarketEvent>();
                 string contractCode = null;
-                // The lambda captures contractCode by reference, so it sees the value chosen by
-                // the switch below, not the null it starts with.
                 Action<MarketEventRecord> addMarketEvent = record => this.AddMarketEventRecord(dict, record);
 
                 // Guarantee that all initial actions are invoked prior to this one.
