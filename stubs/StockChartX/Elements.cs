@@ -125,12 +125,6 @@ namespace GALNOTIA.StockChartX.Indicators
             get { return OHLCSeriesType.Undefined; }
         }
 
-        public void SetParameterValue(int index, object value)
-        {
-            while (_parameters.Count <= index) _parameters.Add(null);
-            _parameters[index] = value;
-        }
-
         public object GetParameterValue(int index)
         {
             return index < _parameters.Count ? _parameters[index] : null;

@@ -82,6 +82,7 @@ namespace GALNOTIA.StockChartX
         private readonly List<EventData> _marketEvents = new List<EventData>();
         private readonly List<object> _selectedObjects = new List<object>();
         private Dictionary<string, decimal> _orderQuantitySettings = new Dictionary<string, decimal>();
+        private bool _chartObjectsEditingIsEnable;
         private LineStudy _pendingLineStudy;
         private Point? _drawingStart;
         private int _firstVisibleRecord;
@@ -170,18 +171,12 @@ namespace GALNOTIA.StockChartX
         public int SelectedStartBarIndex { get; set; }
         public int SelectedBarCount { get; set; }
         public object SelectedChartObject { get; set; }
-        public bool ChartObjectsEditingIsEnable { get; private set; }
         public ChartStatus Status { get; private set; }
         public bool IsFrozen { get { return _frozen > 0; } }
 
         public Window OwnerWindow
         {
             get { return Window.GetWindow(this); }
-        }
-
-        public IDictionary<string, decimal> OrderQuantitySettings
-        {
-            get { return _orderQuantitySettings; }
         }
 
         public void SetOrderQuantitySettings(Dictionary<string, decimal> settings)
@@ -191,7 +186,7 @@ namespace GALNOTIA.StockChartX
 
         public void SetChartObjectsEditingIsEnable(bool enable)
         {
-            ChartObjectsEditingIsEnable = enable;
+            _chartObjectsEditingIsEnable = enable;
         }
 
         public void SetChartStatus(ChartStatus status)

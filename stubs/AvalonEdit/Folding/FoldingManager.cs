@@ -9,25 +9,17 @@ namespace ICSharpCode.AvalonEdit.Folding
 {
     public class NewFolding
     {
-        public NewFolding(int startOffset, int endOffset)
+        public NewFolding(int startOffset)
         {
             StartOffset = startOffset;
-            EndOffset = endOffset;
         }
 
         public int StartOffset { get; private set; }
-
-        public int EndOffset { get; private set; }
     }
 
     public class FoldingManager
     {
         private readonly List<NewFolding> _foldings = new List<NewFolding>();
-
-        public IEnumerable<NewFolding> AllFoldings
-        {
-            get { return _foldings; }
-        }
 
         public static FoldingManager Install(TextArea textArea)
         {
@@ -68,7 +60,7 @@ namespace ICSharpCode.AvalonEdit.Folding
                 {
                     int start = openings.Pop();
                     if (text.IndexOf('\n', start, i - start) >= 0)
-                        foldings.Add(new NewFolding(start, i + 1));
+                        foldings.Add(new NewFolding(start));
                 }
             }
             foldings.Sort((a, b) => a.StartOffset.CompareTo(b.StartOffset));
