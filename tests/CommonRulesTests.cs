@@ -10,7 +10,7 @@ using Quote = GALNOTIA.Common.Classes.Quote;
 namespace GALNOTIA.Tests
 {
     /// <summary>
-    /// The profit, close-price and cross-rate rules behind RefreshAccountInfo, and bar merging.
+    /// The profit, close-price and cross-rate rules behind RefreshAccountInfo.
     /// </summary>
     public class CommonRulesTests
     {

@@ -14,8 +14,9 @@ using Xunit;
 namespace GALNOTIA.Tests
 {
     /// <summary>
-    /// The dealing session through fxServerClient against the trading-server stand-in, then the
-    /// framing and body rules of the adapter that the session rests on.
+    /// The parts of the dealing session that no broker test covers (quotes, news, password change,
+    /// heartbeat), through fxServerClient against the trading-server stand-in, then the framing and
+    /// body rules of the adapter that the session rests on.
     /// </summary>
     public class ProtocolTests
     {
@@ -27,11 +28,10 @@ namespace GALNOTIA.Tests
             public readonly TradingServerSettings Settings = new TradingServerSettings { PriceIntervalMs = 100 };
             public readonly TradingServer Server;
             public readonly fxServerClient Client;
-            public FxServerAccountInfo Account;
             public IList<NewsMessage> News;
             private readonly ConcurrentQueue<string> events = new ConcurrentQueue<string>();
 
-            public Session(string password = "demo", Action<TradingServerSettings> configure = null)
+            public Session(Action<TradingServerSettings> configure = null)
             {
                 if (configure != null)
                     configure(Settings);
@@ -39,7 +39,7 @@ namespace GALNOTIA.Tests
                 Client = new fxServerClient(new UserLogin
                 {
                     userName = "demo",
-                    password = password,
+                    password = "demo",
                     role = ClientRole.Trader,
                     privateKey = Settings.PrivateKey,
                     reportGroup = "1",
@@ -49,7 +49,7 @@ namespace GALNOTIA.Tests
                     isHexDecode = true,
                 });
                 Client.OnError += ex => events.Enqueue("Error " + ex);
-                Client.LogonReply += a => { Account = a; events.Enqueue("LogonReply"); };
+                Client.LogonReply += a => events.Enqueue("LogonReply");
                 Client.LogonComplete += () => events.Enqueue("LogonComplete");
                 Client.PriceUpdate += c => events.Enqueue("PriceUpdate");
                 Client.PositionUpdate += p => events.Enqueue("PositionUpdate");
@@ -102,31 +102,6 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void LoginLoadsGroupCodeContractsAndChartLink()
-        {
-            using (var session = new Session())
-            {
-                Assert.True(session.WaitFor("LogonComplete"));
-                Assert.True(session.Account.bLoginSuccess);
-                Assert.Equal(session.Settings.GroupCode, session.Account.GroupCode);
-                Assert.Equal(session.Settings.ChartLink, session.Account.chartlink);
-                Assert.Equal(session.Settings.Contracts.Select(c => c.Split(':')[0]).OrderBy(n => n), session.Client.TradableContracts.Keys.OrderBy(n => n));
-            }
-        }
-
-        [Fact]
-        public void WrongPasswordIsRefused()
-        {
-            using (var session = new Session("wrong"))
-            {
-                Assert.True(session.WaitFor("LogonReply"));
-                Assert.False(session.Account.bLoginSuccess);
-                Assert.Equal("error.INVALID_USER_PASSWORD", session.Account.LoginFailedMsgCode);
-                Assert.False(session.Saw("LogonComplete"));
-            }
-        }
-
-        [Fact]
         public void QuotesArriveAndMoveForTheContracts()
         {
             using (var session = new Session())
@@ -141,69 +116,9 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void MarketOrderOpensAPositionThatClosePositionRemoves()
-        {
-            using (var session = new Session())
-            {
-                Assert.True(session.WaitFor("LogonComplete"));
-                session.Client.NewOrder(fxServerClient.OxOrderType.Market, FxServerOrder.BuySellType.B, "USD/JPY", 10000);
-                Assert.True(session.WaitFor(() => session.Client.OpenPositions.Count == 1));
-                FxServerPosition position = session.Client.OpenPositions.Values.Single();
-                Assert.Equal(FxServerOrder.BuySellType.B, position.BuySell);
-                Assert.Equal(10000, position.Amount);
-                Assert.True(session.Saw("PendingDealAccept"));
-
-                session.Client.ClosePosition(position.ServerPositionRef, 10000, 0, 0, position.Amount, position.Price, position.BuySell);
-                Assert.True(session.WaitFor(() => session.Client.OpenPositions.Count == 0 && session.Saw("SinglePositionDelete")));
-                Assert.True(session.WaitFor(() => session.Client.ClosedPositions.Count == 1 && session.Saw("LiquidationHistoryUpdate")));
-            }
-        }
-
-        [Fact]
-        public void LimitOrderIsPlacedEditedThenCancelled()
-        {
-            using (var session = new Session())
-            {
-                Assert.True(session.WaitFor("LogonComplete"));
-                double price = Math.Round(session.Client.TradableContracts["USD/JPY"].bid - 5, 3);
-                session.Client.NewOrder(fxServerClient.OxOrderType.Limit, FxServerOrder.BuySellType.B, "USD/JPY", 20000, price: price);
-                Assert.True(session.WaitFor(() => session.Client.ExistingOrders.Count == 1 && session.Saw("AcceptedOrderUpdate")));
-                FxServerOrder order = session.Client.ExistingOrders.Values.Single();
-                Assert.Equal(price, order.request.RequestedPrice);
-                Assert.Equal(FxServerOrder.OrderType.Limit, order.Order_Type);
-
-                session.Client.EditOrder(order.ServerOrderRef, (price - 1).ToString(), "30000", FxServerOrder.OrderGoodTillType.Cancel, "", "", -1, FxServerOrder.OrderGoodTillType.Today, -1, FxServerOrder.OrderGoodTillType.Today);
-                Assert.True(session.WaitFor(() => order.request.RequestedAmount == 30000));
-                Assert.Equal(price - 1, order.request.RequestedPrice);
-
-                session.Client.CancelOrder(order.ServerOrderRef);
-                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(order.ServerOrderRef) && session.Saw("AcceptedOrderDelete")));
-                Assert.Empty(session.Client.ExistingOrders);
-            }
-        }
-
-        [Fact]
-        public void CancelledOrderHistoryIsAnsweredFromTheServersRecords()
-        {
-            using (var session = new Session())
-            {
-                Assert.True(session.WaitFor("LogonComplete"));
-                session.Client.NewOrder(fxServerClient.OxOrderType.Limit, FxServerOrder.BuySellType.S, "EUR/USD", 10000, price: 2.0);
-                Assert.True(session.WaitFor(() => session.Client.ExistingOrders.Count == 1));
-                string orderRef = session.Client.ExistingOrders.Keys.Single();
-                session.Client.CancelOrder(orderRef);
-                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(orderRef)));
-                session.Client.CancelledOrders.Clear();
-
-                session.Client.RequestCancelledOrderHistory(DateTime.Today, DateTime.Today);
-                Assert.True(session.WaitFor(() => session.Client.CancelledOrders.ContainsKey(orderRef)));
-            }
-        }
-
-        [Fact]
         public void NewsArrivesAfterLogin()
         {
-            using (var session = new Session(configure: s => s.News.Add("Second")))
+            using (var session = new Session(s => s.News.Add("Second")))
             {
                 Assert.True(session.WaitFor("News"));
                 Assert.Equal(session.Settings.News, session.News.Select(n => n.MessageEng));
@@ -221,18 +136,6 @@ namespace GALNOTIA.Tests
                 Assert.True(session.WaitFor("ChangePasswordReply E0022"));
                 session.Client.ChangePassword("N/A", "demo", "secret");
                 Assert.True(session.WaitFor("ChangePasswordReply OK"));
-            }
-        }
-
-        [Fact]
-        public void AccountUpdateCarriesTheServersBalance()
-        {
-            using (var session = new Session(configure: s => { s.Balance = 2500000; s.CreditLimit = 300000; }))
-            {
-                Assert.True(session.WaitFor("AccountUpdate"));
-                Assert.Equal(2500000, session.Account.Balance);
-                Assert.Equal(300000, session.Account.CreditLimit);
-                Assert.Equal(session.Settings.Currency, session.Account.SettlementCurrency);
             }
         }
 
@@ -270,7 +173,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void FrameSplitAcrossReadsIsJoined()
         {
-            List<byte> frame = Frame(10, 1, "k", new KeyValuePair<string, string>("DD0011[1](Balance)", "1000"));
+            List<byte> frame = Frame(10, 1, "k", new KeyValuePair<string, string>("DD0011[1](Balance)", "1000"), new KeyValuePair<string, string>("contract", "ドル/円"));
             frame.AddRange(Frame(6, 2, "k", new KeyValuePair<string, string>("MessageCount", "0")));
             var rest = new List<byte>();
 
@@ -278,7 +181,9 @@ namespace GALNOTIA.Tests
             List<FxResponse> responses = Read(frame.GetRange(6, frame.Count - 6), ref rest);
 
             Assert.Equal(new byte[] { 10, 6 }, responses.Select(r => r.ServiceCode));
+            Assert.Equal(new byte[] { 1, 2 }, responses.Select(r => r.FunctionCode));
             Assert.Equal("1000", responses[0].ContentPairs["DD0011[1](Balance)"]);
+            Assert.Equal("ドル/円", responses[0].ContentPairs["contract"]);
             Assert.Empty(rest);
         }
 
