@@ -54,7 +54,7 @@ namespace GALNOTIA.Tests
                 string id = Guid.NewGuid().ToString();
                 Action<string, IEnumerable<Bar>> handler = (i, b) => { if (i == id) { bars = b.ToList(); ready.Set(); } };
                 Core.DataProvider.HistoryReady += handler;
-                Core.DataProvider.GetHistory(id, "EUR/USD", timeFrame, count);
+                Core.DataProvider.GetHistory(id, string.Format(ri.UserText24, "EUR", "USD"), timeFrame, count);
                 Assert.True(ready.Wait(10000));
                 Core.DataProvider.HistoryReady -= handler;
                 return bars;

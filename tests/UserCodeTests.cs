@@ -3,6 +3,8 @@ using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
@@ -45,7 +47,7 @@ namespace GALNOTIA.Tests
 
             IIndicator indicator = _core.CodeManager.CreateIndicator(_core.CodeManager.CustomIndicators.Single(i => i.Name == name));
             indicator.SetCore(_core);
-            indicator.SetChart(new TestChart(3));
+            indicator.SetChart(new TestChart(3).Chart);
             Assert.True(indicator.BaseInit());
             indicator.BaseStart();
 
@@ -69,7 +71,7 @@ namespace GALNOTIA.Tests
 
             IExpertAdvisor ea = _core.CodeManager.CreateExpertAdvisor(_core.CodeManager.ExpertAdvisers.Single(e => e.Name == name));
             var chart = new TestChart(2);
-            ea.SetChart(chart);
+            ea.SetChart(chart.Chart);
             ea.BaseInit();
             ea.BaseStart();
             chart.Bars.Add(new Bar { BarTime = chart.Bars[1].BarTime.AddMinutes(1), High = 20, Low = 18, Close = 19.5m });
@@ -140,21 +142,31 @@ namespace GALNOTIA.Tests
             return userCode.GetType().GetProperty(property).GetValue(userCode);
         }
 
-        private class TestChart : IChart
+        /// <summary>
+        /// A chart that answers the symbol and the bars, all that this user code reads of it.
+        /// </summary>
+        private class TestChart : RealProxy
         {
-            public TestChart(int count)
+            public readonly List<Bar> Bars;
+
+            public TestChart(int count) : base(typeof(IChart))
             {
                 Bars = Enumerable.Range(0, count)
                     .Select(i => new Bar { BarTime = new DateTime(2024, 1, 1).AddMinutes(i), Open = 11 + i, High = 12 + i, Low = 10 + i, Close = 11 + i })
                     .ToList();
             }
 
-            public string Symbol
+            public IChart Chart
             {
-                get { return "EURUSD"; }
+                get { return (IChart)GetTransparentProxy(); }
             }
 
-            public List<Bar> Bars { get; private set; }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "get_Symbol" ? "EURUSD" : call.MethodName == "get_Bars" ? (object)Bars : throw new NotSupportedException(call.MethodName);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 }

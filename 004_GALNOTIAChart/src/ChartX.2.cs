@@ -253,11 +253,14 @@ namespace GALNOTIA.Chart
             AddExpertAdvisor(ea);
         }
         /// <summary>
+        /// Called once the chart has taken a new or updated bar: the indicators are recalculated
+        /// on the UI thread first.
         /// The advisors are picked under the lock, but their quote handlers run on a worker thread,
         /// so one that throws stops the rest of that batch and the fault stays inside the task.
         /// </summary>
         public void NewQuoteIncome()
         {
+            RecalculateIndicatorsOnUiThread();
             List<IExpertAdvisor> eaToUpdate;  
             lock (_expertAdvisors)
             {

@@ -1,6 +1,8 @@
 // Stand-in for the chart data server that zaldeMex.Chart's ChartServer connects to (the address the
 // trading server gives as Account.chartlink). It listens on 127.0.0.1, keeps a random-walk price per
-// instrument, builds one-minute bars from those prices (five days of them are walked at start) and
+// instrument, names each instrument the way the client builds its symbols (002's placeholder
+// ri.UserText24 of the base and counter currency, as for "EUR/USD"), builds one-minute bars from
+// those prices (five days of them are walked at start) and
 // speaks the '*'-framed text protocol of 019's parsers: "LOGIN|<type>" -> "LOGIN|OK", "INSTS" ->
 // the "INSTS:" list, "M10<scale>-<name>" -> a bar header and packages of base-62 rows; a streaming
 // client (type 1) also gets a quote line "<ms>|<name>|<bid>|<ask>|<ms>" for every price move.
@@ -12,6 +14,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using FxServer.BaseFinance;
 
 namespace Stubs.ChartServer
 {
@@ -55,8 +58,9 @@ namespace Stubs.ChartServer
             foreach (string instrument in instruments.Length > 0 ? instruments : new[] { "USD/JPY:150:3", "EUR/USD:1.1:5", "EUR/JPY:162:3", "GBP/JPY:190:3", "AUD/JPY:98:3" })
             {
                 string[] f = instrument.Split(':');
+                string[] currencies = f[0].Split('/');
                 int digits = int.Parse(f[2]);
-                series.Add(new Series { Name = f[0], Price = double.Parse(f[1], CultureInfo.InvariantCulture), Digits = digits, Spread = 20 * Math.Pow(10, -digits) });
+                series.Add(new Series { Name = string.Format(ri.UserText24, currencies[0], currencies[1]), Price = double.Parse(f[1], CultureInfo.InvariantCulture), Digits = digits, Spread = 20 * Math.Pow(10, -digits) });
             }
         }
 
