@@ -80,6 +80,28 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
+        public void ScriptAlertIsKeptAndAnnouncedAndItsPrintReachesTheOutput()
+        {
+            string name = "Notify" + Guid.NewGuid().ToString("N");
+            var settings = new ScriptCodeSettings { Name = name, Body = "protected override int Start() { Alert(\"Close \" + Close[0]); Print(\"done\"); return 0; }" };
+            Build(_core.FolderManager.ScriptsDirectory, name, _core.CodeGenerator.GenerateScript(settings));
+            var alerts = new List<string>();
+            var lines = new List<string>();
+            _core.AlertManager.NewAlert += alerts.Add;
+            _core.OutputManager.Message += (s, e) => lines.Add(e.Message);
+
+            IScript script = _core.CodeManager.CreateScript(_core.CodeManager.Scripts.Single(i => i.Name == name));
+            script.SetCore(_core);
+            script.SetChart(new TestChart(2));
+            script.BaseInit();
+            script.BaseTick(new SourceData(), true);
+
+            Assert.Equal(new[] { "Close 12" }, alerts);
+            Assert.Equal("Close 12", _core.AlertManager.Alerts.Single().Message);
+            Assert.Equal(new[] { "done" }, lines);
+        }
+
+        [Fact]
         public void RebuiltIndicatorTakesOverTheParametersOfTheOldOne()
         {
             string name = "Average" + Guid.NewGuid().ToString("N");

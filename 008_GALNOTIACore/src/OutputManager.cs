@@ -10,5 +10,15 @@ namespace GALNOTIA.Core
     public class OutputManager : IOutputManager
     {
         public event EventHandler<MessageEventArgs> Message;
+
+        /// <summary>
+        /// Sends a line that user code writes to the output panel.
+        /// </summary>
+        public void Print(string message)
+        {
+            var handler = Message;
+            if (handler != null)
+                handler(this, new MessageEventArgs(message));
+        }
     }
 }

@@ -14,5 +14,7 @@ namespace GALNOTIA.Interfaces
         List<AlertItem> Alerts { get; }
 
         void EventAlert(string path);
+
+        void Alert(string message);
     }
 }

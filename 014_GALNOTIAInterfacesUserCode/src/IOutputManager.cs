@@ -9,5 +9,7 @@ namespace GALNOTIA.Interfaces
     public interface IOutputManager
     {
         event EventHandler<MessageEventArgs> Message;
+
+        void Print(string message);
     }
 }

@@ -131,6 +131,10 @@ namespace GALNOTIA.ViewModels
             // _settings is a separate object from the selected scheme, so edits in the dialog stay
             // off the scheme until Update copies into them.
             _settings = _selectedScheme.Clone();
+            // The dialog's own preview chart, with no core; it is filled once it has loaded and is
+            // disposed with the dialog.
+            Chart = new ChartX(null);
+            Chart.ChartLoaded += OnChartLoaded;
             PriceStyles = new ObservableCollection<KeyValuePair<ChartPriceStyle, string>>(EnumTypeNames.GetInstance().GetPriceStyles());
             PriceStyleCommand = new RelayCommand<ChartPriceStyle>(OnPriceStyleSelected);
             OkCommand = new RelayCommand(() => { DialogResult = true; });

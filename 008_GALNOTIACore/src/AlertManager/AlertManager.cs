@@ -38,5 +38,17 @@ namespace GALNOTIA.AlertManager
                 Logger.Log(LogLevel.Error, ex, "Failed to play sound: " + path);
             }
         }
+
+        /// <summary>
+        /// Keeps an alert that user code raises, then announces it, so the alert window opens with
+        /// it or, when open, shows it.
+        /// </summary>
+        public void Alert(string message)
+        {
+            Alerts.Add(new AlertItem(message, DateTime.Now));
+            var handler = NewAlert;
+            if (handler != null)
+                handler(message);
+        }
     }
 }

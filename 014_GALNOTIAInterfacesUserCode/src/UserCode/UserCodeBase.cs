@@ -97,6 +97,22 @@ namespace GALNOTIA.UserCode
         }
 
         /// <summary>
+        /// Shows the message in the alert window.
+        /// </summary>
+        protected void Alert(string message)
+        {
+            Core.AlertManager.Alert(message);
+        }
+
+        /// <summary>
+        /// Writes the message to the output panel.
+        /// </summary>
+        protected void Print(string message)
+        {
+            Core.OutputManager.Print(message);
+        }
+
+        /// <summary>
         /// Reads the chart's bars again into the price series.
         /// </summary>
         protected void RefreshRates()

@@ -35,13 +35,14 @@ namespace GALNOTIA.Views.Behaviors
             }
         }
 
-        private Xceed.Wpf.AvalonDock.DockingManager dockManager;        
-        
-        protected override void OnAttached()
+        /// <summary>
+        /// Read when the layout is saved or loaded, because the behavior attaches before the window's
+        /// XAML has created the DockingManager.
+        /// </summary>
+        private Xceed.Wpf.AvalonDock.DockingManager dockManager
         {
-            base.OnAttached();
             // AssociatedObject must be a MainView, because the cast throws for any other window.
-            dockManager = ((MainView)AssociatedObject).dockManager;
+            get { return ((MainView)AssociatedObject).dockManager; }
         }
 
         /// <summary>
