@@ -240,5 +240,55 @@ namespace GALNOTIA.Tests
                 Assert.Single(session.Broker.CancelledOrdersNew);
             }
         }
+
+        /// <summary>
+        /// Modify on a working order opens the ticket on a copy of the order with isModify left at
+        /// its default; OK then sends the copy as the ticket fills an entry order (no OCO, no stop,
+        /// limit or trailing stop, no auto-cancel), and the order changes in place.
+        /// </summary>
+        [Fact]
+        public void WorkingOrderIsModifiedFromTheTicket()
+        {
+            using (var session = new Session())
+            {
+                decimal price = session.Bid("USD/JPY") - 5;
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Buy, "USD/JPY", 20000, price));
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1));
+                Order order = GALNOTIA.Common.GlobalHelper.DeepCloneBySerialization(session.Broker.OrdersNew.Single());
+                order.Slippage = 0;
+                order.GoodTill = TimeInForce.GTC;
+                order.OCORefs = new System.Collections.Generic.List<string>();
+                order.Price = order.CurrentPrice = price - 1;
+                order.OcoStopGoodTill = order.OcoLimitGoodTill = TimeInForce.Unknown;
+                order.OcoStopPrice = order.OcoLimitPrice = order.TrailingStopPips = -1;
+                order.AutoCancelOrder = zaldeMex.Languages.Messages.NO_LABEL;
+
+                Assert.True(session.Broker.ModifyOrder(order).IsSuccess);
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Any(o => o.Price == price - 1)));
+                Assert.Equal(order.ServerOrderRef, session.Broker.OrdersNew.Single().ServerOrderRef);
+            }
+        }
+
+        /// <summary>
+        /// The orders history holds the finished orders, as the executed and the cancelled orders'
+        /// lists bring them.
+        /// </summary>
+        [Fact]
+        public void OrdersHistoryHoldsExecutedAndCancelledOrders()
+        {
+            using (var session = new Session())
+            {
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Sell, "EUR/USD", 10000, 2.0m));
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1));
+                session.Broker.DeleteOrder(session.Broker.OrdersNew.Single().ServerOrderRef);
+                Assert.True(session.WaitFor(() => session.Broker.HistoryOrders.Count == 1));
+
+                // A filled order joins the cancelled one.
+                session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Buy, "USD/JPY", 10000, session.Bid("USD/JPY") + 5));
+                Assert.True(session.WaitFor(() => session.Broker.HistoryOrders.Count == 2));
+                Assert.Equal(session.Broker.ExecutedOrdersNew.Concat(session.Broker.CancelledOrdersNew).Select(o => o.ServerOrderRef).OrderBy(r => r),
+                    session.Broker.HistoryOrders.Select(o => o.ServerOrderRef).OrderBy(r => r));
+            }
+        }
     }
 }

@@ -41,6 +41,8 @@ namespace GALNOTIA.DataFeed
             // The manager raises quotes in batches; _dataManager_Quote splits each batch into one
             // NewQuote call per quote.
             _dataManager.History += _dataManager_History;
+            // The broker is the one feed the program has.
+            AvailableDatafeeds = new List<string> { fxBroker.GetType().Name };
         }
 
 

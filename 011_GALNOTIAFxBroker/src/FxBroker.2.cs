@@ -502,6 +502,7 @@ namespace GALNOTIA.FxBroker
 				// the latest snapshot.
 				executedOrders.Clear();
 				ConversionHelper.ConvertFxServerOrderListToM4OrderList(orderList.Values, executedOrders);
+				historyOrders = executedOrders.Concat(cancelledOrders).ToList();
 				OnAccountUpdate();
 				UpdateOrderList(executedOrders);
 				UpdateExecutedOrders();
@@ -547,6 +548,7 @@ namespace GALNOTIA.FxBroker
 
 				cancelledOrders.Clear();
 				ConversionHelper.ConvertFxServerOrderListToM4OrderList(cancelledOrderList.Values, cancelledOrders);
+				historyOrders = executedOrders.Concat(cancelledOrders).ToList();
 
 				isSessionActive = true;
 

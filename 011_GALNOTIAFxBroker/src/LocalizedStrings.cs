@@ -1,5 +1,6 @@
 // The texts and message codes of the password reset and the day-end notice, which only FxBroker
-// reads; their text tables are not in the tree, so each text is its own name.
+// reads; their text tables are not in the tree, so each text is its own name, except the reset's
+// success text, which is the "OK" that the reset dialog takes for success.
 namespace zaldeMex.Languages
 {
     internal static class LocalizedStrings
@@ -11,7 +12,7 @@ namespace zaldeMex.Languages
 
         internal static string StrPasswordResetSentMessage
         {
-            get { return "StrPasswordResetSentMessage"; }
+            get { return "OK"; }
         }
     }
 

@@ -132,10 +132,12 @@ namespace GALNOTIA.ViewModels
         }
 
         /// <summary>
-        /// A one-click order needs a known instrument and a positive quantity.
+        /// A one-click order needs a known instrument and a positive quantity: the contract's
+        /// default lot, as the chart's order tickets take it.
         /// </summary>
         private void VerifyOrder(GALNOTIA.Common.Enums.TradeSide side)
         {
+            Quantity = Instrument == null || contractSetting == null ? 0 : (int)(contractSetting.LotSize * Instrument.ContractSize);
             if (Instrument == null || Quantity <= 0)
                 throw new InvalidOperationException(Symbol);
         }

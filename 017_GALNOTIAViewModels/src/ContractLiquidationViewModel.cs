@@ -82,6 +82,7 @@ namespace GALNOTIA.ViewModels
         {
             OkCommand = new GALNOTIA.ViewModels.Helpers.Command(OpenSell);
             CancelCommand = new GALNOTIA.ViewModels.Helpers.Command(CloseView);
+            LastQuoteDict = new ConcurrentDictionary<string, Quote>();
             MultipleLiqList = new ReadOnlyCollection<KeyValuePair<MultipleLiquidationViewModelActions, string>>(GetLiquationMethod());
             LiquidationOption = MultipleLiqList[0].Key;
             TradeSideTypeList = new ReadOnlyCollection<KeyValuePair<TradeSide, string>>(new List<KeyValuePair<TradeSide, string>>
@@ -92,7 +93,6 @@ namespace GALNOTIA.ViewModels
             });
             SelectedTradeSide = tradeSide;
             Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
-            LastQuoteDict = new ConcurrentDictionary<string, Quote>();
             if (!string.IsNullOrEmpty(symbol))
             {
                 SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == symbol);

@@ -88,11 +88,13 @@ namespace GALNOTIA.ViewModels
             OkCommand = new GALNOTIA.ViewModels.Helpers.Command(Submit);
             CancelCommand = new GALNOTIA.ViewModels.Helpers.Command(CloseView);
             MultipleLiqList = new ReadOnlyCollection<KeyValuePair<MultipleLiquidationViewModelActions, string>>(GetLiquationMethod());
-            LiquidationOption = MultipleLiqList[0].Key;
-            SelectedTradeSide = tradeSide;
             Symbol = symbol;
             Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
+            // The instrument loads the positions of the side, which is therefore set first; the
+            // liquidation method then orders the loaded positions.
+            _selectedTradeSide = tradeSide;
             SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == symbol);
+            LiquidationOption = MultipleLiqList[0].Key;
             _core.DataProvider.NewQuote += OnNewQuote;
         }
 

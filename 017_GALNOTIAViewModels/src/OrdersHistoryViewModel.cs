@@ -24,7 +24,7 @@ namespace GALNOTIA.ViewModels
 
     /// <summary>
     /// View model for the history panel: lists finished orders from the broker and exports them to
-    /// a CSV report chosen by the user.
+    /// an Excel (.xlsx) report chosen by the user.
     /// </summary>
     internal class OrdersHistoryViewModel : LayoutElementViewModel, IOrdersHistoryViewModel, ITradesHistoryViewModel
     {
@@ -125,7 +125,7 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ExportHistory()
         {
-            var c = this.core.ViewFactory.ShowSaveFileDialog("lang: Report files (*.csv)|*.csv", this.core.FolderManager.ReportsDirectory);
+            var c = this.core.ViewFactory.ShowSaveFileDialog("lang: Report files (*.xlsx)|*.xlsx", this.core.FolderManager.ReportsDirectory);
             // A cancelled dialog gives null or empty, and nothing is exported.
             if (string.IsNullOrEmpty(c))
             {

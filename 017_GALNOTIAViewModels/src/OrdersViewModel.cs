@@ -371,7 +371,7 @@ namespace GALNOTIA.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName == "SelectedOrder")
+            if (propertyName == "IsVisible")
             {
                 core.DataProvider.NewQuote -= dataProvider_NewQuote;
                 core.Broker.OrderUpdate -= broker_OrderUpdate;

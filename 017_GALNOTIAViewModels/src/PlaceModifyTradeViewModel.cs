@@ -1284,7 +1284,7 @@ namespace GALNOTIA.ViewModels
         /// hideProtection and closeSuspendedOrders are accepted as the callers pass them; no member
         /// of this view model reads them.
         /// </summary>
-        public PlaceModifyTradeViewModel(GALNOTIA.Interfaces.UserCode.ICore core, Order order, bool isModify = false, bool hideProtection = false, bool closeSuspendedOrders = false)
+        public PlaceModifyTradeViewModel(GALNOTIA.Interfaces.UserCode.ICore core, Order order, bool isModify = true, bool hideProtection = false, bool closeSuspendedOrders = false)
             : base(core, int.MaxValue)
         {
             // OK is enabled only once an instrument is chosen. SelectedInstrument raises

@@ -1029,6 +1029,7 @@ namespace GALNOTIA.ViewModels
          this.CancelCommand = new Command(this.CloseView);
          this.InitializeOrderEntryMethods();
          this.InitializeTimeInForceList();
+         this.SelectedInstrument = this._core.DataProvider.GetInstrumentBySymbol(position.Symbol);
          this.LoadFilteredPositions(position.Symbol, this._core.Broker.OpenPositionsNew.FirstOrDefault(p => p.ServerPositionRef == position.ServerPositionRef));
          this.InitializeOrderTypes(isMarketOrder);
          this.closeAmountStopOnSelectedPositionUpdated = stopOrderRef;
