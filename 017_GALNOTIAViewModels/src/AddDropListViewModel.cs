@@ -7,7 +7,7 @@ using GALNOTIA.Common.Log;
 using GALNOTIA.MVVM;
 using GALNOTIA.ViewModelInterfaces;
 using zaldeMex.Languages;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace GALNOTIA.ViewModels
 {

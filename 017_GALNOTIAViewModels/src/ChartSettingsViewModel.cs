@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.Chart;
 using GALNOTIA.Chart.Settings;
 using GALNOTIA.Common.Classes;

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM;

@@ -8,7 +8,7 @@ using GALNOTIA.Common;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using zaldeMex.Languages;
 
 namespace GALNOTIA.ViewModels

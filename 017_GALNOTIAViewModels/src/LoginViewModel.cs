@@ -13,7 +13,7 @@ using GALNOTIA.FxBroker;
 using zaldeMex.Settings;
 
 using FxServerAdapter;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using GALNOTIA.Common;
 using GALNOTIA.Common.Enums;
@@ -368,7 +368,7 @@ namespace GALNOTIA.ViewModels
                 if (value == this.errorMessage) return;
 
                 this.errorMessage = value;
-                this.OnPropertyChanged("RxOut");
+                this.OnPropertyChanged("ErrorMessage");
             }
         }
 

@@ -13,7 +13,7 @@ namespace GALNOTIA.ViewModels
     using System.Xml.Serialization;
 
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using GalaSoft.MvvmLight.Messaging;
 
     using NLog;

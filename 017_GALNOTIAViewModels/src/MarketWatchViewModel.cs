@@ -10,7 +10,7 @@ namespace GALNOTIA.ViewModels
     using global::GALNOTIA.UserSettings;
     using global::GALNOTIA.ViewModelInterfaces;
     using global::NLog;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using GalaSoft.MvvmLight.Messaging;
     using Logger = global::GALNOTIA.Common.Log.Logger;
     using zaldeMex.Languages;

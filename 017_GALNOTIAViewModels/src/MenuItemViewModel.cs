@@ -1,4 +1,4 @@
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.ViewModelInterfaces;
 using System;
 using System.Collections.ObjectModel;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.Chart.Properties;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.ViewModelInterfaces;

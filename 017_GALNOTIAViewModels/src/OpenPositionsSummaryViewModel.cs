@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Timers;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;

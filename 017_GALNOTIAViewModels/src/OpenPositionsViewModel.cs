@@ -10,7 +10,7 @@ using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.ViewModelInterfaces;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using zaldeMex.Settings;
 using GALNOTIA.UserSettings;
 using GALNOTIA.Common;

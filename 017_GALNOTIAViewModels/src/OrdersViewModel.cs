@@ -12,7 +12,7 @@ using GALNOTIA.IBroker;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.UserSettings;
 using GALNOTIA.ViewModelInterfaces;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using zaldeMex.Languages;
 using zaldeMex.Settings;
 

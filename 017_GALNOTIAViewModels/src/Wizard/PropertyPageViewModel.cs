@@ -8,7 +8,7 @@ using System.Collections.Specialized;
 using System.Windows.Input;
 using System.Windows.Media;
 using AvalonWizard.Mvvm;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GALNOTIA.ViewModelInterfaces.WizardPages;
 using GALNOTIA.Interfaces.UserCode;
 using GALNOTIA.MVVM.Properties;

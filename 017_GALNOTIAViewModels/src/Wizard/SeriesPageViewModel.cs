@@ -9,7 +9,7 @@ namespace GALNOTIA.ViewModels.Wizard
     using System.Windows.Input;
     using AvalonWizard.Mvvm;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using GALNOTIA.MVVM.Properties;
     using GALNOTIA.Interfaces.UserCode;
