@@ -217,6 +217,8 @@ namespace GALNOTIA.ViewModels
 
             ChartX.ChartLoaded += OnChartLoaded;
             ChartX.ChartObjectDoubleClicked += OnChartObjectDoubleClicked;
+            // A press on the chart makes it the main window's active chart.
+            ChartX.PreviewMouseDown += (sender, e) => OnMouseDown();
 
             core.DataProvider.HistoryReady += OnHistoryReady;
             core.DataProvider.NewQuote += OnNewQuote;
@@ -584,15 +586,15 @@ namespace GALNOTIA.ViewModels
         #endregion
 
         /// <summary>
-        /// Adds an arrow only while an arrow tool is selected on the chart. Otherwise it clears the
-        /// line study and returns.
+        /// Adds an arrow only while an arrow or buy/sell symbol tool is selected on the chart.
+        /// Otherwise it clears the line study and returns.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddArrow(int arrowCode, Color positiveOrNegativeColor)
         {
             SetChartWithoutLineMouseMode();
 
-            if (!ChartX.UpArrowSelected && !ChartX.DownArrowSelected)
+            if (!ChartX.UpArrowSelected && !ChartX.DownArrowSelected && !ChartX.BuySymbolSelected && !ChartX.SellSymbolSelected)
             {
                 ClearLineStudy();
                 return;

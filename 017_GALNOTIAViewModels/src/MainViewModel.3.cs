@@ -123,6 +123,7 @@ namespace GALNOTIA.ViewModels
                 this.Orders = new RelayCommand(this.ActivateOrdersWindow);
                 this.ExecutedOrders = new RelayCommand(this.ActivateExecuteOrdersWindow);
                 this.CancelledOrders = new RelayCommand(this.CancelledOrdersCommandAction);
+                this.OrdersHistory = new RelayCommand(() => ShowLayoutElement(() => new OrdersHistoryViewModel(_core)));
                 this.LiquidatePositions = new RelayCommand(this.LiquidatePositionCommand);
                 this.OpenPositions = new RelayCommand(this.OpenPositionsCommand);
                 this.OpenPositionsSummary = new RelayCommand(this.OpenPositionsSummaryCommand);

@@ -419,7 +419,7 @@ namespace GALNOTIA.ViewModels
                 IsActive = true,
                 IsSelected = true
             };
-            Documents.Add(newChart);
+            AddElement(newChart);
              
         }
 

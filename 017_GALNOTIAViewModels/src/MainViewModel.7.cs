@@ -262,6 +262,7 @@ namespace GALNOTIA.ViewModels
             // A new element becomes the active and selected tab as soon as it is added.
             element.IsActive = true;
             element.IsSelected = true;
+            ActiveElement = element;
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace GALNOTIA.ViewModels
             IsExecutedOrderOpen = Documents.Any(c => c is IExecutedOrdersViewModel);
             IsCancelledOrderOpen = Documents.Any(c => c is ICancelledOrdersViewModel);
             IsOrderOpen = Documents.Any(c => c is IOrdersViewModel);
+            IsTradingHistoryOpen = Documents.Any(c => c is IOrdersHistoryViewModel);
 
             IsOpenPositionsOpen = Documents.Any(c => c is IOpenPositionsViewModel);
 

@@ -13,6 +13,7 @@ namespace GALNOTIA.ViewModels {
         public ICommand Orders { get; private set; }
         public ICommand ExecutedOrders { get; private set; }
         public ICommand CancelledOrders { get; private set; }
+        public ICommand OrdersHistory { get; private set; }
 
         public ICommand LiquidatePositions { get; private set; }
         public ICommand OpenPositions { get; private set; }

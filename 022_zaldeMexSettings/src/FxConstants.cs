@@ -932,7 +932,7 @@ namespace zaldeMex.Settings {
         public const string IsConnectedPropertyChanged = "IsConnected";
         public const string TradeDatePropertyChanged = "TradeDate";
         public const string ActivatedChanged = "Activated";
-        public const string ActiveChartChanged = "ActiveChart";
+        public const string ActiveChartChanged = "ActiveElement";
         public const string AccountBalancePropertyChanged = "AccountInfo";
         public const string SessionTimePropertyChanged = "SessionTime";
         public const string FontSizeMenuItemsPropertyChanged = "FontSizeMenuItems";

@@ -101,6 +101,12 @@ namespace GALNOTIA.Views.Selectors
 			set;
 		}
 
+		public DataTemplate OrdersHistoryTemplate
+		{
+			get;
+			set;
+		}
+
 		/// <summary>
 		/// A template property left unset returns null for its matching item even though a later
 		/// interface might also match.
@@ -162,6 +168,10 @@ namespace GALNOTIA.Views.Selectors
 			if (d is IPriceAlertHistoryViewModel)
 			{
 				return PriceAlertHistoryTemplate;
+			}
+			if (d is IOrdersHistoryViewModel)
+			{
+				return OrdersHistoryTemplate;
 			}
 			// Checked last on purpose: an item that also implements a more specific interface
 			// above gets that template instead of the generic layout element one.

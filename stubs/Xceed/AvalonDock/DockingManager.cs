@@ -1,6 +1,6 @@
 // Stand-in for Xceed AvalonDock's DockingManager (Xceed.Wpf.AvalonDock): the main window's dock.
-// It keeps its Layout, the bound DocumentsSource and the LayoutItemTemplateSelector; it renders
-// nothing of its own.
+// It keeps its Layout, the bound DocumentsSource, the LayoutItemTemplateSelector and the
+// ActiveContent; it renders nothing of its own.
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,6 +17,8 @@ namespace Xceed.Wpf.AvalonDock
         public static readonly DependencyProperty DocumentsSourceProperty = DependencyProperty.Register("DocumentsSource", typeof(IEnumerable), typeof(DockingManager), new FrameworkPropertyMetadata(null));
 
         public static readonly DependencyProperty LayoutItemTemplateSelectorProperty = DependencyProperty.Register("LayoutItemTemplateSelector", typeof(DataTemplateSelector), typeof(DockingManager), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty ActiveContentProperty = DependencyProperty.Register("ActiveContent", typeof(object), typeof(DockingManager), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public DockingManager()
         {
@@ -39,6 +41,12 @@ namespace Xceed.Wpf.AvalonDock
         {
             get { return (DataTemplateSelector)GetValue(LayoutItemTemplateSelectorProperty); }
             set { SetValue(LayoutItemTemplateSelectorProperty, value); }
+        }
+
+        public object ActiveContent
+        {
+            get { return GetValue(ActiveContentProperty); }
+            set { SetValue(ActiveContentProperty, value); }
         }
     }
 }
