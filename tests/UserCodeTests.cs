@@ -94,7 +94,7 @@ namespace GALNOTIA.Tests
 
             IScript script = _core.CodeManager.CreateScript(_core.CodeManager.Scripts.Single(i => i.Name == name));
             script.SetCore(_core);
-            script.SetChart(new TestChart(2));
+            script.SetChart(new TestChart(2).Chart);
             script.BaseInit();
             script.BaseTick(new SourceData(), true);
 
