@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using FxServerAdapter;
@@ -14,8 +16,9 @@ using TradeType = GALNOTIA.Common.Enums.TradeType;
 namespace GALNOTIA.Tests
 {
     /// <summary>
-    /// The account statement's query and the liquidation orders of a position, through the broker
-    /// as Core builds it, logged in to the trading-server stand-in.
+    /// The account statement's query, the liquidation orders of a position, deposits and
+    /// withdrawals and the one-time-password login, through the broker as Core builds it, logged
+    /// in to the trading-server stand-in.
     /// </summary>
     public class BrokerJobsTests
     {
@@ -25,11 +28,14 @@ namespace GALNOTIA.Tests
             public readonly Core.Core Core;
             public readonly FxBroker.FxBroker Broker;
             public readonly EnvironmentSettings.Environment Environment;
+            public readonly StringWriter Outbox = new StringWriter();
+            public readonly string LoginResult;
             public bool LogonCompleted;
 
-            public Session()
+            /// <summary>Logs in to the account whose password is its login.</summary>
+            public Session(string login = "demo")
             {
-                Server = new TradingServer(0, new TradingServerSettings { PriceIntervalMs = 100, ChartLink = "" }).Start();
+                Server = new TradingServer(0, new TradingServerSettings { PriceIntervalMs = 100, ChartLink = "", Outbox = Outbox }).Start();
                 SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
                 Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
                 Core.Settings.CheckAndInitialiseDefaults();
@@ -45,7 +51,14 @@ namespace GALNOTIA.Tests
                     MessageProtocolVersion = MessageProtocolVersion.VERSION_18,
                     ReportGroup = "1"
                 };
-                Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, Environment, r => { });
+                LoginResult = Login(login, string.Empty);
+            }
+
+            public string Login(string login, string otp)
+            {
+                string result = null;
+                Core.DataProvider.Login(new UserLogin { userName = login, password = login, otp = otp, isHexDecode = FxConstants.HexDecode }, 0, Environment, r => result = r);
+                return result;
             }
 
             public bool WaitFor(Func<bool> condition)
@@ -149,6 +162,54 @@ namespace GALNOTIA.Tests
                 session.SubmitLiquidationOrders(position, 0, 0, stopRef: second.ServerOrderRef);
                 Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 0 && session.Broker.CancelledOrdersNew.Any(o => o.ServerOrderRef == second.ServerOrderRef)));
                 Assert.Single(session.Broker.OpenPositionsNew);
+            }
+        }
+    
+        /// <summary>
+        /// A deposit is credited, and a withdrawal to the company's first bank is listed in the
+        /// withdrawal history.
+        /// </summary>
+        [Fact]
+        public void DepositIsCreditedAndWithdrawalIsListed()
+        {
+            using (var session = new Session())
+            {
+                int replies = 0;
+                IList<WithdrawalRecord> history = null;
+                session.Broker.DepositWithdrawReplyEvent += (s, e) => Interlocked.Increment(ref replies);
+                session.Broker.WithdrawalRecordReplyEvent += (s, e) => history = e.Value;
+                Assert.True(session.WaitFor(() => session.LogonCompleted && session.Broker.AccountInfo.Balance > 0));
+                decimal balance = session.Broker.AccountInfo.Balance;
+
+                session.Broker.SendDepositWithdrawal(1000, 1, "DEPOSIT", r => { }, "en", "", "cash");
+                Assert.True(session.WaitFor(() => session.Broker.AccountInfo.Balance == balance + 1000));
+                session.Broker.SendDepositWithdrawal(300, 1, "WITHDRAW", r => { }, "en", "", "cash");
+                Assert.True(session.WaitFor(() => replies == 2));
+                session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
+                Assert.True(session.WaitFor(() => history != null));
+                Assert.Equal(new[] { "300", "Stand-in Bank, Main Branch", "001-0012345" }, history.Select(w => new[] { w.Amount, w.BankName, w.BankAccount }).Single());
+            }
+        }
+
+        /// <summary>
+        /// The account with a phone is asked for a one-time password; the next login with the code
+        /// sent to the phone (after the prefix) gets in, and a wrong code is asked again.
+        /// </summary>
+        [Fact]
+        public void OneTimePasswordLogin()
+        {
+            using (var session = new Session("otp"))
+            {
+                Assert.Equal(zaldeMex.Languages.MessageHelper.GetLoginMessage(FxConstants.LOGIN_STATUS_OTP, CultureInfo.InvariantCulture), session.LoginResult);
+                Assert.Equal(1, session.Broker.Account.twofa);
+                session.Core.DataProvider.Logout();
+                Assert.Equal(session.LoginResult, session.Login("otp", session.Broker.Account.prefix + "-wrong"));
+                session.Core.DataProvider.Logout();
+
+                string code = session.Outbox.ToString().Trim().Split('\n').Last().Split(' ')[6];
+                Assert.Equal(2, session.Outbox.ToString().Trim().Split('\n').Length);
+                Assert.Equal(string.Empty, session.Login("otp", session.Broker.Account.prefix + "-" + code));
+                Assert.True(session.WaitFor(() => session.LogonCompleted));
             }
         }
     }

@@ -41,6 +41,9 @@ namespace Stubs.TradingServer
             public bool Buy, Stop;
             public double Price, Amount;
             public int GoodTill;
+            /// <summary>An entry order's take-profit and stop-loss, placed when it fills.</summary>
+            public double OcoLimit, OcoStop;
+            public int OcoLimitGoodTill, OcoStopGoodTill;
             public DateTime Time, DoneTime;
             public double DealPrice;
             public string DealRef;
@@ -66,6 +69,8 @@ namespace Stubs.TradingServer
         private class Account
         {
             public string Login, Password;
+            /// <summary>The one-time password the next login must carry ("prefix-code").</summary>
+            public string Otp;
             public double Balance, Credit;
             public readonly Dictionary<string, Position> Positions = new Dictionary<string, Position>();
             public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
@@ -73,6 +78,8 @@ namespace Stubs.TradingServer
             public readonly List<Order> Cancelled = new List<Order>();
             public readonly List<Alert> Alerts = new List<Alert>();
             public readonly List<Closed> Liquidations = new List<Closed>();
+            public readonly List<Deal> Deals = new List<Deal>();
+            public readonly List<Withdrawal> Withdrawals = new List<Withdrawal>();
         }
 
         private readonly object sync = new object();
@@ -148,13 +155,23 @@ namespace Stubs.TradingServer
                 OnLiquidationHistory(session, request);
             else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_UPDATE_PRICE_ALERT)
                 OnPriceAlert(session.Account, request);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_BANK_INFORMATION)
+                OnBankInformation(session);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_COMPANY_TERMS)
+                OnCompanyTerms(session);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_DEPOSIT_WITHDRAWAL)
+                OnDepositWithdrawal(session, request);
+            else if (sc == IDDictionary.SERVER_IO_SERVICE_TYPE && fc == IDDictionary.SERVER_IO_REQUEST_WITHDRAWAL_LIST)
+                OnWithdrawalHistory(session, request);
         }
 
         /// <summary>
-        /// Checks the login and password. A refusal carries a message and code; an accepted login
-        /// carries the account, group code, contract list and chartlink, followed by the six
-        /// pushes the client waits for: prices, positions, account, working, executed and
-        /// cancelled orders. The news list comes last.
+        /// Checks the login and password. A refusal carries a message and code; an account with a
+        /// phone also needs the one-time password it was last sent, else it is sent a new one
+        /// (written to the outbox) and asked for it. An accepted login carries the account, group
+        /// code, contract list, chartlink and web address, followed by the six pushes the client
+        /// waits for: prices (then the lot settings), positions, account, working, executed and
+        /// cancelled orders. News and announcements come last.
         /// </summary>
         private void OnLogin(Session session, FxResponse request)
         {
@@ -175,6 +192,32 @@ namespace Stubs.TradingServer
                 });
                 return;
             }
+            string phone;
+            if (settings.OneTimePasswordPhones.TryGetValue(account.Login, out phone))
+            {
+                lock (sync)
+                {
+                    bool passed = account.Otp != null && Get(request, "otp") == account.Otp;
+                    account.Otp = passed ? null : NextRef() + "-" + random.Next(1000000).ToString("D6");
+                    if (!passed)
+                    {
+                        string[] otp = account.Otp.Split('-');
+                        settings.Outbox.WriteLine("One-time password for {0} to {1}: {2} (prefix {3})", account.Login, phone, otp[1], otp[0]);
+                        // The OTP status (not an error text) carries the prefix and where the code
+                        // went; the code names the login step the client answers with its dialog.
+                        Send(session, IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, new Body
+                        {
+                            { H.GHkRvHVHQ1(32958), H.GHkRvHVHQ1(52028) },
+                            { H.GHkRvHVHQ1(52038), 1 },
+                            { H.GHkRvHVHQ1(52084), otp[0] },
+                            { H.GHkRvHVHQ1(52114), phone },
+                            { H.GHkRvHVHQ1(52130), 300 },
+                            { H.GHkRvHVHQ1(32990), "LOGIN_STATUS_OTP" },
+                        });
+                        return;
+                    }
+                }
+            }
             lock (sync)
             {
                 Send(session, IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, new Body
@@ -184,9 +227,11 @@ namespace Stubs.TradingServer
                     { H.GHkRvHVHQ1(25210), settings.GroupCode },
                     { H.GHkRvHVHQ1(38392), string.Join(H.GHkRvHVHQ1(26982), contracts.Select(c => c.Name)) },
                     { H.GHkRvHVHQ1(52204), settings.ChartLink },
+                    { H.GHkRvHVHQ1(52180), WebAddress },
                     { H.GHkRvHVHQ1(52554), 1 },
                 });
                 Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, PriceBody(true));
+                Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_PRICE_SPREAD, LotBody(account));
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, account.Positions.Values.ToList(), false));
                 Send(session, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
                 var orders = new Body { { stringResources.IdxOfAccounts, account.Orders.Count }, { stringResources.IdxOfApplicationRef, account.Login } };
@@ -196,13 +241,19 @@ namespace Stubs.TradingServer
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, orders);
                 Send(session, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_EXECUTE_ORDER_HISTORY, ExecutedBody(account, account.Executed));
                 SendCancelled(session, account, account.Cancelled);
-                var news = new Body { { "NewsRecord", settings.News.Count } };
-                for (int n = 1; n <= settings.News.Count; n++)
+                var news = new Body { { "NewsRecord", settings.News.Count + settings.Announcements.Count } };
+                for (int n = 1; n <= settings.News.Count + settings.Announcements.Count; n++)
                 {
                     news.Add("news" + n + "newsid", n);
-                    news.Add("news" + n + "messageEng", settings.News[n - 1]);
+                    news.Add("news" + n + "messageEng", NewsText(n));
                     news.Add("news" + n + "newsShown", started.ToString(TimeFormat, CultureInfo.InvariantCulture));
                     news.Add("news" + n + "Action", 0);
+                    // Announcements (type 1) are for the accounts of the group code.
+                    if (n > settings.News.Count)
+                    {
+                        news.Add("news" + n + "Type", (int)ixroRo.NewsType.STARTUP);
+                        news.Add("news" + n + "groupRule", settings.GroupCode);
+                    }
                 }
                 Send(session, IDDictionary.TRADER_NEWS_LIST_TYPE, 1, news);
                 var alerts = new Body { { "count", account.Alerts.Count } };
@@ -213,9 +264,16 @@ namespace Stubs.TradingServer
             }
         }
 
+        /// <summary>The text of a news item (ids 1..) or, after them, an announcement; null past both.</summary>
+        private string NewsText(int id)
+        {
+            return id < 1 ? null : id <= settings.News.Count ? settings.News[id - 1] : id <= settings.News.Count + settings.Announcements.Count ? settings.Announcements[id - settings.News.Count - 1] : null;
+        }
+
         /// <summary>
         /// Every contract's price with its quotation time as price tag; with settings, also its
-        /// decimals, unit amount and its base and counter currency (the halves of "BASE/COUNTER").
+        /// decimals, unit amount, base and counter currency (the halves of "BASE/COUNTER"),
+        /// display name and largest lot (MaxAmount in lots).
         /// </summary>
         private Body PriceBody(bool withSettings)
         {
@@ -231,6 +289,8 @@ namespace Stubs.TradingServer
                     body.Add(string.Format(StBookKeeper.UNITAMOUNT, i), settings.ContractSize);
                     body.Add(string.Format(StBookKeeper.CURR1, i), c.Name.Split('/')[0]);
                     body.Add(string.Format(StBookKeeper.CURR2, i), c.Name.Split('/')[1]);
+                    body.Add(string.Format(StBookKeeper.DISPLAY, i), c.Name);
+                    body.Add(string.Format(StBookKeeper.MAXLOTSIZE, i), settings.MaxAmount / settings.ContractSize);
                     // The user may view and trade every contract (the client's "true" text).
                     body.Add(string.Format(StBookKeeper.CANVIEW, i), ri.UserText27);
                     body.Add(string.Format(StBookKeeper.CANTRADE, i), ri.UserText27);
@@ -238,6 +298,23 @@ namespace Stubs.TradingServer
                 body.Add(string.Format(StBookKeeper.BID, i), c.Bid);
                 body.Add(string.Format(StBookKeeper.ASK, i), c.Ask);
                 body.Add(string.Format(StBookKeeper.QUOTATIONTIME, i), tag);
+            }
+            return body;
+        }
+
+        /// <summary>
+        /// The account's lot settings of every contract: smallest lot and lot step, and the
+        /// account's largest lot as -1, which leaves the contract's own largest lot in force.
+        /// </summary>
+        private Body LotBody(Account account)
+        {
+            var body = new Body { { G.GetString(41344), account.Login }, { "PCC", contracts.Count } };
+            for (int i = 1; i <= contracts.Count; i++)
+            {
+                body.Add("Symbol" + i, contracts[i - 1].Name);
+                body.Add("MinTradableLot" + i, settings.MinLot);
+                body.Add("IncrementalTradableLot" + i, settings.LotStep);
+                body.Add("CLSLot" + i, -1);
             }
             return body;
         }
@@ -315,12 +392,27 @@ namespace Stubs.TradingServer
             body.Add(string.Format(stringResources.IdxOfRp, i), o.Price);
             body.Add(string.Format(stringResources.IdxOfRa, i), o.Amount);
             body.Add(string.Format(stringResources.IdxOfot, i), o.Stop ? stringResources.ot_Stop : stringResources.ot_Limit);
-            body.Add(string.Format(stringResources.IdxOfgt, i), o.GoodTill == 1 ? stringResources.gt_GTC : o.GoodTill == 2 ? stringResources.gt_TodayEndOfDay : stringResources.gt_Friday);
+            body.Add(string.Format(stringResources.IdxOfgt, i), GoodTillText(o.GoodTill));
             body.Add(string.Format(stringResources.IdxOfContractSize, i), settings.ContractSize);
             body.Add(string.Format(stringResources.IdxOfTrailingStopPips, i), o.Trailing);
             body.Add(string.Format(stringResources.IdxOfLiquidationMethod, i), o.LiquidationMethod);
             body.Add(string.Format(stringResources.IdxOfLiquidationRef, i), o.LiquidationRef);
             body.Add(string.Format(stringResources.IdxOfOCORefs, i), o.OcoRef);
+            if (o.OcoLimit > 0)
+            {
+                body.Add(string.Format(stringResources.IdxOfOcoLimitPrice, i), o.OcoLimit);
+                body.Add(string.Format(stringResources.IdxOfOcoLimitGoodTill, i), GoodTillText(o.OcoLimitGoodTill));
+            }
+            if (o.OcoStop > 0)
+            {
+                body.Add(string.Format(stringResources.IdxOfOcoStopPrice, i), o.OcoStop);
+                body.Add(string.Format(stringResources.IdxOfOcoStopGoodTill, i), GoodTillText(o.OcoStopGoodTill));
+            }
+        }
+
+        private static string GoodTillText(int goodTill)
+        {
+            return goodTill == 1 ? stringResources.gt_GTC : goodTill == 2 ? stringResources.gt_TodayEndOfDay : stringResources.gt_Friday;
         }
 
         private Body ExecutedBody(Account account, List<Order> orders)
@@ -442,18 +534,21 @@ namespace Stubs.TradingServer
 
         /// <summary>
         /// Close all: each position the request lists (sPosnRef1.., amount rAmt1..) is closed and
-        /// answered as a single close is, under its own id (sLiqRef1..).
+        /// answered as a single close is, under its own id (sLiqRef1..). With a side (rBS 1 buys,
+        /// 2 sells) a position of the other side is refused.
         /// </summary>
         private void OnLiquidateAll(Account account, FxResponse request)
         {
             lock (sync)
             {
-                int count;
+                int count, side;
                 int.TryParse(Get(request, "iORLst"), out count);
+                int.TryParse(Get(request, "rBS"), out side);
                 for (int i = 1; i <= count; i++)
                 {
                     string positionRef = Get(request, "sPosnRef" + i);
-                    if (!account.Positions.ContainsKey(positionRef))
+                    Position position;
+                    if (!account.Positions.TryGetValue(positionRef, out position) || (side == (int)FxServerOrder.BuySellType.B && !position.Buy) || (side == (int)FxServerOrder.BuySellType.S && position.Buy))
                     {
                         Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, null, "order_not_found", Get(request, "sLiqRef" + i));
                         continue;
@@ -469,10 +564,14 @@ namespace Stubs.TradingServer
         {
             var position = new Position { Ref = NextRef(), Contract = c.Name, Buy = buy, Amount = amount, Price = price, Time = DateTime.Now };
             account.Positions[position.Ref] = position;
+            account.Deals.Add(new Deal { Ref = position.Ref, Contract = c.Name, Buy = buy, Amount = amount, Price = price, Time = position.Time });
             return position;
         }
 
-        /// <summary>Closes an amount of a position at the current price and books its profit.</summary>
+        /// <summary>
+        /// Closes an amount of a position at the current price and books its profit; a position
+        /// closed in full takes its stop-loss and take-profit orders with it.
+        /// </summary>
         private void Close(Account account, string positionRef, double amount)
         {
             Position p = account.Positions[positionRef];
@@ -480,10 +579,15 @@ namespace Stubs.TradingServer
             amount = Math.Min(amount, p.Amount);
             var closed = new Closed { Ref = NextRef(), Contract = p.Contract, Buy = p.Buy, OpenPrice = p.Price, ClosePrice = p.Buy ? c.Bid : c.Ask, Amount = amount, Profit = Math.Round(Unrealized(p) * amount / p.Amount, 2), OpenTime = p.Time, Time = DateTime.Now };
             account.Liquidations.Add(closed);
+            account.Deals.Add(new Deal { Ref = closed.Ref, Contract = p.Contract, Buy = !p.Buy, Amount = amount, Price = closed.ClosePrice, Profit = closed.Profit, Time = closed.Time });
             account.Balance += closed.Profit;
             p.Amount -= amount;
             if (p.Amount <= 0)
+            {
                 account.Positions.Remove(positionRef);
+                foreach (Order order in account.Orders.Values.Where(o => PositionRefOf(o) == positionRef).ToList())
+                    Cancel(account, order);
+            }
             Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { p }, p.Amount <= 0));
             foreach (Session s in SessionsOf(account))
                 SendLiquidations(s, account, new List<Closed> { closed }, false);
@@ -641,6 +745,12 @@ namespace Stubs.TradingServer
             Reply(account, IDDictionary.TRADER_ORDER_SERVICE_TYPE, request, legs.Concat(existing).First().Ref, null);
             foreach (Order order in existing)
                 Cancel(account, order);
+            AddLegs(account, legs);
+        }
+
+        /// <summary>Places a position's limit and stop orders, OCO to each other when both.</summary>
+        private void AddLegs(Account account, List<Order> legs)
+        {
             var record = new Body { { stringResources.IdxOfAccounts, legs.Count }, { stringResources.IdxOfApplicationRef, account.Login } };
             for (int i = 0; i < legs.Count; i++)
             {
@@ -652,7 +762,10 @@ namespace Stubs.TradingServer
                 Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_WORKING_ORDER_HISTORY, record);
         }
 
-        /// <summary>Takes price, amount, good-till and trailing stop of an add or edit.</summary>
+        /// <summary>
+        /// Takes price, amount, good-till and trailing stop of an add or edit, and an entry
+        /// order's take-profit (OcoProfitRate) and stop-loss (OcoCutRate) with their good-tills.
+        /// </summary>
         private static bool Set(Order order, FxResponse request)
         {
             double price = Number(request, "Price"), amount = Number(request, "Amount");
@@ -664,6 +777,10 @@ namespace Stubs.TradingServer
             order.Amount = amount;
             order.GoodTill = goodTill;
             order.Trailing = Get(request, "TrailingStopSize") == string.Empty ? "-1" : Get(request, "TrailingStopSize");
+            order.OcoLimit = Number(request, "OcoProfitRate");
+            order.OcoStop = Number(request, "OcoCutRate");
+            int.TryParse(Get(request, "OcoProfitGoodTillType"), out order.OcoLimitGoodTill);
+            int.TryParse(Get(request, "OcoStopGoodTillType"), out order.OcoStopGoodTill);
             return true;
         }
 
@@ -702,7 +819,7 @@ namespace Stubs.TradingServer
                         Contract c = Find(order.Contract);
                         double market = order.Buy ? c.Ask : c.Bid;
                         bool crossed = order.Buy != order.Stop ? market <= order.Price : market >= order.Price;
-                        if (crossed)
+                        if (crossed && account.Orders.ContainsKey(order.Ref))
                             Fill(account, order, market);
                     }
                 }
@@ -747,7 +864,8 @@ namespace Stubs.TradingServer
 
         /// <summary>
         /// An order whose price was reached: it leaves the working orders, joins the executed
-        /// ones, and opens a position or closes the one its liquidation reference names.
+        /// ones, and opens a position (with the order's take-profit and stop-loss) or closes the
+        /// one its liquidation reference names.
         /// </summary>
         private void Fill(Account account, Order order, double price)
         {
@@ -766,17 +884,46 @@ namespace Stubs.TradingServer
                 { "orderserverref", order.Ref },
                 { "dealserverref", order.DealRef },
             });
-            string liquidationRef = order.LiquidationRef == null ? null : order.LiquidationRef.Split('|')[0];
-            int dash = liquidationRef == null ? -1 : liquidationRef.LastIndexOf('-');
-            string positionRef = dash > 0 ? liquidationRef.Substring(0, dash) : liquidationRef;
+            string positionRef = PositionRefOf(order);
             Order partner;
             if (order.OcoRef != null && account.Orders.TryGetValue(order.OcoRef, out partner))
                 Cancel(account, partner);
             if (!string.IsNullOrEmpty(positionRef) && account.Positions.ContainsKey(positionRef))
                 Close(account, positionRef, order.Amount);
             else
-                Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { Open(account, Find(order.Contract), order.Buy, order.Amount, price) }, false));
+            {
+                Position opened = Open(account, Find(order.Contract), order.Buy, order.Amount, price);
+                Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { opened }, false));
+                var legs = new List<Order>();
+                foreach (bool stop in new[] { false, true })
+                {
+                    if ((stop ? order.OcoStop : order.OcoLimit) > 0)
+                        legs.Add(new Order
+                        {
+                            Ref = NextRef(),
+                            Contract = opened.Contract,
+                            Buy = !opened.Buy,
+                            Stop = stop,
+                            Price = stop ? order.OcoStop : order.OcoLimit,
+                            Amount = opened.Amount,
+                            GoodTill = stop ? order.OcoStopGoodTill : order.OcoLimitGoodTill,
+                            Time = DateTime.Now,
+                            LiquidationMethod = ((int)ixroRo.LiquidationMethod.CancelExistingOrderCreateNewOCOOrder).ToString(),
+                            LiquidationRef = opened.Ref + "|TBD",
+                            Trailing = "-1",
+                        });
+                }
+                AddLegs(account, legs);
+            }
             Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+        }
+
+        /// <summary>The position an order's liquidation reference names ("ref-amount" or "ref|...").</summary>
+        private static string PositionRefOf(Order order)
+        {
+            string liquidationRef = order.LiquidationRef == null ? null : order.LiquidationRef.Split('|')[0];
+            int dash = liquidationRef == null ? -1 : liquidationRef.LastIndexOf('-');
+            return dash > 0 ? liquidationRef.Substring(0, dash) : liquidationRef;
         }
 
         /// <summary>

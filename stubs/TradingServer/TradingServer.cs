@@ -5,11 +5,12 @@
 // key names taken from 002's tables (IDDictionary codes, the hidden-string placeholders,
 // stringResources, StBookKeeper, Crypto03), so both sides agree on them. The client's bare
 // heartbeat 13 08 00 is answered with the server time and trade date. Dealing state and replies
-// are in Dealing.cs.
+// are in Dealing.cs, deposits and withdrawals in Funds.cs, the web pages in Web.cs.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -32,7 +33,12 @@ namespace Stubs.TradingServer
         public string GroupCode = "G1";
         public string Currency = "JPY";
         /// <summary>Login and password of each account.</summary>
-        public Dictionary<string, string> Accounts = new Dictionary<string, string> { { "demo", "demo" } };
+        public Dictionary<string, string> Accounts = new Dictionary<string, string> { { "demo", "demo" }, { "otp", "otp" } };
+        /// <summary>The accounts that log in with a one-time password, and the phone it goes to.</summary>
+        public Dictionary<string, string> OneTimePasswordPhones = new Dictionary<string, string> { { "otp", "555-0100" } };
+        /// <summary>Where the server writes what it would send by text message or mail: one-time
+        /// passwords and reset passwords.</summary>
+        public TextWriter Outbox = Console.Out;
         public double Balance = 1000000;
         public double CreditLimit = 0;
         public double MarginRatio = 0.04;
@@ -41,11 +47,23 @@ namespace Stubs.TradingServer
         public double ContractSize = 10000;
         /// <summary>The largest amount one deal may carry; a larger one is refused.</summary>
         public double MaxAmount = 1000000;
+        /// <summary>The smallest lot and the lot step of every contract (a lot is ContractSize).</summary>
+        public double MinLot = 0.1, LotStep = 0.1;
         public int PriceIntervalMs = 500;
         /// <summary>S8F7 and the pairs the client reads as hex go out with hex lengths, as the
         /// client decodes them when its UserLogin.isHexDecode is on (FxConstants.HexDecode).</summary>
         public bool HexLengths = true;
         public List<string> News = new List<string> { "Trading server stand-in started" };
+        /// <summary>Announcements go to the accounts of the group code; news to every account.</summary>
+        public List<string> Announcements = new List<string> { "Deposits and withdrawals are open" };
+        /// <summary>The company's bank accounts for withdrawals: account number and bank name.</summary>
+        public Dictionary<string, string> Banks = new Dictionary<string, string> { { "001-0012345", "Stand-in Bank, Main Branch" } };
+        public string Terms = "Deposits are credited at once. A withdrawal waits until it is paid and may be cancelled until then.";
+        /// <summary>The port of the web pages (statement, news article, password reset); 0 takes
+        /// a port the system gives.</summary>
+        public int WebPort = 0;
+        /// <summary>The key of the web pages' queries (the broker's second environment key).</summary>
+        public string WebKey = "<SECOND_KEY>";
     }
 
     public partial class TradingServer : IDisposable
@@ -59,6 +77,7 @@ namespace Stubs.TradingServer
         }
 
         private readonly TcpListener listener;
+        private readonly TcpListener webListener;
         private readonly TradingServerSettings settings;
         private readonly List<Session> sessions = new List<Session>();
         private readonly ConcurrentDictionary<string, ixroRo.Contract> noContracts = new ConcurrentDictionary<string, ixroRo.Contract>();
@@ -69,6 +88,7 @@ namespace Stubs.TradingServer
         {
             this.settings = settings ?? new TradingServerSettings();
             listener = new TcpListener(IPAddress.Loopback, port);
+            webListener = new TcpListener(IPAddress.Loopback, this.settings.WebPort);
             InitState();
         }
 
@@ -80,7 +100,9 @@ namespace Stubs.TradingServer
         public TradingServer Start()
         {
             listener.Start();
+            webListener.Start();
             new Thread(Accept) { IsBackground = true }.Start();
+            new Thread(AcceptWeb) { IsBackground = true }.Start();
             priceTimer = new Timer(_ => Tick(), null, settings.PriceIntervalMs, settings.PriceIntervalMs);
             return this;
         }
@@ -91,6 +113,7 @@ namespace Stubs.TradingServer
             if (priceTimer != null)
                 priceTimer.Dispose();
             listener.Stop();
+            webListener.Stop();
             lock (sessions)
             {
                 foreach (Session s in sessions)
@@ -104,14 +127,15 @@ namespace Stubs.TradingServer
             Stop();
         }
 
-        /// <summary>Usage: TradingServer [port [chartlink]]; the port defaults to 20408.</summary>
+        /// <summary>Usage: TradingServer [port [chartlink [webport]]]; the ports default to 20408
+        /// and 20409.</summary>
         public static void Main(string[] args)
         {
-            var settings = new TradingServerSettings();
+            var settings = new TradingServerSettings { WebPort = args.Length > 2 ? int.Parse(args[2]) : 20409 };
             if (args.Length > 1)
                 settings.ChartLink = args[1];
             var server = new TradingServer(args.Length > 0 ? int.Parse(args[0]) : 20408, settings).Start();
-            Console.WriteLine("Trading server stand-in on 127.0.0.1:{0}, chartlink {1}", server.Port, settings.ChartLink);
+            Console.WriteLine("Trading server stand-in on 127.0.0.1:{0}, chartlink {1}, web pages on {2}", server.Port, settings.ChartLink, server.WebAddress);
             Thread.Sleep(Timeout.Infinite);
         }
 
