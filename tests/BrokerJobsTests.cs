@@ -164,7 +164,7 @@ namespace GALNOTIA.Tests
                 Assert.Single(session.Broker.OpenPositionsNew);
             }
         }
-    
+
         /// <summary>
         /// A deposit is credited, and a withdrawal to the company's first bank is listed in the
         /// withdrawal history.

@@ -1,8 +1,9 @@
 // Stand-in for the dealing server's own state and replies (the other half of TradingServer.cs):
-// accounts with passwords and balances, contracts whose prices walk on a timer, working limit and
-// stop orders that fill when the price crosses them, open positions, price alerts, news, and the
-// executed, cancelled and liquidation history. Every reply is built from that state and the
-// request, with the key names and codes of the adapter (002) that the client reads them with.
+// accounts with passwords, one-time passwords and balances, contracts whose prices walk on a
+// timer, working limit and stop orders that fill when the price crosses them, open positions,
+// price alerts, news and announcements, deals, and the executed, cancelled and liquidation
+// history. Every reply is built from that state and the request, with the key names and codes of
+// the adapter (002) that the client reads them with.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

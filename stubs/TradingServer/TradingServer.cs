@@ -55,7 +55,7 @@ namespace Stubs.TradingServer
         public bool HexLengths = true;
         public List<string> News = new List<string> { "Trading server stand-in started" };
         /// <summary>Announcements go to the accounts of the group code; news to every account.</summary>
-        public List<string> Announcements = new List<string> { "Deposits and withdrawals are open" };
+        public List<string> Announcements = new List<string>();
         /// <summary>The company's bank accounts for withdrawals: account number and bank name.</summary>
         public Dictionary<string, string> Banks = new Dictionary<string, string> { { "001-0012345", "Stand-in Bank, Main Branch" } };
         public string Terms = "Deposits are credited at once. A withdrawal waits until it is paid and may be cancelled until then.";
@@ -131,7 +131,11 @@ namespace Stubs.TradingServer
         /// and 20409.</summary>
         public static void Main(string[] args)
         {
-            var settings = new TradingServerSettings { WebPort = args.Length > 2 ? int.Parse(args[2]) : 20409 };
+            var settings = new TradingServerSettings
+            {
+                WebPort = args.Length > 2 ? int.Parse(args[2]) : 20409,
+                Announcements = { "Deposits and withdrawals are open" },
+            };
             if (args.Length > 1)
                 settings.ChartLink = args[1];
             var server = new TradingServer(args.Length > 0 ? int.Parse(args[0]) : 20408, settings).Start();
