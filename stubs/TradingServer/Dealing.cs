@@ -374,6 +374,9 @@ namespace Stubs.TradingServer
                 { "DD0023[1](NewPositionMargin)", margin },
                 { "DD0025[1](CurrentProfitAndLoss)", pl },
                 { "DD0050[1](TradableMargin)", account.Balance + account.Credit + pl - margin },
+                // The account may deposit and withdraw online.
+                { "DD0056[1](EnableOnlineDeposit)", 1 },
+                { "DD0057[1](EnableOnlineWithdrawal)", 1 },
             };
         }
 
