@@ -3,7 +3,8 @@ namespace GALNOTIA.ViewModels
     /// <summary>
     /// Codes of the deposit and withdrawal dialog. The message codes are the keys that
     /// MessageHelper.GetErrorMessage looks up and that the server sends back in its replies; the
-    /// table of the server's codes is not in the tree, so each code is its own member name.
+    /// table of the server's codes is not in the tree, so each code is its own member name, but for
+    /// WITHDRAW_SUCCESS: the code that the adapter hands on with the new request's number (DN).
     /// </summary>
     public static class LanguageHelper
     {
@@ -11,7 +12,7 @@ namespace GALNOTIA.ViewModels
         public const string WITHDRAW_AVAILABLE = "WITHDRAW_AVAILABLE";
         public const string DEPOSIT_CURRENCY = "DEPOSIT_CURRENCY";
         public const string CRYPTO_DEPOSIT_WEB = "CRYPTO_DEPOSIT_WEB";
-        public const string WITHDRAW_SUCCESS = "WITHDRAW_SUCCESS";
+        public const string WITHDRAW_SUCCESS = "E0121";
         public const string NOT_AVAILABLE_DEPOSIT = "NOT_AVAILABLE_DEPOSIT";
         public const string NOT_AVAILABLE_DEPOSIT_CLOSEONLY = "NOT_AVAILABLE_DEPOSIT_CLOSEONLY";
         public const string REQUIRE_BANKACCOUNT = "REQUIRE_BANKACCOUNT";
