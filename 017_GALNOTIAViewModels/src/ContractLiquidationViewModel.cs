@@ -98,6 +98,7 @@ namespace GALNOTIA.ViewModels
                 SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == symbol);
                 Symbol = symbol;
             }
+            IsLiqAll = string.IsNullOrEmpty(symbol);
             _core.DataProvider.NewQuote += _core_NewQuote;
             LoadOpenPositions();
         }

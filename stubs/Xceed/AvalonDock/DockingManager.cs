@@ -1,8 +1,8 @@
 // Stand-in for Xceed AvalonDock's DockingManager (Xceed.Wpf.AvalonDock): the main window's dock,
 // shown as a plain tab control. Each item of the bound DocumentsSource stands in its Layout as a
-// LayoutDocument and on screen as a tab; LayoutItemContainerStyle gives each document its ContentId
-// and Title, LayoutItemTemplateSelector picks the view of its content, and the content of the
-// selected tab is ActiveContent.
+// LayoutDocument and on screen as a tab; LayoutItemContainerStyle gives each document its ContentId,
+// Title and CloseCommand (run by the tab's close button), LayoutItemTemplateSelector picks the view
+// of its content, and the content of the selected tab is ActiveContent.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -104,9 +104,11 @@ namespace Xceed.Wpf.AvalonDock
         private TabItem CreateTab(LayoutContent content)
         {
             var item = new LayoutItem(content, LayoutItemContainerStyle);
-            var tab = new TabItem { Tag = item, Content = content.Content, ContentTemplateSelector = LayoutItemTemplateSelector };
-            tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Title") { Source = item });
-            return tab;
+            var title = new TextBlock();
+            title.SetBinding(TextBlock.TextProperty, new Binding("Title") { Source = item });
+            var close = new Button { Content = "x", Margin = new Thickness(4, 0, 0, 0) };
+            close.SetBinding(Button.CommandProperty, new Binding("CloseCommand") { Source = item });
+            return new TabItem { Tag = item, Header = new StackPanel { Orientation = Orientation.Horizontal, Children = { title, close } }, Content = content.Content, ContentTemplateSelector = LayoutItemTemplateSelector };
         }
 
         private void SelectActiveContent()

@@ -1,8 +1,9 @@
 // Stand-in for Xceed AvalonDock's LayoutItem (Xceed.Wpf.AvalonDock.Controls): the element that the
 // manager's LayoutItemContainerStyle styles for each document. Its DataContext is itself, so the
 // style's bindings read Model (the document's content); the Title and ContentId it is given go to
-// its LayoutElement.
+// its LayoutElement, and its CloseCommand runs from the close button of the document's tab.
 using System.Windows;
+using System.Windows.Input;
 using Xceed.Wpf.AvalonDock.Layout;
 
 namespace Xceed.Wpf.AvalonDock.Controls
@@ -12,6 +13,8 @@ namespace Xceed.Wpf.AvalonDock.Controls
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(LayoutItem), new FrameworkPropertyMetadata(null, (d, e) => ((LayoutItem)d).LayoutElement.Title = (string)e.NewValue));
 
         public static readonly DependencyProperty ContentIdProperty = DependencyProperty.Register("ContentId", typeof(string), typeof(LayoutItem), new FrameworkPropertyMetadata(null, (d, e) => ((LayoutItem)d).LayoutElement.ContentId = (string)e.NewValue));
+
+        public static readonly DependencyProperty CloseCommandProperty = DependencyProperty.Register("CloseCommand", typeof(ICommand), typeof(LayoutItem), new FrameworkPropertyMetadata(null));
 
         internal LayoutItem(LayoutContent layoutElement, Style style)
         {
@@ -35,6 +38,12 @@ namespace Xceed.Wpf.AvalonDock.Controls
         {
             get { return (string)GetValue(ContentIdProperty); }
             set { SetValue(ContentIdProperty, value); }
+        }
+
+        public ICommand CloseCommand
+        {
+            get { return (ICommand)GetValue(CloseCommandProperty); }
+            set { SetValue(CloseCommandProperty, value); }
         }
     }
 }
