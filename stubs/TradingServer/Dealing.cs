@@ -90,10 +90,11 @@ namespace Stubs.TradingServer
         private readonly DateTime started = DateTime.Now;
         private int lastRef = 100000;
 
-        /// <summary>The server's trade date, which heartbeats hand to the client.</summary>
+        /// <summary>The server's trade date, which heartbeats hand to the client: the local day,
+        /// as its records are stamped with local time and the histories ask by trade date.</summary>
         public DateTime TradeDate
         {
-            get { return DateTime.UtcNow.Date; }
+            get { return DateTime.Today; }
         }
 
         private void InitState()
