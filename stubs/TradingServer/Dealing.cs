@@ -489,7 +489,8 @@ namespace Stubs.TradingServer
         }
 
         /// <summary>
-        /// A market deal: method 0 opens a position at the current price, method 2 closes the
+        /// A market deal: method 0 opens a position at the current price, with the take-profit and
+        /// stop-loss the deal carries (Oco_Limit_Price, Oco_Stop_Price), method 2 closes the
         /// positions named in the liquidation reference ("ref-amount", several joined by commas).
         /// A deal for an unknown contract or over the largest amount is refused.
         /// </summary>
@@ -532,6 +533,7 @@ namespace Stubs.TradingServer
                     var position = Open(account, c, buy, amount, buy ? c.Ask : c.Bid);
                     Reply(account, IDDictionary.TRADER_DEAL_SERVICE_TYPE, request, position.Ref, null);
                     Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { position }, false));
+                    Protect(account, position, new Order { OcoLimit = Number(request, "Oco_Limit_Price"), OcoLimitGoodTill = (int)Number(request, "Oco_Limit_GoodTill"), OcoStop = Number(request, "Oco_Stop_Price"), OcoStopGoodTill = (int)Number(request, "Oco_Stop_GoodTill") });
                 }
                 Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
             }
@@ -899,28 +901,37 @@ namespace Stubs.TradingServer
             {
                 Position opened = Open(account, Find(order.Contract), order.Buy, order.Amount, price);
                 Push(account, IDDictionary.TRADER_HISTORY_LIST_TYPE, IDDictionary.TRADER_TRADES_OPEN_DEAL, PositionsBody(account, new List<Position> { opened }, false));
-                var legs = new List<Order>();
-                foreach (bool stop in new[] { false, true })
-                {
-                    if ((stop ? order.OcoStop : order.OcoLimit) > 0)
-                        legs.Add(new Order
-                        {
-                            Ref = NextRef(),
-                            Contract = opened.Contract,
-                            Buy = !opened.Buy,
-                            Stop = stop,
-                            Price = stop ? order.OcoStop : order.OcoLimit,
-                            Amount = opened.Amount,
-                            GoodTill = stop ? order.OcoStopGoodTill : order.OcoLimitGoodTill,
-                            Time = DateTime.Now,
-                            LiquidationMethod = ((int)ixroRo.LiquidationMethod.CancelExistingOrderCreateNewOCOOrder).ToString(),
-                            LiquidationRef = opened.Ref + "|TBD",
-                            Trailing = "-1",
-                        });
-                }
-                AddLegs(account, legs);
+                Protect(account, opened, order);
             }
             Push(account, IDDictionary.TRADER_ACCOUNT_INFO_TYPE, IDDictionary.TRADER_UPDATE_ACCOUNT_INFO, AccountBody(account));
+        }
+
+        /// <summary>
+        /// Places the take-profit (OcoLimit) and stop-loss (OcoStop) that an entry order or a
+        /// market deal carries on the position it opened, where above 0.
+        /// </summary>
+        private void Protect(Account account, Position opened, Order order)
+        {
+            var legs = new List<Order>();
+            foreach (bool stop in new[] { false, true })
+            {
+                if ((stop ? order.OcoStop : order.OcoLimit) > 0)
+                    legs.Add(new Order
+                    {
+                        Ref = NextRef(),
+                        Contract = opened.Contract,
+                        Buy = !opened.Buy,
+                        Stop = stop,
+                        Price = stop ? order.OcoStop : order.OcoLimit,
+                        Amount = opened.Amount,
+                        GoodTill = stop ? order.OcoStopGoodTill : order.OcoLimitGoodTill,
+                        Time = DateTime.Now,
+                        LiquidationMethod = ((int)ixroRo.LiquidationMethod.CancelExistingOrderCreateNewOCOOrder).ToString(),
+                        LiquidationRef = opened.Ref + "|TBD",
+                        Trailing = "-1",
+                    });
+            }
+            AddLegs(account, legs);
         }
 
         /// <summary>The position an order's liquidation reference names ("ref-amount" or "ref|...").</summary>
