@@ -20,7 +20,7 @@ namespace GALNOTIA.Tests
     /// withdrawals and the one-time-password login, through the broker as Core builds it, logged
     /// in to the trading-server stand-in.
     /// </summary>
-    public class BrokerJobsTests
+    public class BrokerJobsTests : FreshConfigHome
     {
         private sealed class Session : IDisposable
         {

@@ -18,7 +18,7 @@ using Bar = GALNOTIA.Common.Classes.Bar;
 
 namespace GALNOTIA.Tests
 {
-    public class ChartDataTests
+    public class ChartDataTests : FreshConfigHome
     {
         /// <summary>A Core logged in to the trading stand-in, whose chartlink names the chart stand-in.</summary>
         private sealed class Terminal : IDisposable
@@ -86,7 +86,8 @@ namespace GALNOTIA.Tests
             using (var t = new Terminal())
             {
                 List<Bar> hours = t.History(TimeFrame.H1, 20);
-                List<Bar> halves = t.History(TimeFrame.M30, 40);
+                // Two half hours more than the hours need, in case an hour turns between the requests.
+                List<Bar> halves = t.History(TimeFrame.M30, 42);
                 Assert.Equal(20, hours.Count);
                 // The last hour may still be moving; every earlier one joins its two half hours.
                 foreach (Bar hour in hours.Take(19))

@@ -18,28 +18,11 @@ namespace GALNOTIA.Tests
     }
 
     /// <summary>
-    /// What Core saves, as the next Core loads it. The user's application data folder is pointed
-    /// at a fresh temp folder for each test.
+    /// What Core saves, as the next Core loads it, each test in a fresh application data folder.
     /// </summary>
     [Collection("Core")]
-    public class CoreTests : IDisposable
+    public class CoreTests : FreshConfigHome
     {
-        private readonly string _configHome;
-        private readonly string _oldConfigHome;
-
-        public CoreTests()
-        {
-            _configHome = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-            _oldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _configHome);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _oldConfigHome);
-            Directory.Delete(_configHome, true);
-        }
-
         private static Core.Core NewCore()
         {
             SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());

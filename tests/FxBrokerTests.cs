@@ -17,7 +17,7 @@ namespace GALNOTIA.Tests
     /// The broker as Core builds it, logged in through the DataProvider to the trading-server
     /// stand-in: the session, orders and positions, price alerts and history.
     /// </summary>
-    public class FxBrokerTests
+    public class FxBrokerTests : FreshConfigHome
     {
         private const int WaitMs = 10000;
 

@@ -16,10 +16,9 @@ namespace GALNOTIA.Tests
     /// User code through Core's code tools: the wizard's settings become a source file in the code
     /// folder, the builder compiles the folder, the manager holds and creates the objects.
     /// </summary>
-    public class UserCodeTests : IDisposable
+    public class UserCodeTests : FreshConfigHome
     {
         private readonly GALNOTIA.Core.Core _core;
-        private readonly List<string> _files = new List<string>();
 
         public UserCodeTests()
         {
@@ -27,10 +26,10 @@ namespace GALNOTIA.Tests
             _core = new GALNOTIA.Core.Core();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            _files.ForEach(File.Delete);
             _core.CodeManager.Cleanup();
+            base.Dispose();
         }
 
         [Fact]
@@ -150,7 +149,6 @@ namespace GALNOTIA.Tests
         {
             string file = Path.Combine(directory, name + _core.UserCodeFileExt);
             File.WriteAllText(file, code);
-            _files.Add(file);
             CompilerResults results = null;
             Action<CompilerResults> handler = r => results = r;
             _core.CodeBuilder.CodeCompiled += handler;

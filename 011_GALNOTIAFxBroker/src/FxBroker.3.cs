@@ -82,8 +82,11 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPriceAlertRecordsUpdated(object sender, mFEventArgs<IList<PriceAlertRecord>> e)
         {
-            this.priceAlerts.Clear();
-            this.priceAlerts.AddRange(e.Value);
+            lock (this.priceAlertsLock)
+            {
+                this.priceAlerts.Clear();
+                this.priceAlerts.AddRange(e.Value);
+            }
         }
         public event EventHandler<mFEventArgs<PriceAlertRecord>> PriceAlertRecordUpdateEvent
         {
@@ -122,26 +125,29 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPriceAlertRecordUpdate(object sender, mFEventArgs<PriceAlertRecord> e)
         {
-            if (e.Value.Mode == 0)
+            lock (this.priceAlertsLock)
             {
-                this.priceAlerts.Add(e.Value);
-            }
-            else
-            {
-                if (e.Value.Mode == 1)
+                if (e.Value.Mode == 0)
                 {
-                    PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
-                    int index = this.priceAlerts.IndexOf(priceAlertRecord);
-                    if (index != -1)
-                    {
-                        this.priceAlerts[index] = e.Value;
-                    }
+                    this.priceAlerts.Add(e.Value);
                 }
                 else
                 {
-                    if (e.Value.Mode == 2)
+                    if (e.Value.Mode == 1)
                     {
-                        this.priceAlerts.RemoveAll((PriceAlertRecord x) => x.ID == e.Value.ID);
+                        PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
+                        int index = this.priceAlerts.IndexOf(priceAlertRecord);
+                        if (index != -1)
+                        {
+                            this.priceAlerts[index] = e.Value;
+                        }
+                    }
+                    else
+                    {
+                        if (e.Value.Mode == 2)
+                        {
+                            this.priceAlerts.RemoveAll((PriceAlertRecord x) => x.ID == e.Value.ID);
+                        }
                     }
                 }
             }
@@ -189,11 +195,14 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FxClient_PriceAlertRecordTrigger(object sender, mFEventArgs<PriceAlertRecord> e)
         {
-            PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
-            int index = this.priceAlerts.IndexOf(priceAlertRecord);
-            if (index != -1)
+            lock (this.priceAlertsLock)
             {
-                this.priceAlerts[index] = e.Value;
+                PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
+                int index = this.priceAlerts.IndexOf(priceAlertRecord);
+                if (index != -1)
+                {
+                    this.priceAlerts[index] = e.Value;
+                }
             }
             // Appended without a check, so a repeated trigger appears in the history more than
             // once.
