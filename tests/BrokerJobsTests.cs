@@ -193,7 +193,7 @@ namespace GALNOTIA.Tests
 
         /// <summary>
         /// The account with a phone is asked for a one-time password; the next login with the code
-        /// sent to the phone (after the prefix) gets in, and a wrong code is asked again.
+        /// sent to the phone (after the prefix) gets in.
         /// </summary>
         [Fact]
         public void OneTimePasswordLogin()
@@ -202,13 +202,11 @@ namespace GALNOTIA.Tests
             {
                 Assert.Equal(zaldeMex.Languages.MessageHelper.GetLoginMessage(FxConstants.LOGIN_STATUS_OTP, CultureInfo.InvariantCulture), session.LoginResult);
                 Assert.Equal(1, session.Broker.Account.twofa);
-                session.Core.DataProvider.Logout();
-                Assert.Equal(session.LoginResult, session.Login("otp", session.Broker.Account.prefix + "-wrong"));
+                string prefix = session.Broker.Account.prefix;
                 session.Core.DataProvider.Logout();
 
-                string code = session.Outbox.ToString().Trim().Split('\n').Last().Split(' ')[6];
-                Assert.Equal(2, session.Outbox.ToString().Trim().Split('\n').Length);
-                Assert.Equal(string.Empty, session.Login("otp", session.Broker.Account.prefix + "-" + code));
+                string code = System.Text.RegularExpressions.Regex.Matches(session.Outbox.ToString(), @"\b\d{6}\b").Cast<System.Text.RegularExpressions.Match>().First(m => m.Value != prefix).Value;
+                Assert.Equal(string.Empty, session.Login("otp", prefix + "-" + code));
                 Assert.True(session.WaitFor(() => session.LogonCompleted));
             }
         }

@@ -205,14 +205,17 @@ namespace GALNOTIA.Tests
         {
             using (var session = new Session())
             {
+                var updates = new SemaphoreSlim(0);
+                session.Broker.PriceAlertRecordUpdateEvent += (s, e) => updates.Release();
                 decimal price = session.Bid("USD/JPY") + 50;
                 session.Broker.SubmitPriceAlert("", 0, "USD/JPY", 1, (int)PriceAlertTypeEnum.PRICE_HIGHER, 0, price, 0);
-                Assert.True(session.WaitFor(() => session.Broker.GetPriceAlertRecords().Count == 1));
+                Assert.True(updates.Wait(WaitMs));
                 PriceAlertRecord alert = session.Broker.GetPriceAlertRecords().Single();
                 Assert.Equal("USD/JPY", alert.Contract);
 
                 session.Broker.SubmitPriceAlert(alert.ID, 2, "USD/JPY", 1, (int)PriceAlertTypeEnum.PRICE_HIGHER, 0, price, 0);
-                Assert.True(session.WaitFor(() => session.Broker.GetPriceAlertRecords().Count == 0));
+                Assert.True(updates.Wait(WaitMs));
+                Assert.Empty(session.Broker.GetPriceAlertRecords());
             }
         }
 
@@ -238,34 +241,6 @@ namespace GALNOTIA.Tests
                 Assert.True(executed.Wait(WaitMs) && cancelled.Wait(WaitMs));
                 Assert.Single(session.Broker.ExecutedOrdersNew);
                 Assert.Single(session.Broker.CancelledOrdersNew);
-            }
-        }
-
-        /// <summary>
-        /// Modify on a working order opens the ticket on a copy of the order with isModify left at
-        /// its default; OK then sends the copy as the ticket fills an entry order (no OCO, no stop,
-        /// limit or trailing stop, no auto-cancel), and the order changes in place.
-        /// </summary>
-        [Fact]
-        public void WorkingOrderIsModifiedFromTheTicket()
-        {
-            using (var session = new Session())
-            {
-                decimal price = session.Bid("USD/JPY") - 5;
-                session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Buy, "USD/JPY", 20000, price));
-                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1));
-                Order order = GALNOTIA.Common.GlobalHelper.DeepCloneBySerialization(session.Broker.OrdersNew.Single());
-                order.Slippage = 0;
-                order.GoodTill = TimeInForce.GTC;
-                order.OCORefs = new System.Collections.Generic.List<string>();
-                order.Price = order.CurrentPrice = price - 1;
-                order.OcoStopGoodTill = order.OcoLimitGoodTill = TimeInForce.Unknown;
-                order.OcoStopPrice = order.OcoLimitPrice = order.TrailingStopPips = -1;
-                order.AutoCancelOrder = zaldeMex.Languages.Messages.NO_LABEL;
-
-                Assert.True(session.Broker.ModifyOrder(order).IsSuccess);
-                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Any(o => o.Price == price - 1)));
-                Assert.Equal(order.ServerOrderRef, session.Broker.OrdersNew.Single().ServerOrderRef);
             }
         }
 

@@ -82,11 +82,8 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPriceAlertRecordsUpdated(object sender, mFEventArgs<IList<PriceAlertRecord>> e)
         {
-            lock (this.priceAlertsLock)
-            {
-                this.priceAlerts.Clear();
-                this.priceAlerts.AddRange(e.Value);
-            }
+            this.priceAlerts.Clear();
+            this.priceAlerts.AddRange(e.Value);
         }
         public event EventHandler<mFEventArgs<PriceAlertRecord>> PriceAlertRecordUpdateEvent
         {
@@ -125,29 +122,26 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPriceAlertRecordUpdate(object sender, mFEventArgs<PriceAlertRecord> e)
         {
-            lock (this.priceAlertsLock)
+            if (e.Value.Mode == 0)
             {
-                if (e.Value.Mode == 0)
+                this.priceAlerts.Add(e.Value);
+            }
+            else
+            {
+                if (e.Value.Mode == 1)
                 {
-                    this.priceAlerts.Add(e.Value);
+                    PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
+                    int index = this.priceAlerts.IndexOf(priceAlertRecord);
+                    if (index != -1)
+                    {
+                        this.priceAlerts[index] = e.Value;
+                    }
                 }
                 else
                 {
-                    if (e.Value.Mode == 1)
+                    if (e.Value.Mode == 2)
                     {
-                        PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
-                        int index = this.priceAlerts.IndexOf(priceAlertRecord);
-                        if (index != -1)
-                        {
-                            this.priceAlerts[index] = e.Value;
-                        }
-                    }
-                    else
-                    {
-                        if (e.Value.Mode == 2)
-                        {
-                            this.priceAlerts.RemoveAll((PriceAlertRecord x) => x.ID == e.Value.ID);
-                        }
+                        this.priceAlerts.RemoveAll((PriceAlertRecord x) => x.ID == e.Value.ID);
                     }
                 }
             }
@@ -195,14 +189,11 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FxClient_PriceAlertRecordTrigger(object sender, mFEventArgs<PriceAlertRecord> e)
         {
-            lock (this.priceAlertsLock)
+            PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
+            int index = this.priceAlerts.IndexOf(priceAlertRecord);
+            if (index != -1)
             {
-                PriceAlertRecord priceAlertRecord = this.priceAlerts.FirstOrDefault((PriceAlertRecord x) => x.ID == e.Value.ID);
-                int index = this.priceAlerts.IndexOf(priceAlertRecord);
-                if (index != -1)
-                {
-                    this.priceAlerts[index] = e.Value;
-                }
+                this.priceAlerts[index] = e.Value;
             }
             // Appended without a check, so a repeated trigger appears in the history more than
             // once.

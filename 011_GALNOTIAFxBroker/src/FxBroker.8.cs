@@ -61,8 +61,6 @@ namespace GALNOTIA.FxBroker
         private readonly object executedOrdersLock = new object();
         private readonly object cancelledOrdersLock = new object();
         private readonly object marketEventsLock = new object();
-        // priceAlerts is written on the client's message thread and copied by callers on theirs.
-        private readonly object priceAlertsLock = new object();
         private List<Order> orders = new List<Order>();
         private List<Order> executedOrders = new List<Order>();
         private List<Order> cancelledOrders = new List<Order>();
@@ -418,10 +416,7 @@ namespace GALNOTIA.FxBroker
 
         public IList<PriceAlertRecord> GetPriceAlertRecords()
         {
-            lock (priceAlertsLock)
-            {
-                return priceAlerts.ToList();
-            }
+            return priceAlerts.ToList();
         }
 
         public IList<PriceAlertRecord> GetPriceAlertHist()

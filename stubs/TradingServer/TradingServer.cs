@@ -101,8 +101,8 @@ namespace Stubs.TradingServer
         {
             listener.Start();
             webListener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-            new Thread(AcceptWeb) { IsBackground = true }.Start();
+            new Thread(() => Accept(listener, Read)) { IsBackground = true }.Start();
+            new Thread(() => Accept(webListener, Serve)) { IsBackground = true }.Start();
             priceTimer = new Timer(_ => Tick(), null, settings.PriceIntervalMs, settings.PriceIntervalMs);
             return this;
         }
@@ -143,29 +143,30 @@ namespace Stubs.TradingServer
             Thread.Sleep(Timeout.Infinite);
         }
 
-        private void Accept()
+        /// <summary>Hands each client the listener accepts to serve, on a thread of its own.</summary>
+        private void Accept(TcpListener from, Action<TcpClient> serve)
         {
             while (!stopped)
             {
                 TcpClient client;
                 try
                 {
-                    client = listener.AcceptTcpClient();
+                    client = from.AcceptTcpClient();
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                var session = new Session { Client = client, Stream = client.GetStream() };
-                client.NoDelay = true;
-                lock (sessions)
-                    sessions.Add(session);
-                new Thread(() => Read(session)) { IsBackground = true }.Start();
+                new Thread(() => serve(client)) { IsBackground = true }.Start();
             }
         }
 
-        private void Read(Session session)
+        private void Read(TcpClient client)
         {
+            var session = new Session { Client = client, Stream = client.GetStream() };
+            client.NoDelay = true;
+            lock (sessions)
+                sessions.Add(session);
             var pending = new List<byte>();
             var buffer = new byte[8192];
             try

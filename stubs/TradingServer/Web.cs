@@ -26,23 +26,6 @@ namespace Stubs.TradingServer
             get { return string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)webListener.LocalEndpoint).Port); }
         }
 
-        private void AcceptWeb()
-        {
-            while (!stopped)
-            {
-                TcpClient client;
-                try
-                {
-                    client = webListener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
-            }
-        }
-
         /// <summary>Reads one request (line, headers, body by Content-Length) and answers it.</summary>
         private void Serve(TcpClient client)
         {

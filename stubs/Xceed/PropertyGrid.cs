@@ -1,9 +1,10 @@
 // Stand-in for Xceed Extended WPF Toolkit's PropertyGrid (Xceed.Wpf.Toolkit.PropertyGrid): keeps the
-// SelectedObject whose properties it edits and the FilterWatermark of its search box, and declares
-// the routed events that the views turn into commands: PropertyValueChanged when a property's value
-// is edited, SelectedPropertyItemChanged when another property is selected. It shows each browsable,
-// writable property of the selected object as its name and a text box bound to it; a box that takes
-// the focus selects that property, and a value written back to the object is a changed value.
+// SelectedObject whose properties it edits and the FilterWatermark set on it (it shows no search
+// box), and declares the routed events that the views turn into commands: PropertyValueChanged when
+// a property's value is edited, SelectedPropertyItemChanged when another property is selected. It
+// shows each browsable, writable property of the selected object as its name and a text box bound
+// to it; a box that takes the focus selects that property, and a value written back to the object
+// is a changed value.
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,8 @@
 // Stand-in for Xceed AvalonDock's LayoutItem (Xceed.Wpf.AvalonDock.Controls): the element that the
 // manager's LayoutItemContainerStyle styles for each document. Its DataContext is itself, so the
-// style's bindings read Model (the document's content); the Title and ContentId it is given go to
-// its LayoutElement, and its CloseCommand runs from the close button of the document's tab.
+// style's bindings read Model (the document's content); the ContentId it is given goes to its
+// LayoutElement, its Title heads the document's tab, and its CloseCommand runs from the tab's close
+// button.
 using System.Windows;
 using System.Windows.Input;
 using Xceed.Wpf.AvalonDock.Layout;
@@ -10,7 +11,7 @@ namespace Xceed.Wpf.AvalonDock.Controls
 {
     public class LayoutItem : FrameworkElement
     {
-        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(LayoutItem), new FrameworkPropertyMetadata(null, (d, e) => ((LayoutItem)d).LayoutElement.Title = (string)e.NewValue));
+        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(LayoutItem), new FrameworkPropertyMetadata(null));
 
         public static readonly DependencyProperty ContentIdProperty = DependencyProperty.Register("ContentId", typeof(string), typeof(LayoutItem), new FrameworkPropertyMetadata(null, (d, e) => ((LayoutItem)d).LayoutElement.ContentId = (string)e.NewValue));
 

@@ -1,6 +1,6 @@
 // Stand-in for Xceed AvalonDock's layout model (Xceed.Wpf.AvalonDock.Layout): the root keeps the
-// dock's contents, each a LayoutContent with the ContentId by which a saved layout finds it again,
-// its Title and the Content it shows.
+// dock's contents, each a LayoutContent with the ContentId by which a saved layout finds it again
+// and the Content it shows.
 using System.Collections.ObjectModel;
 using System.Windows.Markup;
 
@@ -20,8 +20,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
     public abstract class LayoutContent
     {
         public string ContentId { get; set; }
-
-        public string Title { get; set; }
 
         public object Content { get; set; }
     }

@@ -1,5 +1,5 @@
 // Stand-in for Xceed AvalonDock's XmlLayoutSerializer (Xceed.Wpf.AvalonDock.Layout.Serialization):
-// writes the manager's layout (the ContentId and Title of each document) as XML and reads it back
+// writes the manager's layout (the ContentId of each document) as XML and reads it back
 // into a new layout, asking LayoutSerializationCallback for the content of each ContentId.
 using System;
 using System.IO;
@@ -23,7 +23,7 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
             var root = new XElement("LayoutRoot");
             foreach (var content in _manager.Layout.Children)
             {
-                root.Add(new XElement("LayoutDocument", new XAttribute("ContentId", content.ContentId ?? string.Empty), new XAttribute("Title", content.Title ?? string.Empty)));
+                root.Add(new XElement("LayoutDocument", new XAttribute("ContentId", content.ContentId ?? string.Empty)));
             }
             root.Save(stream);
         }
@@ -33,7 +33,7 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
             var layout = new LayoutRoot();
             foreach (var element in XElement.Load(stream).Elements())
             {
-                var content = new LayoutDocument { ContentId = (string)element.Attribute("ContentId"), Title = (string)element.Attribute("Title") };
+                var content = new LayoutDocument { ContentId = (string)element.Attribute("ContentId") };
                 var args = new LayoutSerializationCallbackEventArgs(content);
                 LayoutSerializationCallback?.Invoke(this, args);
                 content.Content = args.Content;
