@@ -342,7 +342,9 @@ namespace GALNOTIA.ViewModels
                     this.checkSessionTimeout.Enabled = false;
                     SessionDialogViewModel.DismissMessage();
 
-                    DisconnectCommand(true);
+                    // The countdown ticks on a timer thread; the logout closes the tabs on the UI
+                    // thread.
+                    _core.ViewFactory.BeginInvokeInUI(() => DisconnectCommand(true));
                 }
                 else if (((this.SessionTime < this.SessionTimeout - this.SessionTimeoutAlert))
                          && (this.rRnxd6Ml5g != true))

@@ -446,9 +446,14 @@ namespace GALNOTIA.ViewModels
                         // connection state.
                         CommandManager.InvalidateRequerySuggested();
 
+                        // The first logon after a logout restores the workspace it saved.
                         _core.ViewFactory.BeginInvokeInUI(() =>
                         {
-
+                            if (_isSavingForLogout)
+                            {
+                                _isSavingForLogout = false;
+                                LoadWorkspace();
+                            }
                         });
                     }
                     break;

@@ -231,6 +231,8 @@ namespace Stubs.TradingServer
                     { H.GHkRvHVHQ1(52204), settings.ChartLink },
                     { H.GHkRvHVHQ1(52180), WebAddress },
                     { H.GHkRvHVHQ1(52554), 1 },
+                    { H.GHkRvHVHQ1(53082), settings.SessionTimeoutAlert },
+                    { H.GHkRvHVHQ1(53172), settings.SessionTimeoutDisconnect },
                 });
                 Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, PriceBody(true));
                 Send(session, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_PRICE_SPREAD, LotBody(account));

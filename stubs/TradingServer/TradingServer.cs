@@ -64,6 +64,9 @@ namespace Stubs.TradingServer
         public int WebPort = 0;
         /// <summary>The key of the web pages' queries (the broker's second environment key).</summary>
         public string WebKey = "<SECOND_KEY>";
+        /// <summary>The session countdown the login hands out: seconds until the warning, then
+        /// seconds from the warning to the logout.</summary>
+        public int SessionTimeoutAlert = 1800, SessionTimeoutDisconnect = 60;
     }
 
     public partial class TradingServer : IDisposable
@@ -127,8 +130,8 @@ namespace Stubs.TradingServer
             Stop();
         }
 
-        /// <summary>Usage: TradingServer [port [chartlink [webport]]]; the ports default to 20408
-        /// and 20409.</summary>
+        /// <summary>Usage: TradingServer [port [chartlink [webport [alert [disconnect]]]]]; the
+        /// ports default to 20408 and 20409.</summary>
         public static void Main(string[] args)
         {
             var settings = new TradingServerSettings
@@ -138,6 +141,10 @@ namespace Stubs.TradingServer
             };
             if (args.Length > 1)
                 settings.ChartLink = args[1];
+            if (args.Length > 3)
+                settings.SessionTimeoutAlert = int.Parse(args[3]);
+            if (args.Length > 4)
+                settings.SessionTimeoutDisconnect = int.Parse(args[4]);
             var server = new TradingServer(args.Length > 0 ? int.Parse(args[0]) : 20408, settings).Start();
             Console.WriteLine("Trading server stand-in on 127.0.0.1:{0}, chartlink {1}, web pages on {2}", server.Port, settings.ChartLink, server.WebAddress);
             Thread.Sleep(Timeout.Infinite);
