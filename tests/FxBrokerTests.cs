@@ -210,6 +210,7 @@ namespace GALNOTIA.Tests
                 Assert.True(session.WaitFor(() => session.Broker.GetPriceAlertRecords().Count == 1));
                 PriceAlertRecord alert = session.Broker.GetPriceAlertRecords().Single();
                 Assert.Equal("USD/JPY", alert.Contract);
+                Assert.InRange(alert.timeinforce.Value, DateTime.Now.AddMinutes(-1), DateTime.Today.AddDays(1));
 
                 session.Broker.SubmitPriceAlert(alert.ID, 2, "USD/JPY", 1, (int)PriceAlertTypeEnum.PRICE_HIGHER, 0, price, 0);
                 Assert.True(session.WaitFor(() => session.Broker.GetPriceAlertRecords().Count == 0));

@@ -274,8 +274,8 @@ namespace GALNOTIA.Chart
         }
 
         /// <summary>
-        /// Each advisor is handed to AddExpertAdvisor while it is still listed, so the list holds
-        /// it once more for each successful call.
+        /// Each advisor is taken off the list and handed to AddExpertAdvisor, which lists it again
+        /// once its Init succeeds.
         /// </summary>
         public void InitializeAllExpertAdvisors()
         {
@@ -283,6 +283,7 @@ namespace GALNOTIA.Chart
             lock (_expertAdvisors)
             {
                 eas = _expertAdvisors.ToList();
+                _expertAdvisors.Clear();
             }
             eas.ForEach(InitializeExpert);
         }

@@ -1,8 +1,8 @@
 // Stand-in for the charting control GALNOTIA.StockChartX.StockChartX (a commercial WPF chart
 // that is not in the tree and not served): a plain Control that keeps its panels, series and
 // their records, line studies, trade lines and market-event labels, its look settings and view
-// range, and maps records and prices to pixels. It renders nothing of its own and checks no
-// licence key.
+// range, and maps records and prices to pixels. It draws no bars, only its background (so the
+// mouse hits it), and checks no licence key.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -613,6 +613,14 @@ namespace GALNOTIA.StockChartX
         /// The last mouse position over the chart.
         /// </summary>
         internal Point MousePosition { get; private set; }
+
+        /// <summary>
+        /// Fills the chart's area with its background (transparent when none), so the mouse hits it.
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Background ?? Brushes.Transparent, null, new Rect(RenderSize));
+        }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {

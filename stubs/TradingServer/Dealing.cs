@@ -64,7 +64,7 @@ namespace Stubs.TradingServer
             public string Id, Contract;
             public double Price;
             public int Type, GoodTill, Active;
-            public DateTime LastAlerted;
+            public DateTime LastAlerted, TimeInForce;
         }
 
         private class Account
@@ -998,6 +998,7 @@ namespace Stubs.TradingServer
             body.Add("gt" + i, alert.GoodTill);
             body.Add("status" + i, alert.Active);
             body.Add("alertPrice" + i, alert.Price);
+            body.Add("timeInForce" + i, alert.TimeInForce.ToString(TimeFormat, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -1021,6 +1022,9 @@ namespace Stubs.TradingServer
                 alert.Contract = Get(request, "contract");
                 alert.Type = type;
                 alert.GoodTill = goodTill;
+                // Good till the end of the day (0), week (1) or month (2) in which it is set.
+                DateTime today = DateTime.Today;
+                alert.TimeInForce = goodTill == 2 ? today.AddDays(1 - today.Day).AddMonths(1) : today.AddDays(goodTill == 1 ? 7 - (int)today.DayOfWeek : 1);
                 alert.Active = active;
                 alert.Price = price;
                 var body = new Body();

@@ -1,7 +1,8 @@
 // Stand-in for Xceed Extended WPF Toolkit's ColorPicker (Xceed.Wpf.Toolkit): keeps the
-// SelectedColor that is picked or bound. It renders nothing of its own.
+// SelectedColor that is picked or bound. Its default template is a text box bound to SelectedColor.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 
 namespace Xceed.Wpf.Toolkit
@@ -10,6 +11,13 @@ namespace Xceed.Wpf.Toolkit
     {
         public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register("SelectedColor", typeof(Color?), typeof(ColorPicker),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        static ColorPicker()
+        {
+            var box = new FrameworkElementFactory(typeof(TextBox));
+            box.SetBinding(TextBox.TextProperty, new Binding("SelectedColor") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+            TemplateProperty.OverrideMetadata(typeof(ColorPicker), new FrameworkPropertyMetadata(new ControlTemplate(typeof(ColorPicker)) { VisualTree = box }));
+        }
 
         public Color? SelectedColor
         {

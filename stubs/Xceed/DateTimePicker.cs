@@ -1,5 +1,5 @@
 // Stand-in for Xceed Extended WPF Toolkit's DateTimePicker and DateTimeFormat (Xceed.Wpf.Toolkit):
-// a date-time text field whose Custom format is FormatString. It renders nothing of its own.
+// a date-time text field whose Custom format is FormatString. It shows InputBase's text box.
 using System;
 using System.Globalization;
 using Xceed.Wpf.Toolkit.Primitives;

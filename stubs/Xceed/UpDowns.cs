@@ -1,6 +1,6 @@
 // Stand-in for Xceed Extended WPF Toolkit's numeric up-down controls (Xceed.Wpf.Toolkit):
 // DoubleUpDown, DecimalUpDown and IntegerUpDown, each a text field with a nullable number Value,
-// parsed in the current culture. They render nothing of their own.
+// parsed in the current culture. They show InputBase's text box.
 using System.Globalization;
 using Xceed.Wpf.Toolkit.Primitives;
 

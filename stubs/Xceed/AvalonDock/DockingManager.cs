@@ -2,7 +2,7 @@
 // shown as a plain tab control. Each item of the bound DocumentsSource stands in its Layout as a
 // LayoutDocument and on screen as a tab; LayoutItemContainerStyle gives each document its ContentId,
 // Title and CloseCommand (run by the tab's close button), LayoutItemTemplateSelector picks the view
-// of its content, and the content of the selected tab is ActiveContent.
+// of its content, and the content of the selected tab is ActiveContent (null with no tab).
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -122,8 +122,7 @@ namespace Xceed.Wpf.AvalonDock
         {
             base.OnSelectionChanged(e);
             var tab = SelectedItem as TabItem;
-            if (tab != null)
-                SetCurrentValue(ActiveContentProperty, tab.Content);
+            SetCurrentValue(ActiveContentProperty, tab == null ? null : tab.Content);
         }
     }
 }

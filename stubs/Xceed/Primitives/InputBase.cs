@@ -1,7 +1,9 @@
 // Stand-in for Xceed Extended WPF Toolkit's InputBase (Xceed.Wpf.Toolkit.Primitives): the base of
-// its input controls, keeping the Text that is typed or bound. It renders nothing of its own.
+// its input controls, keeping the Text that is typed or bound. Its default template is a text box
+// bound two-way to Text.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace Xceed.Wpf.Toolkit.Primitives
 {
@@ -9,6 +11,13 @@ namespace Xceed.Wpf.Toolkit.Primitives
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(InputBase),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
+
+        static InputBase()
+        {
+            var box = new FrameworkElementFactory(typeof(TextBox));
+            box.SetBinding(TextBox.TextProperty, new Binding("Text") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+            TemplateProperty.OverrideMetadata(typeof(InputBase), new FrameworkPropertyMetadata(new ControlTemplate(typeof(InputBase)) { VisualTree = box }));
+        }
 
         public string Text
         {

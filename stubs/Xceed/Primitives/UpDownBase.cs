@@ -1,7 +1,7 @@
 // Stand-in for Xceed Extended WPF Toolkit's UpDownBase<T> (Xceed.Wpf.Toolkit.Primitives): keeps a
 // Value and its Text in step, the Text written in FormatString; text that does not parse leaves
 // Value as it was and raises InputValidationError, which the views handle. It keeps the Minimum
-// and Increment set on it and renders nothing of its own.
+// and Increment set on it and shows InputBase's text box.
 using System;
 using System.Globalization;
 using System.Windows;
