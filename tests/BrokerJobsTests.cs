@@ -192,6 +192,35 @@ namespace GALNOTIA.Tests
         }
 
         /// <summary>
+        /// A withdrawal cancelled as the withdrawal history sends it (its amount and number, type
+        /// "WITHDRAW") is gone from the next history.
+        /// </summary>
+        [Fact]
+        public void CancelledWithdrawalLeavesTheHistory()
+        {
+            using (var session = new Session())
+            {
+                int replies = 0;
+                IList<WithdrawalRecord> history = null;
+                session.Broker.DepositWithdrawReplyEvent += (s, e) => Interlocked.Increment(ref replies);
+                session.Broker.WithdrawalRecordReplyEvent += (s, e) => history = e.Value;
+                Assert.True(session.WaitFor(() => session.LogonCompleted));
+                session.Broker.SendDepositWithdrawal(300, 1, "WITHDRAW", r => { }, "en", "", "cash");
+                Assert.True(session.WaitFor(() => replies == 1));
+                session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
+                Assert.True(session.WaitFor(() => history != null));
+                WithdrawalRecord record = history.Single();
+
+                session.Broker.SendWithdrawalCancelRequest(double.Parse(record.Amount), "WITHDRAW", int.Parse(record.Ref), r => { });
+                Assert.True(session.WaitFor(() => replies == 2));
+                history = null;
+                session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
+                Assert.True(session.WaitFor(() => history != null));
+                Assert.Empty(history);
+            }
+        }
+
+        /// <summary>
         /// The account with a phone is asked for a one-time password; the next login with the code
         /// sent to the phone (after the prefix) gets in, and a wrong code is asked again.
         /// </summary>

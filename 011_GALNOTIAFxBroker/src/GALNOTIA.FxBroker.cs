@@ -196,7 +196,7 @@ namespace GALNOTIA.FxBroker
 
         public void SendWithdrawalCancelRequest(double amount, string type, int refNum, Action<string> processResult)
         {
-            GevxenQsOS.SendWithdrawalCancelRequest(amount, type, refNum, string.Empty, string.Empty, ModelConstants.DefaultEmptyString);
+            GevxenQsOS.SendWithdrawalCancelRequest(amount, type, refNum);
             processResult.Invoke(string.Empty);
         }
 

@@ -1029,6 +1029,7 @@ namespace GALNOTIA.ViewModels
          this.CancelCommand = new Command(this.CloseView);
          this.InitializeOrderEntryMethods();
          this.InitializeTimeInForceList();
+         this.Instruments = new ReadOnlyCollection<Instrument>(this._core.DataProvider.Instruments);
          this.SelectedInstrument = this._core.DataProvider.GetInstrumentBySymbol(position.Symbol);
          this.LoadFilteredPositions(position.Symbol, this._core.Broker.OpenPositionsNew.FirstOrDefault(p => p.ServerPositionRef == position.ServerPositionRef));
          this.InitializeOrderTypes(isMarketOrder);

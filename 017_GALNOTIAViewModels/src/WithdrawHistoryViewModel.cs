@@ -202,7 +202,7 @@ namespace GALNOTIA.ViewModels
         {
             try
             {
-                _core.Broker.SendWithdrawalCancelRequest(double.Parse(SelectedRecord.Amount), "", int.Parse(SelectedRecord.Ref), msg => { _cancelResultResetEvent.WaitOne(); });
+                _core.Broker.SendWithdrawalCancelRequest(double.Parse(SelectedRecord.Amount), LanguageHelper.WITHDRAW_TYPE, int.Parse(SelectedRecord.Ref), msg => { _cancelResultResetEvent.WaitOne(); });
             }
             catch (Exception e)
             {

@@ -13,8 +13,10 @@ namespace GALNOTIA.Common.Classes
     /// Open margin position shown by the client. Only LiquidateLot raises PropertyChanged; other
     /// setters notify no one, so bound views see their changes only when rebound.
     /// </summary>
+    [Serializable]
     public class Position : INotifyPropertyChanged
     {
+        [field: NonSerialized]
         private event PropertyChangedEventHandler propertyChanged;
     
         /// <summary>
