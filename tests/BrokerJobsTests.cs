@@ -166,11 +166,11 @@ namespace GALNOTIA.Tests
         }
 
         /// <summary>
-        /// A deposit is credited, and a withdrawal to the company's first bank is listed in the
-        /// withdrawal history.
+        /// A deposit is credited, a withdrawal to the company's first bank is listed in the
+        /// withdrawal history, and once cancelled it is gone from the next history.
         /// </summary>
         [Fact]
-        public void DepositIsCreditedAndWithdrawalIsListed()
+        public void DepositIsCreditedAndWithdrawalIsListedThenCancelled()
         {
             using (var session = new Session())
             {
@@ -187,32 +187,12 @@ namespace GALNOTIA.Tests
                 Assert.True(session.WaitFor(() => replies == 2));
                 session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
                 Assert.True(session.WaitFor(() => history != null));
-                Assert.Equal(new[] { "300", "Stand-in Bank, Main Branch", "001-0012345" }, history.Select(w => new[] { w.Amount, w.BankName, w.BankAccount }).Single());
-            }
-        }
-
-        /// <summary>
-        /// A withdrawal cancelled as the withdrawal history sends it (its amount and number, type
-        /// "WITHDRAW") is gone from the next history.
-        /// </summary>
-        [Fact]
-        public void CancelledWithdrawalLeavesTheHistory()
-        {
-            using (var session = new Session())
-            {
-                int replies = 0;
-                IList<WithdrawalRecord> history = null;
-                session.Broker.DepositWithdrawReplyEvent += (s, e) => Interlocked.Increment(ref replies);
-                session.Broker.WithdrawalRecordReplyEvent += (s, e) => history = e.Value;
-                Assert.True(session.WaitFor(() => session.LogonCompleted));
-                session.Broker.SendDepositWithdrawal(300, 1, "WITHDRAW", r => { }, "en", "", "cash");
-                Assert.True(session.WaitFor(() => replies == 1));
-                session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
-                Assert.True(session.WaitFor(() => history != null));
                 WithdrawalRecord record = history.Single();
+                Assert.Equal(new[] { "300", "Stand-in Bank, Main Branch", "001-0012345" }, new[] { record.Amount, record.BankName, record.BankAccount });
 
+                // Cancelled as the withdrawal history sends it (its amount and number, type "WITHDRAW").
                 session.Broker.SendWithdrawalCancelRequest(double.Parse(record.Amount), "WITHDRAW", int.Parse(record.Ref), r => { });
-                Assert.True(session.WaitFor(() => replies == 2));
+                Assert.True(session.WaitFor(() => replies == 3));
                 history = null;
                 session.Broker.RequestWithdrawalHistory(DateTime.Today, DateTime.Today);
                 Assert.True(session.WaitFor(() => history != null));
