@@ -1296,7 +1296,20 @@ namespace GALNOTIA.ViewModels
             Order = order;
             IsModifying = isModify;
             Instruments = new ReadOnlyCollection<Instrument>(_core.DataProvider.Instruments);
+            DisplayMultiplier = _core.Broker.AccountInfo.DisplayMultiplier;
             SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == order.Symbol) ?? Instruments.FirstOrDefault();
+            // The instrument, side and order type each reset the prices to their defaults, so the
+            // order's own entry price and lot are set after them.
+            IsSellSelected = order.BuySell == TradeSide.Sell;
+            RefreshOrderTypeList(order.OrderType);
+            RefreshOrderMethodList();
+            RefreshTimeInForceList(order.GoodTill, order.OcoStopGoodTill, order.OcoLimitGoodTill);
+            RefreshOCORefList(Order.Symbol, order.OCORef ?? Messages.NA_LABEL);
+            RefreshEntryRadioButtons(order);
+            if (IsModifying)
+            {
+                OrderLot = order.RequestedLot;
+            }
             _core.DataProvider.NewQuote += this.DataProvider_NewQuote;
             _core.Broker.AccountUpdate += AccountBalance_OnPropertyChanged;
             RefreshTitle();
