@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
 using ixroRo;
-using Stubs.TradingServer;
 using Xunit;
 using zaldeMex.Settings;
 using TradeType = GALNOTIA.Common.Enums.TradeType;
@@ -22,76 +20,6 @@ namespace GALNOTIA.Tests
     /// </summary>
     public class BrokerJobsTests : FreshConfigHome
     {
-        private sealed class Session : IDisposable
-        {
-            public readonly TradingServer Server;
-            public readonly Core.Core Core;
-            public readonly FxBroker.FxBroker Broker;
-            public readonly EnvironmentSettings.Environment Environment;
-            public readonly StringWriter Outbox = new StringWriter();
-            public readonly string LoginResult;
-            public bool LogonCompleted;
-
-            /// <summary>Logs in to the account whose password is its login.</summary>
-            public Session(string login = "demo")
-            {
-                Server = new TradingServer(0, new TradingServerSettings { PriceIntervalMs = 100, ChartLink = "", Outbox = Outbox }).Start();
-                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-                Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
-                Core.Settings.CheckAndInitialiseDefaults();
-                Core.Settings.FxServerClientVersion = typeof(FxServerAccountInfo).Assembly.GetName().Version;
-                Broker = (FxBroker.FxBroker)Core.Broker;
-                Broker.LogonCompleted += (s, e) => LogonCompleted = true;
-                Environment = new EnvironmentSettings.Environment
-                {
-                    EnvironmentType = EnvironmentEnum.Demo,
-                    RouteNames = new[] { "Route 1" },
-                    HostIPs = new[] { "127.0.0.1" },
-                    Ports = new[] { Server.Port },
-                    MessageProtocolVersion = MessageProtocolVersion.VERSION_18,
-                    ReportGroup = "1"
-                };
-                LoginResult = Login(login, string.Empty);
-            }
-
-            public string Login(string login, string otp)
-            {
-                string result = null;
-                Core.DataProvider.Login(new UserLogin { userName = login, password = login, otp = otp, isHexDecode = FxConstants.HexDecode }, 0, Environment, r => result = r);
-                return result;
-            }
-
-            public bool WaitFor(Func<bool> condition)
-            {
-                return SpinWait.SpinUntil(condition, 10000);
-            }
-
-            /// <summary>A bought position of 10000 USD/JPY, opened at the market.</summary>
-            public Position OpenPosition()
-            {
-                decimal bid = (decimal)Broker.Account.TradableContracts["USD/JPY"].bid;
-                Broker.PlaceOrder(new Order { OrderType = TradeType.Market, BuySell = TradeSide.Buy, ContractName = "USD/JPY", Quantity = 10000, CurrentPrice = bid });
-                Assert.True(WaitFor(() => Broker.OpenPositionsNew.Count == 1));
-                return Broker.OpenPositionsNew.Single();
-            }
-
-            /// <summary>
-            /// As the single-liquidation dialog submits them: the reference price is the limit
-            /// price, else the stop price; an order reference "0" asks for a new order.
-            /// </summary>
-            public void SubmitLiquidationOrders(Position position, decimal limit, decimal stop, string limitRef = "0", string stopRef = "0")
-            {
-                Instrument instrument = Core.DataProvider.GetInstrumentBySymbol(position.Symbol);
-                Broker.SubmitLiquidationOrders(position.ServerPositionRef, instrument.Symbol, instrument.ContractName, instrument.ContractSize, position.Amount, position.BuySell, limit != 0 ? limit : stop, stop, TimeInForce.GTC, limit, TimeInForce.Day, position.Amount, position.OpenPrice, -1, "", limitRef, stopRef, limit != 0 ? position.Amount : 0, stop != 0 ? position.Amount : 0);
-            }
-
-            public void Dispose()
-            {
-                Core.Dispose();
-                Server.Stop();
-            }
-        }
-
         private static bool IsLiquidationOrderOf(Order order, Position position, TradeType type)
         {
             return order.OrderType == type && order.LiquidationRef.Split('|')[0] == position.ServerPositionRef && order.BuySell != position.BuySell;
@@ -104,7 +32,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void StatementQueryCarriesTheAccountAndTheDates()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Assert.True(session.WaitFor(() => session.LogonCompleted));
                 DateTime from = new DateTime(2026, 11, 2), to = new DateTime(2026, 12, 1, 23, 59, 59);
@@ -122,7 +50,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void LiquidationOrdersAttachToThePosition()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Position position = session.OpenPosition();
                 decimal limit = position.OpenPrice + 5, stop = position.OpenPrice - 5;
@@ -147,7 +75,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void LiquidationOrderIsReplacedAndRemovedByItsReference()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Position position = session.OpenPosition();
                 session.SubmitLiquidationOrders(position, 0, position.OpenPrice - 5);
@@ -172,7 +100,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void DepositIsCreditedAndWithdrawalIsListedThenCancelled()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 int replies = 0;
                 IList<WithdrawalRecord> history = null;
@@ -207,7 +135,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void OneTimePasswordLogin()
         {
-            using (var session = new Session("otp"))
+            using (var session = new BrokerSession("otp"))
             {
                 Assert.Equal(zaldeMex.Languages.MessageHelper.GetLoginMessage(FxConstants.LOGIN_STATUS_OTP, CultureInfo.InvariantCulture), session.LoginResult);
                 Assert.Equal(1, session.Broker.Account.twofa);
@@ -215,7 +143,7 @@ namespace GALNOTIA.Tests
                 session.Core.DataProvider.Logout();
 
                 string code = System.Text.RegularExpressions.Regex.Matches(session.Outbox.ToString(), @"\b\d{6}\b").Cast<System.Text.RegularExpressions.Match>().First(m => m.Value != prefix).Value;
-                Assert.Equal(string.Empty, session.Login("otp", prefix + "-" + code));
+                Assert.Equal(string.Empty, session.Login("otp", "otp", prefix + "-" + code));
                 Assert.True(session.WaitFor(() => session.LogonCompleted));
             }
         }

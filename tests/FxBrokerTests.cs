@@ -5,9 +5,7 @@ using System.Threading;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
 using GALNOTIA.Common.Enums;
-using Stubs.TradingServer;
 using Xunit;
-using zaldeMex.Settings;
 using Quote = GALNOTIA.Common.Classes.Quote;
 using TradeType = GALNOTIA.Common.Enums.TradeType;
 
@@ -19,56 +17,6 @@ namespace GALNOTIA.Tests
     /// </summary>
     public class FxBrokerTests : FreshConfigHome
     {
-        private const int WaitMs = 10000;
-
-        private sealed class Session : IDisposable
-        {
-            public readonly TradingServerSettings Settings;
-            public readonly TradingServer Server;
-            public readonly Core.Core Core;
-            public readonly FxBroker.FxBroker Broker;
-            public bool LogonCompleted;
-            public string LoginResult;
-
-            public Session(string password = "demo", int priceIntervalMs = 100)
-            {
-                Settings = new TradingServerSettings { PriceIntervalMs = priceIntervalMs, ChartLink = "" };
-                Server = new TradingServer(0, Settings).Start();
-                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-                Core = new Core.Core { CurrentCluture = CultureInfo.InvariantCulture, IsSaveSettingRequired = false };
-                Core.Settings.CheckAndInitialiseDefaults();
-                Core.Settings.FxServerClientVersion = typeof(FxServerAccountInfo).Assembly.GetName().Version;
-                Broker = (FxBroker.FxBroker)Core.Broker;
-                Broker.LogonCompleted += (s, e) => LogonCompleted = true;
-                var environment = new EnvironmentSettings.Environment
-                {
-                    EnvironmentType = EnvironmentEnum.Demo,
-                    RouteNames = new[] { "Route 1" },
-                    HostIPs = new[] { "127.0.0.1" },
-                    Ports = new[] { Server.Port },
-                    MessageProtocolVersion = MessageProtocolVersion.VERSION_18,
-                    ReportGroup = "1"
-                };
-                Core.DataProvider.Login(new UserLogin { userName = "demo", password = password, isHexDecode = FxConstants.HexDecode }, 0, environment, r => LoginResult = r);
-            }
-
-            public bool WaitFor(Func<bool> condition)
-            {
-                return SpinWait.SpinUntil(condition, WaitMs);
-            }
-
-            public decimal Bid(string contract)
-            {
-                return (decimal)Broker.Account.TradableContracts[contract].bid;
-            }
-
-            public void Dispose()
-            {
-                Core.Dispose();
-                Server.Stop();
-            }
-        }
-
         private static Order EntryOrder(TradeType type, TradeSide side, string contract, decimal amount, decimal price)
         {
             return new Order { OrderType = type, BuySell = side, ContractName = contract, Quantity = amount, CurrentPrice = price };
@@ -77,7 +25,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void LoginCompletesWithAccountAndInstruments()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Assert.Equal(string.Empty, session.LoginResult);
                 Assert.True(session.WaitFor(() => session.LogonCompleted && session.Core.DataProvider.IsConnected));
@@ -91,7 +39,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void WrongPasswordIsReported()
         {
-            using (var session = new Session("wrong"))
+            using (var session = new BrokerSession(password: "wrong"))
             {
                 Assert.Equal(zaldeMex.Languages.MessageHelper.GetErrorMessage("error.INVALID_USER_PASSWORD", CultureInfo.InvariantCulture), session.LoginResult);
                 Assert.False(session.LogonCompleted);
@@ -102,7 +50,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void MarketOrderBecomesAnOpenPositionAndClosePositionRemovesIt()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", 10000, session.Bid("USD/JPY"))).IsSuccess);
                 Assert.True(session.WaitFor(() => session.Broker.OpenPositionsNew.Count == 1));
@@ -118,7 +66,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void CloseAllPositionsClosesEveryListedPosition()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", 10000, session.Bid("USD/JPY")));
                 session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "EUR/JPY", 20000, session.Bid("EUR/JPY")));
@@ -141,7 +89,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void AccountFiguresFollowTheQuotes()
         {
-            using (var session = new Session(priceIntervalMs: 3600000))
+            using (var session = new BrokerSession(priceIntervalMs: 3600000))
             {
                 Assert.True(session.WaitFor(() => session.Core.DataProvider.Instruments.Count == session.Settings.Contracts.Length));
                 Assert.Equal(session.Settings.Contracts.Length, session.Core.DataProvider.Instruments.Select(i => i.Symbol).Distinct().Count());
@@ -171,7 +119,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void RefusedDealIsMarkedRejected()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 Assert.True(session.Broker.PlaceOrder(EntryOrder(TradeType.Market, TradeSide.Buy, "USD/JPY", (decimal)session.Settings.MaxAmount + 10000, session.Bid("USD/JPY"))).IsSuccess);
                 Assert.True(session.WaitFor(() => session.Broker.Account.PendingDealAndOrders.Values.Any(o => o.status == FxServerOrder.OrderStatus.Rejected && o.RejectReason == FxServerError.MessagesMap2["0"])));
@@ -182,7 +130,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void EntryOrderIsPlacedModifiedAndDeleted()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 decimal price = session.Bid("USD/JPY") - 5;
                 session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Buy, "USD/JPY", 20000, price));
@@ -203,19 +151,19 @@ namespace GALNOTIA.Tests
         [Fact]
         public void PriceAlertIsAddedAndRemoved()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 var updates = new SemaphoreSlim(0);
                 session.Broker.PriceAlertRecordUpdateEvent += (s, e) => updates.Release();
                 decimal price = session.Bid("USD/JPY") + 50;
                 session.Broker.SubmitPriceAlert("", 0, "USD/JPY", 1, (int)PriceAlertTypeEnum.PRICE_HIGHER, 0, price, 0);
-                Assert.True(updates.Wait(WaitMs));
+                Assert.True(updates.Wait(BrokerSession.WaitMs));
                 PriceAlertRecord alert = session.Broker.GetPriceAlertRecords().Single();
                 Assert.Equal("USD/JPY", alert.Contract);
                 Assert.InRange(alert.timeinforce.Value, DateTime.Now.AddMinutes(-1), DateTime.Today.AddDays(1));
 
                 session.Broker.SubmitPriceAlert(alert.ID, 2, "USD/JPY", 1, (int)PriceAlertTypeEnum.PRICE_HIGHER, 0, price, 0);
-                Assert.True(updates.Wait(WaitMs));
+                Assert.True(updates.Wait(BrokerSession.WaitMs));
                 Assert.Empty(session.Broker.GetPriceAlertRecords());
             }
         }
@@ -223,7 +171,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void ExecutedAndCancelledHistoryComeForTheDateRange()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 var executed = new ManualResetEventSlim();
                 var cancelled = new ManualResetEventSlim();
@@ -239,7 +187,7 @@ namespace GALNOTIA.Tests
                 cancelled.Reset();
                 session.Broker.RequestExecutedOrderHistory(DateTime.Today.AddDays(-3), DateTime.Today);
                 session.Broker.RequestCancelledOrderHistory(DateTime.Today.AddDays(-3), DateTime.Today);
-                Assert.True(executed.Wait(WaitMs) && cancelled.Wait(WaitMs));
+                Assert.True(executed.Wait(BrokerSession.WaitMs) && cancelled.Wait(BrokerSession.WaitMs));
                 Assert.Single(session.Broker.ExecutedOrdersNew);
                 Assert.Single(session.Broker.CancelledOrdersNew);
             }
@@ -252,7 +200,7 @@ namespace GALNOTIA.Tests
         [Fact]
         public void OrdersHistoryHoldsExecutedAndCancelledOrders()
         {
-            using (var session = new Session())
+            using (var session = new BrokerSession())
             {
                 session.Broker.PlaceOrder(EntryOrder(TradeType.Limit, TradeSide.Sell, "EUR/USD", 10000, 2.0m));
                 Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 1));
