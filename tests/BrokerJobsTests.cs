@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using FxServerAdapter;
 using GALNOTIA.Common.Classes;
@@ -142,7 +143,7 @@ namespace GALNOTIA.Tests
                 string prefix = session.Broker.Account.prefix;
                 session.Core.DataProvider.Logout();
 
-                string code = System.Text.RegularExpressions.Regex.Matches(session.Outbox.ToString(), @"\b\d{6}\b").Cast<System.Text.RegularExpressions.Match>().First(m => m.Value != prefix).Value;
+                string code = Regex.Matches(session.Outbox.ToString(), @"\b\d{6}\b").Cast<Match>().First(m => m.Value != prefix).Value;
                 Assert.Equal(string.Empty, session.Login("otp", "otp", prefix + "-" + code));
                 Assert.True(session.WaitFor(() => session.LogonCompleted));
             }

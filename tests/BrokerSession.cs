@@ -41,15 +41,9 @@ namespace GALNOTIA.Tests
             Core.Settings.FxServerClientVersion = typeof(FxServerAccountInfo).Assembly.GetName().Version;
             Broker = (FxBroker.FxBroker)Core.Broker;
             Broker.LogonCompleted += (s, e) => LogonCompleted = true;
-            Environment = new EnvironmentSettings.Environment
-            {
-                EnvironmentType = EnvironmentEnum.Demo,
-                RouteNames = new[] { "Route 1" },
-                HostIPs = new[] { "127.0.0.1" },
-                Ports = new[] { Server.Port },
-                MessageProtocolVersion = MessageProtocolVersion.VERSION_18,
-                ReportGroup = "1"
-            };
+            // The shipped Demo environment, its dealing port pointed at the stand-in.
+            Environment = EnvironmentSettings.Demo;
+            Environment.Ports = new[] { Server.Port };
             LoginResult = Login(login, password ?? login, string.Empty);
         }
 

@@ -42,7 +42,9 @@ namespace GALNOTIA.Tests
             public void Login()
             {
                 string result = null;
-                var environment = new EnvironmentSettings.Environment { EnvironmentType = EnvironmentEnum.Demo, RouteNames = new[] { "Route 1" }, HostIPs = new[] { "127.0.0.1" }, Ports = new[] { Trading.Port }, ReportGroup = "1", MessageProtocolVersion = MessageProtocolVersion.VERSION_18 };
+                // The shipped Demo environment, its dealing port pointed at the stand-in.
+                var environment = EnvironmentSettings.Demo;
+                environment.Ports = new[] { Trading.Port };
                 Core.DataProvider.Login(new UserLogin { userName = "demo", password = "demo", isHexDecode = FxConstants.HexDecode }, 0, environment, r => result = r);
                 Assert.Equal(string.Empty, result);
             }

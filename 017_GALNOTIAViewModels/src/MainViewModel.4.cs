@@ -446,7 +446,8 @@ namespace GALNOTIA.ViewModels
                         // connection state.
                         CommandManager.InvalidateRequerySuggested();
 
-                        // The first logon after a logout restores the workspace it saved.
+                        // The first logon after a logout, or after the start-up login was
+                        // cancelled, restores the saved workspace.
                         _core.ViewFactory.BeginInvokeInUI(() =>
                         {
                             if (_isSavingForLogout)

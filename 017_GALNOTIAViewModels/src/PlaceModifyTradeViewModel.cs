@@ -1304,7 +1304,7 @@ namespace GALNOTIA.ViewModels
             RefreshOrderTypeList(order.OrderType);
             RefreshOrderMethodList();
             RefreshTimeInForceList(order.GoodTill, order.OcoStopGoodTill, order.OcoLimitGoodTill);
-            RefreshOCORefList(Order.Symbol, order.OCORef ?? Messages.NA_LABEL);
+            RefreshOCORefList(order.Symbol, order.OCORef ?? Messages.NA_LABEL);
             RefreshEntryRadioButtons(order);
             if (IsModifying)
             {

@@ -44,6 +44,7 @@ namespace GALNOTIA.ViewModels
       private string selectedOrderType;
       private string selectedLimitOrderEntryMethod;
       private string selectedStopOrderEntryMethod;
+      private string selectedOrderTimeInForce;
       private ReadOnlyCollection<Position> positions;
       private string title;
       private decimal closeLot;
@@ -333,7 +334,20 @@ namespace GALNOTIA.ViewModels
 
       public ReadOnlyCollection<KeyValuePair<string, string>> TimeInForceList { get; private set; }
 
-      public string SelectedOrderTimeInForce { get; set; }
+      /// <summary>
+      /// The dialog's one good-till choice; choosing it sets the stop's and the limit's, which the
+      /// request reads.
+      /// </summary>
+      public string SelectedOrderTimeInForce
+      {
+         get { return this.selectedOrderTimeInForce; }
+         set
+         {
+            this.selectedOrderTimeInForce = value;
+            this.SelectedStopOrderTimeInForce = value;
+            this.SelectedLimitOrderTimeInForce = value;
+         }
+      }
 
       public string SelectedStopOrderTimeInForce
       {
@@ -1035,6 +1049,26 @@ namespace GALNOTIA.ViewModels
          this.InitializeOrderTypes(isMarketOrder);
          this.closeAmountStopOnSelectedPositionUpdated = stopOrderRef;
          this.closeAmountLimitOnSelectedPositionUpdated = limitOrderRef;
+         // The orders the references name are loaded, so the dialog opens on their prices, lots
+         // and good-till and a request keeps the leg that is not changed.
+         Order stopOrder = stopOrderRef == null ? null : this._core.Broker.OrdersNew.FirstOrDefault(o => o.ServerOrderRef == stopOrderRef);
+         if (stopOrder != null)
+         {
+            this.IsStopOrderApplied = true;
+            this.StopOrderPrice = stopOrder.Price;
+            this.CloseLotStop = stopOrder.RequestedLot;
+            this.SelectedStopOrderTimeInForce = stopOrder.GoodTill.ToString();
+         }
+
+         Order limitOrder = limitOrderRef == null ? null : this._core.Broker.OrdersNew.FirstOrDefault(o => o.ServerOrderRef == limitOrderRef);
+         if (limitOrder != null)
+         {
+            this.IsLimitOrderApplied = true;
+            this.LimitOrderPrice = limitOrder.Price;
+            this.CloseLotLimit = limitOrder.RequestedLot;
+            this.SelectedLimitOrderTimeInForce = limitOrder.GoodTill.ToString();
+         }
+
          this._core.DataProvider.NewQuote += this._core_NewQuote;
       }
 

@@ -264,6 +264,7 @@ namespace Stubs.TradingServer
                 for (int n = 0; n < account.Alerts.Count; n++)
                     AddAlert(alerts, n.ToString(), account.Alerts[n]);
                 Send(session, IDDictionary.TRADER_PRICE_ALERT_TYPE, 1, alerts);
+                session.ListensToPrices = Get(request, "enablePriceListen") != "N";
                 session.Account = account;
             }
         }
@@ -833,9 +834,9 @@ namespace Stubs.TradingServer
                     }
                 }
             }
-            foreach (Session s in SessionsOf(null))
+            foreach (Session s in SessionsOf(null).FindAll(s => s.ListensToPrices))
                 Send(s, IDDictionary.TRADER_LIVE_PRICE_TYPE, IDDictionary.TRADER_UPDATE_LIVE_PRICE, prices);
-            foreach (Session s in SessionsOf(null))
+            foreach (Session s in SessionsOf(null).FindAll(s => s.ListensToPrices))
                 foreach (byte[] frame in stream)
                     SendFrame(s, frame);
         }

@@ -76,6 +76,8 @@ namespace Stubs.TradingServer
             public TcpClient Client;
             public NetworkStream Stream;
             public Account Account;
+            /// <summary>The login asked for the price stream (a login with a price agent sends "N").</summary>
+            public bool ListensToPrices;
             public readonly object SendLock = new object();
         }
 
