@@ -1299,7 +1299,7 @@ namespace GALNOTIA.ViewModels
             DisplayMultiplier = _core.Broker.AccountInfo.DisplayMultiplier;
             SelectedInstrument = Instruments.FirstOrDefault(i => i.Symbol == order.Symbol) ?? Instruments.FirstOrDefault();
             // The instrument, side and order type each reset the prices to their defaults, so the
-            // order's own entry price and lot are set after them.
+            // order's own entry price, lot, stop and limit are set after them.
             IsSellSelected = order.BuySell == TradeSide.Sell;
             RefreshOrderTypeList(order.OrderType);
             RefreshOrderMethodList();
@@ -1309,6 +1309,17 @@ namespace GALNOTIA.ViewModels
             if (IsModifying)
             {
                 OrderLot = order.RequestedLot;
+            }
+            // The order's own stop and limit are shown, so a modify keeps them unless they change.
+            if (order.OcoStopPrice > 0)
+            {
+                IsStopOrderApplied = true;
+                StopOrderPrice = order.OcoStopPrice;
+            }
+            if (order.OcoLimitPrice > 0)
+            {
+                IsLimitOrderApplied = true;
+                LimitOrderPrice = order.OcoLimitPrice;
             }
             _core.DataProvider.NewQuote += this.DataProvider_NewQuote;
             _core.Broker.AccountUpdate += AccountBalance_OnPropertyChanged;

@@ -488,6 +488,8 @@ namespace GALNOTIA.ViewModels
 
                 this._isChecked = value;
                 OnPropertyChanged("IsChecked");
+                // The multiple-liquidation dialog recounts its lots when a row's selection changes.
+                OnPropertyChanged(Global.GetString("PropertySelectedLotUpdated"));
             }
         }
 
