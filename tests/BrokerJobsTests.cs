@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using FxServerAdapter;
@@ -16,7 +17,7 @@ namespace GALNOTIA.Tests
 {
     /// <summary>
     /// The account statement's query, the liquidation orders of a position, deposits and
-    /// withdrawals and the one-time-password login, through the broker as Core builds it, logged
+    /// withdrawals and the one-time-password and identity-check logins, through the broker as Core builds it, logged
     /// in to the trading-server stand-in.
     /// </summary>
     public class BrokerJobsTests : FreshConfigHome
@@ -146,6 +147,35 @@ namespace GALNOTIA.Tests
                 string code = Regex.Matches(session.Outbox.ToString(), @"\b\d{6}\b").Cast<Match>().First(m => m.Value != prefix).Value;
                 Assert.Equal(string.Empty, session.Login("otp", "otp", prefix + "-" + code));
                 Assert.True(session.WaitFor(() => session.LogonCompleted));
+            }
+        }
+
+        /// <summary>
+        /// The account waiting for its identity check is sent to it; the check passes it once, and
+        /// the next login gets in. The check of a user who is not waiting fails.
+        /// </summary>
+        [Fact]
+        public void IdentityCheckLogin()
+        {
+            using (var session = new BrokerSession("idcheck"))
+            {
+                Assert.Equal(zaldeMex.Languages.MessageHelper.GetLoginMessage(FxConstants.LOGIN_STATUS_IDENTITY_CHECK, CultureInfo.InvariantCulture), session.LoginResult);
+                session.Core.DataProvider.Logout();
+                Assert.Equal(0, CheckIdentity(session, "idcheck"));
+                Assert.Equal(string.Empty, session.Login("idcheck", "idcheck", string.Empty));
+                Assert.True(session.WaitFor(() => session.LogonCompleted));
+                Assert.NotEqual(0, CheckIdentity(session, "demo"));
+            }
+        }
+
+        /// <summary>The calls IdentityCheckViewModel.CheckIdentity makes, at the stand-in's check port.</summary>
+        private static int CheckIdentity(BrokerSession session, string userId)
+        {
+            string query = session.Broker.FormatIdentifyCheckQueryString(session.Environment, "server=127.0.0.1&userid=" + userId + "&lang=Welcome");
+            using (var client = new WebClient())
+            {
+                string reply = client.DownloadString("http://127.0.0.1:" + session.Server.IdentityCheckPort + "/LoginIdentityCheck.aspx?" + query);
+                return GALNOTIA.Common.Util.IdentityCheckPass(userId, session.Broker.DecodeIdentifyCheckResultString(session.Environment, reply));
             }
         }
     }

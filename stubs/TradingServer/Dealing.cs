@@ -72,6 +72,8 @@ namespace Stubs.TradingServer
             public string Login, Password;
             /// <summary>The one-time password the next login must carry ("prefix-code").</summary>
             public string Otp;
+            /// <summary>Logins are sent to the identity check until it has passed.</summary>
+            public bool AwaitsIdentityCheck;
             public double Balance, Credit;
             public readonly Dictionary<string, Position> Positions = new Dictionary<string, Position>();
             public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
@@ -100,7 +102,7 @@ namespace Stubs.TradingServer
         private void InitState()
         {
             foreach (var login in settings.Accounts)
-                accounts[login.Key] = new Account { Login = login.Key, Password = login.Value, Balance = settings.Balance, Credit = settings.CreditLimit };
+                accounts[login.Key] = new Account { Login = login.Key, Password = login.Value, Balance = settings.Balance, Credit = settings.CreditLimit, AwaitsIdentityCheck = settings.IdentityChecks.Contains(login.Key) };
             foreach (string spec in settings.Contracts)
             {
                 string[] f = spec.Split(':');
@@ -168,9 +170,10 @@ namespace Stubs.TradingServer
         }
 
         /// <summary>
-        /// Checks the login and password. A refusal carries a message and code; an account with a
-        /// phone also needs the one-time password it was last sent, else it is sent a new one
-        /// (written to the outbox) and asked for it. An accepted login carries the account, group
+        /// Checks the login and password. A refusal carries a message and code; an account waiting
+        /// for its identity check is sent to it; an account with a phone also needs the one-time
+        /// password it was last sent, else it is sent a new one (written to the outbox) and asked
+        /// for it. An accepted login carries the account, group
         /// code, contract list, chartlink and web address, followed by the six pushes the client
         /// waits for: prices (then the lot settings), positions, account, working, executed and
         /// cancelled orders. News and announcements come last.
@@ -193,6 +196,18 @@ namespace Stubs.TradingServer
                     { H.GHkRvHVHQ1(32990), "error.INVALID_USER_PASSWORD" },
                 });
                 return;
+            }
+            lock (sync)
+            {
+                if (account.AwaitsIdentityCheck)
+                {
+                    Send(session, IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, new Body
+                    {
+                        { H.GHkRvHVHQ1(32958), "0" },
+                        { H.GHkRvHVHQ1(32990), "LOGIN_STATUS_IDENTITY_CHECK" },
+                    });
+                    return;
+                }
             }
             string phone;
             if (settings.OneTimePasswordPhones.TryGetValue(account.Login, out phone))

@@ -33,9 +33,11 @@ namespace Stubs.TradingServer
         public string GroupCode = "G1";
         public string Currency = "JPY";
         /// <summary>Login and password of each account.</summary>
-        public Dictionary<string, string> Accounts = new Dictionary<string, string> { { "demo", "demo" }, { "otp", "otp" } };
+        public Dictionary<string, string> Accounts = new Dictionary<string, string> { { "demo", "demo" }, { "otp", "otp" }, { "idcheck", "idcheck" } };
         /// <summary>The accounts that log in with a one-time password, and the phone it goes to.</summary>
         public Dictionary<string, string> OneTimePasswordPhones = new Dictionary<string, string> { { "otp", "555-0100" } };
+        /// <summary>The accounts that are sent to the identity check until they have passed it.</summary>
+        public List<string> IdentityChecks = new List<string> { "idcheck" };
         /// <summary>Where the server writes what it would send by text message or mail: one-time
         /// passwords and reset passwords.</summary>
         public TextWriter Outbox = Console.Out;
@@ -64,6 +66,9 @@ namespace Stubs.TradingServer
         public int WebPort = 0;
         /// <summary>The key of the web pages' queries (the broker's second environment key).</summary>
         public string WebKey = "<SECOND_KEY>";
+        /// <summary>The port of the identity check page (LoginIdentityCheck.aspx); 0 takes a port
+        /// the system gives.</summary>
+        public int IdentityCheckPort = 0;
         /// <summary>The session countdown the login hands out: seconds until the warning, then
         /// seconds from the warning to the logout.</summary>
         public int SessionTimeoutAlert = 1800, SessionTimeoutDisconnect = 60;
@@ -83,6 +88,7 @@ namespace Stubs.TradingServer
 
         private readonly TcpListener listener;
         private readonly TcpListener webListener;
+        private readonly TcpListener identityCheckListener;
         private readonly TradingServerSettings settings;
         private readonly List<Session> sessions = new List<Session>();
         private readonly ConcurrentDictionary<string, ixroRo.Contract> noContracts = new ConcurrentDictionary<string, ixroRo.Contract>();
@@ -94,6 +100,7 @@ namespace Stubs.TradingServer
             this.settings = settings ?? new TradingServerSettings();
             listener = new TcpListener(IPAddress.Loopback, port);
             webListener = new TcpListener(IPAddress.Loopback, this.settings.WebPort);
+            identityCheckListener = new TcpListener(IPAddress.Loopback, this.settings.IdentityCheckPort);
             InitState();
         }
 
@@ -106,8 +113,10 @@ namespace Stubs.TradingServer
         {
             listener.Start();
             webListener.Start();
+            identityCheckListener.Start();
             new Thread(() => Accept(listener, Read)) { IsBackground = true }.Start();
             new Thread(() => Accept(webListener, Serve)) { IsBackground = true }.Start();
+            new Thread(() => Accept(identityCheckListener, Serve)) { IsBackground = true }.Start();
             priceTimer = new Timer(_ => Tick(), null, settings.PriceIntervalMs, settings.PriceIntervalMs);
             return this;
         }
@@ -119,6 +128,7 @@ namespace Stubs.TradingServer
                 priceTimer.Dispose();
             listener.Stop();
             webListener.Stop();
+            identityCheckListener.Stop();
             lock (sessions)
             {
                 foreach (Session s in sessions)
@@ -133,12 +143,14 @@ namespace Stubs.TradingServer
         }
 
         /// <summary>Usage: TradingServer [port [chartlink [webport [alert [disconnect]]]]]; the
-        /// ports default to 20408 and 20409.</summary>
+        /// ports default to 20408 and 20409. The identity check page is on port 8080, the port
+        /// the identity check dialog names.</summary>
         public static void Main(string[] args)
         {
             var settings = new TradingServerSettings
             {
                 WebPort = args.Length > 2 ? int.Parse(args[2]) : 20409,
+                IdentityCheckPort = 8080,
                 Announcements = { "Deposits and withdrawals are open" },
             };
             if (args.Length > 1)
@@ -148,7 +160,7 @@ namespace Stubs.TradingServer
             if (args.Length > 4)
                 settings.SessionTimeoutDisconnect = int.Parse(args[4]);
             var server = new TradingServer(args.Length > 0 ? int.Parse(args[0]) : 20408, settings).Start();
-            Console.WriteLine("Trading server stand-in on 127.0.0.1:{0}, chartlink {1}, web pages on {2}", server.Port, settings.ChartLink, server.WebAddress);
+            Console.WriteLine("Trading server stand-in on 127.0.0.1:{0}, chartlink {1}, web pages on {2}, identity check on port {3}", server.Port, settings.ChartLink, server.WebAddress, server.IdentityCheckPort);
             Thread.Sleep(Timeout.Infinite);
         }
 

@@ -3,7 +3,9 @@
 // statement ("statement?" and the query the client encrypts with the second key: the account's
 // deals between two dates), the news article ("BinaryTrade.aspx" and its encrypted query: a news
 // item or announcement by id) and the password reset (a POST naming the account: a new password
-// goes to the outbox and the reply carries the success text the broker looks for).
+// goes to the outbox and the reply carries the success text the broker looks for), and, on a port
+// of its own, the identity check page (LoginIdentityCheck.aspx: its encrypted query passes an
+// account waiting for the check).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +26,12 @@ namespace Stubs.TradingServer
         public string WebAddress
         {
             get { return string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)webListener.LocalEndpoint).Port); }
+        }
+
+        /// <summary>The port of the identity check page.</summary>
+        public int IdentityCheckPort
+        {
+            get { return ((IPEndPoint)identityCheckListener.LocalEndpoint).Port; }
         }
 
         /// <summary>Reads one request (line, headers, body by Content-Length) and answers it.</summary>
@@ -86,6 +94,8 @@ namespace Stubs.TradingServer
                     text = NewsText(int.Parse(Query(target.Substring("/BinaryTrade.aspx".Length).TrimStart('?'))["newsId"]));
                 return text == null ? null : "<html><body><p>" + WebUtility.HtmlEncode(text) + "</p></body></html>";
             }
+            if (path == "/LoginIdentityCheck.aspx")
+                return IdentityCheck(target.Substring(target.IndexOf('?') + 1));
             if (path == "/ResetPassword")
                 return ResetPassword(Regex.Match(body, "m4username\"?\\s*[=:]\\s*\"?([^&\"]*)").Groups[1].Value);
             return null;
@@ -114,6 +124,29 @@ namespace Stubs.TradingServer
                 html.AppendFormat("</table><p>Account {0}, balance {1} {2}</p></body></html>", account.Login, account.Balance, settings.Currency);
             }
             return html.ToString();
+        }
+
+        /// <summary>
+        /// The identity check. The dialog's browser opens the plain query (server, userid, lang)
+        /// and gets a line of text. The check call carries the query encrypted with the web key
+        /// and gets the user id and a result encrypted the same way: 0 for an account waiting for
+        /// its check, which has then passed it, 1 for any other user.
+        /// </summary>
+        private string IdentityCheck(string query)
+        {
+            if (query.Contains("&"))
+                return "<html><body><p>Identity check: the terminal confirms it.</p></body></html>";
+            string login = Uri.UnescapeDataString(Query(query)["userid"]);
+            Account account;
+            bool passed;
+            lock (sync)
+            {
+                passed = accounts.TryGetValue(login, out account) && account.AwaitsIdentityCheck;
+                if (passed)
+                    account.AwaitsIdentityCheck = false;
+            }
+            string reply = "userid=" + Uri.EscapeDataString(login) + "&result=" + (passed ? 0 : 1);
+            return Encoding.UTF8.GetString(FxServerCrypto.Encrypt(new List<byte>(Encoding.UTF8.GetBytes(reply)), settings.WebKey, false).ToArray());
         }
 
         /// <summary>

@@ -27,6 +27,11 @@ namespace GALNOTIA.MVVM
 
         public bool? ShowDialogView<T>(T viewModel, object context = null)
         {
+            // A view model that has decided before it is shown (the identity check answers in its
+            // constructor) gives its result without a window.
+            ViewModelBase decided = viewModel as ViewModelBase;
+            if (decided != null && decided.DialogResult.HasValue)
+                return decided.DialogResult;
             // View models open views from worker threads too (login replies, countdowns); windows
             // are made and shown on the UI thread.
             if (!Application.Current.Dispatcher.CheckAccess())
