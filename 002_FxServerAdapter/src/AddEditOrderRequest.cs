@@ -171,12 +171,12 @@ namespace FxServerAdapter {
         /// </summary>
         public AddEditOrderRequest(string privatekey, double openAmount, double openPrice, FxServerOrder.BuySellType openBuySell, MessageProtocolVersion messageProtocolVersion):this(privatekey, messageProtocolVersion) {
             this.parameters.Add(OpenAmount);
-            // The values are formatted with the parameterless ToString. Under the current thread
-            // culture that can give something like "1104,09521" in place of "1104.09521", and it
-            // drops the six-decimal form of the defaults.
-            OpenAmount.SetValue(openAmount.ToString());
+            // The values are formatted with the invariant culture, so the decimal separator is
+            // always a point, as in "1104.09521". This drops the six-decimal form of the
+            // defaults.
+            OpenAmount.SetValue(openAmount.ToString(System.Globalization.CultureInfo.InvariantCulture));
             this.parameters.Add(OpenPrice);
-            OpenPrice.SetValue(openPrice.ToString());
+            OpenPrice.SetValue(openPrice.ToString(System.Globalization.CultureInfo.InvariantCulture));
             this.parameters.Add(OpenBuySell);
             // The value is written as the enum member name from FxServerOrder.BuySellType.
             // Renaming a member of that enum changes the text placed in the request.

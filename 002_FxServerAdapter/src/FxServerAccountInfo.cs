@@ -596,12 +596,12 @@ namespace FxServerAdapter
 				cancelOrderRequest.OrderAction.SetValue("c");
 				cancelOrderRequest.OrderRef.SetValue(order.ServerOrderRef);
 				cancelOrderRequest.BuySell.SetValue(order.BuySell.ToString());
-				cancelOrderRequest.Price.SetValue(order.request.RequestedPrice.ToString());
+				cancelOrderRequest.Price.SetValue(order.request.RequestedPrice.ToString(CultureInfo.InvariantCulture));
 				cancelOrderRequest.ContractName.SetValue(order.ContractName);
-				cancelOrderRequest.Amount.SetValue(order.request.RequestedAmount.ToString());
-				cancelOrderRequest.ContractSize.SetValue(order.ContractSize.ToString());
-				cancelOrderRequest.PriceLimit.SetValue(order.OcoLimitPrice.ToString());
-				cancelOrderRequest.PriceStop.SetValue(order.OcoStopPrice.ToString());
+				cancelOrderRequest.Amount.SetValue(order.request.RequestedAmount.ToString(CultureInfo.InvariantCulture));
+				cancelOrderRequest.ContractSize.SetValue(order.ContractSize.ToString(CultureInfo.InvariantCulture));
+				cancelOrderRequest.PriceLimit.SetValue(order.OcoLimitPrice.ToString(CultureInfo.InvariantCulture));
+				cancelOrderRequest.PriceStop.SetValue(order.OcoStopPrice.ToString(CultureInfo.InvariantCulture));
 				cancelOrderRequest.Reply.SetValue("1");
 				cancelOrderRequest._Type.SetValue("0");
 				cancelOrderRequest.OrderType.SetValue(((int)order.Order_Type).ToString());
@@ -678,11 +678,11 @@ namespace FxServerAdapter
 			ProtocolParameter orderType = new ProtocolParameter("OType", "OType", false, false, ProtocolParameter.DataType.String);
 
 			buySell.SetValue(order.BuySell.ToString());
-			requestPrice.SetValue(order.RequestPrice.ToString());
-			feedPrice.SetValue(order.FeedPrice.ToString());
+			requestPrice.SetValue(order.RequestPrice.ToString(CultureInfo.InvariantCulture));
+			feedPrice.SetValue(order.FeedPrice.ToString(CultureInfo.InvariantCulture));
 			exchCont.SetValue(order.ExchangeContract);
 			fxCnt.SetValue(order.MFContract);
-			amount.SetValue(order.Amount.ToString());
+			amount.SetValue(order.Amount.ToString(CultureInfo.InvariantCulture));
 			// General hedge trades send volume type "2" and all others send "0".
 			if (order.TradeType == TradeType.NewOrder)
 				volumeType.SetValue("2");
@@ -1264,10 +1264,10 @@ namespace FxServerAdapter
 				if (OrderAction.Equals("Edit"))
 					OrderRequest.OrderRef.SetValue(orderRef);
 				OrderRequest.BuySell.SetValue(AddEditDealOrder.BuySell.ToString());
-				OrderRequest.Price.SetValue(AddEditDealOrder.request.RequestedPrice.ToString());
+				OrderRequest.Price.SetValue(AddEditDealOrder.request.RequestedPrice.ToString(CultureInfo.InvariantCulture));
 				OrderRequest.ContractName.SetValue(AddEditDealOrder.ContractName);
-				OrderRequest.Amount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString());
-				OrderRequest.ContractSize.SetValue(AddEditDealOrder.ContractSize.ToString());
+				OrderRequest.Amount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString(CultureInfo.InvariantCulture));
+				OrderRequest.ContractSize.SetValue(AddEditDealOrder.ContractSize.ToString(CultureInfo.InvariantCulture));
 				OrderRequest.OrderType.SetValue(((int)AddEditDealOrder.Order_Type).ToString());
 
 				// LiqOCO is sent only for liquidation orders; NA leaves the field unset.
@@ -1286,7 +1286,7 @@ namespace FxServerAdapter
 					OrderRequest.LiquidationRef.SetValue(LiquidationRef);
 					OrderRequest.OcoProfitRate.SetValue("");//Profit Limit Price
 					OrderRequest.OcoCutRate.SetValue("");//Stop Loss Price
-					OrderRequest.PriceLimit.SetValue(AddEditDealOrder.OcoLimitPrice.ToString());
+					OrderRequest.PriceLimit.SetValue(AddEditDealOrder.OcoLimitPrice.ToString(CultureInfo.InvariantCulture));
 					// -1 is the sentinel for "no price", and the good-till fields are then left
 					// unset.
 					if (AddEditDealOrder.OcoLimitPrice != -1)
@@ -1299,7 +1299,7 @@ namespace FxServerAdapter
 						OrderRequest.OcoProfitGoodTillTime.SetValue("");
 					}
 
-					OrderRequest.PriceStop.SetValue(AddEditDealOrder.OcoStopPrice.ToString());
+					OrderRequest.PriceStop.SetValue(AddEditDealOrder.OcoStopPrice.ToString(CultureInfo.InvariantCulture));
 					if (AddEditDealOrder.OcoStopPrice != -1)
 					{
 						String GoodtillDate = String.Empty;
@@ -1326,7 +1326,7 @@ namespace FxServerAdapter
 					}
 					else
 					{
-						OrderRequest.OcoProfitRate.SetValue(AddEditDealOrder.OcoLimitPrice.ToString());//Profit Limit Price
+						OrderRequest.OcoProfitRate.SetValue(AddEditDealOrder.OcoLimitPrice.ToString(CultureInfo.InvariantCulture));//Profit Limit Price
 						//Directly send depends on user set. means no both local and cut loss need to send all same value for now
 						OrderRequest.OcoProfitGoodTillType15.SetValue(AddEditDealOrder.OcoLimitGoodTill.ToString("D"));
 						OrderRequest.OcoProfitGoodTillType.SetValue(AddEditDealOrder.OcoLimitGoodTill.ToString("D"));
@@ -1340,7 +1340,7 @@ namespace FxServerAdapter
 					}
 					else
 					{
-						OrderRequest.OcoCutRate.SetValue(AddEditDealOrder.OcoStopPrice.ToString());//Stop Loss Price
+						OrderRequest.OcoCutRate.SetValue(AddEditDealOrder.OcoStopPrice.ToString(CultureInfo.InvariantCulture));//Stop Loss Price
 						//Directly send depends on user set. means no both local and cut loss need to send all same value for now
 						OrderRequest.OcoStopGoodTillType15.SetValue(AddEditDealOrder.OcoStopGoodTill.ToString("D"));
 						OrderRequest.OcoStopGoodTillType.SetValue(AddEditDealOrder.OcoStopGoodTill.ToString("D"));
@@ -1363,7 +1363,7 @@ namespace FxServerAdapter
 				}
 				OrderRequest.LiquidationRate.SetValue("");
 				OrderRequest.TrailingStopSize.SetValue(AddEditDealOrder.TrailingStopPips.ToString());
-				OrderRequest.CurrentPrice.SetValue(AddEditDealOrder.CurrentPrice.ToString());
+				OrderRequest.CurrentPrice.SetValue(AddEditDealOrder.CurrentPrice.ToString(CultureInfo.InvariantCulture));
 				OrderRequest.PID.SetValue(PID);
 				OrderRequest.OcoProfitOrderReference.SetValue(limitOrderRef);
 				OrderRequest.OcoStopOrderReference.SetValue(stopOrderRef);
@@ -1660,7 +1660,7 @@ namespace FxServerAdapter
 				DealRequest.AccountCode.SetValue(Login);
 				DealRequest.AccountID.SetValue(Login);
 				DealRequest.GroupCode.SetValue(GroupCode);
-				DealRequest.Price.SetValue(AddEditDealOrder.request.RequestedPrice.ToString());
+				DealRequest.Price.SetValue(AddEditDealOrder.request.RequestedPrice.ToString(CultureInfo.InvariantCulture));
 				DealRequest.ClientReference.SetValue(AddEditDealOrder.ClientReference);
 				// The tag and quote id are concatenated with no separator, so "T1" and "Q9" give
 				// "T1Q9".
@@ -1670,18 +1670,18 @@ namespace FxServerAdapter
 				DealRequest.Slippage.SetValue(AddEditDealOrder.Slippage.ToString());
 				DealRequest.MktRange.SetValue(AddEditDealOrder.Slippage.ToString());
 				DealRequest.ContractName.SetValue(AddEditDealOrder.ContractName);
-				DealRequest.ContractSize.SetValue(AddEditDealOrder.ContractSize.ToString());
+				DealRequest.ContractSize.SetValue(AddEditDealOrder.ContractSize.ToString(CultureInfo.InvariantCulture));
 				DealRequest.LiquidationMethod.SetValue(LiquidationMethod);
 				DealRequest.Comment.SetValue("");
 				DealRequest.AutoGen.SetValue("");
 				DealRequest.PID.SetValue(PID);
-				DealRequest.Amount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString());
-				DealRequest.ReqAmount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString());
+				DealRequest.Amount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString(CultureInfo.InvariantCulture));
+				DealRequest.ReqAmount.SetValue(AddEditDealOrder.request.RequestedAmount.ToString(CultureInfo.InvariantCulture));
 				DealRequest.BuySell.SetValue(AddEditDealOrder.BuySell.ToString());
 				DealRequest.DealType.SetValue(DealType);
 				DealRequest.ApplicationType.SetValue(ApplicationType);
 				DealRequest.TrailingStopPips.SetValue(AddEditDealOrder.TrailingStopPips.ToString());
-				DealRequest.RefPrice.SetValue(AddEditDealOrder.CurrentPrice.ToString());
+				DealRequest.RefPrice.SetValue(AddEditDealOrder.CurrentPrice.ToString(CultureInfo.InvariantCulture));
 				// Sent as the lowercase text "true" or "false".
 				DealRequest.IsUnrestrictedMarket.SetValue(IsUnrestrictedMarket.ToString().ToLower());
 
@@ -1700,13 +1700,13 @@ namespace FxServerAdapter
 					// -1 omits the OCO leg.
 					if (AddEditDealOrder.OcoLimitPrice >= 0)
 					{
-						DealRequest.OcoLimitPrice.SetValue(AddEditDealOrder.OcoLimitPrice.ToString());
+						DealRequest.OcoLimitPrice.SetValue(AddEditDealOrder.OcoLimitPrice.ToString(CultureInfo.InvariantCulture));
 						DealRequest.OcoLimitGoodTill15.SetValue(((int)AddEditDealOrder.OcoLimitGoodTill).ToString());
 						DealRequest.OcoLimitGoodTill.SetValue(((int)AddEditDealOrder.OcoLimitGoodTill).ToString());
 					}
 					if (AddEditDealOrder.OcoStopPrice >= 0)
 					{
-						DealRequest.OcoStopPrice.SetValue(AddEditDealOrder.OcoStopPrice.ToString());
+						DealRequest.OcoStopPrice.SetValue(AddEditDealOrder.OcoStopPrice.ToString(CultureInfo.InvariantCulture));
 						DealRequest.OcoStopGoodTill15.SetValue(((int)AddEditDealOrder.OcoStopGoodTill).ToString());
 						DealRequest.OcoStopGoodTill.SetValue(((int)AddEditDealOrder.OcoStopGoodTill).ToString());
 					}

@@ -100,9 +100,9 @@ namespace FxServerAdapter
 
 		public void SetValue(double value)
 		{
-			// Uses the current culture, so the decimal separator depends on the machine.
+			// Uses the invariant culture, so the decimal separator is always a point.
 			_isset = true;
-			_value = value.ToString();
+			_value = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public void SetValue(decimal value)
