@@ -264,13 +264,12 @@ namespace FxServerAdapter
                                     continue;
                                 }
 
-                                // In dealer mode the first record seen for a login puts that
-                                // account in redirectAccounts and is not applied. A later record
-                                // for the same login finds the key already present and falls
-                                // through to be applied here. With records for logins A, A, B,
-                                // only the second A record is applied locally, and A and B each
+                                // In dealer mode every record puts its account in redirectAccounts
+                                // and is not applied. A later record for the same login finds the
+                                // key already present and is skipped as well. With records for
+                                // logins A, A, B, no record is applied locally, and A and B each
                                 // get one redirect after the loop.
-                                if (bDealerMode && !redirectAccounts.ContainsKey(pre.Login))
+                                if (bDealerMode)
                                 {
                                     redirectAccounts.TryAdd(pre.Login, pre);
                                     continue;
