@@ -299,6 +299,7 @@ namespace FxServerAdapter
 								else
 								{
 									FxServerOrder fxServerOrder2 = fxServerOrder;
+									bool recorded = false;
 									// The order is locked so replies for the same order cannot
 									// interleave updates to deals and TotalDealAmount.
 									lock (fxServerOrder2)
@@ -360,15 +361,16 @@ namespace FxServerAdapter
 													successfulDeal.DealPrice
 												});
 											}
+											recorded = true;
 										}
 										catch (Exception arg4)
 										{
 											FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg4, string.Format("MtResponse:ProcessGenericTransactionResponse error parsing {0}", DecryptedBody), new object[0]);
 										}
 									}
-									// This is sent after the lock is released, whether or not the
-									// fill was recorded.
-									fxServerAccountInfo.AddNotify(UpdateMessage.UpdateType.PendingDealAccept, text2, "", "", null);
+									// This is sent after the lock is released, only when the fill
+									// was recorded.
+									if (recorded) fxServerAccountInfo.AddNotify(UpdateMessage.UpdateType.PendingDealAccept, text2, "", "", null);
 								}
 							}
 							else

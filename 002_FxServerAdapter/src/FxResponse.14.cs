@@ -72,8 +72,8 @@ namespace FxServerAdapter
 
         /// <summary>
         /// Handles a reply to a pending deal: fill, pending reference change (092), or reject. Each
-        /// reply except a fill whose contract does not match removes the order from
-        /// PendingDealAndOrders.
+        /// reply except a fill whose contract does not match or whose DealAmount/DealPrice cannot
+        /// be parsed removes the order from PendingDealAndOrders.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandlePendingDealResponse(ConcurrentDictionary<string, FxServerAccountInfo> allAccounts)
@@ -128,14 +128,14 @@ namespace FxServerAdapter
                                             FxServerOrder fxOrder;
                                             // TryRemove takes the order out of the pending map
                                             // before it is checked, so a fill whose ContractName
-                                            // does not match drops the order from
-                                            // PendingDealAndOrders without any notification to the
-                                            // account.
+                                            // does not match puts the order back into
+                                            // PendingDealAndOrders.
                                             if (user.PendingDealAndOrders.TryRemove(npid, out fxOrder))
                                             {
                                                 if (!ContractName.Equals(fxOrder.ContractName, StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     u3F9oOD1Qo.Log(LogLevel.Error, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                                                    user.PendingDealAndOrders.TryAdd(npid, fxOrder);
                                                     return;
                                                 }
                                                 lock (fxOrder)
@@ -181,11 +181,13 @@ namespace FxServerAdapter
                                                     catch (Exception ex)
                                                     {
                                                         u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                                                        user.PendingDealAndOrders.TryAdd(npid, fxOrder);
+                                                        return;
                                                     }
                                                 }
-                                                // This runs outside the lock and even if parsing
-                                                // failed inside it. In that case the order is sent
-                                                // as accepted with no new deal added.
+                                                // This runs outside the lock. If parsing failed
+                                                // inside it, the order was put back as pending and
+                                                // this is not reached.
                                                 user.AddPendingDealNotify(UpdateMessage.UpdateType.PendingDealAccept, fxOrder, "", "");
                                             }
                                             else
