@@ -39,9 +39,8 @@ namespace FxServerAdapter
                 int totalRecord = int.Parse(newsRecord);
                 for (int i = 1; i <= totalRecord; i++)
                 {
-                    // Each field defaults to empty when its key is missing. NewsId and Action are
-                    // later passed to int.Parse, so a record lacking either throws instead of
-                    // being skipped.
+                    // Each field defaults to empty when its key is missing. A record lacking
+                    // NewsId or Action is logged and skipped before they reach int.Parse.
                     String NewsId = string.Empty, MessageEng = string.Empty, MessageTC = string.Empty;
                     String MessageSC = string.Empty, MessageJP = string.Empty, NewsShowStr = string.Empty;
                     String GroupRule = string.Empty, Action = string.Empty;
@@ -88,6 +87,11 @@ namespace FxServerAdapter
                     if (!NewsShowDateTime.HasValue)
                     {
                         u3F9oOD1Qo.Log(LogLevel.Warn, "News '{0}' datetime '{1}' is invalid", DictKey, NewsShowStr);
+                        continue;
+                    }
+                    if (NewsId == string.Empty || Action == string.Empty)
+                    {
+                        u3F9oOD1Qo.Log(LogLevel.Warn, "News record {0} lacks id or action", i);
                         continue;
                     }
                     // A general record with no group rule applies to every account, so Exists is
