@@ -116,7 +116,7 @@ namespace FxServerAdapter
                     if (accounts.Count > 0)
                         S6F1_Failed_TradeType_Has_Been_Closed(accounts.Values.FirstOrDefault());
                 }
-                else if (ContentPairs["RS"].Equals("E0023") || ContentPairs["RS"].Equals("E0024") || ContentPairs["RS"].Equals("E0026") 
+                else if (ContentPairs.ContainsKey("RS") && (ContentPairs["RS"].Equals("E0023") || ContentPairs["RS"].Equals("E0024") || ContentPairs["RS"].Equals("E0026") 
                     || ContentPairs["RS"].Equals("E000009") || ContentPairs["RS"].Equals("E0009") || ContentPairs["RS"].Equals("E0010")
                     || ContentPairs["RS"].Equals("E0021")|| ContentPairs["RS"].Equals("E0121")
                     || ContentPairs["RS"].Equals("E0033") || ContentPairs["RS"].Equals("E0034") || ContentPairs["RS"].Equals("E0035")
@@ -135,7 +135,7 @@ namespace FxServerAdapter
                     || ContentPairs["RS"].Equals("OX0131") || ContentPairs["RS"].Equals("OX0144") || ContentPairs["RS"].Equals("OX0145") 
                     || ContentPairs["RS"].Equals("OX0147") || ContentPairs["RS"].Equals("OX0190") || ContentPairs["RS"].Equals("OX0191")
                     || ContentPairs["RS"].Equals("OX0192") || ContentPairs["RS"].Equals("OX0204")
-                    )
+                    ))
                 {
                     // The branch is chosen by membership of RS in the list of codes above. The
                     // number in the log text is not a count of that list.
@@ -440,11 +440,16 @@ namespace FxServerAdapter
 
         /// <summary>
         /// Every other S6F1 status, the echo of a client request such as a password change: the RS
-        /// code ("OK" when the change succeeded) is passed to each account as its reply.
+        /// code ("OK" when the change succeeded) is passed to each account as its reply. A reply
+        /// without RS notifies no account.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S6F1_Failed_TradeType_Has_Not_Been_Closed(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
+            if (!ContentPairs.ContainsKey("RS"))
+            {
+                return;
+            }
             foreach (FxServerAccountInfo info in o.Values)
             {
                 info.AddNotify(UpdateMessage.UpdateType.ChangePasswordReply, "", this.ContentPairs["RS"], "", null);
