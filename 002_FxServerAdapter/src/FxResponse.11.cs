@@ -280,6 +280,9 @@ namespace FxServerAdapter
                                 // one, is treated as create-or-update.
                                 if (!OrderType.Equals(stringResources.OrderType_Deleted))
                                 {
+                                    double newRequestedPrice = double.Parse(RequestedPrice);
+                                    double newRequestedAmount = double.Parse(RequestedAmount);
+                                    int newTrailingStopPips = int.Parse(TrailingStopPips);
                                     bool mBCreateOrder = false;
                                     if (pre.AcceptedOrders.ContainsKey(ServerOrderRef))
                                     {
@@ -291,13 +294,11 @@ namespace FxServerAdapter
                                         mBCreateOrder = true;
                                     }
 
-                                    // double.Parse and int.Parse throw on an empty or malformed
-                                    // value, and the record's catch then drops it. A record
-                                    // missing price, amount or trailing-stop pips is never
-                                    // applied. Because the fields above are assigned in order, a
-                                    // throw partway leaves an existing order partly updated.
-                                    postOrder.request.RequestedPrice = double.Parse(RequestedPrice);
-                                    postOrder.request.RequestedAmount = double.Parse(RequestedAmount);
+                                    // Price, amount and trailing-stop pips are parsed before the
+                                    // order is looked up, so a malformed value drops the record
+                                    // and leaves an existing order unchanged.
+                                    postOrder.request.RequestedPrice = newRequestedPrice;
+                                    postOrder.request.RequestedAmount = newRequestedAmount;
                                     postOrder.request.time = time;
 
                                     // A BuySell value that is neither the buy nor the sell string,
@@ -314,7 +315,7 @@ namespace FxServerAdapter
                                     postOrder.ApplicationType = ApplicationType;
                                     postOrder.DealType = DealType;
                                     postOrder.status = FxServerOrder.OrderStatus.Received;
-                                    postOrder.TrailingStopPips = int.Parse(TrailingStopPips);
+                                    postOrder.TrailingStopPips = newTrailingStopPips;
                                     postOrder.OcoLimitPrice = postOcoLimitPrice;
                                     postOrder.OcoLimitGoodTill = postOcoLimitGoodTill;
                                     postOrder.OcoStopPrice = postOcoStopPrice;

@@ -192,6 +192,9 @@ namespace FxServerAdapter
                     try
                     {
                         bool bAddNew = false;
+                        double newPrice = Double.Parse(open);
+                        double newOrigPrice = orgPrice != String.Empty ? Double.Parse(orgPrice) : 0;
+                        double newAmount = Double.Parse(openlot);
                         if (accinfo.Positions.ContainsKey(serverpos))
                         {
                             pos=accinfo.Positions[serverpos];
@@ -216,17 +219,17 @@ namespace FxServerAdapter
                             pos.BuySell = FxServerOrder.BuySellType.S;
                         }
 
-                        // Double.Parse throws on an empty or malformed OpenPrice or OpenLot. The
-                        // exception is caught below, so the position is left partly updated and,
-                        // if it is new, never added.
-                        pos.Price = Double.Parse(open);
+                        // OpenPrice, OrgPrice and OpenLot were parsed above, before any field was
+                        // changed, so a malformed value leaves the position untouched and, if it
+                        // is new, never added.
+                        pos.Price = newPrice;
                         // OrigPrice is overwritten only when OrgPrice was sent, so an update
                         // without it keeps the earlier value.
                         if (orgPrice != String.Empty)
                         {
-                          pos.OrigPrice = Double.Parse(orgPrice);
+                          pos.OrigPrice = newOrigPrice;
                         }
-                        pos.Amount = Double.Parse(openlot);
+                        pos.Amount = newAmount;
 
                         // TryParse writes 0 to the field when it fails, so a missing Commission,
                         // ContractRate, margin or ratio field resets any previous value on an
