@@ -143,9 +143,8 @@ namespace FxServerAdapter
                                                     try
                                                     {
                                                         SuccessfulDeal deal = new SuccessfulDeal();
-                                                        // double.Parse uses the current culture. A server
-                                                        // culture with a comma decimal separator would
-                                                        // misread gateway amounts.
+                                                        // double.Parse uses the current culture, which the
+                                                        // client's decoding threads set to the invariant one.
                                                         deal.DealAmount = double.Parse(DealAmount);
                                                         deal.DealPrice = double.Parse(DealPrice);
                                                         deal.time = DateTime.Now;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
@@ -308,15 +309,15 @@ namespace FxServerAdapter
                                 if (state.Equals(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39202)) && bConnectToOXGateway)
                                 {
                                     FxServerOrder order = new FxServerOrder();
-                                    // double.Parse and DateTime.Parse use the current culture and
+                                    // double.Parse and DateTime.Parse use the invariant culture and
                                     // throw on malformed input. The catch logs the error with the
                                     // login, and this entry adds no order.
-                                    order.request.RequestedPrice = double.Parse(price);
-                                    order.request.RequestedAmount = double.Parse(amount);
+                                    order.request.RequestedPrice = double.Parse(price, CultureInfo.InvariantCulture);
+                                    order.request.RequestedAmount = double.Parse(amount, CultureInfo.InvariantCulture);
                                     SuccessfulDeal deal = new SuccessfulDeal();
                                     deal.DealAmount = order.request.RequestedAmount;
                                     deal.DealPrice = order.request.RequestedPrice;
-                                    deal.time = DateTime.Parse(dealTime);
+                                    deal.time = DateTime.Parse(dealTime, CultureInfo.InvariantCulture);
                                     order.deals.Add(deal);
                                     order.TotalDealAmount += deal.DealAmount;
                                     order.status = FxServerOrder.OrderStatus.Complete;

@@ -1265,6 +1265,8 @@ namespace FxServerClient
         /// </summary>
         private void TcpSender()
         {
+            // Server data is decoded with the invariant culture: the server sends dotted decimals.
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             while (!_TokenSource.IsCancellationRequested)
             {
                 zaldeMex.Net.BufferPackage package = null;
@@ -1920,6 +1922,8 @@ namespace FxServerClient
         /// </summary>
         private void HandleQueue()
         {
+            // Server data is decoded with the invariant culture: the server sends dotted decimals.
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             while (!_TokenSource.IsCancellationRequested)
             {
                 zaldeMex.Net.BufferPackage package = null;
