@@ -292,9 +292,10 @@ namespace FxServerAdapter
                                         // reused and overwritten field by field. Only a missing
                                         // reference creates a new position, so a repeated record
                                         // never duplicates an entry.
-                                        if (updatedaccinfo.ClosedPositions.ContainsKey(sliqui_deal_reference))
+                                        var closedPositions = bDealerMode ? DealerAccount.ClosedPositions : updatedaccinfo.ClosedPositions;
+                                        if (closedPositions.ContainsKey(sliqui_deal_reference))
                                         {
-                                            fdr = updatedaccinfo.ClosedPositions[sliqui_deal_reference];
+                                            fdr = closedPositions[sliqui_deal_reference];
                                         }
                                         else
                                         {
