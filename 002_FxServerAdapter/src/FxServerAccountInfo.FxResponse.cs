@@ -77,21 +77,20 @@ namespace FxServerAdapter
                         {
                             // Status and the two dates are parsed strictly, so a present but empty
                             // or malformed value throws and ends the whole reply. The dates use
-                            // the current culture here, while the price alert methods parse with
-                            // the invariant culture.
+                            // the invariant culture, as the price alert methods do.
                             statusValue = int.Parse(ContentPairs[key]);
                         }
 
                         key = string.Format("RequestDate{0}", i);
                         if (ContentPairs.ContainsKey(key))
                         {
-                            requestDate = DateTime.Parse(ContentPairs[key]);
+                            requestDate = DateTime.Parse(ContentPairs[key], CultureInfo.InvariantCulture);
                         }
 
                         key = string.Format("UpdateDate{0}", i);
                         if (ContentPairs.ContainsKey(key))
                         {
-                            UpdateDate = DateTime.Parse(ContentPairs[key]);
+                            UpdateDate = DateTime.Parse(ContentPairs[key], CultureInfo.InvariantCulture);
                         }
 
                         key = string.Format("LastUpdatedBy{0}", i);
