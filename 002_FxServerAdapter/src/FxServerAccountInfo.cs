@@ -265,9 +265,19 @@ namespace FxServerAdapter
 		public bool IsAccountInfoReady(CancellationToken cancellationToken, int WaitingTime = Timeout.Infinite)
 		{
 			// Waits only for spread and price data and not the login reply; the cancellation token
-			// is not passed to the wait. Returns false if WaitingTime elapses first.
-			return WaitHandle.WaitAll(
-			new WaitHandle[] { OXGatewayAccountSpreadUpdateEvent.WaitHandle, OXGatewayPriceUpdateUpdateEvent.WaitHandle }, WaitingTime);
+			// is passed to the wait. Returns false if WaitingTime elapses or the token is cancelled first.
+			var sw = System.Diagnostics.Stopwatch.StartNew();
+			try
+			{
+				if (!OXGatewayAccountSpreadUpdateEvent.Wait(WaitingTime, cancellationToken))
+					return false;
+				int remaining = WaitingTime == Timeout.Infinite ? Timeout.Infinite : Math.Max(0, WaitingTime - (int)sw.ElapsedMilliseconds);
+				return OXGatewayPriceUpdateUpdateEvent.Wait(remaining, cancellationToken);
+			}
+			catch (OperationCanceledException)
+			{
+				return false;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1203,9 +1213,9 @@ namespace FxServerAdapter
 			{
 				// The from and to dates are sent only when a since time is given, and both get the
 				// same value.
-				fromdate.SetValue(((DateTime)sinceDatetime).ToString("yyMMdd hh:mm:ss:fff"));
+				fromdate.SetValue(((DateTime)sinceDatetime).ToString("yyMMdd HH:mm:ss:fff"));
 				messageClass.Parameters.Add(fromdate);
-				todate.SetValue(((DateTime)sinceDatetime).ToString("yyMMdd hh:mm:ss:fff"));
+				todate.SetValue(((DateTime)sinceDatetime).ToString("yyMMdd HH:mm:ss:fff"));
 				messageClass.Parameters.Add(todate);
 			}
 			messageClass.DoEncrypt = DoEncrypt;
