@@ -88,6 +88,7 @@ namespace FxServerAdapter
         protected bool ConstructBody()
         {
             StringBuilder sb = new StringBuilder();
+            Body.Clear();
 
             foreach (var param in parameters)
             {
@@ -182,6 +183,7 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void GetEncryptedBodyLength()
         {
+            EncryptedBodyLength.Clear();
             if (EncryptedBody.Count > 0)
             {
                 int BodyLength = !bFxServerMessageMode ? EncryptedBody.Count - 1 : EncryptedBody.Count;
@@ -270,10 +272,10 @@ namespace FxServerAdapter
                     nIndex += 4;
 
                     // 胴元明細
-                    if (message.Count() > nIndex) { Body += "0251" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//取引所No
-                    if (message.Count() > nIndex) { Body += "0252" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//約定No
-                    if (message.Count() > nIndex) { Body += "0253" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//セッションNo
-                    if (message.Count() > nIndex) { Body += "0254" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//Book順序番号
+                    if (message.Count() > nIndex) { Body += "0251" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//取引所No
+                    if (message.Count() > nIndex) { Body += "0252" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//約定No
+                    if (message.Count() > nIndex) { Body += "0253" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//セッションNo
+                    if (message.Count() > nIndex) { Body += "0254" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//Book順序番号
                
                   
                 return true;
@@ -370,13 +372,13 @@ namespace FxServerAdapter
                 logger.Log(LogLevel.Trace, string.Format("ExtractTradeMessageV3 body {0}", Body));
 
                 // 40001
-                if (message.Count() > nIndex) { Body += "0251" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//取引所No
+                if (message.Count() > nIndex) { Body += "0251" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//取引所No
                 // 40002
-                if (message.Count() > nIndex) { Body += "0252" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//約定No
+                if (message.Count() > nIndex) { Body += "0252" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//約定No
                 // 40003
-                if (message.Count() > nIndex) { Body += "0253" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//セッションNo
+                if (message.Count() > nIndex) { Body += "0253" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//セッションNo
                 // 40004
-                if (message.Count() > nIndex) { Body += "0254" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), decimalplace) + DelimiterChar2; nIndex += 4; }//Book順序番号
+                if (message.Count() > nIndex) { Body += "0254" + DelimiterChar + HexByteToValue(message.GetRange(nIndex, 4).ToArray(), 0) + DelimiterChar2; nIndex += 4; }//Book順序番号
 
 
                 return true;
