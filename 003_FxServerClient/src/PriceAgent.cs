@@ -73,6 +73,7 @@ namespace FxServerClient
         /// <param name="MessageProtocolVersion"></param>
         public PriceAgent(MessageProtocolVersion MessageProtocolVersion)
         {
+            ProtocolVersion = MessageProtocolVersion;
             m_ContractName = FxServerClient.Resources.StringResources.RequestedContract;
         }
 
@@ -262,7 +263,12 @@ namespace FxServerClient
         {
             try
             {
-                m_ClientSocket.Send(encrypt);
+                var socket = m_ClientSocket;
+                if (socket == null)
+                {
+                    return;
+                }
+                socket.Send(encrypt);
             }
             catch (ObjectDisposedException ex1)
             {
@@ -337,6 +343,7 @@ namespace FxServerClient
 
                         var nextBufferPackage = new zaldeMex.Net.BufferPackage();
                         nextBufferPackage.buffer = ixroRo.BufferPool.PriceAgent_Instance.Checkout();
+                        PackageBuffer = nextBufferPackage;
                         m_ClientSocket.BeginReceive(nextBufferPackage.buffer, 0, 8292, SocketFlags.None, new AsyncCallback(OnReceive), nextBufferPackage);
                     }
                     else

@@ -1337,6 +1337,7 @@ namespace FxServerClient
                     }
                     var newpackage = new zaldeMex.Net.BufferPackage();
                     newpackage.buffer = BufferPool.Instance.Checkout();
+                    package = newpackage;
                     // Each completed read posts the next one with a fresh pooled buffer, because
                     // the filled buffer now belongs to the decode queue. This chain is the only
                     // receive loop, so an exception before this line ends reception.
