@@ -1219,10 +1219,14 @@ namespace FxServerClient
             }
             if (pairs.Keys.Contains(CustomFixKey.TradeDate))
             {
-                heartBeat.TradeDate = ixroRo.mfUtility.ParseDateTime(pairs[CustomFixKey.TradeDate], "yyyyMMdd");
-                if (heartBeat.TradeDate.HasValue)
+                DateTime? hbTradeDate = ixroRo.mfUtility.ParseDateTime(pairs[CustomFixKey.TradeDate], "yyyyMMdd");
+                if (heartBeat != null)
                 {
-                    TradeDate = heartBeat.TradeDate.Value;
+                    heartBeat.TradeDate = hbTradeDate;
+                }
+                if (hbTradeDate.HasValue)
+                {
+                    TradeDate = hbTradeDate.Value;
                 }
             }
             // Without a server timestamp no HeartBeat message is queued, although the counter
@@ -1352,6 +1356,7 @@ namespace FxServerClient
                         BufferPool.Instance.Checkin(package.buffer);
                         package.buffer = null;
                     }
+                    kill = true;
                 }
             }
             catch (ObjectDisposedException)
@@ -1841,9 +1846,10 @@ namespace FxServerClient
         {
             try
             {
-                if (_TokenSource.IsCancellationRequested == false)
+                var socket = _socket;
+                if (_TokenSource.IsCancellationRequested == false && socket != null)
                 {
-                    _socket.Send(buffer);
+                    socket.Send(buffer);
                 }
             }
             catch (ObjectDisposedException ex)
