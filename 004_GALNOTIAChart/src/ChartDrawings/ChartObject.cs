@@ -39,6 +39,25 @@ namespace GALNOTIA.Chart.ChartDrawings
 
 		private static readonly List<Type> PossibleSerializableTypes;
 
+		private static readonly Dictionary<Type, XmlSerializer> SerializersByType = new Dictionary<Type, XmlSerializer>();
+
+		private static readonly Lazy<XmlSerializer> Deserializer =
+			new Lazy<XmlSerializer>(() => new XmlSerializer(typeof(ChartObject), PossibleSerializableTypes.ToArray()));
+
+		private static XmlSerializer GetSerializer(Type type)
+		{
+			lock (SerializersByType)
+			{
+				XmlSerializer serializer;
+				if (!SerializersByType.TryGetValue(type, out serializer))
+				{
+					serializer = new XmlSerializer(typeof(ChartObject), new[] { type });
+					SerializersByType[type] = serializer;
+				}
+				return serializer;
+			}
+		}
+
 		protected readonly SolidColorBrush DefaultStroke;
 
 		private bool drawOnBack;
@@ -1081,12 +1100,11 @@ namespace GALNOTIA.Chart.ChartDrawings
 			{
 				// The runtime type is passed as an extra type so the serializer can write a
 				// derived object through the abstract ChartObject root.
-				XmlSerializer serializer = new XmlSerializer(typeof(ChartObject), new[] { GetType() });
+				XmlSerializer serializer = GetSerializer(GetType());
 				serializer.Serialize(stream, this);
 
-				// GetBuffer returns the whole internal buffer, which can be longer than the
-				// written XML; the tail past the stream length is unused capacity.
-				return stream.GetBuffer();
+				// ToArray returns only the bytes written, without unused buffer capacity.
+				return stream.ToArray();
 			}
 		}
 
@@ -1101,7 +1119,7 @@ namespace GALNOTIA.Chart.ChartDrawings
 			{
 				// Deserialization knows only the ChartObject subclasses found in this assembly by
 				// the static constructor; data naming any other type cannot be read.
-				XmlSerializer serializer = new XmlSerializer(typeof(ChartObject), PossibleSerializableTypes.ToArray());
+				XmlSerializer serializer = Deserializer.Value;
 
 				// DTDs are prohibited and no resolver is set, so the reader never loads external
 				// entities or documents named inside the data.

@@ -12,6 +12,26 @@ namespace GALNOTIA.Chart.Settings
 	/// </summary>
 	public class ChartTemplate
 	{
+		private static readonly Dictionary<string, XmlSerializer> Serializers = new Dictionary<string, XmlSerializer>();
+
+		/// <summary>
+		/// One serializer per set of indicator types: each new one generates an assembly that is never unloaded.
+		/// </summary>
+		private static XmlSerializer GetSerializer(Type[] extraTypes)
+		{
+			var key = string.Join("|", extraTypes.Select(t => t.AssemblyQualifiedName));
+			lock (Serializers)
+			{
+				XmlSerializer serializer;
+				if (!Serializers.TryGetValue(key, out serializer))
+				{
+					serializer = new XmlSerializer(typeof(ChartTemplate), extraTypes);
+					Serializers[key] = serializer;
+				}
+				return serializer;
+			}
+		}
+
 		public ChartTemplate()
 		{
 			Indicators = new List<IndicatorBase>();
@@ -39,7 +59,7 @@ namespace GALNOTIA.Chart.Settings
 
 		public static byte[] Save(ChartTemplate template)
 		{
-			var serializer = new XmlSerializer(typeof(ChartTemplate), template.Indicators.Select(i => i.GetType()).Distinct().ToArray());
+			var serializer = GetSerializer(template.Indicators.Select(i => i.GetType()).Distinct().ToArray());
 			using (var stream = new MemoryStream())
 			{
 				serializer.Serialize(stream, template);
@@ -52,7 +72,7 @@ namespace GALNOTIA.Chart.Settings
 		/// </summary>
 		public static ChartTemplate Load(byte[] data, IEnumerable<Type> indicatorTypes)
 		{
-			var serializer = new XmlSerializer(typeof(ChartTemplate), indicatorTypes.Distinct().ToArray());
+			var serializer = GetSerializer(indicatorTypes.Distinct().ToArray());
 			using (var stream = new MemoryStream(data))
 				return (ChartTemplate)serializer.Deserialize(stream);
 		}
