@@ -134,12 +134,14 @@ namespace GALNOTIA.Chart
         {
             base.OnPropertyChanged(propertyName);
             // Clears every tool selection when the tool-reset property changes, or when a tool's
-            // own property changes to its off state. Each setter below raises its event only on a
+            // own property changes to its off state while no other tool is being selected. A tool
+            // turned off while another is chosen only cancels the line study. Each setter below raises its event only on a
             // real change, so the cascade of false assignments here stops once all flags are
             // already off.
             if (propertyName == L.t(2136) || (propertyName == L.t(2176) && SelectedLineStudyType == LineStudy.StudyTypeEnum.None) || (propertyName == L.t(2220) && !UpArrowSelected) || (propertyName == L.t(2256) && !DownArrowSelected) || (propertyName == L.t(2292) && !BuySymbolSelected) || propertyName == L.t(2330) && !SellSymbolSelected)
             {
                 CancelLineStudy();
+                if (propertyName != L.t(2136) && (SelectedLineStudyType != LineStudy.StudyTypeEnum.None || UpArrowSelected || DownArrowSelected || BuySymbolSelected || SellSymbolSelected)) return;
                 SelectedLineStudyType = LineStudy.StudyTypeEnum.None;
                 UpArrowSelected = false;
                 DownArrowSelected = false;
