@@ -39,7 +39,7 @@ public void PrepareSettings(ICodeSettings settings)
             prop.Value = prop.Value.ToLowerInvariant();
         
         if (prop.Type.Equals("lineStyle", StringComparison.OrdinalIgnoreCase))
-            prop.Value = string.Format("Color.{0}", prop.Value);
+            prop.Value = string.Format("LineStyle.{0}", prop.Value);
         
         // Rewrites the value through the datetime type before the type name is lower-cased below.
         if (prop.Type.Equals("datetime", StringComparison.OrdinalIgnoreCase))
