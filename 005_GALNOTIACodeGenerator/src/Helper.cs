@@ -52,6 +52,8 @@ public void PrepareSettings(ICodeSettings settings)
 
     foreach (DefaultProperty prop in settings.DefaultProperties)
     {
+        if (prop.Value == null) continue;
+
         if (prop.Name.Equals(DefaultPropertyNames.Author))
             prop.Value = "\"" + prop.Value + "\"";
 

@@ -209,7 +209,7 @@ public void PrepareSettings(ICodeSettings settings)
             prop.Value = prop.Value.ToLowerInvariant();
         
         if (prop.Type.Equals("lineStyle", StringComparison.OrdinalIgnoreCase))
-            prop.Value = string.Format("Color.{0}", prop.Value);
+            prop.Value = string.Format("LineStyle.{0}", prop.Value);
         
         if (prop.Type.Equals("datetime", StringComparison.OrdinalIgnoreCase))
             prop.Value = (new datetime(prop.Value)).GetStringValue();
@@ -219,6 +219,8 @@ public void PrepareSettings(ICodeSettings settings)
 
     foreach (DefaultProperty prop in settings.DefaultProperties)
     {
+        if (prop.Value == null) continue;
+
         if (prop.Name.Equals(DefaultPropertyNames.Author))
             prop.Value = "\"" + prop.Value + "\"";
 
