@@ -3,6 +3,9 @@ namespace ListElementTypes {
         private static System.Func<System.Type, bool> isGenericListPredicate;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Type GetListElementType(System.Type type) {
+            if (IsGenericList(type)) {
+                return type.GetGenericArguments()[0];
+            }
             System.Type[] interfaces = type.GetInterfaces();
             // The delegate is built once and cached; a race only builds it twice, which is
             // harmless.
