@@ -51,6 +51,8 @@ namespace GALNOTIA.DataFeed
                 foreach (var q in quotes)
                 {
                     Quote t;
+                    if (q.Symbol == null)
+                        continue;
                     if (!mLastQuotes.TryGetValue(q.Symbol, out t))
                     {
                         mLastQuotes.Add(q.Symbol, q);
@@ -63,7 +65,7 @@ namespace GALNOTIA.DataFeed
             // Only subscribed, viewable quotes are passed to handlers; unsubscribed symbols are
             // still stored.
             lock (mSubscribeTable)
-                quotes = quotes.Where(x => mSubscribeTable.ContainsKey(x.Symbol) && x.AllowView).ToList();
+                quotes = quotes.Where(x => x.Symbol != null && mSubscribeTable.ContainsKey(x.Symbol) && x.AllowView).ToList();
 
             if (quotesWithHandler && Quote != null)
                 Quote(this, new EventArgs<List<Quote>>(quotes));
@@ -153,8 +155,8 @@ namespace GALNOTIA.DataFeed
 
         public IList<Quote> LatestQuotesList
         {
-            // The values are read without taking the lock used elsewhere for this dictionary.
-            get { return mLastQuotes.Values.ToList(); }
+            // The values are read under the same lock used elsewhere for this dictionary.
+            get { lock (mLastQuotes) return mLastQuotes.Values.ToList(); }
         }
 
         private void mFxBroker_HistoryResponse(object sender, EventArgs<HistoryResponse> e)
