@@ -98,10 +98,9 @@ namespace GALNOTIA.DataServer.CommonObjects
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool operator ==(SymbolItem a, SymbolItem b) 
         {
-            // A null left side always gives false, even when the right side is also null, so (x ==
-            // null) is false for a null x; use ReferenceEquals or an object cast for null tests.
+            // A null left side gives true only when the right side is also null.
             if ((object)a == null)
-                return false;
+                return (object)b == null;
             // With a non-null left side and a null right side, Equals returns false.
             return a.Equals(b);
         }
@@ -109,7 +108,7 @@ namespace GALNOTIA.DataServer.CommonObjects
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool operator !=(SymbolItem a, SymbolItem b)
         {
-            // Because == is false for two nulls, != is true when both sides are null.
+            // Because == is true for two nulls, != is false when both sides are null.
             return !(a == b);            
         }
         
