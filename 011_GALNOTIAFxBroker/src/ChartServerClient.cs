@@ -128,8 +128,9 @@ namespace GALNOTIA.FxBroker
         {
             lock (loginSyncObject)
             {
-                // Error is subscribed on every Connect call, even when the server is already
-                // running, while Disconnect removes only one subscription per call.
+                // Error is subscribed on every Connect call; any earlier subscription is removed
+                // first so only one remains.
+                chartServer.Error -= new EventHandler<ErrorEventArgs>(ChartServer_Error);
                 chartServer.Error += new EventHandler<ErrorEventArgs>(ChartServer_Error);
                 if (!chartServer.IsRunning)
                 {
@@ -142,9 +143,12 @@ namespace GALNOTIA.FxBroker
                     {
                        
                        // Waits up to one minute for PlatformLogin. WaitOne reports a timeout by
-                       // returning false, and the result is not checked, so after a timeout
-                       // Connect simply returns with the server possibly not logged in.
+                       // returning false, which is turned into a timeout exception handled below.
                        var result =  waitHandle.WaitOne(new TimeSpan(0,1,0));                       
+                       if (!result)
+                       {
+                           throw new OperationTimeoutException();
+                       }
 
                     }
                     catch (OperationTimeoutException e)
