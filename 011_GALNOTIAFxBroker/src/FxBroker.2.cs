@@ -163,6 +163,7 @@ namespace GALNOTIA.FxBroker
 				// as newly accepted.
 				if (isLogonPending && environment.MessageProtocolVersion == MessageProtocolVersion.V1_0)
 				{
+					lock (liquidationsLock)
 					foreach (FxServerPosition position in positionList.Values)
 					{
 						bool wasPositionExecutedToday = (position.ExecutionDate > GevxenQsOS.TradeDate);

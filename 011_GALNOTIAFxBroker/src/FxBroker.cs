@@ -572,7 +572,10 @@ p= x.AddSeconds(FxConstants.IntervalBetweenConnectionRetry);
             FxServerClient.CancelledOrders.Clear();
             cancelledOrders.Clear();
             openPositions.Clear();
-            liquidations.Clear();
+            lock (liquidationsLock)
+            {
+                liquidations.Clear();
+            }
 
             RequestInstrumentSettings();
 
