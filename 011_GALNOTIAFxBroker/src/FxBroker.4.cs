@@ -222,8 +222,8 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TradeResult ModifyOrder(Order order)
         {
-            // Unlike PlaceOrder, this requires OCORefs to be non-null, because Count is read
-            // without a null check.
+            // Like PlaceOrder, this accepts a null or empty OCORefs list and then sends an
+            // empty string.
             lock (orderLock)
             {
                 // The converted order type and side are discarded; EditOrder only takes the server
@@ -242,7 +242,7 @@ namespace GALNOTIA.FxBroker
                 string comment = "";
                 double ocoLimitPrice = (double)order.OcoLimitPrice;
                 double ocoStopPrice = (double)order.OcoStopPrice;
-                string str = order.OCORefs.Count > 0 ? order.OCORefs[0] : "";
+                string str = (order.OCORefs != null && order.OCORefs.Count > 0 ? order.OCORefs[0] : "");
                 GevxenQsOS.EditOrder(serverOrderRef, price, quantity, goodTill, comment, str, ocoLimitPrice, limitGoodTill, ocoStopPrice, stopGoodTill, order.TrailingStopPips, order.AutoCancelOrder);
             }
             // As with PlaceOrder, this reports only that the edit request was sent.
