@@ -102,7 +102,7 @@ namespace GALNOTIA.FxBroker
       if (order.Side == TradeSide.Buy)
       {
         // OK to add if the stoploss and take profit values are zero (not set)
-        if (((order.TakeProfit <= quote.AskPrice || order.StopLoss >= quote.BidPrice) && (order.TakeProfit > 0 && order.StopLoss > 0)))
+        if ((order.TakeProfit > 0 && order.TakeProfit <= quote.AskPrice) || (order.StopLoss > 0 && order.StopLoss >= quote.BidPrice))
         {
           return false;
         }
@@ -110,7 +110,7 @@ namespace GALNOTIA.FxBroker
       else
       {
         // OK to add if the stoploss and take profit values are zero (not set)
-        if (((order.TakeProfit >= quote.BidPrice || order.StopLoss <= quote.AskPrice) && (order.TakeProfit > 0 && order.StopLoss > 0)))
+        if ((order.TakeProfit > 0 && order.TakeProfit >= quote.BidPrice) || (order.StopLoss > 0 && order.StopLoss <= quote.AskPrice))
         {
           return false;
         }
