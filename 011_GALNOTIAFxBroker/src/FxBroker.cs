@@ -76,6 +76,10 @@ p= x.AddSeconds(FxConstants.IntervalBetweenConnectionRetry);
                 Account = null;
                 AccountInfo = new IBroker.AccountInfo();
             }
+            else if (FxServerClient != null)
+            {
+                FxServerClient.Shutdown();
+            }
             Log.Logger.Log(LogLevel.Debug, "Attempting to connect ....");
             //create instance of fxserverclient and create connection to server
             FxServerClient = new fxServerClient(useri);
