@@ -83,7 +83,7 @@ namespace GALNOTIA.Interfaces.UserCode
 
         public int BinarySearch(int start, int end, T value, IComparer<T> comparator)
         {
-            return _arr.BinarySearch(start, end, value, comparator);
+            return _arr.BinarySearch(start, end - start, value, comparator);
         }
 
         /// <summary>
