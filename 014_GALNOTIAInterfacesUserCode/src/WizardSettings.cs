@@ -77,6 +77,7 @@ namespace GALNOTIA.Interfaces.UserCode
 				
 				// Listeners are notified only after Settings holds the copied values.
 				OnPropertyChanged(nameof(CodeType));
+				OnPropertyChanged(nameof(Settings));
 			}
 		}
 
