@@ -173,9 +173,9 @@ namespace GALNOTIA.Interfaces.UserCode
 
         public uint ToUInt32(IFormatProvider provider)
         {
-            // Routing through double makes negative packed values (alpha of 128 or more) convert
-            // unpredictably.
-            return (uint) (double) (int) this;
+            // Negative packed values (alpha of 128 or more) keep their bits as the unsigned
+            // ARGB value.
+            return unchecked((uint) (int) this);
         }
 
         public long ToInt64(IFormatProvider provider)
@@ -185,7 +185,7 @@ namespace GALNOTIA.Interfaces.UserCode
 
         public ulong ToUInt64(IFormatProvider provider)
         {
-            return (ulong) (double) (int) this;
+            return unchecked((ulong) (uint) (int) this);
         }
 
         public float ToSingle(IFormatProvider provider)
