@@ -137,15 +137,15 @@ namespace GALNOTIA.Interfaces.UserCode
 
         public uint ToUInt32(IFormatProvider provider)
         {
-            return (uint) this;
+            return (uint) (long) (double) this;
         }
 
         /// <summary>
-        /// Goes through the int operator, so dates past 2038 overflow in an unchecked context.
+        /// Truncates fractional seconds, like the int operator, but keeps the full 64-bit range.
         /// </summary>
         public long ToInt64(IFormatProvider provider)
         {
-            return (int) this;
+            return (long) (double) this;
         }
 
         public ulong ToUInt64(IFormatProvider provider)
@@ -165,7 +165,7 @@ namespace GALNOTIA.Interfaces.UserCode
 
         public decimal ToDecimal(IFormatProvider provider)
         {
-            return (int) this;
+            return (long) (double) this;
         }
 
         public DateTime ToDateTime(IFormatProvider provider)
