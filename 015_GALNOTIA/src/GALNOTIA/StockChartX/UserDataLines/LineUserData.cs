@@ -118,6 +118,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
 
                 if (this.selectedFlag != value)
                 {
+                    this.selectedFlag = value;
                     bool uiCreated = this.isAttached;
                 }
             }
@@ -599,13 +600,10 @@ namespace GALNOTIA.StockChartX.UserDataLines
             // With no paintable area the method returns null, which removes any clip.
             if (!paintableRect.HasValue) return null;
 
-            // The offsets are taken as absolute values, and width and height are kept at zero or
+            // The offsets keep their sign, and width and height are kept at zero or
             // more, so a line placed past the paintable area gets an empty clip rather than a
             // negative size. For example, with a left of 300 and a paintable right edge of 250,
             // the width is 0.
-            left = Math.Abs(left);
-            top = Math.Abs(top);
-
             double width = Math.Max(0, paintableRect.Value.Right - left);
             double height = Math.Max(0, paintableRect.Value.Bottom - top);
 
