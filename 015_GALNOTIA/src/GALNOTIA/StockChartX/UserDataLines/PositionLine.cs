@@ -483,7 +483,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
             {
                 // Builds a fixed-decimal format from the chart precision; e.g. precision 3 pads
                 // "0." to "0.000".
-                format = "0.".PadRight(obj.ScalePrecision + 1, '0');
+                format = "0.".PadRight(obj.ScalePrecision + 2, '0');
             }
             // The text is the entry level's price, turned back from its pixel Y.
             return this.chartPanel.GetReverseY(this.lines[0].Y2).ToString(format);

@@ -36,7 +36,7 @@ namespace GALNOTIA.StockChartX.UserDataLines
             // ScalePrecision 3 pads "0.#" to "0.#00", so 2.5 shows as "2.500"; at zero or below
             // the format stays "0.#", e.g. 2.5 shows as "2.5".
             if (ScalePrecision > 0)
-                format = "0.#".PadRight(ScalePrecision + 1, '0');
+                format = "0.#".PadRight(ScalePrecision + 2, '0');
 
             double value = (double)values[0];
             Value = string.Format("Qty = {0}, Ent. Price = {1}", value.ToString(format), values[1].ToString());
