@@ -69,9 +69,10 @@ namespace PointAndFigureCharts
             sSC.PriceBottom.Clear();
             sSC.PriceTop.Clear();
             sSC.SignalsOnChart.Clear();
+            lastInserted = 0;
 
-            // This first pass only counts boxes that start in the visible range, so a width can be
-            // set per box before anything is drawn.
+            // This first pass counts the box already open at LeftIndex plus every box that starts
+            // in the visible range, so a width can be set per box before anything is drawn.
             for (var i = 0; i < sSC.RightIndex; i++)
             {
                 var curHigh = sHigh[i].Value;
@@ -149,7 +150,7 @@ namespace PointAndFigureCharts
                 {
                     // The first box is seeded from this close and the next one; index i + 1 is
                     // always below RightIndex because the loop stops before it.
-                    var num11 = (double)series[i + 1].Value;
+                    var num11 = series[i + 1].Value ?? close;
                     if (num11 > close)
                     {
                         num5 = 1;
@@ -165,14 +166,12 @@ namespace PointAndFigureCharts
                         num4 = num11;
                     }
                     DoDig(num2, num3);
-                    if (i >= sSC.LeftIndex && i <= sSC.RightIndex)
-                    {
-                        num6++;
-                    }
+                    // The box open at LeftIndex gets a column even when it was seeded before it.
+                    num6++;
                 }
             }
 
-            // Holds how many boxes start in the visible range and will get a column.
+            // Holds how many box columns will be drawn in the visible range.
             sSC.TargetPricesCount = num6;
 
             // The history is rebuilt from empty so the drawing pass finds the same breaks as the
@@ -277,7 +276,7 @@ namespace PointAndFigureCharts
                 }
                 if (num5 == 0)
                 {
-                    var num33 = (double)series[i + 1].Value;
+                    var num33 = series[i + 1].Value ?? close;
                     if (num33 > close)
                     {
                         num5 = 1;
@@ -377,8 +376,8 @@ namespace PointAndFigureCharts
         private void DrawDigChart(Brush brushUp, Brush brushDw, Brush brushUpFill, Brush brushDnFill, double x, double incr, double cGr, double cLWs, int c, int curI, Series curSerie)
         {
             var sSc = Indicator.ChartPane.SSC;
-            // lastInserted keeps its value from one paint to the next, because it is never reset
-            // in Paint.
+            // lastInserted is reset at the start of each paint, so the cleared lists are filled
+            // again.
             for (var i = lastInserted + 1; i < curI; i++)
             {
                 sSc.PriceTop.Add(new DataPoint(curSerie[i].TimeStamp, cLWs));
