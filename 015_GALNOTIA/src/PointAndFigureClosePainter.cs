@@ -52,7 +52,8 @@ internal class PointAndFigureClosePainter : ChartPaintBase
         for (; i < mChart.EndIndex; i++)
         {
             // With EndIndex equal to 1 no column is ever built.
-            if (series[i].Value != null && mChart.EndIndex != 1)
+            if (series[i].Value != null && mChart.EndIndex != 1 &&
+                (direction != 0 || series[i + 1].Value != null))
             {
                 val = (double)series[i].Value;
                 if (direction == 0)
@@ -72,10 +73,7 @@ internal class PointAndFigureClosePainter : ChartPaintBase
                         box2 = next;
                         val2 = next - box;
                     }
-                    if (i >= mChart.StartIndex && i <= mChart.EndIndex)
-                    {
-                        columns = 1;
-                    }
+                    columns = 1;
                 }
                 // val2 and box2 are the lower and upper edges of the current box. A close more
                 // than one box outside them starts a new column one box beyond. With edges 10 and
@@ -129,7 +127,7 @@ internal class PointAndFigureClosePainter : ChartPaintBase
         {
             if (mChart.EndIndex != 1)
             {
-                if (series[i].Value != null)
+                if (series[i].Value != null && (direction != 0 || series[i + 1].Value != null))
                 {
                     val = (double)series[i].Value;
                     if (direction == 0)
@@ -193,6 +191,10 @@ internal class PointAndFigureClosePainter : ChartPaintBase
                 mChart.PriceStyleValues2.Add(new DataPoint(series[i].TimeStamp, val2));
                 mChart.PriceStyleValues3.Add(new DataPoint(series[i].TimeStamp, direction == 1 ? 1 : -1));
             }
+        }
+        if (direction != 0)
+        {
+            DrawColumn(upBrush, dnBrush, upsBrush, dnsBrush, x, w, box2, val2, direction);
         }
 
         return true;
