@@ -95,7 +95,7 @@ internal class PointAndFigurePainter : ChartPaintBase
         // First pass: counts columns and widens max and min to the column extremes, so each column
         // gets an equal share of the width before anything is drawn. It must follow the same rules
         // as the drawing pass or the widths and column count disagree.
-        for (i = mChart.StartIndex; i < mChart.EndIndex; i++)
+        for (i = 0; i < mChart.EndIndex; i++)
         {
             if (highs[i].Value != null && lows[i].Value != null)
             {
@@ -125,7 +125,10 @@ internal class PointAndFigurePainter : ChartPaintBase
                             {
                                 prevRes = 2;
                                 currBoxCount = res;
-                                barsCount++;
+                                if (i >= mChart.StartIndex)
+                                {
+                                    barsCount++;
+                                }
                                 val2 = val - res * boxSize;
                                 // A min of exactly zero is never lowered.
                                 if (val2 < min && min != 0)
@@ -153,7 +156,10 @@ internal class PointAndFigurePainter : ChartPaintBase
                             {
                                 prevRes = 1;
                                 currBoxCount = res;
-                                barsCount++;
+                                if (i >= mChart.StartIndex)
+                                {
+                                    barsCount++;
+                                }
                                 val = val2 + res * boxSize;
                                 if (val > max)
                                 {
@@ -180,7 +186,7 @@ internal class PointAndFigurePainter : ChartPaintBase
             }
         }
 
-        // XCount holds the total from the first pass, including columns begun before StartIndex.
+        // XCount holds the column open at StartIndex plus each reversal from StartIndex on.
         mChart.XCount = barsCount;
         prevRes = 0;
 
