@@ -102,8 +102,10 @@ namespace GALNOTIA.ViewModels
 
             var msg =
                 _core.Broker.GetAnnouncementMessage(annId);
-            // The lookup runs on the raising thread against a collection that is changed on the UI
-            // thread, so it can miss inserts that are still queued.
+            // The lookup and the change it leads to run together on the UI thread, where the
+            // collection is changed.
+            _core.ViewFactory.BeginInvokeInUI(() =>
+            {
             if (Messages.Any(x => x.AnnouncementID == msg.NewsID))
             {
                 // A known id stays and is edited only while it exists and its action is not 3;
@@ -123,19 +125,19 @@ namespace GALNOTIA.ViewModels
                 // Flags the tab header even when Exists is not 1 and nothing is inserted.
                 HasUpdate = true;
             }
+            });
         }
 
         private void AnnMsgsEditEventHandler(FxServerAdapter.NewsMessage msg)
         {
             try
             {
-                // The index is taken here, before the queued UI update runs, so earlier queued
-                // inserts or removals can shift which row it points to.
-                var index = Messages.IndexOf(
-                    Messages.Where(x => x.AnnouncementID == msg.NewsID).Single());
+                // The item itself is taken here, so the queued UI update edits it wherever it
+                // sits by then.
+                var item = Messages.Where(x => x.AnnouncementID == msg.NewsID).Single();
                 _core.ViewFactory.BeginInvokeInUI(() =>
                 {
-                    Messages[index].Message =
+                    item.Message =
                         Util.GetDisplayByCulture(
                             _core.Settings.CurrentCulture,
                             msg.MessageEng,
@@ -152,9 +154,8 @@ namespace GALNOTIA.ViewModels
 
         private void AnnMsgsDelEventHandler(FxServerAdapter.NewsMessage msg)
         {
-            var index = Messages.IndexOf(
-                Messages.Where(x => x.AnnouncementID == msg.NewsID).Single());
-            _core.ViewFactory.BeginInvokeInUI(() => Messages.RemoveAt(index));
+            var item = Messages.Where(x => x.AnnouncementID == msg.NewsID).Single();
+            Messages.Remove(item);
         }
 
         private void AnnMsgsAddEventHandler(FxServerAdapter.NewsMessage msg)
@@ -162,15 +163,13 @@ namespace GALNOTIA.ViewModels
             if (msg.Exists == 1)
             {
                 // Inserts before the first item with a smaller id, keeping descending order. For
-                // example, with ids 9, 5, 2, new id 6 goes to index 1. First() throws when every
-                // current id is larger than the new one.
+                // example, with ids 9, 5, 2, new id 6 goes to index 1. An id smaller than every
+                // current id goes to the end.
                 var index = Messages.Count == 0
                     ? 0
-                    : Messages.IndexOf(
-                        Messages.Where(x => x.AnnouncementID < msg.NewsID).First());
+                    : Messages.TakeWhile(x => x.AnnouncementID >= msg.NewsID).Count();
 
-                _core.ViewFactory.BeginInvokeInUI(
-                    () => Messages.Insert(
+                Messages.Insert(
                         index,
                         new AnnouncementItemViewModel
                         {
@@ -182,7 +181,7 @@ namespace GALNOTIA.ViewModels
                                  msg.MessageTC,
                                  msg.MessageSC,
                                  msg.MessageJP)
-                        }));
+                        });
             }
         }
 
@@ -205,10 +204,13 @@ namespace GALNOTIA.ViewModels
                 _core.Broker.GetAnnouncementMessages(lastAnnId);
             // Each fetched message goes through the add path, so the same Exists check and
             // ordering apply as for live events.
-            foreach (var item in msgs)
+            _core.ViewFactory.BeginInvokeInUI(() =>
             {
-                AnnMsgsAddEventHandler(item);
-            }
+                foreach (var item in msgs)
+                {
+                    AnnMsgsAddEventHandler(item);
+                }
+            });
         }
 
         private void RowDoubleClickCommandExecute(IAnnouncementItemViewModel param)
