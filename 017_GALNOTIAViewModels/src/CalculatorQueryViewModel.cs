@@ -53,10 +53,11 @@ namespace GALNOTIA.ViewModels
             List<Instrument> allInstrument = new List<Instrument>();
             foreach (string s in contracts)
             {
-                // FirstOrDefault yields null when no loaded instrument has this symbol; that null
-                // is still added, and the CurrOrder sort below would then throw.
+                // FirstOrDefault yields null when no loaded instrument has this symbol; such a
+                // symbol is skipped so the CurrOrder sort below only sees loaded instruments.
                 Instrument instrument = core.DataProvider.Instruments.Where(ins => ins.Symbol == s).FirstOrDefault();
-                allInstrument.Add(instrument);
+                if (instrument != null)
+                    allInstrument.Add(instrument);
             }
 
             // Rows follow the instruments' CurrOrder, not the order of the positions.
@@ -179,7 +180,7 @@ namespace GALNOTIA.ViewModels
             {
                 // Bid is sent under "en{contract}" and Ask under "en{contract}-sell"; for contract
                 // X with 10 and 12 this appends "&enX=10&enX-sell=12".
-                query += string.Format("&en{0}={1}&en{0}-sell={2}", item.Contract, item.Bid, item.Ask);
+                query += string.Format(CultureInfo.InvariantCulture, "&en{0}={1}&en{0}-sell={2}", item.Contract, item.Bid, item.Ask);
             }
 
             // Every culture option here yields "&userinfo=" with no value: the three "{0},{1}"
