@@ -29,7 +29,7 @@ namespace GALNOTIA.ViewModels
             TabType = TabType.CancelledOrders;
             _core = core;
             // Lets the view re-read CurrentPriceTheme when the user switches theme.
-            _core.Settings.PriceThemeChanged += delegate {OnPropertyChanged("CurrentPriceTheme"); };
+            _core.Settings.PriceThemeChanged += OnPriceThemeChanged;
             _howManyDaysCanceledOrders = 0;
             Orders = new System.Collections.ObjectModel.ObservableCollection<IOrderViewModel>();
             core.Broker.CancelledOrdersResultReady += BrokerOnCancelledOrdersResultReady;
@@ -57,6 +57,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         private void UpdateOrdersCollection()
         {
+            foreach (var o in Orders) o.Dispose();
             Orders.Clear();
             // Must use the same day count as the last query, or the filter would hide or show a
             // different range than the one requested.
@@ -129,7 +130,17 @@ namespace GALNOTIA.ViewModels
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                _core.Broker.CancelledOrdersResultReady -= BrokerOnCancelledOrdersResultReady;
+                _core.Settings.PriceThemeChanged -= OnPriceThemeChanged;
+            }
             base.Dispose(disposing);
+        }
+
+        private void OnPriceThemeChanged(object sender, GALNOTIA.Common.EventArgs<GALNOTIA.UserSettings.PriceThemeEnum> e)
+        {
+            OnPropertyChanged("CurrentPriceTheme");
         }
     }
 }

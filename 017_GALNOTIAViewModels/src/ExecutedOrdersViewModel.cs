@@ -31,7 +31,7 @@ namespace GALNOTIA.ViewModels
             TabType = TabType.ExecutedOrders;
             _core = core;
             // Raises a change on CurrentPriceTheme so bound colours follow the user's theme.
-            _core.Settings.PriceThemeChanged += delegate {OnPropertyChanged("CurrentPriceTheme"); };
+            _core.Settings.PriceThemeChanged += OnPriceThemeChanged;
             _howManyDaysExecutedOrders = 0;
             Orders = new System.Collections.ObjectModel.ObservableCollection<IOrderViewModel>();
             core.Broker.ExecutedOrdersResultReady += BrokerOnExecutedOrdersResultReady;
@@ -59,6 +59,7 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         private void UpdateOrdersCollection()
         {
+            foreach (var o in Orders) o.Dispose();
             Orders.Clear();
             
             // Uses the day count of the last query so the shown range matches the request.
@@ -128,7 +129,17 @@ namespace GALNOTIA.ViewModels
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                _core.Broker.ExecutedOrdersResultReady -= BrokerOnExecutedOrdersResultReady;
+                _core.Settings.PriceThemeChanged -= OnPriceThemeChanged;
+            }
             base.Dispose(disposing);
+        }
+
+        private void OnPriceThemeChanged(object sender, GALNOTIA.Common.EventArgs<GALNOTIA.UserSettings.PriceThemeEnum> e)
+        {
+            OnPropertyChanged("CurrentPriceTheme");
         }
     }
 }
