@@ -471,7 +471,7 @@ namespace GALNOTIA.ViewModels
                             DialogResult = _success;
                             // The locally stored password is updated only when the server answered
                             // "OK".
-                            _core.Broker.UpdatePassword(NewPassword);
+                            _core.Broker.UpdatePassword(NewPassword.Trim());
                         }
                     });
                 }
