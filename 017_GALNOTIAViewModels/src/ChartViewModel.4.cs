@@ -262,11 +262,15 @@ namespace GALNOTIA.ViewModels
                 MessageDialogViewModel.DisplayMessage(core,
                     ViewNamesTitles.MSGBOX_WarningMsg,
                     Messages.CHART_SERVER_ERROR_DETECTED);
-                // The failure callback is posted only when the caller is off the UI thread; on the
-                // UI thread no failure callback is raised here.
+                // The failure callback is posted when the caller is off the UI thread; on the
+                // UI thread it is called directly.
                 if (!ChartX.Dispatcher.CheckAccess())
                 {
                     ChartX.Dispatcher.BeginInvoke(new Action(this.OnHistoryDownloadFailed));
+                }
+                else
+                {
+                    this.OnHistoryDownloadFailed();
                 }
             }
         }
