@@ -193,7 +193,7 @@ namespace GALNOTIA.ViewModels
 			}
 
 			// Show only the last 150 bars. For 400 bars, the view is records 250 to 400.
-			ChartX.SetViewBars(data.Count() < 151 ? data.Count() : data.Count() - 150, data.Count());
+			ChartX.SetViewBars(data.Count() < 151 ? 0 : data.Count() - 150, data.Count());
 
 			ChartX.Update();
 			ChartX.CancelLineStudy();
