@@ -578,10 +578,12 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnBidPriceChanged(object sender, EventArgs eventArgs)
         {
-            // A bid change still raises the buy properties, exactly as the ask handler does.
+            // A bid change raises the buy properties, as the ask handler does, and the sell properties.
             OnPropertyChanged(@"BuyPrice");
             OnPropertyChanged(nameof(EntryPriceBuy));
             OnPropertyChanged(nameof(EntryPriceBuyBackground));
+            OnPropertyChanged(nameof(EntryPriceSell));
+            OnPropertyChanged(nameof(EntryPriceSellBackground));
         }
 
         /// <summary>
