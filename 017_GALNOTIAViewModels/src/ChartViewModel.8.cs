@@ -42,9 +42,9 @@ namespace GALNOTIA.ViewModels
                 // liquidation reference are handled by the "_Position_Line_Neu_" pass further
                 // down.
                 var orders = core.Broker.OrdersNew.Where(c => c.LiquidationRef == "").OrderBy(c => c.ServerOrderRef).ToList(); ;
-                // Existing chart objects whose names do not match the ServerOrderRef of a current
-                // order are removed before any line is drawn or updated.
-                var remove = existingObjectName.Where(n => !(orders.Select(c => c.ServerOrderRef).Contains(n))).ToList(); ;
+                // Existing chart objects whose names do not match the line name of a current
+                // order are removed before any line is drawn or updated; "_Position_Line_Neu_" lines are kept.
+                var remove = existingObjectName.Where(n => !n.StartsWith("_Position_Line_Neu_") && !(orders.Select(c => "_Position_Line_" + c.ServerOrderRef).Contains(n))).ToList(); ;
                 foreach(var rm in remove)
                 {
                     ChartX.RemoveChartUserDataObject(rm);                  
