@@ -246,7 +246,8 @@ namespace GALNOTIA.ViewModels {
                     , MessageBoxImage.Exclamation);
                 switch (MBResult) {
                     case MessageBoxResult.Yes:
-                        DoSave();
+                        if (!DoSave())
+                            return;
                         break;
                     // Cancel leaves DialogResult unset, so the window stays open. Tabs already
                     // answered have been removed, and the rest stay open.
@@ -255,7 +256,7 @@ namespace GALNOTIA.ViewModels {
                     case MessageBoxResult.No:
                         break;
                 }
-                // Both Yes and No drop the tab, so each file is asked about at most once per
+                // Both a saved Yes and No drop the tab, so each file is asked about at most once per
                 // closing attempt.
                 DocumentPanels.Remove(vm);
             }
@@ -344,8 +345,11 @@ namespace GALNOTIA.ViewModels {
                 return;
             // Closing a single dirty tab saves it without asking. If the tab was never saved, this
             // opens the save dialog.
-            if (vm.IsDirty)
-                DoSave();
+            if (vm.IsDirty) {
+                SelectedCodeEditor = vm;
+                if (!DoSave())
+                    return;
+            }
             DocumentPanels.Remove(vm);
         }
 
