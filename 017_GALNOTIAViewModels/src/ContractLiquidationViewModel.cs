@@ -201,7 +201,7 @@ namespace GALNOTIA.ViewModels
                     foreach(var s in syms)
                     {
                         // GetQuote may return null here. GetProjectProfit reads this entry for
-                        // every position with a positive LiquidateLot, so a missing quote surfaces
+                        // every position with a positive LiquidateLot and skips a missing quote
                         // there.
                         LastQuoteDict[s] = _core.DataProvider.GetQuote(s);
                     }
@@ -375,6 +375,7 @@ namespace GALNOTIA.ViewModels
                 if(IsLiqAll)
                 {
                     var q = LastQuoteDict[p.Symbol]; //Because we are dealing with all postions, not only one symbol
+                    if (q == null) continue;
                     // The volume passed is lots times contract size. For example, 2 lots at a
                     // contract size of 100000 gives 200000.
                     sum += mFCalculator.CalculateProfit(_core.Broker.Account, _core.DataProvider.LatestQuotesList, p.BuySell, p.LiquidateLot * p.ContractSize, p.OpenPrice, q.BSD, q.BidPriceAdjusted, q.AskPriceAdjusted, q.BaseCurrency, q.CounterCurrency);
