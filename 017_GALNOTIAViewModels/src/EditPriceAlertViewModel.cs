@@ -179,9 +179,10 @@ namespace GALNOTIA.ViewModels
             Init();
             
             SelectedTimeInForce = PriceAlertGoodTill.Day;
-            // Reads LastQuote filled by Init; if GetQuote returned null for this symbol this line
-            // throws.
-            AlertPrice = LastQuote.BidPriceAdjusted;
+            // Reads LastQuote filled by Init; if GetQuote returned null for this symbol the price
+            // is left unset.
+            if (LastQuote != null)
+                AlertPrice = LastQuote.BidPriceAdjusted;
 
         }
 
@@ -313,20 +314,20 @@ namespace GALNOTIA.ViewModels
             switch (priceAlertType)
             {
                 case (PriceAlertTypeEnum.PRICE_HIGHER):
-                    if (LastQuote.BidPriceAdjusted > AlertPrice)
+                    if (LastQuote == null || LastQuote.BidPriceAdjusted > AlertPrice)
                         valid = false;
                     break;
                 case (PriceAlertTypeEnum.PRICE_LOWER):
-                    if (LastQuote.BidPriceAdjusted < AlertPrice)
+                    if (LastQuote == null || LastQuote.BidPriceAdjusted < AlertPrice)
                         valid = false;
                     break;
                 // The BIDASK cases compare against the ask price only.
                 case (PriceAlertTypeEnum.PRICE_HIGHER_ASK):
-                    if (LastQuote.AskPriceAdjusted > AlertPrice)
+                    if (LastQuote == null || LastQuote.AskPriceAdjusted > AlertPrice)
                         valid = false;
                     break;
                 case (PriceAlertTypeEnum.PRICE_LOWER_ASK):
-                    if (LastQuote.AskPriceAdjusted < AlertPrice)
+                    if (LastQuote == null || LastQuote.AskPriceAdjusted < AlertPrice)
                         valid = false;
                     break;
                 default:
