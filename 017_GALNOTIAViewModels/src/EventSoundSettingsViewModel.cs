@@ -223,7 +223,7 @@ namespace GALNOTIA.ViewModels
                 {
                     File.Copy(filePath, path);
 
-                    this.SoundFilesList.Add(fileName);
+                    this.SoundFilesList = new List<string>(this.SoundFilesList) { fileName };
                 }
                 else
                 {
