@@ -57,7 +57,10 @@ namespace GALNOTIA.ViewModels.Helpers
             {
                 // The timer starts after the handlers are attached, so the delay cannot elapse
                 // before anyone listens.
-                timer.Start();
+                if (taskCompletion.Task.IsCompleted == false)
+                {
+                    timer.Start();
+                }
             }
         }
     }
