@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
@@ -23,13 +24,7 @@ namespace GALNOTIA.ViewModels
 
             // Log messages may arrive on any thread, so each insert is marshalled to the UI
             // thread; inserting at index 0 keeps the newest first.
-            LogReceiver.NewMessage += msg =>
-            {
-                this.core.ViewFactory.BeginInvokeInUI(() =>
-                {
-                    this.Messages.Insert(0, msg);
-                });
-            };
+            LogReceiver.NewMessage += new WeakMessageHandler(this).Handle;
 
             // Copies the messages logged before this view existed; the receiver already stores
             // them newest first.
@@ -68,6 +63,35 @@ namespace GALNOTIA.ViewModels
                 Messages.Clear();
                 LogReceiver.Messages.Clear();
             });
+        }
+
+        /// <summary>
+        /// Forwards log messages to a journal without keeping it alive; detaches itself once the
+        /// journal has been collected.
+        /// </summary>
+        private sealed class WeakMessageHandler
+        {
+            private readonly WeakReference target;
+
+            public WeakMessageHandler(JournalViewModel target)
+            {
+                this.target = new WeakReference(target);
+            }
+
+            public void Handle(ILogMessageViewModel msg)
+            {
+                var journal = this.target.Target as JournalViewModel;
+                if (journal == null)
+                {
+                    LogReceiver.NewMessage -= this.Handle;
+                    return;
+                }
+
+                journal.core.ViewFactory.BeginInvokeInUI(() =>
+                {
+                    journal.Messages.Insert(0, msg);
+                });
+            }
         }
 
         private readonly ICore core;
