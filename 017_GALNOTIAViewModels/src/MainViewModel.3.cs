@@ -361,9 +361,8 @@ namespace GALNOTIA.ViewModels
                         Messages.SESSION_EXPIRING_MESSAGE, 
                         this._core.CurrentCluture), 
                         MessageBoxButtonEnum.YesNo);
-                    // The flag is cleared after the dialog closes, so the warning can show again
-                    // on a later drop below the threshold.
-                    this.rRnxd6Ml5g = false;
+                    // The flag stays set until the session time rises back above the threshold,
+                    // so the warning can show again on a later drop below the threshold.
 
                     // Only a Yes answer resets the session. A No answer leaves the countdown
                     // running toward the negative branch above.
@@ -372,6 +371,10 @@ namespace GALNOTIA.ViewModels
                         // background to reset session
                         Messenger.Default.Send(new ResetSessionMessage());
                     }
+                }
+                else if (this.SessionTime >= this.SessionTimeout - this.SessionTimeoutAlert)
+                {
+                    this.rRnxd6Ml5g = false;
                 }
             }
         }
