@@ -267,8 +267,14 @@ namespace GALNOTIA.ViewModels
             SessionTimeout = SessionTimeoutAlert + _core.Broker.Account.sesstimeoutdisconn;
 
             SessionTime = SessionTimeout;
-            // A new timer is created on every call and the previous one is neither stopped nor
-            // unsubscribed here, so repeated calls leave more than one timer ticking.
+            // A new timer is created on every call; the previous one is stopped and
+            // unsubscribed first, so repeated calls leave only one timer ticking.
+            if (checkSessionTimeout != null)
+            {
+                checkSessionTimeout.Enabled = false;
+                checkSessionTimeout.Elapsed -= onTimedCheckSessionTimeout;
+                checkSessionTimeout.Dispose();
+            }
             checkSessionTimeout = new System.Timers.Timer();
             checkSessionTimeout.AutoReset = true;
             checkSessionTimeout.Interval = 1000;
