@@ -322,10 +322,19 @@ namespace GALNOTIA.ViewModels
         /// </param>
         private void WaitPathUpdate(Task<string> task)
         {
-            // If the route task faulted, Wait throws an AggregateException here on the pool
-            // thread, and the UI callback that clears IsWaiting is then never queued.
-            task.Wait();
-            string result = task.Result;
+            // If the route task faulted, the exception text becomes the result, so the UI
+            // callback that clears IsWaiting still runs and shows the failure.
+            string result;
+            try
+            {
+                task.Wait();
+                result = task.Result;
+            }
+            catch (AggregateException ex)
+            {
+                Log.Log(LogLevel.Error, ex, "При обновлении пути");
+                result = ex.GetBaseException().Message;
+            }
             // Properties bound to the UI and the message box must be touched on the dispatcher
             // thread, hence the marshalling. An empty or whitespace result means success.
             _core.ViewFactory.BeginInvokeInUI(() =>
