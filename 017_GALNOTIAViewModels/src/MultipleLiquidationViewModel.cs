@@ -184,8 +184,8 @@ namespace GALNOTIA.ViewModels
 
         /// <summary>
         /// Rebuilds the position list for the selected instrument and side. The selected side is
-        /// the closing side, so Buy lists the open Sell positions and Sell lists the open Buy
-        /// positions.
+        /// the side of the positions to close, so Buy lists the open Buy positions and Sell lists
+        /// the open Sell positions.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void LoadPositions()
@@ -1030,7 +1030,9 @@ namespace GALNOTIA.ViewModels
                 else if (propertyName.Equals("SelectedTradeSide"))
                 {
                     LoadPositions();
+                    LiquidateLot = TotalLot;
                     FillLot();
+                    CalculateProjectedProfit();
                 }
                 else if (propertyName.Equals("LiquidationOption"))
                 {
