@@ -100,8 +100,8 @@ namespace GALNOTIA.ViewModels
         {
             base.OnPropertyChanged(propertyName);
             // Any change of IsSelected, selecting or deselecting, detaches every broker and quote
-            // handler and stops the timer, and nothing here attaches them again, so updates stop
-            // from the first such change on.
+            // handler and stops the timer. When the view becomes selected again, the handlers and
+            // timer are restored and the positions refreshed.
             if (propertyName == "IsSelected")
             {
                 _core.DataProvider.NewQuote -= OnNewQuote;
@@ -110,6 +110,15 @@ namespace GALNOTIA.ViewModels
                 _core.Broker.PriceSettingUpdateEvent -= OnPriceSettingUpdateEvent;
 
                 itc.Stop();
+                if (IsSelected)
+                {
+                    _core.DataProvider.NewQuote += OnNewQuote;
+                    _core.Broker.OpenPositionsUpdated += BrokerOnOpenPositionsUpdated;
+                    _core.Broker.AccountUpdate += OnAccountUpdate;
+                    _core.Broker.PriceSettingUpdateEvent += OnPriceSettingUpdateEvent;
+                    itc.Start();
+                    SetPositions();
+                }
             }
         }
 
@@ -221,8 +230,8 @@ namespace GALNOTIA.ViewModels
         }
 
         /// <summary>
-        /// Only the timer is released here; the event handlers stay attached unless IsSelected has
-        /// changed.
+        /// Only the timer is released here; the event handlers stay attached unless IsSelected last
+        /// changed to false.
         /// </summary>
         protected override void Dispose(bool disposing)
         {

@@ -161,7 +161,7 @@ namespace GALNOTIA.ViewModels
             AddLiquidationLimitOrderWithStopRefCommand = new RelayCommand<string>(AddLiquidationLimitOrderWithStopRef, canExecuteEditOrderWithRefCommand);
 
             // The timer fires repeatedly every PRICE_COLOR_RESET_TIME milliseconds for the life of
-            // the view, until IsVisible changes.
+            // the view, while it is visible.
             priceDisplayColorTimer = new Timer();
             priceDisplayColorTimer.AutoReset = true;
             priceDisplayColorTimer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
@@ -203,8 +203,8 @@ namespace GALNOTIA.ViewModels
         protected override void OnPropertyChanged(string propertyName)
         {
             base.OnPropertyChanged(propertyName);
-            // Any change to IsVisible, whether to true or to false, unsubscribes every feed and
-            // stops the timer. Nothing re-subscribes them afterwards.
+            // Any change to IsVisible unsubscribes every feed and stops the timer. When the view
+            // becomes visible again, the feeds and timer are restored and the data refreshed.
             if (propertyName == "IsVisible")
             {
                 m_core.DataProvider.NewQuote -= OnNewQuote;
@@ -212,6 +212,15 @@ namespace GALNOTIA.ViewModels
                 m_core.Broker.ExistingOrdersUpdated -= OnOpenPositionsUpdated;
                 m_core.Broker.AccountUpdate -= ConfigureAccountDetails;
                 priceDisplayColorTimer.Stop();
+                if (IsVisible)
+                {
+                    m_core.DataProvider.NewQuote += OnNewQuote;
+                    m_core.Broker.OpenPositionsUpdated += OnOpenPositionsUpdated;
+                    m_core.Broker.ExistingOrdersUpdated += OnOpenPositionsUpdated;
+                    m_core.Broker.AccountUpdate += ConfigureAccountDetails;
+                    priceDisplayColorTimer.Start();
+                    ConfigureOpenPositions();
+                }
             }
         }
 
