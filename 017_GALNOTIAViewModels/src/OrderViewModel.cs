@@ -18,7 +18,7 @@ namespace GALNOTIA.ViewModels
 			if (core == null) throw new ArgumentNullException("core");
 			if (order == null) throw new ArgumentNullException("order");
 			_core = core;
-			// The handler stays attached to the settings event for as long as core lives.
+			// The handler stays attached to the settings event until this view model is disposed.
 			_core.Settings.PriceThemeChanged += OnPriceThemeChanged;
 			CurrentPrice = CurrentPriceChange = 0M;
 		    // Set Order only after CurrentPrice is zeroed, because SetOrder may call UpdateQuote,
@@ -147,9 +147,9 @@ namespace GALNOTIA.ViewModels
 				}
 				return;
 			}
-			// Quotes for other symbols are ignored. Instrument must already be set by SetOrder, or
-			// this line throws.
-			if (!quote.Symbol.EqualsSymbol(Instrument.Symbol)) return;
+			// Quotes for other symbols are ignored, as are all quotes while Instrument is unknown.
+			// Instrument is set by SetOrder.
+			if (Instrument == null || !quote.Symbol.EqualsSymbol(Instrument.Symbol)) return;
 		    LastQuote = quote;
 			_lastquotetime = DateTime.Now;
 		    // Always uses the open-trade side of the quote, as picked by GetPriceToOpenTrade for
@@ -182,6 +182,10 @@ namespace GALNOTIA.ViewModels
 		}
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				_core.Settings.PriceThemeChanged -= OnPriceThemeChanged;
+			}
 			base.Dispose(disposing);
 		}
 

@@ -112,6 +112,7 @@ namespace GALNOTIA.ViewModels
         {
             // The list is rebuilt from scratch on every refresh, so each view model is replaced
             // rather than updated in place.
+            foreach (var o in this.Orders) o.Dispose();
             this.Orders.Clear();
             // ToList takes a snapshot of the broker's history before view models are built, so the
             // query does not enumerate the live collection.

@@ -195,10 +195,15 @@ namespace GALNOTIA.ViewModels
                         // its row keeps its place in the list instead of moving to the end.
                         var index = Orders.IndexOf(existentOrder);
                         Orders.Remove(existentOrder);
+                        existentOrder.Dispose();
                         Orders.Insert(index, new OrderViewModel(this.core, args.Order));
                     }
                     else
+                    {
                         Orders.Remove(existentOrder);
+                        if (existentOrder != null)
+                            existentOrder.Dispose();
+                    }
 
             });
         }
@@ -213,6 +218,7 @@ namespace GALNOTIA.ViewModels
         {
             core.ViewFactory.BeginInvokeInUI(() =>
             {
+                foreach (var o in Orders) o.Dispose();
                 Orders.Clear();
                 // Rebuilds the whole list from the broker with the same filter as the constructor,
                 // but sorted by ServerOrderRef.
@@ -379,6 +385,14 @@ namespace GALNOTIA.ViewModels
 
 
                 colorTimer.Stop();
+                if (IsVisible)
+                {
+                    core.DataProvider.NewQuote += dataProvider_NewQuote;
+                    core.Broker.OrderUpdate += broker_OrderUpdate;
+                    core.Broker.ExistingOrdersUpdated += broker_ExistingOrdersUpdatedEvent;
+                    colorTimer.Start();
+                    broker_ExistingOrdersUpdated();
+                }
             }
         }
 
