@@ -1922,11 +1922,8 @@ namespace GALNOTIA.ViewModels
             }
             else if (propertyName == "AutoCancel")
             {
-                if(_core!=null && _core.DataProvider!=null)
-                {
-                    _core.DataProvider.NewQuote -= this.DataProvider_NewQuote;
-                    _core.Broker.AccountUpdate -= AccountBalance_OnPropertyChanged;
-                }
+                // The quote and account subscriptions made in the constructor stay in place; Dispose
+                // removes them.
             }
             else
             {
