@@ -461,7 +461,7 @@ namespace GALNOTIA.ViewModels
             base.Dispose(disposing);
             if (disposing)
             {
-                if (_core != null && _core.DataProvider != null)
+                if (_core != null && _core.DataProvider != null && Instrument != null)
                 {
                     _core.DataProvider.Unsubscribe(Instrument.Symbol);
                 }
