@@ -92,7 +92,10 @@ namespace GALNOTIA.ViewModels
 
             _lastUpdateTime = DateTime.Now;
             var ins = _core.DataProvider.GetInstrumentBySymbol(position.Symbol);
-            LotSizeDigits = GALNOTIA.Common.Util.GetDecimalPlaces(ins.IncrementalTradeLot);
+            if (ins != null)
+            {
+                LotSizeDigits = GALNOTIA.Common.Util.GetDecimalPlaces(ins.IncrementalTradeLot);
+            }
             IsChecked = true;
 
             // A null list gives an empty collection, so bindings never see a null collection.
@@ -198,6 +201,10 @@ namespace GALNOTIA.ViewModels
                 return;
             }
             var instrument = _core.DataProvider.GetInstrumentBySymbol(Position.Symbol);
+            if (instrument == null)
+            {
+                return;
+            }
             // Lot size digits are the decimal places of the instrument's smallest lot step. For
             // example, 0.01 gives 2 and 1 gives 0.
             LotSizeDigits = GALNOTIA.Common.Util.GetDecimalPlaces(instrument.IncrementalTradeLot);
@@ -606,9 +613,9 @@ namespace GALNOTIA.ViewModels
         public void UpdateQuote(Quote quote)
         {
 
-            // Quotes for other symbols are dropped. The check reads Instrument, so a non-null
-            // quote needs Instrument to be resolved.
-            if (quote != null && !quote.Symbol.EqualsSymbol(this.Instrument.Symbol))
+            // Quotes for other symbols are dropped. With no Instrument (unknown symbol) every
+            // non-null quote is dropped.
+            if (quote != null && (this.Instrument == null || !quote.Symbol.EqualsSymbol(this.Instrument.Symbol)))
             {
                  return;
             }
@@ -641,7 +648,10 @@ namespace GALNOTIA.ViewModels
         {
             // Liquidate profit depends on the position's liquidate lot, so a lot change needs a
             // full recompute with the last quote.
-            RefreshFloatingProfitsInfo();
+            if (LastQuote != null)
+            {
+                RefreshFloatingProfitsInfo();
+            }
         }
 
         /// <summary>
@@ -737,7 +747,10 @@ namespace GALNOTIA.ViewModels
             // and updating it after disposal.
             if (disposing && _core != null && _core.DataProvider != null)
             {
-                _core.DataProvider.Unsubscribe(this.Instrument.Symbol);
+                if (this.Instrument != null)
+                {
+                    _core.DataProvider.Unsubscribe(this.Instrument.Symbol);
+                }
                 _core.Broker.ExistingOrdersUpdated -= OnExistingOrdersUpdated;
 
                 _core.Broker.PriceSettingUpdateEvent -= OnPriceSettingUpdated;
