@@ -31,6 +31,8 @@ namespace GALNOTIA.ViewModels
             core.Broker.PriceAlertRecordTriggerEvent += (c, d) => {
 
                 var instrument = core.DataProvider.GetInstrumentByContract(d.Value.Contract);
+                if (instrument == null)
+                    return;
                 // The instrument is looked up on the event's thread, and only the insert is
                 // marshalled to the UI thread because the collection is bound to the view.
                 core.ViewFactory.BeginInvokeInUI(() =>
@@ -91,6 +93,8 @@ namespace GALNOTIA.ViewModels
             if (alert.lastalerted > yesterDayStart)
             {
                 var instrument = core.DataProvider.GetInstrumentByContract(alert.Contract);
+                if (instrument == null)
+                    return;
                 core.ViewFactory.BeginInvokeInUI(() =>
                 {
                     // Inserting at index 0 puts the newest entry on top, assuming the history

@@ -212,8 +212,11 @@ namespace GALNOTIA.ViewModels
                 // decimal.Parse uses the current thread culture, which the constructor sets to the
                 // core culture, so AlertPrice must be written in that culture's format.
                 var temp = new PriceAlert(c.Contract, c.ID, c.GoodTill.Value, c.Type.Value, decimal.Parse(c.AlertPrice), c.Active.Value, instrument.Symbol, instrument.DisplayName);
-                temp.BidPrice = quote.BidPriceAdjusted;
-                temp.AskPrice = quote.AskPriceAdjusted;
+                if (quote != null)
+                {
+                    temp.BidPrice = quote.BidPriceAdjusted;
+                    temp.AskPrice = quote.AskPriceAdjusted;
+                }
                 // Additions are marshalled to the UI thread because the ObservableCollection is
                 // bound to the view. New alerts go to the top of the list.
                 Core.ViewFactory.BeginInvokeInUI(() => { PriceAlertRecords.Insert(0, temp); });
