@@ -1791,12 +1791,8 @@ namespace GALNOTIA.ViewModels
 
          if (propertyName.Equals("ViewReady"))
          {
-            if (this._core != null && this._core.DataProvider != null)
-            {
-               // Once the view is ready the quote subscription is dropped, so LastQuote no longer
-               // follows live quotes after this point.
-               this._core.DataProvider.NewQuote -= this._core_NewQuote;
-            }
+            // The quote subscription made in the constructor stays in place, so LastQuote keeps
+            // following live quotes; Dispose removes it.
          }
          else if (propertyName == "IsSlippageApplied")
          {
