@@ -54,10 +54,17 @@ namespace GALNOTIA.ViewModels
         private void Call()
         {
             // Wait rethrows a failure of the action as AggregateException on this worker task, in
-            // which case Result stays null and DialogResult is never set.
-            _task.Wait();
+            // which case Result stays null and DialogResult is set to false.
+            try
+            {
+                _task.Wait();
+            }
+            catch (AggregateException)
+            {
+                DialogResult = false;
+                return;
+            }
             _result = _task.Result;
-            System.Threading.Thread.Sleep(30000);
             DialogResult = true;
         }
 
