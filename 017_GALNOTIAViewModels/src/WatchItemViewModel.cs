@@ -675,15 +675,15 @@ namespace GALNOTIA.ViewModels
             Quote quote = LastQuote;
             
             // Each depth level of the incoming quote is compared with the level at the same index
-            // in the current OrderBook, so both lists are assumed to line up level by level. If
-            // the incoming book is longer than the held one, the indexer throws.
+            // in the current OrderBook, so both lists are assumed to line up level by level. Levels
+            // beyond the end of the held book are not compared.
             for (int i = 0; i < quote.OrderBook.Count; i++)
             {
                 #region bid/ask 상승 하락 여부(-는 경우의 수에 없음)
 
                 // On the first quote OrderBook is still null, so no change is computed and the
                 // incoming BidChange/AskChange values are left as they arrived.
-                if (OrderBook != null)
+                if (OrderBook != null && i < OrderBook.Count)
                 {
                     // bid
                     if (quote.OrderBook[i].Bid == 0)
@@ -800,17 +800,17 @@ namespace GALNOTIA.ViewModels
                 BuyInterest = quote.BuyInterest;
                 SellInterest = quote.SellInterest;
                 InterestMethod = quote.InterestMethod;
-                // Writing the backing fields directly skips the property setters, so no change
-                // notification is raised for BidTitle or AskTitle here.
+                // The titles go through the property setters, so a change notification is raised
+                // for BidTitle or AskTitle here.
                 if (BSD)
                 {
-                    _bidTitle = Resources.WATCHV_BOXLBL_Buy;
-                    _askTitle = Resources.WATCHV_BOXLBL_Sell;
+                    BidTitle = Resources.WATCHV_BOXLBL_Buy;
+                    AskTitle = Resources.WATCHV_BOXLBL_Sell;
                 }
                 else
                 {
-                    _bidTitle = Resources.WATCHV_BOXLBL_Sell;
-                    _askTitle = Resources.WATCHV_BOXLBL_Buy;
+                    BidTitle = Resources.WATCHV_BOXLBL_Sell;
+                    AskTitle = Resources.WATCHV_BOXLBL_Buy;
                 }
             }
 
