@@ -64,6 +64,7 @@ namespace GALNOTIA.ViewModels.Wizard
 
                 // The map links each row to the Property object already held in the settings, so
                 // edits go to that object and it is not copied.
+                item.PropertyChanged += PropertyPropertyChanged;
                 _list.Add(item, p);
                 Properties.Add(item);
             }
@@ -469,6 +470,8 @@ namespace GALNOTIA.ViewModels.Wizard
                     _w.Settings.Properties.Remove(_list[item]);
                     _list.Remove(item);
                 }
+
+                ValidateSettings();
             }
         }
         
