@@ -438,6 +438,7 @@ namespace GALNOTIA.ViewModels.Wizard
                                                Width = s.Width
                                            };
                     _dictionary.Add(wizardSeries, s);
+                    wizardSeries.PropertyChanged += series_PropertyChanged;
                     Series.Add(wizardSeries);
                 }
             }
@@ -459,6 +460,7 @@ namespace GALNOTIA.ViewModels.Wizard
             SelectedSeries.PropertyChanged -= series_PropertyChanged;
 
             Series.Remove(SelectedSeries);
+            CheckFinishPermition();
         }
 
         private void AddSeries()
