@@ -85,9 +85,9 @@ namespace GALNOTIA.ViewModels.Wizard
             {
                 if (this._selectedStyle == value) return;
                 this._selectedStyle = value;
-                // The event carries the field name, not "SelectedStyle", so bindings to
-                // SelectedStyle do not get this notification.
-                this.OnPropertyChanged("_selectedStyle");
+                // The event carries the property name "SelectedStyle", so bindings to
+                // SelectedStyle get this notification.
+                this.OnPropertyChanged("SelectedStyle");
             }
         }
 
