@@ -32,7 +32,7 @@ namespace GALNOTIA.Views.Extensions
 
             // The handler is attached on Loaded because the template, and so PART_Track, does not
             // exist before then.
-            if (e.NewValue is ICommand)
+            if (e.NewValue is ICommand && !(e.OldValue is ICommand))
                 slider.Loaded += new RoutedEventHandler(OnSliderLoaded);
         }
 
