@@ -28,7 +28,7 @@ namespace GALNOTIA.Views
         {
             // The constructor loads the image, so an unresolvable path makes creating this design
             // object throw rather than just show no preview.
-            PreviewImageSource = new BitmapImage(new System.Uri("/Images/AMD_20130121.png"));
+            PreviewImageSource = new BitmapImage(new System.Uri("/Images/AMD_20130121.png", System.UriKind.Relative));
         }
 
         #endregion Constructors
