@@ -50,8 +50,10 @@ namespace GALNOTIA.UserSettings
         private static void BodyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var webBrowser = (WebBrowser) d;
-            // Each change of Body reloads the whole page from the new string.
-            webBrowser.NavigateToString(ConvertExtendedASCII((string) e.NewValue));
+            var body = (string) e.NewValue;
+            // Each change of Body reloads the whole page from the new string; NavigateToString
+            // refuses a null or empty string, so a missing body shows a blank page.
+            webBrowser.NavigateToString(String.IsNullOrEmpty(body) ? "<html></html>" : ConvertExtendedASCII(body));
         }
     }
 }
