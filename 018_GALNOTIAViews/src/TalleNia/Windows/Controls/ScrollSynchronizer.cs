@@ -15,8 +15,8 @@ namespace TalleNia.Windows.Controls
     public class ScrollSynchronizer : DependencyObject
     {
         /// <summary>
-        /// A null or empty group name means "not synchronized"; the change callback does all
-        /// registering and unregistering.
+        /// A null or empty group name means "not synchronized"; the change callback registers and
+        /// unregisters, and a viewer also leaves its group while unloaded.
         /// </summary>
         public static readonly DependencyProperty ScrollGroupProperty = DependencyProperty.RegisterAttached(
                 "ScrollGroup",
@@ -55,7 +55,7 @@ namespace TalleNia.Windows.Controls
         /// <summary>
         /// Group offsets are never removed, so a group name used again starts at its last stored
         /// offset. The static map keeps each registered ScrollViewer referenced until its group is
-        /// cleared or changed.
+        /// cleared or changed, or until it is unloaded.
         /// </summary>
         private static Dictionary<string, double> verticalOffsetDictionary = new Dictionary<string, double>();
 
@@ -81,6 +81,8 @@ namespace TalleNia.Windows.Controls
                         scrollViewer.ScrollChanged -= ScrollChanged;
                         scrollViewers.Remove(scrollViewer);
                     }
+                    scrollViewer.Loaded -= ScrollViewerLoaded;
+                    scrollViewer.Unloaded -= ScrollViewerUnloaded;
                 }
 
                 // the new ScrollGroup ist not null, so:
@@ -108,7 +110,34 @@ namespace TalleNia.Windows.Controls
                     // Only subscribe after the viewer is in the map, since the handler relies on
                     // that entry.
                     scrollViewer.ScrollChanged += ScrollChanged;
+                    scrollViewer.Loaded += ScrollViewerLoaded;
+                    scrollViewer.Unloaded += ScrollViewerUnloaded;
                 }
+            }
+        }
+
+        private static void ScrollViewerUnloaded(object sender, RoutedEventArgs e)
+        {
+            var scrollViewer = (ScrollViewer)sender;
+            if (scrollViewers.ContainsKey(scrollViewer))
+            {
+                scrollViewer.ScrollChanged -= ScrollChanged;
+                scrollViewers.Remove(scrollViewer);
+            }
+        }
+
+        private static void ScrollViewerLoaded(object sender, RoutedEventArgs e)
+        {
+            var scrollViewer = (ScrollViewer)sender;
+            string scrollGroup = GetScrollGroup(scrollViewer);
+            if (!String.IsNullOrEmpty(scrollGroup) && !scrollViewers.ContainsKey(scrollViewer))
+            {
+                if (horizontalOffsetDictionary.ContainsKey(scrollGroup))
+                    scrollViewer.ScrollToHorizontalOffset(horizontalOffsetDictionary[scrollGroup]);
+                if (verticalOffsetDictionary.ContainsKey(scrollGroup))
+                    scrollViewer.ScrollToVerticalOffset(verticalOffsetDictionary[scrollGroup]);
+                scrollViewers.Add(scrollViewer, scrollGroup);
+                scrollViewer.ScrollChanged += ScrollChanged;
             }
         }
 
