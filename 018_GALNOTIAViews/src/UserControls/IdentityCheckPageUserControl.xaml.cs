@@ -14,6 +14,8 @@ namespace GALNOTIA.Views.UserControls
 
         private string internalSourceURL;
 
+        private bool allowNextNavigation;
+
         public string SourceURL
         {
             get { return (string)GetValue(SourceURLProperty); }
@@ -41,6 +43,7 @@ namespace GALNOTIA.Views.UserControls
 
             if (e.Property == SourceURLProperty)
             {
+                internalSourceURL = (string)e.NewValue;
                 NavigateToUrl();
             }
         }
@@ -50,6 +53,7 @@ namespace GALNOTIA.Views.UserControls
             if (!String.IsNullOrEmpty(SourceURL))
             {
                 Logger.Log(NLog.LogLevel.Debug, "Navigate to: " + SourceURL);
+                allowNextNavigation = true;
                 MitekBrowser.Navigate(SourceURL);
             }
         }
@@ -65,6 +69,12 @@ namespace GALNOTIA.Views.UserControls
         /// </summary>
         private void WebBrowserOnNavigating(object d, System.Windows.Navigation.NavigatingCancelEventArgs e)
         {
+            if (allowNextNavigation)
+            {
+                allowNextNavigation = false;
+                return;
+            }
+
             if (e.Uri.ToString().Contains("identity.example/Identity"))
             {
                 e.Cancel = true;
@@ -78,7 +88,14 @@ namespace GALNOTIA.Views.UserControls
                 {
                     // Setting SourceURL navigates again through OnPropertyChanged, and this
                     // navigation passes through this handler a second time.
-                    SourceURL = e.Uri.ToString();
+                    if (e.Uri.ToString() == SourceURL)
+                    {
+                        NavigateToUrl();
+                    }
+                    else
+                    {
+                        SourceURL = e.Uri.ToString();
+                    }
                 }
             }
         }
