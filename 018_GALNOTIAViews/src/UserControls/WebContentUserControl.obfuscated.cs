@@ -70,25 +70,31 @@ namespace GALNOTIA.Views.UserControls {
 			}
 			// Runs between the registry overwrite and the restore, so the copy sees the temporary
 			// values.
-			CopySelection();
-			if (!string.IsNullOrEmpty(text) || !string.IsNullOrEmpty(text2))  {
-				using (Microsoft.Win32.RegistryKey registryKey2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(l70jrHdDGY, true)) 
-				{
-					if (registryKey2 != null) {
-						registryKey2.SetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39366), text);
-						registryKey2.SetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39382), text2);
+			try {
+				CopySelection();
+			}
+			finally {
+				if (!string.IsNullOrEmpty(text) || !string.IsNullOrEmpty(text2))  {
+					using (Microsoft.Win32.RegistryKey registryKey2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(l70jrHdDGY, true)) 
+					{
+						if (registryKey2 != null) {
+							registryKey2.SetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39366), text);
+							registryKey2.SetValue(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39382), text2);
+						}
 					}
 				}
 			}
 		}
 
 		/// <summary>
-		/// Assumes the browser has a loaded HTML document; before any navigation the cast yields
-		/// null and execCommand throws.
+		/// Copies from the loaded HTML document; before any navigation the cast yields null and
+		/// nothing is copied.
 		/// </summary>
 		private void CopySelection() {
 			mshtml.IHTMLDocument2 iHTMLDocument = (browser.Document as mshtml.IHTMLDocument2);
-			iHTMLDocument.execCommand(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39422), true, null);
+			if (iHTMLDocument != null) {
+				iHTMLDocument.execCommand(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(39422), true, null);
+			}
 		}
 
 		/// <summary>
