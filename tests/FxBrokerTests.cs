@@ -138,10 +138,22 @@ namespace GALNOTIA.Tests
                 Order order = session.Broker.OrdersNew.Single();
                 Assert.Equal(price, order.Price);
 
-                order.CurrentPrice = price - 1;
+                // A modify from the ticket carries no OCO references, and a Polish user's culture
+                // writes a comma for the decimal point.
+                order.CurrentPrice = price - 1.5m;
                 order.Quantity = 30000;
-                Assert.True(session.Broker.ModifyOrder(order).IsSuccess);
-                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Any(o => o.Quantity == 30000 && o.Price == price - 1)));
+                order.OCORefs = null;
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("pl-PL");
+                try
+                {
+                    Assert.True(session.Broker.ModifyOrder(order).IsSuccess);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
+                Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Any(o => o.Quantity == 30000 && o.Price == price - 1.5m)));
 
                 session.Broker.DeleteOrder(order.ServerOrderRef);
                 Assert.True(session.WaitFor(() => session.Broker.OrdersNew.Count == 0 && session.Broker.CancelledOrdersNew.Any(o => o.ServerOrderRef == order.ServerOrderRef)));

@@ -150,6 +150,19 @@ namespace GALNOTIA.Tests
             }
         }
 
+        [Fact]
+        public void ServerClosingTheConnectionIsReported()
+        {
+            using (var session = new Session())
+            {
+                Assert.True(session.WaitFor("LogonComplete"));
+                var gone = new ManualResetEventSlim();
+                session.Client.ServerDisconnected += (s, e) => gone.Set();
+                session.Server.Stop();
+                Assert.True(gone.Wait(WaitMs));
+            }
+        }
+
         private static List<byte> Frame(byte serviceCode, byte functionCode, string key, params KeyValuePair<string, string>[] pairs)
         {
             var message = new FxServerCustomMsg(key, serviceCode, functionCode, MessageProtocolVersion.VERSION_18);
