@@ -260,7 +260,7 @@ namespace FxServerAdapter
                                 }
                                 else
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, String.Format(stringResources.UnrecognizedLoginMessage, Login));
+                                    _logger.Log(LogLevel.Error, String.Format(stringResources.UnrecognizedLoginMessage, Login));
                                     continue;
                                 }
 
@@ -374,7 +374,7 @@ namespace FxServerAdapter
                             }
                             catch (Exception ex)
                             {
-                                u3F9oOD1Qo.Log(LogLevel.Error, ex, String.Format(stringResources.FailedToAcceptPost, DecryptedBody));
+                                _logger.Log(LogLevel.Error, ex, String.Format(stringResources.FailedToAcceptPost, DecryptedBody));
                             }
                         }
 
@@ -413,7 +413,7 @@ namespace FxServerAdapter
                 {
                     // This catch is reached mainly when the account count is not an integer.
                     // Per-record errors are caught inside the loop.
-                    u3F9oOD1Qo.Log(LogLevel.Error, ex, String.Format(stringResources.FailedToAcceptPost, DecryptedBody));
+                    _logger.Log(LogLevel.Error, ex, String.Format(stringResources.FailedToAcceptPost, DecryptedBody));
                 }
             }
             // This check runs after the block above whatever the account count was. When the count

@@ -92,7 +92,7 @@ namespace FxServerAdapter
 								{
 									// An order for an unknown account is logged and skipped; it
 									// does not stop the batch.
-									u3F9oOD1Qo.Log(LogLevel.Error, string.Format(Crypto03.exec2(new byte[]{0x7c, 0xa8}), accountNo));
+									_logger.Log(LogLevel.Error, string.Format(Crypto03.exec2(new byte[]{0x7c, 0xa8}), accountNo));
 									continue;
 								}
 
@@ -434,7 +434,7 @@ namespace FxServerAdapter
 							}
 							catch (Exception ex)
 							{
-								u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(Crypto03.exec2(new byte[]{0x3c, 0xd7}), DecryptedBody));
+								_logger.Log(LogLevel.Error, ex, string.Format(Crypto03.exec2(new byte[]{0x3c, 0xd7}), DecryptedBody));
 							}
 						}
 
@@ -481,7 +481,7 @@ namespace FxServerAdapter
 				catch (Exception e)
 				{
 					// Logs the whole decrypted body so the failing reply can be inspected.
-					u3F9oOD1Qo.Log(LogLevel.Error, e, string.Format(Crypto03.exec2(new byte[]{0x3c, 0xd7}), DecryptedBody));
+					_logger.Log(LogLevel.Error, e, string.Format(Crypto03.exec2(new byte[]{0x3c, 0xd7}), DecryptedBody));
 				}
 			}
 			else if (ContentPairs.ContainsKey(Crypto03.exec2(new byte[]{0x7c, 0x96, 0x88})) || ContentPairs.ContainsKey(Crypto03.exec2(new byte[]{0x6b, 0x94, 0x69})))

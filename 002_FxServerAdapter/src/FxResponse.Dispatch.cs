@@ -348,7 +348,7 @@ namespace FxServerAdapter
                 // Any pair not matched above is logged at Error level along with the decrypted
                 // body.
                 Dump("------- Receive: NOT HANDLE Response ------");
-                u3F9oOD1Qo.Log(LogLevel.Error, string.Format("S{0}F{1} is new service!!! Please debug and check ContentPairs is NULL. {2}", ServiceCode, FunctionCode, DecryptedBody));
+                _logger.Log(LogLevel.Error, string.Format("S{0}F{1} is new service!!! Please debug and check ContentPairs is NULL. {2}", ServiceCode, FunctionCode, DecryptedBody));
             }
         }
 
@@ -469,7 +469,7 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S1F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { OnLoginResponse(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void S4F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { eNG9LqbHeA(o); }
+        private void S4F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingOrderResponse(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S4F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { OnSendOrderResponse(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -477,11 +477,11 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S4F4(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessOrderCompletionMessage(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void S5F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { Ukl9n3OXBx(o); }
+        private void S5F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingDealRequestReply(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S5F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingDealResponse(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void S5F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { tnJ9MONor3(o); }
+        private void S5F3(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandleMultiAccountFillReport(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S5F5(ConcurrentDictionary<string, FxServerAccountInfo> o) { HandlePendingDealResponse(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -501,7 +501,7 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S8F8(ConcurrentDictionary<string, FxServerAccountInfo> o) { ProcessMarginCallData(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void S12F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { bWB9H6vUlq(o); }
+        private void S12F1(ConcurrentDictionary<string, FxServerAccountInfo> o) { ApplyContractSpreadSettings(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void S16F2(ConcurrentDictionary<string, FxServerAccountInfo> o) { LogonResponseHandler(o); }
         [MethodImpl(MethodImplOptions.NoInlining)]

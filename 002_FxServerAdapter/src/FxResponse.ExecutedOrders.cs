@@ -89,7 +89,7 @@ namespace FxServerAdapter
                                 }
                                 else
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, $"Cannot get the corresponding account[{accountRef}] of the message block");
+                                    _logger.Log(LogLevel.Error, $"Cannot get the corresponding account[{accountRef}] of the message block");
                                     continue;
                                 }
                                 // AffectedAccounts is keyed by account reference, so an account
@@ -441,7 +441,7 @@ namespace FxServerAdapter
                             {
                                 // A failure in one block is logged with the whole decrypted body,
                                 // and the loop continues with the next index.
-                                u3F9oOD1Qo.Log(LogLevel.Error, exException, $"Cannot get the order transaction detail from block[{DecryptedBody}]");
+                                _logger.Log(LogLevel.Error, exException, $"Cannot get the order transaction detail from block[{DecryptedBody}]");
                             }
                         }
                     }
@@ -461,7 +461,7 @@ namespace FxServerAdapter
                 }
                 catch (Exception exception)
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Error, exception, $"Cannot get the order transaction detail from block[{DecryptedBody}]");
+                    _logger.Log(LogLevel.Error, exception, $"Cannot get the order transaction detail from block[{DecryptedBody}]");
                 }
                 // Every account seen in the message gets one notification here, even if parsing
                 // stopped part way, because this runs after the outer catch.
@@ -496,7 +496,7 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Error, $"Cannot get the corresponding account[{account}] of the message block");
+                    _logger.Log(LogLevel.Error, $"Cannot get the corresponding account[{account}] of the message block");
                     return;
                 }
                 // Positions are updated before the order-deal link is sent, so listeners for
@@ -596,7 +596,7 @@ namespace FxServerAdapter
             }
             catch (Exception exception)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, exception, $"Cannot get the Price Stream from block[{DecryptedBody}]");
+                _logger.Log(LogLevel.Error, exception, $"Cannot get the Price Stream from block[{DecryptedBody}]");
                 // The message is dumped only on failure, for later inspection, after the dump
                 // taken on entry.
                 Dump("m_slLastPriceMessage");

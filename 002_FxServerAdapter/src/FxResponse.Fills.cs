@@ -15,7 +15,7 @@ namespace FxServerAdapter
         /// exception is logged together with the decrypted body and is not rethrown.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void eNG9LqbHeA(ConcurrentDictionary<string, FxServerAccountInfo> o)
+        private void HandlePendingOrderResponse(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
             try
             {
@@ -70,7 +70,7 @@ namespace FxServerAdapter
                     }
                     else
                     {
-                        u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38450), DecryptedBody));
+                        _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38450), DecryptedBody));
                         return;
                     }
                     // Locking the order while the reference is set and the order is stored keeps
@@ -114,12 +114,12 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38846), DecryptedBody));
+                    _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38846), DecryptedBody));
                 }
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38964), DecryptedBody));
+                _logger.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(38964), DecryptedBody));
             }
         }
 
@@ -129,7 +129,7 @@ namespace FxServerAdapter
         /// ServerOrderRef. The whole update runs under a lock on x.Positions.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ERi96tKGjt(FxServerOrder o, FxServerAccountInfo x)
+        private void ApplyFilledOrderToPositions(FxServerOrder o, FxServerAccountInfo x)
         {
             FxServerPosition position = null;
             System.Threading.Monitor.Enter(x.Positions);
@@ -192,7 +192,7 @@ namespace FxServerAdapter
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39054), DecryptedBody));
+                _logger.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39054), DecryptedBody));
             }
             finally
             {
@@ -206,7 +206,7 @@ namespace FxServerAdapter
         /// collected once and gets the raw reply forwarded after the loop.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void tnJ9MONor3(ConcurrentDictionary<string, FxServerAccountInfo> o)
+        private void HandleMultiAccountFillReport(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
             ConcurrentDictionary<string, FxServerAccountInfo> redirectAccounts = new ConcurrentDictionary<string, FxServerAccountInfo>();
             List<FxServerAccountInfo> updatedAccounts = new List<FxServerAccountInfo>();
@@ -366,25 +366,25 @@ namespace FxServerAdapter
                             }
                             catch (Exception ex)
                             {
-                                u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39550), login));
+                                _logger.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39550), login));
                             }
                             System.Threading.Monitor.Exit(account.PendingDealAndOrders);
                         }
                         catch (Exception ex2)
                         {
-                            u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex2, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39652), login, DecryptedBody));
+                            _logger.Log(NLog.LogLevel.Error, ex2, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39652), login, DecryptedBody));
                         }
                     }
                 }
                 catch (Exception ex3)
                 {
-                    u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex3, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39792), DecryptedBody));
+                    _logger.Log(NLog.LogLevel.Error, ex3, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39792), DecryptedBody));
                 }
                 // filledOrders is only ever created empty here, so this loop and the position
                 // notifications that follow do nothing for this reply.
                 foreach (KeyValuePair<FxServerOrder, FxServerAccountInfo> item in filledOrders)
                 {
-                    ERi96tKGjt(item.Key, item.Value);
+                    ApplyFilledOrderToPositions(item.Key, item.Value);
                     if (!updatedAccounts.Contains(item.Value))
                     {
                         updatedAccounts.Add(item.Value);
@@ -397,7 +397,7 @@ namespace FxServerAdapter
             }
             else
             {
-                u3F9oOD1Qo.Log(NLog.LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39898));
+                _logger.Log(NLog.LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(39898));
             }
             // Forwarding runs even when the count field is missing, but redirectAccounts only
             // fills inside the loop, so then it is empty.
@@ -413,7 +413,7 @@ namespace FxServerAdapter
         /// at most once.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Ukl9n3OXBx(ConcurrentDictionary<string, FxServerAccountInfo> o)
+        private void HandlePendingDealRequestReply(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
             if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(25140)))
             {
@@ -504,22 +504,22 @@ namespace FxServerAdapter
                         }
                         else
                         {
-                            u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40276), orderKey));
+                            _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40276), orderKey));
                         }
                         // This also returns when an accept arrives without the reference field,
                         // after the order has already been removed and with no notification sent.
                         return;
                     }
-                    u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40404), DecryptedBody));
+                    _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40404), DecryptedBody));
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40540), key));
+                    _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40540), key));
                 }
             }
             else
             {
-                u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40684), DecryptedBody));
+                _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40684), DecryptedBody));
             }
         }
 
@@ -529,7 +529,7 @@ namespace FxServerAdapter
         /// created first.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void bWB9H6vUlq(ConcurrentDictionary<string, FxServerAccountInfo> o)
+        private void ApplyContractSpreadSettings(ConcurrentDictionary<string, FxServerAccountInfo> o)
         {
             if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(35534)))
             {
@@ -550,7 +550,7 @@ namespace FxServerAdapter
                         string login = ContentPairs[key];
                         if (string.IsNullOrEmpty(login) || !o.ContainsKey(login))
                         {
-                            u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40948), login, countText));
+                            _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40948), login, countText));
                             continue;
                         }
                         FxServerAccountInfo account = o[login];
@@ -622,7 +622,7 @@ namespace FxServerAdapter
                         }
                         catch (Exception ex)
                         {
-                            u3F9oOD1Qo.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40842), DecryptedBody));
+                            _logger.Log(NLog.LogLevel.Error, ex, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(40842), DecryptedBody));
                         }
                         // This runs even after a parse error, so the account is notified of the
                         // contract with whatever fields were set before the failure. If the
@@ -648,12 +648,12 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(41088), countText));
+                    _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(41088), countText));
                 }
             }
             else
             {
-                u3F9oOD1Qo.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(41196), DecryptedBody));
+                _logger.Log(NLog.LogLevel.Error, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(41196), DecryptedBody));
             }
         }
     }

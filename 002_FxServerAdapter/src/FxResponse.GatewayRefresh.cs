@@ -439,7 +439,7 @@ namespace FxServerAdapter
                     x.MarginType = MarginType.TalvitiaFixedNoNet;
                 }else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Warn, "ReplyPacket has invalid value:" + MarginTypeName);
+                    _logger.Log(LogLevel.Warn, "ReplyPacket has invalid value:" + MarginTypeName);
                 }
 
                 // These fall back to 0 on bad input, like the balances above.
@@ -484,7 +484,7 @@ namespace FxServerAdapter
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, "Value Convert Failed.");
+                _logger.Log(LogLevel.Error, ex, "Value Convert Failed.");
             }
 
             // The update notice is raised even when the conversion above threw, so listeners can
@@ -572,7 +572,7 @@ namespace FxServerAdapter
                     {
                         // Each entry has its own catch, so one bad account does not stop the rest
                         // of the batch from being applied.
-                        u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(
+                        _logger.Log(LogLevel.Error, ex, string.Format(
                             "Refresh Transaction Price Exception.Response:{0}",
                             this.DecryptedBody));
                     }
@@ -610,12 +610,12 @@ namespace FxServerAdapter
                     else
                     {
                         // An unknown login is logged, and no event is signalled for it.
-                        u3F9oOD1Qo.Log(LogLevel.Error, string.Format("OXGateway:ResponseEventArgs->ReplyPacket->map doesn't contain LoginID:{0}", keyLoginID));
+                        _logger.Log(LogLevel.Error, string.Format("OXGateway:ResponseEventArgs->ReplyPacket->map doesn't contain LoginID:{0}", keyLoginID));
                     }
                 }
                 catch (Exception ex)
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("RefreshLastPrice(x) Exception:{0}", this.DecryptedBody));
+                    _logger.Log(LogLevel.Error, ex, string.Format("RefreshLastPrice(x) Exception:{0}", this.DecryptedBody));
                 }
             }
         }//RefreshLastPrice(...)

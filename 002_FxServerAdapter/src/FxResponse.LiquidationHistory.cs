@@ -49,7 +49,7 @@ namespace FxServerAdapter
             {
                 // A message with neither login key is logged with its full body and is not
                 // applied.
-                u3F9oOD1Qo.Log(LogLevel.Error, string.Format(CustomIO.GetString(41356), DecryptedBody));
+                _logger.Log(LogLevel.Error, string.Format(CustomIO.GetString(41356), DecryptedBody));
             }
         }
 
@@ -270,7 +270,7 @@ namespace FxServerAdapter
                                         updatedaccinfo = o[sclid];
                                     else
                                     {
-                                        u3F9oOD1Qo.Log(LogLevel.Error, string.Format(CustomIO.GetString(41798), sclid));
+                                        _logger.Log(LogLevel.Error, string.Format(CustomIO.GetString(41798), sclid));
                                         continue;
                                     }
                                     // Each account is collected once, so the bulk notification
@@ -384,7 +384,7 @@ namespace FxServerAdapter
                                     // This catch covers a single record, so one malformed record
                                     // is logged with the whole body and the loop moves on to the
                                     // next index.
-                                    u3F9oOD1Qo.Log(LogLevel.Error, ee, string.Format(CustomIO.GetString(42836), DecryptedBody));
+                                    _logger.Log(LogLevel.Error, ee, string.Format(CustomIO.GetString(42836), DecryptedBody));
                                 }
                             }
                         }
@@ -392,7 +392,7 @@ namespace FxServerAdapter
                     catch (Exception reee)
                     {
                         // This catches failures outside the per-record loop, such as a bad count.
-                        u3F9oOD1Qo.Log(LogLevel.Error, reee, string.Format(CustomIO.GetString(42836), DecryptedBody));
+                        _logger.Log(LogLevel.Error, reee, string.Format(CustomIO.GetString(42836), DecryptedBody));
                     }
                     // The account that had its closed positions cleared for a full refresh gets
                     // one LiquidationHistoryUpdate here, whether or not any record was applied.
@@ -479,7 +479,7 @@ namespace FxServerAdapter
                                 EventTime = sdtm.Value,
                             });
                         else
-                            u3F9oOD1Qo.Warn(string.Format(CustomIO.GetString(43010), stic_id));
+                            _logger.Warn(string.Format(CustomIO.GetString(43010), stic_id));
                     }
                     // The notification is sent even when the list is empty, for example when the
                     // count is zero or every record lacked a time.
@@ -487,14 +487,14 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Debug, string.Format(CustomIO.GetString(43130), DecryptedBody));
+                    _logger.Log(LogLevel.Debug, string.Format(CustomIO.GetString(43130), DecryptedBody));
                 }
             }
             catch (Exception ex)
             {
                 // Any failure here is logged with the whole body, and no partial list is passed
                 // on.
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(CustomIO.GetString(43244), DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format(CustomIO.GetString(43244), DecryptedBody));
             }
         }
     }

@@ -63,7 +63,7 @@ namespace FxServerAdapter
                             // its out value.
                             if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52038)) && !int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52038)], out twofa))
                             {
-                                u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52052) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52038)]);
+                                _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52052) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52038)]);
                             }
 
                             if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52084)))
@@ -83,7 +83,7 @@ namespace FxServerAdapter
 
                             if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52130)) && !int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52130)], out expiry))
                             {
-                                u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52146) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52130)]);
+                                _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52146) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52130)]);
                             }
                         }
 
@@ -150,12 +150,12 @@ namespace FxServerAdapter
                     // leverage replaces the 1.0 default with 0 rather than keeping it.
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)) && !decimal.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)], out conversionRate))
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error,
+                        _logger.Log(LogLevel.Error,
                                 lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52300) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)]);
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)) && !decimal.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)], out leverage))
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error,
+                        _logger.Log(LogLevel.Error,
                                 lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52360) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)]);
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52398)))
@@ -174,11 +174,11 @@ namespace FxServerAdapter
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52488)) && !int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52488)], out passwd_age))
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52512) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52488)]);
+                        _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52512) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52488)]);
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)) && !int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)], out priceDepth))
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52576) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)]);
+                        _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52576) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)]);
                     }
 
                     // The rules arrive as a comma-separated list of name:value pairs, for example
@@ -195,42 +195,42 @@ namespace FxServerAdapter
                             {
                                 if (!int.TryParse(item[1], out passwd_min_length))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52626) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52626) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52682) == item[0])
                             {
                                 if (!int.TryParse(item[1], out passwd_max_length))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52692) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52692) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52748) == item[0])
                             {
                                 if (!int.TryParse(item[1], out passwd_num_lower))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52758) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52758) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52812) == item[0])
                             {
                                 if (!int.TryParse(item[1], out passwd_num_upper))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52822) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52822) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52874) == item[0])
                             {
                                 if (!int.TryParse(item[1], out passwd_num_digit))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52884) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52884) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52936) == item[0])
                             {
                                 if (!int.TryParse(item[1], out passwd_num_symbol))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52884) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52884) + item[1]);
                                 }
                             }
                             else if (lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52946) == item[0])
@@ -239,7 +239,7 @@ namespace FxServerAdapter
 
                                 if (!int.TryParse(item[1], out temp))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52956) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52956) + item[1]);
                                 }
                                 else
                                 {
@@ -255,7 +255,7 @@ namespace FxServerAdapter
                                 // zero.
                                 if (!int.TryParse(item[1], out passwd_max_age))
                                 {
-                                    u3F9oOD1Qo.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53022) + item[1]);
+                                    _logger.Log(LogLevel.Error, lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53022) + item[1]);
                                 }
                             }
                         }
@@ -374,13 +374,13 @@ namespace FxServerAdapter
                                     // of this account's update, including the notify, and is only
                                     // logged by the outer catch.
                                     account.sesstimeoutalert = int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53082)]);
-                                    u3F9oOD1Qo.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53118), account.sesstimeoutalert));
+                                    _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53118), account.sesstimeoutalert));
                                 }
 
                                 if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53172)))
                                 {
                                     account.sesstimeoutdisconn = int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53172)]);
-                                    u3F9oOD1Qo.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53212), account.sesstimeoutdisconn));
+                                    _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53212), account.sesstimeoutdisconn));
                                 }
 
                                 if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)))
@@ -389,7 +389,7 @@ namespace FxServerAdapter
                                     // turns it off. The earlier TryParse into priceDepth only logs
                                     // a bad value, so a bad value still throws here.
                                     account.viewPriceDepth = (int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)]) == 1);
-                                    u3F9oOD1Qo.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53276), account.viewPriceDepth));
+                                    _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53276), account.viewPriceDepth));
                                 }
 
                                 account.AddNotify(UpdateMessage.UpdateType.LogonReply, "", "", "", null);
@@ -450,7 +450,7 @@ namespace FxServerAdapter
             }
             catch (Exception e)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53494), this.DecryptedBody));
+                _logger.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53494), this.DecryptedBody));
             }
         }
 
@@ -508,7 +508,7 @@ namespace FxServerAdapter
             }
             catch (Exception e)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53560), this.DecryptedBody));
+                _logger.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53560), this.DecryptedBody));
             }
 
         }
@@ -561,7 +561,7 @@ namespace FxServerAdapter
             }
             catch (Exception e)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53560), this.DecryptedBody));
+                _logger.Log(LogLevel.Error, e, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53560), this.DecryptedBody));
             }
 
         }

@@ -39,7 +39,7 @@ namespace FxServerAdapter
 							string text2 = ContentPairs[index];
 							if (!double.TryParse(text2, out num2))
 							{
-								FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Concat("MtResponse:ProcessLimitSetting parse MarginLimit failed ", text2));
+								FxResponse._logger.Log(LogLevel.Error, string.Concat("MtResponse:ProcessLimitSetting parse MarginLimit failed ", text2));
 							}
 						}
 						FxServerAccountInfo fxServerAccountInfo = null;
@@ -78,7 +78,7 @@ namespace FxServerAdapter
 					}
 					catch (Exception arg)
 					{
-						FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg, string.Format("MtResponse:ProcessLimitSetting error parsing {0}", DecryptedBody), new object[0]);
+						FxResponse._logger.Log(LogLevel.Error, arg, string.Format("MtResponse:ProcessLimitSetting error parsing {0}", DecryptedBody), new object[0]);
 					}
 				}
 			}
@@ -136,7 +136,7 @@ namespace FxServerAdapter
 							}
 							catch (Exception arg)
 							{
-								FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg, string.Format("MtResponse:ProcessPositionUpdate error parsing {0}", DecryptedBody), new object[0]);
+								FxResponse._logger.Log(LogLevel.Error, arg, string.Format("MtResponse:ProcessPositionUpdate error parsing {0}", DecryptedBody), new object[0]);
 							}
 						}
 						// Notifications are sent only after all entries are applied, so listeners
@@ -173,7 +173,7 @@ namespace FxServerAdapter
 			}
 			catch (Exception arg2)
 			{
-				FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg2, string.Format("MtResponse:ProcessPositionUpdate error parsing {0}", DecryptedBody), new object[0]);
+				FxResponse._logger.Log(LogLevel.Error, arg2, string.Format("MtResponse:ProcessPositionUpdate error parsing {0}", DecryptedBody), new object[0]);
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace FxServerAdapter
 								// the order nor notifies the account.
 								if (!text5.Equals(fxServerOrder.ContractName, StringComparison.OrdinalIgnoreCase))
 								{
-									FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Deal commodity {0} Not Equal to exist request commodity", DecryptedBody));
+									FxResponse._logger.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Deal commodity {0} Not Equal to exist request commodity", DecryptedBody));
 								}
 								else
 								{
@@ -365,7 +365,7 @@ namespace FxServerAdapter
 										}
 										catch (Exception arg4)
 										{
-											FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg4, string.Format("MtResponse:ProcessGenericTransactionResponse error parsing {0}", DecryptedBody), new object[0]);
+											FxResponse._logger.Log(LogLevel.Error, arg4, string.Format("MtResponse:ProcessGenericTransactionResponse error parsing {0}", DecryptedBody), new object[0]);
 										}
 									}
 									// This is sent after the lock is released, only when the fill
@@ -375,7 +375,7 @@ namespace FxServerAdapter
 							}
 							else
 							{
-								FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Deal transaction ref {0} Not Found!", DecryptedBody));
+								FxResponse._logger.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Deal transaction ref {0} Not Found!", DecryptedBody));
 							}
 						}
 						else
@@ -388,7 +388,7 @@ namespace FxServerAdapter
 								ContentPairs.ContainsKey("Quantity") ? "" : " Quantity",
 								ContentPairs.ContainsKey("ServerOrderRef") ? "" : " ServerOrderRef"
 							});
-							FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Logic Error! Missing key: {0} data error {1}", arg5, DecryptedBody));
+							FxResponse._logger.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Logic Error! Missing key: {0} data error {1}", arg5, DecryptedBody));
 						}
 					}
 					else if (text4.Equals("X", StringComparison.OrdinalIgnoreCase))
@@ -430,7 +430,7 @@ namespace FxServerAdapter
 					}
 					else
 					{
-						FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Unknown transaction Type! {0}", DecryptedBody));
+						FxResponse._logger.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Unknown transaction Type! {0}", DecryptedBody));
 					}
 				}
 				else
@@ -438,12 +438,12 @@ namespace FxServerAdapter
 					// Lists which of the two required keys are missing, e.g. "
 					// ServerTransactionType".
 					string arg7 = string.Format("Request {0}{1}", ContentPairs.ContainsKey("TransactionReference") ? "" : " TransactionReference", ContentPairs.ContainsKey("ServerTransactionType") ? "" : " ServerTransactionType");
-					FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Logic Error! Missing key: {0} data error {1}", arg7, DecryptedBody));
+					FxResponse._logger.Log(LogLevel.Error, string.Format("MtResponse:ProcessGenericTransactionResponse Logic Error! Missing key: {0} data error {1}", arg7, DecryptedBody));
 				}
 			}
 			catch (Exception arg8)
 			{
-				FxResponse.u3F9oOD1Qo.Log(LogLevel.Error, arg8, string.Format("MtResponse:ProcessGenericTransactionResponse error parsing {0}", DecryptedBody), new object[0]);
+				FxResponse._logger.Log(LogLevel.Error, arg8, string.Format("MtResponse:ProcessGenericTransactionResponse error parsing {0}", DecryptedBody), new object[0]);
 			}
 		}
     }

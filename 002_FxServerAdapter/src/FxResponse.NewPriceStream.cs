@@ -136,7 +136,7 @@ namespace FxServerAdapter
             catch (Exception e)
             {
                 // The whole decrypted body is logged so the failing input can be inspected.
-                u3F9oOD1Qo.Log(LogLevel.Error, e, string.Format("ProcessNewPriceStream: [{0}]", this.DecryptedBody));
+                _logger.Log(LogLevel.Error, e, string.Format("ProcessNewPriceStream: [{0}]", this.DecryptedBody));
                 this.Dump(@"Error.txt");
             }
         }       

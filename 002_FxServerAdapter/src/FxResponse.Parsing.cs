@@ -18,8 +18,8 @@ namespace FxServerAdapter
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FxResponse()
         {
-            u3F9oOD1Qo = LogManager.GetCurrentClassLogger();
-            OiX9yTFKqs = LogManager.GetLogger("FxDataFlow");
+            _logger = LogManager.GetCurrentClassLogger();
+            _dataFlowLogger = LogManager.GetLogger("FxDataFlow");
         }
 
         /// <summary>
@@ -86,12 +86,12 @@ namespace FxServerAdapter
                     DateTime? NewsShowDateTime = mfUtility.ParseDateTime(NewsShowStr);
                     if (!NewsShowDateTime.HasValue)
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Warn, "News '{0}' datetime '{1}' is invalid", DictKey, NewsShowStr);
+                        _logger.Log(LogLevel.Warn, "News '{0}' datetime '{1}' is invalid", DictKey, NewsShowStr);
                         continue;
                     }
                     if (NewsId == string.Empty || Action == string.Empty)
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Warn, "News record {0} lacks id or action", i);
+                        _logger.Log(LogLevel.Warn, "News record {0} lacks id or action", i);
                         continue;
                     }
                     // A general record with no group rule applies to every account, so Exists is
@@ -125,7 +125,7 @@ namespace FxServerAdapter
             string tpid;
             // The format arguments are swapped relative to the labels, so the text shown as
             // "Reply" is the correlation ID.
-            u3F9oOD1Qo.Debug("Receive LiquidationResult Reply={0}, CorrelationID={1}", correlationID, dec);
+            _logger.Debug("Receive LiquidationResult Reply={0}, CorrelationID={1}", correlationID, dec);
             List<ServerReplyMessage> replys = ServerReplyMessage.ParseReplyXML(dec, correlationID);
             // The reason code overrides whatever ParseReplyXML set on every parsed reply.
             if (!string.IsNullOrEmpty(reasonCode))
@@ -150,7 +150,7 @@ namespace FxServerAdapter
                     {
                         if (replys != null && replys.Count > 0)
                         {
-                            u3F9oOD1Qo.Debug("Trigger ServerReplyMessage When All cid of {0} received, cid={1}, msg.count={2}", tpid, correlationID, replys.Count);
+                            _logger.Debug("Trigger ServerReplyMessage When All cid of {0} received, cid={1}, msg.count={2}", tpid, correlationID, replys.Count);
                             account.AddServerReplyNotify(UpdateMessage.UpdateType.ServerReplyMessage, replys, true);
                         }
                     }
@@ -199,7 +199,7 @@ namespace FxServerAdapter
                     }
                     catch (Exception ex)
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Warn, ex, string.Format("Failed to add key-pair {0}:{1} as Duplicate Key in Dictionary", keyvalue[0], keyvalue[1]));
+                        _logger.Log(LogLevel.Warn, ex, string.Format("Failed to add key-pair {0}:{1} as Duplicate Key in Dictionary", keyvalue[0], keyvalue[1]));
                     }
                 }
                 else

@@ -66,7 +66,7 @@ namespace FxServerAdapter
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
             }
         }
 
@@ -134,7 +134,7 @@ namespace FxServerAdapter
                                             {
                                                 if (!ContractName.Equals(fxOrder.ContractName, StringComparison.OrdinalIgnoreCase))
                                                 {
-                                                    u3F9oOD1Qo.Log(LogLevel.Error, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                                                    _logger.Log(LogLevel.Error, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
                                                     user.PendingDealAndOrders.TryAdd(npid, fxOrder);
                                                     return;
                                                 }
@@ -179,7 +179,7 @@ namespace FxServerAdapter
                                                     }
                                                     catch (Exception ex)
                                                     {
-                                                        u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                                                        _logger.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
                                                         user.PendingDealAndOrders.TryAdd(npid, fxOrder);
                                                         return;
                                                     }
@@ -191,14 +191,14 @@ namespace FxServerAdapter
                                             }
                                             else
                                             {
-                                                u3F9oOD1Qo.Log(LogLevel.Error, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                                                _logger.Log(LogLevel.Error, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
                                             }
 
                                         }
                                         else
                                         {
                                             string Migssing = string.Format("{0}{1}{2}{3}{4}", (!ContentPairs.ContainsKey("DealPrice")) ? "DealPrice;" : "", (!ContentPairs.ContainsKey("ContractName")) ? "ContractName;" : "", (!ContentPairs.ContainsKey("StartPrice")) ? "StartPrice;" : "", (!ContentPairs.ContainsKey("DealAmount")) ? "DealAmount;" : "", (!ContentPairs.ContainsKey("ServerOrderRef")) ? "ServerOrderRef;" : "");
-                                            u3F9oOD1Qo.Log(LogLevel.Error, string.Format("Response message error: can't find [{0}] Message:{1}", Migssing, DecryptedBody));
+                                            _logger.Log(LogLevel.Error, string.Format("Response message error: can't find [{0}] Message:{1}", Migssing, DecryptedBody));
                                         }
                                     }
                                     else if (ResMsg.Equals("092") && ContentPairs.ContainsKey("PendingDealRef"))
@@ -223,7 +223,7 @@ namespace FxServerAdapter
                                         }
                                         else
                                         {
-                                            u3F9oOD1Qo.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
+                                            _logger.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
                                         }
                                     }
                                     else if (ResMsg.Equals("090") && ContentPairs.ContainsKey("AltRejectCode") && ContentPairs.ContainsKey("AltRejectReason"))
@@ -246,7 +246,7 @@ namespace FxServerAdapter
                                         }
                                         else
                                         {
-                                            u3F9oOD1Qo.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
+                                            _logger.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
                                         }
 
                                     }
@@ -267,7 +267,7 @@ namespace FxServerAdapter
                                         }
                                         else
                                         {
-                                            u3F9oOD1Qo.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
+                                            _logger.Log(LogLevel.Warn, "Debug: Response message error: not exist in [PendingDealAndOrders]. Message:{0}", npid);
                                         }
 
                                     }
@@ -275,7 +275,7 @@ namespace FxServerAdapter
                             }
             }catch(Exception ex)
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                    _logger.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
                 }
         }
 
@@ -322,7 +322,7 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Debug, string.Format("Debug: Can't Find the neccessary instance to record the reponse message :{0}", loginid));
+                    _logger.Log(LogLevel.Debug, string.Format("Debug: Can't Find the neccessary instance to record the reponse message :{0}", loginid));
                     return;
                 }
                 string liquidationRef = string.Empty;
@@ -385,11 +385,11 @@ namespace FxServerAdapter
                 }
             else
             {
-                u3F9oOD1Qo.Log(LogLevel.Debug, string.Format("Debug: Can't Find MessageCount field to record the reponse message :{0}", DecryptedBody));
+                _logger.Log(LogLevel.Debug, string.Format("Debug: Can't Find MessageCount field to record the reponse message :{0}", DecryptedBody));
             }
             }catch(Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format("Response message error: Can not decode:{0}", DecryptedBody));
             }
         }
 

@@ -272,7 +272,7 @@ namespace FxServerAdapter
                     }
                     catch (Exception ex)
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error, ex, "InsertReplacePos {0}",this.DecryptedBody);
+                        _logger.Log(LogLevel.Error, ex, "InsertReplacePos {0}",this.DecryptedBody);
                         
                     }
 
@@ -292,7 +292,7 @@ namespace FxServerAdapter
             }
             else
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, String.Format("Position Processing ignored "));
+                _logger.Log(LogLevel.Error, String.Format("Position Processing ignored "));
             }
 
             // The summary is built with every raw field value exactly as received, including
@@ -374,7 +374,7 @@ namespace FxServerAdapter
             }
             else
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, String.Format("OXGATEWAY_ACCOUNT_SPREAD_UPDATE without login {0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, String.Format("OXGATEWAY_ACCOUNT_SPREAD_UPDATE without login {0}", DecryptedBody));
             }
         }
 
@@ -528,7 +528,7 @@ namespace FxServerAdapter
                                 }
                             }
 
-                            u3F9oOD1Qo.Info("{0} BidSpreadAdjust {1} AskSpreadAdjust {2} PipsAdjust {3} ActualBidSpreadAdjust {4}"
+                            _logger.Info("{0} BidSpreadAdjust {1} AskSpreadAdjust {2} PipsAdjust {3} ActualBidSpreadAdjust {4}"
                                 + " ActualAskSpreadAdjust {5} MinTradeLot {6} IncrementalTradeLot {7} NumDepth {8} MaxLot {9} OrderPipsAdjustAsk {10}",
                                 contractname, o_contract.BidSpreadAdjust, o_contract.AskSpreadAdjust, o_contract.OrderPipsAdjust, o_contract.ActualBidSpreadAdjust,
                                 o_contract.ActualAskSpreadAdjust, o_contract.MinTradeLot, o_contract.IncrementalTradeLot, o_contract.NumDepth, o_contract.MaxLot, o_contract.OrderPipsAdjustAsk);
@@ -540,7 +540,7 @@ namespace FxServerAdapter
                     }
                     else
                     {
-                        u3F9oOD1Qo.Log(LogLevel.Error, String.Format(@"{0} OXGATEWAY_ACCOUNT_SPREAD_UPDATE {1} {2} not exists",
+                        _logger.Log(LogLevel.Error, String.Format(@"{0} OXGATEWAY_ACCOUNT_SPREAD_UPDATE {1} {2} not exists",
                             o.Login, numcontracts, num));
                     }
                 }

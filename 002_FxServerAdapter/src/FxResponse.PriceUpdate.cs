@@ -419,7 +419,7 @@ namespace FxServerAdapter
                                         {
                                             // The log includes the whole decrypted message body
                                             // along with the symbol that failed.
-                                            u3F9oOD1Qo.Log(LogLevel.Error, ex,
+                                            _logger.Log(LogLevel.Error, ex,
                                                 String.Format(ri.UserText162,
                                                     DecryptedBody, symbol));
                                         }
@@ -427,7 +427,7 @@ namespace FxServerAdapter
                                 }
                                 catch (Exception ex)
                                 {
-                                    u3F9oOD1Qo.Log(
+                                    _logger.Log(
                                         LogLevel.Error,
                                         ex,
                                         String.Format(ri.UserText55, DecryptedBody));
@@ -438,7 +438,7 @@ namespace FxServerAdapter
                 }
                 catch (Exception ex)
                 {
-                    u3F9oOD1Qo.Log(
+                    _logger.Log(
                         LogLevel.Error,
                         ex,
                         String.Format(ri.UserText55, DecryptedBody));
@@ -448,7 +448,7 @@ namespace FxServerAdapter
             {
                 // A message with no count field is logged as an error, but processing still
                 // continues to the notifications below.
-                u3F9oOD1Qo.Log(LogLevel.Error,
+                _logger.Log(LogLevel.Error,
                     String.Format(ri.UserText163, DecryptedBody));
             }
 

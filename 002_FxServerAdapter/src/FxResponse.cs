@@ -28,8 +28,8 @@ namespace FxServerAdapter
         private static readonly NLog.Logger _logError = AdapterUtility.Logger("AdapterLogError");
 
         // Set by the static constructor.
-        private static readonly NLog.Logger u3F9oOD1Qo;
-        private static readonly NLog.Logger OiX9yTFKqs;
+        private static readonly NLog.Logger _logger;
+        private static readonly NLog.Logger _dataFlowLogger;
 
         /// <summary>
         /// Shared by all responses, so merges into an account's contract tables do not interleave.

@@ -116,14 +116,14 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
+                    _logger.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
                 }
             }
             catch (Exception ex)
             {
                 // Any parse failure in any row drops the whole reply: rows already parsed are
                 // discarded and nothing reaches the dealer.
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
             }
         }
 
@@ -195,7 +195,7 @@ namespace FxServerAdapter
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
             }
         }
 
@@ -264,7 +264,7 @@ namespace FxServerAdapter
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
             }
         }
 
@@ -353,7 +353,7 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
+                    _logger.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
                 }
 
                 // get alert history count
@@ -418,12 +418,12 @@ namespace FxServerAdapter
                 }
                 else
                 {
-                    u3F9oOD1Qo.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
+                    _logger.Log(LogLevel.Debug, string.Format("DecryptedBody not contain Count => \n{0}", DecryptedBody));
                 }
             }
             catch (Exception ex)
             {
-                u3F9oOD1Qo.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
+                _logger.Log(LogLevel.Error, ex, string.Format(">> trucated DecryptedBody error=> \n{0}", DecryptedBody));
             }
         }
 

@@ -67,7 +67,7 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
-            opVLD6FmQn = true;
+            _isLayoutRequested = true;
         }
 
 
@@ -198,11 +198,11 @@ namespace GALNOTIA.Chart
         public TimeFrame TimeFrame
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return v3UkYXHiUe; }
+            get { return _timeFrame; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                v3UkYXHiUe = value;
+                _timeFrame = value;
             }
         }
         /// <summary>
@@ -224,49 +224,49 @@ namespace GALNOTIA.Chart
         public bool UpArrowSelected
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return W3ULNkB7GA; }
+            get { return _upArrowSelected; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (W3ULNkB7GA == value) return;
-                W3ULNkB7GA = value;
+                if (_upArrowSelected == value) return;
+                _upArrowSelected = value;
                 OnPropertyChanged(L.t(2220));
             }
         }
         public bool DownArrowSelected
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return f96LC80YSf; }
+            get { return _downArrowSelected; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (f96LC80YSf == value) return;
-                f96LC80YSf = value;
+                if (_downArrowSelected == value) return;
+                _downArrowSelected = value;
                 OnPropertyChanged(L.t(2256));
             }
         }
         public bool BuySymbolSelected
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return vpZLyUiMCo; }
+            get { return _buySymbolSelected; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
 
-                if (vpZLyUiMCo == value) return;
-                vpZLyUiMCo = value;
+                if (_buySymbolSelected == value) return;
+                _buySymbolSelected = value;
                 OnPropertyChanged(L.t(2292));
             }
         }
         public bool SellSymbolSelected
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return FhuLmyRlC9; }
+            get { return _sellSymbolSelected; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (FhuLmyRlC9 == value) return;
-                FhuLmyRlC9 = value;
+                if (_sellSymbolSelected == value) return;
+                _sellSymbolSelected = value;
                 OnPropertyChanged(L.t(2330));
             }
         }
@@ -296,32 +296,32 @@ namespace GALNOTIA.Chart
         public double BidPrice
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return e4MkLnyu8u; }
+            get { return _bidPrice; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { e4MkLnyu8u = value; }
+            set { _bidPrice = value; }
         }
         public double AskPrice
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return mQckkYtGAT; }
+            get { return _askPrice; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { mQckkYtGAT = value; }
+            set { _askPrice = value; }
         }
 
         public int Digits
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return xXwkMZbNvZ; }
+            get { return _digits; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { xXwkMZbNvZ = value; }
+            set { _digits = value; }
         }
 
         public double Points
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Yrnkr1W5Rf; }
+            get { return _points; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { Yrnkr1W5Rf = value; }
+            set { _points = value; }
         }
 
         #endregion Properties

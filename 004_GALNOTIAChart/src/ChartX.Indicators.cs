@@ -537,9 +537,9 @@ namespace GALNOTIA.Chart
         public List<Bar> Bars
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return LgUk33Vc5Z; }
+            get { return _bars; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { LgUk33Vc5Z = value; }
+            private set { _bars = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

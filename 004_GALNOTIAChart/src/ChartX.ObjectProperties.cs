@@ -307,14 +307,14 @@ namespace GALNOTIA.Chart
         /// The chart counts as loaded only once both marks are set: the WPF Loaded event and the
         /// StockChartX ChartLoaded event. They may arrive in either order.
         /// </summary>
-        public bool IsChartLoaded => E8NLpbT4kU == ChartLoadingMark.Both;
+        public bool IsChartLoaded => _loadingMarks == ChartLoadingMark.Both;
         public event EventHandler ChartLoaded;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitLoadTasks()
         {
             // The two readiness signals are independent, and each handler records its own mark in
-            // E8NLpbT4kU.
+            // _loadingMarks.
             Loaded += OnLoaded;
             base.ChartLoaded += OnChartInitialized;
         }
@@ -325,10 +325,10 @@ namespace GALNOTIA.Chart
             // WPF can raise Loaded again when the control re-enters the visual tree. Unsubscribing
             // here means that later raises do not reach this handler again.
             Loaded -= OnLoaded;
-            E8NLpbT4kU |= ChartLoadingMark.FrameworkControl;
+            _loadingMarks |= ChartLoadingMark.FrameworkControl;
             // Whichever of the two handlers runs second sees both marks and raises ChartLoaded, so
             // the event is raised at most once.
-            if (E8NLpbT4kU != ChartLoadingMark.Both) return;
+            if (_loadingMarks != ChartLoadingMark.Both) return;
             RiseChartLoaded();
         }
 
@@ -338,8 +338,8 @@ namespace GALNOTIA.Chart
             // Detached for the same reason as in OnLoaded, so the mark is set and checked only
             // once.
             base.ChartLoaded -= OnChartInitialized;
-            E8NLpbT4kU |= ChartLoadingMark.StockChart;
-            if (E8NLpbT4kU != ChartLoadingMark.Both) return;
+            _loadingMarks |= ChartLoadingMark.StockChart;
+            if (_loadingMarks != ChartLoadingMark.Both) return;
             RiseChartLoaded();
         }
 
@@ -364,10 +364,10 @@ namespace GALNOTIA.Chart
             while (!_isDisposed)
             {
                 Thread.Sleep(50);
-                if (!opVLD6FmQn) continue;
+                if (!_isLayoutRequested) continue;
                 // The flag is cleared before the layout runs, so a request raised while the layout
                 // is running is kept and handled on the next pass.
-                opVLD6FmQn = false;
+                _isLayoutRequested = false;
                 // LayoutChart works on the control, so it must run on the dispatcher thread.
                 // Dispatcher.Invoke blocks this loop until the pass finishes, so two passes never
                 // overlap.

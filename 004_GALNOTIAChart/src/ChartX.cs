@@ -407,18 +407,18 @@ namespace GALNOTIA.Chart
 
         private bool _isDisposed;
         private InitState _initState;
-        private ChartLoadingMark E8NLpbT4kU;
-        private volatile bool opVLD6FmQn;
-        private List<Bar> LgUk33Vc5Z;
-        private TimeFrame v3UkYXHiUe;
-        private bool W3ULNkB7GA;
-        private bool f96LC80YSf;
-        private bool vpZLyUiMCo;
-        private bool FhuLmyRlC9;
-        private double e4MkLnyu8u;
-        private double mQckkYtGAT;
-        private int xXwkMZbNvZ;
-        private double Yrnkr1W5Rf;
+        private ChartLoadingMark _loadingMarks;
+        private volatile bool _isLayoutRequested;
+        private List<Bar> _bars;
+        private TimeFrame _timeFrame;
+        private bool _upArrowSelected;
+        private bool _downArrowSelected;
+        private bool _buySymbolSelected;
+        private bool _sellSymbolSelected;
+        private double _bidPrice;
+        private double _askPrice;
+        private int _digits;
+        private double _points;
 
         #region MarketEvent
 

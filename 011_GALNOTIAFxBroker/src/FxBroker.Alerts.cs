@@ -157,26 +157,26 @@ namespace GALNOTIA.FxBroker
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.AIFxbOPOVT;
+                EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.PriceAlertRecordTriggered;
                 EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<mFEventArgs<PriceAlertRecord>> value2 = (EventHandler<mFEventArgs<PriceAlertRecord>>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<mFEventArgs<PriceAlertRecord>>>(ref this.AIFxbOPOVT, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<mFEventArgs<PriceAlertRecord>>>(ref this.PriceAlertRecordTriggered, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
-                EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.AIFxbOPOVT;
+                EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.PriceAlertRecordTriggered;
                 EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<mFEventArgs<PriceAlertRecord>> value2 = (EventHandler<mFEventArgs<PriceAlertRecord>>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<mFEventArgs<PriceAlertRecord>>>(ref this.AIFxbOPOVT, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<mFEventArgs<PriceAlertRecord>>>(ref this.PriceAlertRecordTriggered, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -200,7 +200,7 @@ namespace GALNOTIA.FxBroker
             this.priceAlertHistory.Add(e.Value);
             SystemMessage message = this.CreatePriceAlertMessage(e.Value);
             this.OnSystemMessageUpdated(message);
-            EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.AIFxbOPOVT;
+            EventHandler<mFEventArgs<PriceAlertRecord>> eventHandler = this.PriceAlertRecordTriggered;
             if (eventHandler != null)
             {
                 eventHandler(sender, new mFEventArgs<PriceAlertRecord>(e.Value));

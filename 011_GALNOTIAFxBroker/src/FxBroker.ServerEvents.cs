@@ -50,11 +50,11 @@ namespace GALNOTIA.FxBroker
 				// isRetrying becomes true only after LoadLiquidations has run, so closed positions
 				// reported before the first liquidation list arrives never produce a message. Only
 				// positions executed after the trade date are considered.
-				if (isRetrying && closedPosition.ExecutionDate > GevxenQsOS.TradeDate)
+				if (isRetrying && closedPosition.ExecutionDate > Client.TradeDate)
 				{
 					// A closed position whose buy and sell legs were both executed before the
 					// trade date belongs to an earlier day and is not announced.
-					if (closedPosition.BuyExecutionDate < GevxenQsOS.TradeDate && closedPosition.SellExecutionDate < GevxenQsOS.TradeDate)
+					if (closedPosition.BuyExecutionDate < Client.TradeDate && closedPosition.SellExecutionDate < Client.TradeDate)
 						return;
 
 					// A position already present in the liquidation list has been reported through
@@ -138,7 +138,7 @@ namespace GALNOTIA.FxBroker
 			if (openPositions != null && openPositions.Count == 0)
 			{
 				isLogonPending = false;
-				OnPositionsUpdated(GevxenQsOS.OpenPositions);
+				OnPositionsUpdated(Client.OpenPositions);
 			}
 		}
 		#endregion       
@@ -166,7 +166,7 @@ namespace GALNOTIA.FxBroker
 					lock (liquidationsLock)
 					foreach (FxServerPosition position in positionList.Values)
 					{
-						bool wasPositionExecutedToday = (position.ExecutionDate > GevxenQsOS.TradeDate);
+						bool wasPositionExecutedToday = (position.ExecutionDate > Client.TradeDate);
 						bool didPositionComeThroughLiquidation = openPositions.Any(p => (p.ServerPositionRef == position.ServerPositionRef));
 						bool didPositionComeThroughLiquidation1 = liquidations.Any(p => (p.OpenPositionRef == position.ServerPositionRef));
 
@@ -174,7 +174,7 @@ namespace GALNOTIA.FxBroker
 						//Open Executed Today
 						//Did not arrive from Old Position List (Liquidation does it)
 						//Might come through Liquidation list in case of partial liquidation
-						if (isLogonPending && (position.ExecutionDate > GevxenQsOS.TradeDate)
+						if (isLogonPending && (position.ExecutionDate > Client.TradeDate)
 							&& !(openPositions.Any(p => (p.ServerPositionRef == position.ServerPositionRef))) && !(liquidations.Any(p => (p.OpenPositionRef == position.ServerPositionRef))))
 						{
 							// Only these four remarks raise an acceptance message. Positions with
@@ -483,7 +483,7 @@ namespace GALNOTIA.FxBroker
 							// Every order here must carry at least one deal, since deals[0] is
 							// read. Orders linked to a liquidation or listed in
 							// liquidatedOrderRefs get no entry-order-executed message.
-							if (pOrders.deals[0].time > GevxenQsOS.TradeDate && pOrders.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(pOrders.ServerOrderRef) &&
+							if (pOrders.deals[0].time > Client.TradeDate && pOrders.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(pOrders.ServerOrderRef) &&
 								environment.MessageProtocolVersion == MessageProtocolVersion.V1_0)
 							{
 								SystemMessage orderExecuteMessage = BuildOrderFilledMessage(Messages.ENTRY_ORDER_EXECUTED_DIALOG_TITLE, pOrders);
@@ -537,7 +537,7 @@ namespace GALNOTIA.FxBroker
 					{
 						if (!cancelledOrders.Any(p => p.ServerOrderRef == odrs.ServerOrderRef))
 						{
-							if (odrs.CancellationDate > GevxenQsOS.TradeDate && odrs.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(odrs.ServerOrderRef))
+							if (odrs.CancellationDate > Client.TradeDate && odrs.LiqOCO == FxServerOrder.LiquidationOrderType.NA && !liquidatedOrderRefs.Contains(odrs.ServerOrderRef))
 							{
 								SystemMessage orderCancelMessage = BuildCancelledOrderMessage(Messages.ENTRY_ORDER_CANCELLATION_ACCEPTED_DIALOG_TITLE, odrs);
 								LogMessage(orderCancelMessage);

@@ -53,7 +53,7 @@ namespace GALNOTIA.FxBroker
 
         private FxServerAccountInfo account;
         private AccountInfo accountInfo = new AccountInfo();
-        private CompanyTerms tiNqSXymad;
+        private CompanyTerms companyTerms;
 
         private readonly object orderLock = new object();
         private readonly object positionsLock = new object();
@@ -91,7 +91,7 @@ namespace GALNOTIA.FxBroker
         private EventHandler<mFEventArgs<IList<BankInformation>>> BankInformationUpdated;
         private EventHandler<mFEventArgs<IList<WithdrawalRecord>>> WithdrawalRecordReply;
         private EventHandler<mFEventArgs<PriceAlertRecord>> PriceAlertRecordUpdated;
-        private EventHandler<mFEventArgs<PriceAlertRecord>> AIFxbOPOVT;
+        private EventHandler<mFEventArgs<PriceAlertRecord>> PriceAlertRecordTriggered;
         private EventHandler<mFEventArgs<IList<MarketEventRecord>>> MarketEventRecordUpdated;
 
         public FxBroker(ICore core)
@@ -102,9 +102,9 @@ namespace GALNOTIA.FxBroker
         }
 
         /// <summary>
-        /// The 4 files name the one client GevxenQsOS.
+        /// The 4 files name the one client Client.
         /// </summary>
-        private fxServerClient GevxenQsOS
+        private fxServerClient Client
         {
             get { return FxServerClient; }
         }

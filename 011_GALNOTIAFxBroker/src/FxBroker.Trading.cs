@@ -71,13 +71,13 @@ namespace GALNOTIA.FxBroker
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return tiNqSXymad;
+                return companyTerms;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
-                tiNqSXymad = value;
+                companyTerms = value;
             }
         }
 
@@ -108,25 +108,25 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestLiquidationsHistory(DateTime fromDate, DateTime toDate)
         {
-            GevxenQsOS.RequestLiquidationHistory(fromDate, toDate);
+            Client.RequestLiquidationHistory(fromDate, toDate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestWithdrawalHistory(DateTime fromDate, DateTime toDate)
         {
-            GevxenQsOS.RequestWithdrawalHistory(fromDate, toDate);
+            Client.RequestWithdrawalHistory(fromDate, toDate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestBankInformation()
         {
-            GevxenQsOS.RequestBankInformation();
+            Client.RequestBankInformation();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestCompanyTerms()
         {
-            GevxenQsOS.RequestCompanyTerms();
+            Client.RequestCompanyTerms();
         }
 
         public List<Order> OrdersNew
@@ -156,7 +156,7 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestExecutedOrderHistory(DateTime fromDate, DateTime toDate)
         {
-            GevxenQsOS.RequestExecutedOrderHistory(fromDate, toDate);
+            Client.RequestExecutedOrderHistory(fromDate, toDate);
         }
 
         public List<Order> CancelledOrdersNew
@@ -174,7 +174,7 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestCancelledOrderHistory(DateTime fromDate, DateTime toDate)
         {
-            GevxenQsOS.RequestCancelledOrderHistory(fromDate, toDate);
+            Client.RequestCancelledOrderHistory(fromDate, toDate);
         }
 
         public List<Order> HistoryOrders
@@ -208,7 +208,7 @@ namespace GALNOTIA.FxBroker
                 // empty string, meaning the order is linked to nothing.
                 string str = (order.OCORefs != null && order.OCORefs.Count > 0 ? order.OCORefs[0] : "");
 
-                GevxenQsOS.NewOrder(oxOrderType, buySellType, order.ContractName, (double)order.Quantity, "", str, (double)order.CurrentPrice, order.Slippage, goodTill, (double)order.OcoLimitPrice, limitGoodTill, (double)order.OcoStopPrice, stopGoodTill, order.TrailingStopPips, order.PriceTag, order.QuoteID, order.isUnrestrictedMarket, "", order.AutoCancelOrder);
+                Client.NewOrder(oxOrderType, buySellType, order.ContractName, (double)order.Quantity, "", str, (double)order.CurrentPrice, order.Slippage, goodTill, (double)order.OcoLimitPrice, limitGoodTill, (double)order.OcoStopPrice, stopGoodTill, order.TrailingStopPips, order.PriceTag, order.QuoteID, order.isUnrestrictedMarket, "", order.AutoCancelOrder);
             }
             // Success means the request was handed to the server without an exception; it says
             // nothing about acceptance. The Value field is left at its default and carries no
@@ -243,7 +243,7 @@ namespace GALNOTIA.FxBroker
                 double ocoLimitPrice = (double)order.OcoLimitPrice;
                 double ocoStopPrice = (double)order.OcoStopPrice;
                 string str = (order.OCORefs != null && order.OCORefs.Count > 0 ? order.OCORefs[0] : "");
-                GevxenQsOS.EditOrder(serverOrderRef, price, quantity, goodTill, comment, str, ocoLimitPrice, limitGoodTill, ocoStopPrice, stopGoodTill, order.TrailingStopPips, order.AutoCancelOrder);
+                Client.EditOrder(serverOrderRef, price, quantity, goodTill, comment, str, ocoLimitPrice, limitGoodTill, ocoStopPrice, stopGoodTill, order.TrailingStopPips, order.AutoCancelOrder);
             }
             // As with PlaceOrder, this reports only that the edit request was sent.
             return new TradeResult()
@@ -255,7 +255,7 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TradeResult DeleteOrder(string orderRef)
         {
-            GevxenQsOS.CancelOrder(orderRef, "");
+            Client.CancelOrder(orderRef, "");
             return new TradeResult()
             {
                 IsSuccess = true
@@ -277,21 +277,21 @@ namespace GALNOTIA.FxBroker
         public void ClosePosition(string positionRef, decimal amount, decimal price, int slippage, decimal openAmount, decimal openPrice, TradeSide openBuySell, string priceTag = "", string quoteID = "", bool isUnrestrictedMarket = false)
         {
             FxServerOrder.BuySellType buySellType = EnumConversionHelper.ConvertTradeSideToBuySellType(openBuySell);
-            GevxenQsOS.ClosePosition(positionRef, (double)amount, (double)price, slippage, (double)openAmount, (double)openPrice, buySellType, "", priceTag, quoteID, isUnrestrictedMarket);
+            Client.ClosePosition(positionRef, (double)amount, (double)price, slippage, (double)openAmount, (double)openPrice, buySellType, "", priceTag, quoteID, isUnrestrictedMarket);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClosePositionMultiple(string symbol, string contract, decimal contractSize, string liqRefs, decimal totalAmount, TradeSide buySell, LiquidationMethod liquidationMethod, decimal price, int slippage, decimal openAmount, string priceTag = "", string quoteID = "", bool isUnrestrictedMarket = false)
         {
             FxServerOrder.BuySellType buySellType = EnumConversionHelper.ConvertTradeSideToBuySellType(buySell);
-            GevxenQsOS.ClosePositionMultiple(symbol, contract, (double)contractSize, liqRefs, (double)totalAmount, buySellType, liquidationMethod, (double)price, slippage, (double)openAmount, "", priceTag, quoteID, isUnrestrictedMarket);
+            Client.ClosePositionMultiple(symbol, contract, (double)contractSize, liqRefs, (double)totalAmount, buySellType, liquidationMethod, (double)price, slippage, (double)openAmount, "", priceTag, quoteID, isUnrestrictedMarket);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CloseAllPositions(TradeSide buySell, int slippage, List<LiquidateContract> contracts, List<FxServerOrder> positions)
         {
             FxServerOrder.BuySellType buySellType = EnumConversionHelper.ConvertTradeSideToBuySellType(buySell);
-            GevxenQsOS.CloseAllPositon(buySellType, slippage, contracts, positions);
+            Client.CloseAllPositon(buySellType, slippage, contracts, positions);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -300,13 +300,13 @@ namespace GALNOTIA.FxBroker
             FxServerOrder.BuySellType buySellType = EnumConversionHelper.ConvertTradeSideToBuySellType(buySell);
             FxServerOrder.OrderGoodTillType stopOrderGoodTill = EnumConversionHelper.ConvertTimeInForceToGoodTill(stopGoodTill);
             FxServerOrder.OrderGoodTillType limitOrderGoodTill = EnumConversionHelper.ConvertTimeInForceToGoodTill(limitGoodTill);
-            GevxenQsOS.SubmitLiquidationOrders(positionRef, symbol, contract, (double)contractSize, (double)amount, buySellType, (double)requestedPrice, (double)stopPrice, stopOrderGoodTill, (double)limitPrice, limitOrderGoodTill, (double)openAmount, (double)openPrice, trailingStopPips, pid, limitOrderRef, stopOrderRef, limitOrderAmount, stopOrderAmount);
+            Client.SubmitLiquidationOrders(positionRef, symbol, contract, (double)contractSize, (double)amount, buySellType, (double)requestedPrice, (double)stopPrice, stopOrderGoodTill, (double)limitPrice, limitOrderGoodTill, (double)openAmount, (double)openPrice, trailingStopPips, pid, limitOrderRef, stopOrderRef, limitOrderAmount, stopOrderAmount);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SubmitPriceAlert(string id, int mode, string contract, int active, int type, int gt, decimal alertPrice, decimal alertVol)
         {
-            GevxenQsOS.EditPriceAlert(id, mode, contract, active, type, gt, alertPrice, alertVol);
+            Client.EditPriceAlert(id, mode, contract, active, type, gt, alertPrice, alertVol);
         }
 
         /// <summary>

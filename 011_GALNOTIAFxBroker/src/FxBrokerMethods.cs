@@ -336,7 +336,7 @@ namespace GALNOTIA.FxBroker
                     // The agent is stored before the handler is attached and the connect is made,
                     // so if either of those throws, the field stays set and later calls will not
                     // retry.
-                    priceAgent = new PriceAgent(GevxenQsOS);
+                    priceAgent = new PriceAgent(Client);
 
                     // ask Dao to start monitoring connection
                     priceAgent.PAServerConnectionChanged += new EventHandler<ixroRo.mFEventArgs<int>>(OnPaServerConnectionChanged);
@@ -357,7 +357,7 @@ namespace GALNOTIA.FxBroker
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ResetPriceAgent()
         {
-            priceAgent = new PriceAgent(GevxenQsOS);
+            priceAgent = new PriceAgent(Client);
             ConnectToPriceAgent();
             // ask Dao to start monitoring connection
             if (priceAgent != null)

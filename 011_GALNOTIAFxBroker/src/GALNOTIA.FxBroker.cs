@@ -183,12 +183,12 @@ namespace GALNOTIA.FxBroker
 
         public void SendLogoutMessages(bool IsSessTimeout, string account)
         {
-            GevxenQsOS.SendLogoutMesssages(IsSessTimeout, account);
+            Client.SendLogoutMesssages(IsSessTimeout, account);
         }
 
         public void SendDepositWithdrawal(double amount, int bankacc, string type, Action<string> processResult, string locale, string currency, string paymentMethod)
         {
-            GevxenQsOS.SendDepositWithdrawal(amount, bankacc, type, locale, currency, paymentMethod);
+            Client.SendDepositWithdrawal(amount, bankacc, type, locale, currency, paymentMethod);
             // The callback runs with an empty string right after sending and does not wait for the
             // server's reply. The same holds for the cancel and password-change requests.
             processResult.Invoke(string.Empty);
@@ -196,13 +196,13 @@ namespace GALNOTIA.FxBroker
 
         public void SendWithdrawalCancelRequest(double amount, string type, int refNum, Action<string> processResult)
         {
-            GevxenQsOS.SendWithdrawalCancelRequest(amount, type, refNum);
+            Client.SendWithdrawalCancelRequest(amount, type, refNum);
             processResult.Invoke(string.Empty);
         }
 
         public void ChangePassword(string passwordType, string oldPassword, string newPassword, Action<string> processResult)
         {
-            GevxenQsOS.ChangePassword(passwordType, oldPassword, newPassword);
+            Client.ChangePassword(passwordType, oldPassword, newPassword);
             processResult.Invoke(string.Empty);
         }
 

@@ -342,7 +342,7 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ResetRollNotification(Task _1)
         {
-            dt3XPyPFjM = 0;
+            _buyPriceDirection = 0;
             OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6140));
         }
 
@@ -352,7 +352,7 @@ namespace GALNOTIA.ViewModels
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ResetVolatilityNotification(Task _1)
         {
-            IAJXfvMGMs = 0;
+            _sellPriceDirection = 0;
             OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(6190));
         }
 

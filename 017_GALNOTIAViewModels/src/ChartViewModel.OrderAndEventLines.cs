@@ -330,9 +330,9 @@ namespace GALNOTIA.ViewModels
 
                 try
                 {
-                    // The chart is redrawn under mt0XmRljJu. A failure is only logged at Info
+                    // The chart is redrawn under _chartUpdateLock. A failure is only logged at Info
                     // level, and the cached list below is still replaced afterwards.
-                    lock (mt0XmRljJu)
+                    lock (_chartUpdateLock)
                     {
                         DrawMarketEvents(dict.Values.ToList());
                     }
@@ -341,7 +341,7 @@ namespace GALNOTIA.ViewModels
                 {
                      logger.Info(ex, "Failed to process market events for chart");
                 }
-                paxTCE2UCk = dict.Values.ToList();
+                _drawnMarketEvents = dict.Values.ToList();
             }
 
         }

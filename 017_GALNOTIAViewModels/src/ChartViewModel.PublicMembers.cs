@@ -35,8 +35,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand RemoveAllChartObjectsCommand
         {
-            get => this.d0lXi1sgtc;
-            private set => this.d0lXi1sgtc = value;
+            get => this._removeAllChartObjectsCommand;
+            private set => this._removeAllChartObjectsCommand = value;
         }
 
         /// <summary>
@@ -44,8 +44,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand RemoveAllIndicatorsCommand
         {
-            get => this.OoAXVh6fib;
-            private set => this.OoAXVh6fib = value;
+            get => this._removeAllIndicatorsCommand;
+            private set => this._removeAllIndicatorsCommand = value;
         }
 
         /// <summary>
@@ -56,8 +56,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand IndicatorsCommand
         {
-            get => this.x0tXkmsvq5;
-            private set => this.x0tXkmsvq5 = value;
+            get => this._indicatorsCommand;
+            private set => this._indicatorsCommand = value;
         }
 
         /// <summary>
@@ -68,8 +68,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand ExpertAdvisorsCommand
         {
-            get => this.igCXtDvXnV;
-            private set => this.igCXtDvXnV = value;
+            get => this._expertAdvisorsCommand;
+            private set => this._expertAdvisorsCommand = value;
         }
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand RefreshCommand
         {
-            get => this.aruXx72ehV;
-            private set => this.aruXx72ehV = value;
+            get => this._refreshCommand;
+            private set => this._refreshCommand = value;
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand ResetZoomCommand
         {
-            get => this.V5AXsefgGv;
-            private set => this.V5AXsefgGv = value;
+            get => this._resetZoomCommand;
+            private set => this._resetZoomCommand = value;
         }
 
         /// <summary>
@@ -98,8 +98,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand ResetChartCommand
         {
-            get => this.NH5Xec64YV;
-            private set => this.NH5Xec64YV = value;
+            get => this._resetChartCommand;
+            private set => this._resetChartCommand = value;
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand CompareChartCommand
         {
-            get => this.GoNXDiuq9a;
-            private set => this.GoNXDiuq9a = value;
+            get => this._compareChartCommand;
+            private set => this._compareChartCommand = value;
         }
 
         /// <summary>
@@ -116,8 +116,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand ShowPositionCommand
         {
-            get => this.mlxXM0cCNH;
-            private set => this.mlxXM0cCNH = value;
+            get => this._showPositionCommand;
+            private set => this._showPositionCommand = value;
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand SaveImageCommand
         {
-            get => this.TKSXHn5tAA;
-            private set => this.TKSXHn5tAA = value;
+            get => this._saveImageCommand;
+            private set => this._saveImageCommand = value;
         }
 
         /// <summary>
@@ -134,8 +134,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand PrintCommand
         {
-            get => this.XtQXKbRWJR;
-            private set => this.XtQXKbRWJR = value;
+            get => this._printCommand;
+            private set => this._printCommand = value;
         }
 
         /// <summary>
@@ -143,8 +143,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand LoadTemplateCommand
         {
-            get => this.KQTXqNFhGT;
-            private set => this.KQTXqNFhGT = value;
+            get => this._loadTemplateCommand;
+            private set => this._loadTemplateCommand = value;
         }
 
         /// <summary>
@@ -152,8 +152,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ICommand SaveTemplateCommand
         {
-            get => this.HmhXB8LZDM;
-            private set => this.HmhXB8LZDM = value;
+            get => this._saveTemplateCommand;
+            private set => this._saveTemplateCommand = value;
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand DrawUpArrow
         {
-            get => this.gD3XwKihgw;
-            private set => this.gD3XwKihgw = value;
+            get => this._drawUpArrow;
+            private set => this._drawUpArrow = value;
         }
 
         /// <summary>
@@ -176,8 +176,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand DrawDownArrow
         {
-            get => this.OQeXOrADsi;
-            private set => this.OQeXOrADsi = value;
+            get => this._drawDownArrow;
+            private set => this._drawDownArrow = value;
         }
 
         /// <summary>
@@ -188,8 +188,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand DrawBuySymbol
         {
-            get => this.KMZXW7IlaK;
-            private set => this.KMZXW7IlaK = value;
+            get => this._drawBuySymbol;
+            private set => this._drawBuySymbol = value;
         }
 
         /// <summary>
@@ -200,8 +200,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand DrawSellSymbol
         {
-            get => this.hKCX7j2U8X;
-            private set => this.hKCX7j2U8X = value;
+            get => this._drawSellSymbol;
+            private set => this._drawSellSymbol = value;
         }
 
         /// <summary>
@@ -212,8 +212,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand FastTradingBuyMarket
         {
-            get => this.UcCX2HgSTI;
-            private set => this.UcCX2HgSTI = value;
+            get => this._fastTradingBuyMarket;
+            private set => this._fastTradingBuyMarket = value;
         }
 
         /// <summary>
@@ -224,8 +224,8 @@ namespace GALNOTIA.ViewModels
         /// </remarks>
         public ICommand FastTradingSellMarket
         {
-            get => this.dpkX0SnUxL;
-            private set => this.dpkX0SnUxL = value;
+            get => this._fastTradingSellMarket;
+            private set => this._fastTradingSellMarket = value;
         }
 
         /// <summary>
@@ -233,8 +233,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public ObservableCollection<IMenuItemViewModel> IndicatorsMenuItems
         {
-            get => this.KYSX9V1Awm;
-            private set => this.KYSX9V1Awm = value;
+            get => this._indicatorsMenuItems;
+            private set => this._indicatorsMenuItems = value;
         }
 
         /// <summary>
@@ -268,15 +268,15 @@ namespace GALNOTIA.ViewModels
         public bool ShowPosition
         {
             get =>
-                this.yP6TzYWc80;
+                this._showPosition;
             set
             {
-                if (value.Equals(this.yP6TzYWc80))
+                if (value.Equals(this._showPosition))
                 {
                     return;
                 }
 
-                this.yP6TzYWc80 = value;
+                this._showPosition = value;
                 this.OnPropertyChanged("ShowPosition");
             }
         }
@@ -431,15 +431,15 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsChartLoading
         {
-            get => this.SofTrZmUDF;
+            get => this._isChartLoading;
             private set
             {
-                if (this.SofTrZmUDF == value)
+                if (this._isChartLoading == value)
                 {
                     return;
                 }
 
-                this.SofTrZmUDF = value;
+                this._isChartLoading = value;
                 this.OnPropertyChanged("IsChartLoading");
             }
         }
@@ -449,15 +449,15 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsOpen
         {
-            get => this.BdVXhe8fVj;
+            get => this._isOpen;
             private set
             {
-                if (this.BdVXhe8fVj == value)
+                if (this._isOpen == value)
                 {
                     return;
                 }
 
-                this.BdVXhe8fVj = value;
+                this._isOpen = value;
                 this.OnPropertyChanged("IsOpen");
             }
         }
@@ -467,15 +467,15 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsComparing
         {
-            get => this.GZhT6P5n9k;
+            get => this._isComparing;
             private set
             {
-                if (this.GZhT6P5n9k == value)
+                if (this._isComparing == value)
                 {
                     return;
                 }
 
-                this.GZhT6P5n9k = value;
+                this._isComparing = value;
                 this.OnPropertyChanged("IsComparing");
             }
         }
@@ -746,7 +746,7 @@ namespace GALNOTIA.ViewModels
             this.SetTitles();
 
             // Prepare objects
-            this.SLwT9TfaUa = new List<ChartObject>();
+            this._cachedChartObjects = new List<ChartObject>();
             // The price theme is looked up once, outside the loop, and is used to recolor every
             // restored drawing so they match the current settings.
             var priceTheme = PriceTheme.GetTheme(this.core.Settings.PriceTheme);
@@ -769,7 +769,7 @@ namespace GALNOTIA.ViewModels
                 this.ResetHistoryObjectColors(chartObject, priceTheme);
 
                 // Add cached object
-                this.SLwT9TfaUa.Add(chartObject);
+                this._cachedChartObjects.Add(chartObject);
             }
 
             // Runs after the template, symbol and cached drawings are all in place, so the loaded

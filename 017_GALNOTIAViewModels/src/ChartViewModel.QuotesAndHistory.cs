@@ -137,10 +137,10 @@ namespace GALNOTIA.ViewModels
                 // kept alive or called by them.
                 if (this.core != null && (this.core.DataProvider != null))
                 {
-                    if (this.XAAToe07xp != null)
+                    if (this._subscribedInstrument != null)
                     {
                         this.core.DataProvider
-                            .Unsubscribe(XAAToe07xp.Symbol);
+                            .Unsubscribe(_subscribedInstrument.Symbol);
                     }
 
                     this.core.DataProvider
@@ -196,7 +196,7 @@ namespace GALNOTIA.ViewModels
                 // A fresh request id per download lets OnHistoryReady drop replies to earlier
                 // requests, such as one still in flight from before a reconnect or time frame
                 // change.
-                this.PiHT4WlIwP = Guid.NewGuid().ToString();
+                this._historyRequestId = Guid.NewGuid().ToString();
 
                 // With no instrument the chart is still finished with an empty bar set, so the
                 // loading state set above is always cleared.
@@ -247,12 +247,12 @@ namespace GALNOTIA.ViewModels
                     addMarketEvent(record);
                 }
 
-                this.paxTCE2UCk = dict.Values.ToList();
+                this._drawnMarketEvents = dict.Values.ToList();
 
                 // The symbol is subscribed before history is requested, so live quotes arriving
                 // during the download are not missed.
                 core.DataProvider.Subscribe(this.Instrument.Symbol);
-                core.DataProvider.GetHistory(this.PiHT4WlIwP, this.Symbol, this.TimeFrame, StartBarsCount);
+                core.DataProvider.GetHistory(this._historyRequestId, this.Symbol, this.TimeFrame, StartBarsCount);
                 logger.Log(LogLevel.Trace, string.Format("GetHistory: {0} Count: {1}", Symbol, StartBarsCount));
                 this.RemoveOldMarketEvents();
             }
@@ -451,7 +451,7 @@ namespace GALNOTIA.ViewModels
                 // CompareTo gives -1, 0 or 1, which marks a fall, no change or a rise; the brushes
                 // colour the price by this value.
                 int newSide = price.CompareTo(currentPrice);
-                var oldSide = this.dt3XPyPFjM;
+                var oldSide = this._buyPriceDirection;
 
                 decimal sellCurrentPrice = this.lastQuote == null ? 0 :
                     GALNOTIA.Common.TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, lastQuote.BSD, lastQuote.AskPriceAdjusted, lastQuote.BidPriceAdjusted);
@@ -459,13 +459,13 @@ namespace GALNOTIA.ViewModels
                 decimal sellPrice = TradingCalculator.GetPriceToOpenTrade(TradeSide.Sell, quote.BSD, quote.AskPriceAdjusted, quote.BidPriceAdjusted);
 
                 int newSide1 = sellPrice.CompareTo(sellCurrentPrice);
-                var oldSide1 = this.IAJXfvMGMs;
+                var oldSide1 = this._sellPriceDirection;
 
                 // The last quote and both directions are stored before the brush work below, so
                 // the next quote compares against this one.
                 this.lastQuote = quote;
-                this.dt3XPyPFjM = newSide;
-                this.IAJXfvMGMs = newSide1;
+                this._buyPriceDirection = newSide;
+                this._sellPriceDirection = newSide1;
 
 
                 if (this.core.Broker.IsFastTrading)
@@ -478,21 +478,21 @@ namespace GALNOTIA.ViewModels
                 // if that source was already disposed, and that is ignored.
                 if (newSide != oldSide)
                 {
-                    if (this.bdiXy044xG != null)
+                    if (this._buyColorResetCts != null)
                     {
-                        try { this.bdiXy044xG.Cancel(); }
+                        try { this._buyColorResetCts.Cancel(); }
                         catch (Exception) { }
                     }
-                    this.bdiXy044xG = new CancellationTokenSource();
+                    this._buyColorResetCts = new CancellationTokenSource();
 
                     // The reset runs on the app scheduler and only if the delay finished without
                     // being cancelled.
-                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.bdiXy044xG.Token)
+                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this._buyColorResetCts.Token)
                         .ContinueWith(t =>
                         {
                             this.ResetRollNotification(t);
 
-                        }, this.bdiXy044xG.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
+                        }, this._buyColorResetCts.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
                         this.core.Scheduler);
 
                     OnPropertyChanged("BuyPriceBrush");
@@ -502,19 +502,19 @@ namespace GALNOTIA.ViewModels
                 // and reset on their own.
                 if (newSide1 != oldSide1)
                 {
-                    if (this.zhYXZNV2nL != null)
+                    if (this._sellColorResetCts != null)
                     {
-                        try { this.zhYXZNV2nL.Cancel(); }
+                        try { this._sellColorResetCts.Cancel(); }
                         catch (Exception) { }
                     }
-                    this.zhYXZNV2nL = new CancellationTokenSource();
+                    this._sellColorResetCts = new CancellationTokenSource();
 
-                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this.zhYXZNV2nL.Token)
+                    TaskHelper.Delay(FxConstants.PRICE_COLOR_RESET_TIME, this._sellColorResetCts.Token)
                         .ContinueWith(t =>
                         {
                             this.ResetVolatilityNotification(t);
 
-                        }, this.zhYXZNV2nL.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
+                        }, this._sellColorResetCts.Token, TaskContinuationOptions.OnlyOnRanToCompletion,
                         this.core.Scheduler);
 
                     OnPropertyChanged("SellPriceBrush");
@@ -569,7 +569,7 @@ namespace GALNOTIA.ViewModels
 
             // A reply is matched by request id to the main or the sub download; replies to any
             // other id are ignored.
-            if (requestId == this.PiHT4WlIwP)
+            if (requestId == this._historyRequestId)
             {
                 ChartOnChartDataLoaded(bars);
                 return;

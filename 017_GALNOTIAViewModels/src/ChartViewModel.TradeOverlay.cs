@@ -33,15 +33,15 @@ namespace GALNOTIA.ViewModels
         public bool IsActiveChart
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => SUCXEKpsPi;
+            get => _isActiveChart;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // The change notice is raised only on a real change. This avoids repeated activity
                 // toggles and trace output in OnPropertyChanged.
-                if (SUCXEKpsPi != value)
+                if (_isActiveChart != value)
                 {
-                    SUCXEKpsPi = value;
+                    _isActiveChart = value;
                     OnPropertyChanged(nameof(IsActiveChart));
                 }
             }
@@ -58,8 +58,8 @@ namespace GALNOTIA.ViewModels
         {
             // The saved list is taken and cleared at once, so it is used at most once. A second
             // call falls back to the objects passed in.
-            List<ChartObject> savedChartObjects = SLwT9TfaUa;
-            SLwT9TfaUa = null;
+            List<ChartObject> savedChartObjects = _cachedChartObjects;
+            _cachedChartObjects = null;
             if (savedChartObjects == null)
             {
                 chartObjects.ForEach(AddChartObjectToChart);
@@ -124,7 +124,7 @@ namespace GALNOTIA.ViewModels
                 // assign the new bar to indicators
                 ChartX.AddBarToIndicators();
                 // update position
-                lock (mt0XmRljJu)
+                lock (_chartUpdateLock)
                 {
                     // Errors from updating the position are logged and swallowed, so the chart
                     // still receives NewQuoteIncome and Update for this quote.
@@ -379,11 +379,11 @@ namespace GALNOTIA.ViewModels
                 PriceTheme theme = PriceTheme.GetTheme(core.Settings.PriceTheme);
                 // A positive value gives the positive brush and a negative one the negative brush.
                 // Zero falls through to the neutral brush.
-                if (dt3XPyPFjM > 0)
+                if (_buyPriceDirection > 0)
                 {
                     return theme.ButtonChangePositiveNormalBrush;
                 }
-                if (dt3XPyPFjM < 0)
+                if (_buyPriceDirection < 0)
                 {
                     return theme.ButtonChangeNegativeNormalBrush;
                 }
@@ -415,11 +415,11 @@ namespace GALNOTIA.ViewModels
             get
             {
                 PriceTheme theme = PriceTheme.GetTheme(core.Settings.PriceTheme);
-                if (IAJXfvMGMs > 0)
+                if (_sellPriceDirection > 0)
                 {
                     return theme.ButtonChangePositiveNormalBrush;
                 }
-                if (IAJXfvMGMs < 0)
+                if (_sellPriceDirection < 0)
                 {
                     return theme.ButtonChangeNegativeNormalBrush;
                 }
@@ -447,65 +447,65 @@ namespace GALNOTIA.ViewModels
         public ICommand OnClickMarketSellContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return LLrXg8qNt6; }
+            get { return _onClickMarketSellContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { LLrXg8qNt6 = value; }
+            private set { _onClickMarketSellContextMenuItem = value; }
         }
 
         public ICommand OnClickMarketBuyContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return rhmXoRNIeq; }
+            get { return _onClickMarketBuyContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { rhmXoRNIeq = value; }
+            private set { _onClickMarketBuyContextMenuItem = value; }
         }
 
         public ICommand OnClickLimitStopBuyContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return IQ9XGguq0f; }
+            get { return _onClickLimitStopBuyContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { IQ9XGguq0f = value; }
+            private set { _onClickLimitStopBuyContextMenuItem = value; }
         }
 
         public ICommand OnClickLimitStopSellContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return oUKX8E6grg; }
+            get { return _onClickLimitStopSellContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { oUKX8E6grg = value; }
+            private set { _onClickLimitStopSellContextMenuItem = value; }
         }
 
         public ICommand OnClickLiuidatePositionContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return rJPXrI0h1u; }
+            get { return _onClickLiquidatePositionContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { rJPXrI0h1u = value; }
+            private set { _onClickLiquidatePositionContextMenuItem = value; }
         }
 
         public ICommand OnClickTradeRecordContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return EHqX6ScRiF; }
+            get { return _onClickTradeRecordContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { EHqX6ScRiF = value; }
+            private set { _onClickTradeRecordContextMenuItem = value; }
         }
 
         public ICommand OnClickEditPendingOrderContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ByMX5NlCnV; }
+            get { return _onClickEditPendingOrderContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { ByMX5NlCnV = value; }
+            private set { _onClickEditPendingOrderContextMenuItem = value; }
         }
 
         public ICommand OnClickDeletePendingOrderContextMenuItem
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return efNX4yQJWD; }
+            get { return _onClickDeletePendingOrderContextMenuItem; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { efNX4yQJWD = value; }
+            private set { _onClickDeletePendingOrderContextMenuItem = value; }
         }
 
         #endregion Base ContextMenu Commands
@@ -515,33 +515,33 @@ namespace GALNOTIA.ViewModels
         public Visibility LiuidatePositionContextMenuVisibility
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return bmrXa5EBnI; }
+            get { return _liquidatePositionContextMenuVisibility; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { bmrXa5EBnI = value; }
+            private set { _liquidatePositionContextMenuVisibility = value; }
         }
 
         public Visibility TradeRecordContextMenuVisibility
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return PGeXbyBm0n; }
+            get { return _tradeRecordContextMenuVisibility; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { PGeXbyBm0n = value; }
+            private set { _tradeRecordContextMenuVisibility = value; }
         }
         
         public Visibility EditPendingContextMenuVisibility
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return lEcXusKrwH; }
+            get { return _editPendingContextMenuVisibility; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { lEcXusKrwH = value; }
+            private set { _editPendingContextMenuVisibility = value; }
         }
 
         public Visibility DeletePendingContextMenuVisibility
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return etiXj9RYbG; }
+            get { return _deletePendingContextMenuVisibility; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { etiXj9RYbG = value; }
+            private set { _deletePendingContextMenuVisibility = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

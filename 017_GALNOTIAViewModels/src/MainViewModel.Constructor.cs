@@ -55,37 +55,37 @@ namespace GALNOTIA.ViewModels
             try
             {
                 _core = core;
-                this.TvhxTDsf4b = false;
-                this.CTyxVGe73W = false;
+                this._isWaiting = false;
+                this._showChangeConnectionMenu = false;
 
                 _core.Settings.PriceThemeChanged += (sender, e) =>
                     {
                         // Reset on every theme change. A theme other than Std or Rds therefore
                         // passes an empty string to LoadStyle instead of the previous style name.
-                        LH3tORReEO = string.Empty;
+                        _tempLayoutPath = string.Empty;
 
                         if (CurrentPriceTheme == PriceThemeEnum.Theme1)
                         {
-                            LH3tORReEO = __Res.AppTheme_Std;
+                            _tempLayoutPath = __Res.AppTheme_Std;
                         }
 
                         if (CurrentPriceTheme == PriceThemeEnum.Theme2)
                         {
-                            LH3tORReEO = __Res.AppTheme_Rds;
+                            _tempLayoutPath = __Res.AppTheme_Rds;
                         }
 
-                        _core.LoadStyle(LH3tORReEO);
+                        _core.LoadStyle(_tempLayoutPath);
                     };
 
                 this.AppTitle = FxConstants.GetPlatformName(_core.CurrentCluture);
-                this.Yl1xNMDHDw = false;
+                this._isConnected = false;
                 this.yZ0t0dp7qq = false;
-                this.f8IxvBfgjT = false;
-                this.bhoxnrRe0t = false;
+                this._isManualConnected = false;
+                this._isPathConnected = false;
 
-                vDZxAD1NTa = new ObservableCollection<IMenuItemViewModel>();
+                _connectionPathMenuItems = new ObservableCollection<IMenuItemViewModel>();
 
-                this.XWRxS23L05 = false;
+                this._isAccountExpanded = false;
 
                 LoadedCommand = new RelayCommand(this.Loaded);
 
@@ -229,11 +229,11 @@ namespace GALNOTIA.ViewModels
                 // This timer ticks every second (1e3 ms) and restarts itself because AutoReset is
                 // true. With no SynchronizingObject set, Elapsed runs on a thread-pool thread, not
                 // on the UI thread.
-                this.LLpx3T91QM = new System.Timers.Timer();
-                this.LLpx3T91QM.AutoReset = true;
-                this.LLpx3T91QM.Elapsed += this.OnServerTimeChanged;
-                this.LLpx3T91QM.Interval = 1e3;
-                this.LLpx3T91QM.Start();
+                this._serverTimeTimer = new System.Timers.Timer();
+                this._serverTimeTimer.AutoReset = true;
+                this._serverTimeTimer.Elapsed += this.OnServerTimeChanged;
+                this._serverTimeTimer.Interval = 1e3;
+                this._serverTimeTimer.Start();
             }
             catch (Exception ex)
             {
@@ -347,9 +347,9 @@ namespace GALNOTIA.ViewModels
                     _core.ViewFactory.BeginInvokeInUI(() => DisconnectCommand(true));
                 }
                 else if (((this.SessionTime < this.SessionTimeout - this.SessionTimeoutAlert))
-                         && (this.rRnxd6Ml5g != true))
+                         && (this._isSessionExpiryWarningShown != true))
                 {
-                    this.rRnxd6Ml5g = true;
+                    this._isSessionExpiryWarningShown = true;
                     // DisplayMessage returns only when the user answers, so the flag stays set for
                     // as long as the dialog is open.
                     bool isContinue = SessionDialogViewModel.DisplayMessage(
@@ -374,7 +374,7 @@ namespace GALNOTIA.ViewModels
                 }
                 else if (this.SessionTime >= this.SessionTimeout - this.SessionTimeoutAlert)
                 {
-                    this.rRnxd6Ml5g = false;
+                    this._isSessionExpiryWarningShown = false;
                 }
             }
         }

@@ -65,20 +65,20 @@ namespace GALNOTIA.ViewModels
             // Save and load of the temp file share this lock, so a restore never reads a file that
             // is still being written, and the stored path is never replaced while the other side
             // is using it.
-            lock (B1dtWFSXeG)
+            lock (_tempLayoutLock)
             {
                 try
                 {
                     // The new temp path overwrites the stored one. If an earlier temp file was
                     // never loaded, that file is no longer tracked and is left on disk.
-                    this.LH3tORReEO = Path.GetTempFileName();
+                    this._tempLayoutPath = Path.GetTempFileName();
                     var ws = this.SaveCurrentLayout();
                     // The workspace is serialized in full before the file is created, so a failure
                     // here leaves an empty temp file but never a half-written one.
                     var wsBinary = this._core.Serializer.Serialize(ws);
                     // The file is created with the exact byte count as its buffer size, so the
                     // write below goes out in a single buffered pass.
-                    var stream = File.Create(this.LH3tORReEO, wsBinary.Length, FileOptions.None);
+                    var stream = File.Create(this._tempLayoutPath, wsBinary.Length, FileOptions.None);
                     stream.Write(wsBinary, 0, wsBinary.Length);
                     // The stream is closed only on success. If Write throws, it stays open until
                     // finalization, and the path is still recorded for the load side.
@@ -105,15 +105,15 @@ namespace GALNOTIA.ViewModels
         /// </returns>
         private Workspace LoadCurrentLayoutFromTemp()
         {
-            lock (B1dtWFSXeG)
+            lock (_tempLayoutLock)
             {
                 try
                 {
                     // If nothing was parked, the check fails and no layout is loaded. This
                     // includes the empty path left by an earlier load.
-                    if (File.Exists(this.LH3tORReEO))
+                    if (File.Exists(this._tempLayoutPath))
                     {
-                        Workspace ws = this._core.Serializer.Deserialize<Workspace>(File.ReadAllBytes(this.LH3tORReEO));
+                        Workspace ws = this._core.Serializer.Deserialize<Workspace>(File.ReadAllBytes(this._tempLayoutPath));
                         // LoadLayout closes the open charts before applying the layout, so the
                         // current tabs are replaced, not merged with the saved ones.
                         this.LoadLayout(ws);
@@ -127,14 +127,14 @@ namespace GALNOTIA.ViewModels
                 {
                     // The finally block deletes the file even when reading or deserializing fails,
                     // so a parked layout can be restored at most once.
-                    if (File.Exists(this.LH3tORReEO))
+                    if (File.Exists(this._tempLayoutPath))
                     {
-                        File.Delete(this.LH3tORReEO);
+                        File.Delete(this._tempLayoutPath);
                     }
 
                     // Clearing the path makes a second load do nothing. It relies on File.Exists
                     // returning false for an empty string.
-                    this.LH3tORReEO = string.Empty;
+                    this._tempLayoutPath = string.Empty;
                 }
             }
 
@@ -353,10 +353,10 @@ namespace GALNOTIA.ViewModels
                 // With no account yet, every row uses the same height as a row whose flag is off.
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.ShowCreditType ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.ShowCreditType ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -369,10 +369,10 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.ShowCreditLimit ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.ShowCreditLimit ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -385,10 +385,10 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.IsCreditLimitAcc ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.IsCreditLimitAcc ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -401,10 +401,10 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.IsFreeLotAcc ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.IsFreeLotAcc ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -417,13 +417,13 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
                 // This row is the inverse of FreeLotTypeGridLine. Exactly one of the two uses the
                 // shown height once an account is known, and with no account both use the other
                 // value.
-                return this.AccountInfo.IsFreeLotAcc ? this.G5YxkvVqcK : this.lUcxtwmsMx;
+                return this.AccountInfo.IsFreeLotAcc ? this._collapsedRowHeight : this._autoRowHeight;
             }
         }
 
@@ -436,10 +436,10 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.ShowOperateMargin ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.ShowOperateMargin ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -452,10 +452,10 @@ namespace GALNOTIA.ViewModels
             {
                 if (this.AccountInfo == null)
                 {
-                    return this.G5YxkvVqcK;
+                    return this._collapsedRowHeight;
                 }
 
-                return this.AccountInfo.ShowMarginLimit ? this.lUcxtwmsMx : this.G5YxkvVqcK;
+                return this.AccountInfo.ShowMarginLimit ? this._autoRowHeight : this._collapsedRowHeight;
             }
         }
 
@@ -502,17 +502,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.So6t82h3w6;
+                return this._isJournalOpen;
             }
 
             set
             {
-                if (value.Equals(this.So6t82h3w6))
+                if (value.Equals(this._isJournalOpen))
                 {
                     return;
                 }
 
-                this.So6t82h3w6 = value;
+                this._isJournalOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16052));
             }
@@ -525,19 +525,19 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.n0utgOnpJE;
+                return this._risk;
             }
 
             private set
             {
                 // object.Equals on the boxed decimals compares their values, so setting the same
                 // risk again raises nothing.
-                if (object.Equals(value, this.n0utgOnpJE))
+                if (object.Equals(value, this._risk))
                 {
                     return;
                 }
 
-                this.n0utgOnpJE = value;
+                this._risk = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(15150));
             }
@@ -550,17 +550,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.JJutrLlskU;
+                return this._isWithdrawHistoryOpen;
             }
 
             set
             {
-                if (value.Equals(this.JJutrLlskU))
+                if (value.Equals(this._isWithdrawHistoryOpen))
                 {
                     return;
                 }
 
-                this.JJutrLlskU = value;
+                this._isWithdrawHistoryOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16082));
             }
@@ -573,17 +573,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.TJyt68ka8G;
+                return this._isPriceAlertHistoryOpen;
             }
 
             set
             {
-                if (value.Equals(this.TJyt68ka8G))
+                if (value.Equals(this._isPriceAlertHistoryOpen))
                 {
                     return;
                 }
 
-                this.TJyt68ka8G = value;
+                this._isPriceAlertHistoryOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16128));
             }
@@ -596,17 +596,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.AA1t59741k;
+                return this._isNewsOpen;
             }
 
             set
             {
-                if (value.Equals(this.AA1t59741k))
+                if (value.Equals(this._isNewsOpen))
                 {
                     return;
                 }
 
-                this.AA1t59741k = value;
+                this._isNewsOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16178));
             }
@@ -619,17 +619,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.IEst4JcKm1;
+                return this._isAnnouncementOpen;
             }
 
             set
             {
-                if (value.Equals(this.IEst4JcKm1))
+                if (value.Equals(this._isAnnouncementOpen))
                 {
                     return;
                 }
 
-                this.IEst4JcKm1 = value;
+                this._isAnnouncementOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16202));
             }
@@ -642,17 +642,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.y1WtRPa1wj;
+                return this._isMarketWatchOpen;
             }
 
             set
             {
-                if (value.Equals(this.y1WtRPa1wj))
+                if (value.Equals(this._isMarketWatchOpen))
                 {
                     return;
                 }
 
-                this.y1WtRPa1wj = value;
+                this._isMarketWatchOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16242));
             }
@@ -665,17 +665,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.TP8tuxvcvI;
+                return this._isOrderOpen;
             }
 
             set
             {
-                if (value.Equals(this.TP8tuxvcvI))
+                if (value.Equals(this._isOrderOpen))
                 {
                     return;
                 }
 
-                this.TP8tuxvcvI = value;
+                this._isOrderOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16280));
             }
@@ -688,17 +688,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.ctItaAKjy3;
+                return this._isExecutedOrderOpen;
             }
 
             set
             {
-                if (value.Equals(this.ctItaAKjy3))
+                if (value.Equals(this._isExecutedOrderOpen))
                 {
                     return;
                 }
 
-                this.ctItaAKjy3 = value;
+                this._isExecutedOrderOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16306));
             }
@@ -711,17 +711,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.TiLtbhhHOI;
+                return this._isCancelledOrderOpen;
             }
 
             set
             {
-                if (value.Equals(this.TiLtbhhHOI))
+                if (value.Equals(this._isCancelledOrderOpen))
                 {
                     return;
                 }
 
-                this.TiLtbhhHOI = value;
+                this._isCancelledOrderOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16348));
             }
@@ -734,17 +734,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.pRvtjhYbG3;
+                return this._isOpenPositionsOpen;
             }
 
             set
             {
-                if (value.Equals(this.pRvtjhYbG3))
+                if (value.Equals(this._isOpenPositionsOpen))
                 {
                     return;
                 }
 
-                this.pRvtjhYbG3 = value;
+                this._isOpenPositionsOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16392));
             }
@@ -757,17 +757,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.H3otCRWDhO;
+                return this._isOpenPositionsSummaryOpen;
             }
 
             set
             {
-                if (value.Equals(this.H3otCRWDhO))
+                if (value.Equals(this._isOpenPositionsSummaryOpen))
                 {
                     return;
                 }
 
-                this.H3otCRWDhO = value;
+                this._isOpenPositionsSummaryOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16434));
             }
@@ -780,17 +780,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.u50tp6QntB;
+                return this._isLiquidationsOpen;
             }
 
             set
             {
-                if (value.Equals(this.u50tp6QntB))
+                if (value.Equals(this._isLiquidationsOpen))
                 {
                     return;
                 }
 
-                this.u50tp6QntB = value;
+                this._isLiquidationsOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16490));
             }
@@ -803,17 +803,17 @@ namespace GALNOTIA.ViewModels
         {
             get
             {
-                return this.EIQtzCElQJ;
+                return this._isTradingHistoryOpen;
             }
 
             set
             {
-                if (value.Equals(this.EIQtzCElQJ))
+                if (value.Equals(this._isTradingHistoryOpen))
                 {
                     return;
                 }
 
-                this.EIQtzCElQJ = value;
+                this._isTradingHistoryOpen = value;
 
                 this.OnPropertyChanged(IkK150I8tl5FuPcMvu.GQX69kehknRPoYQNQL.fFVGBUgp3o(16530));
             }

@@ -26,98 +26,98 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool HasHelpMenuAdditional3
         {
-            get { return wOis24k0I4; }
-            private set { wOis24k0I4 = value; }
+            get { return _hasHelpMenuAdditional3; }
+            private set { _hasHelpMenuAdditional3 = value; }
         }
 
         public string HelpMenuHeader3
         {
-            get { return OHcs0MXQLd; }
-            private set { OHcs0MXQLd = value; }
+            get { return _helpMenuHeader3; }
+            private set { _helpMenuHeader3 = value; }
         }
 
         public string HelpMenuCommandParam3
         {
-            get { return CM0s9O9Lm6; }
-            private set { CM0s9O9Lm6 = value; }
+            get { return _helpMenuCommandParam3; }
+            private set { _helpMenuCommandParam3 = value; }
         }
 
         public ImageSource HelpMenuImageSource3
         {
-            get { return Tigsg0nura; }
-            private set { Tigsg0nura = value; }
+            get { return _helpMenuImageSource3; }
+            private set { _helpMenuImageSource3 = value; }
         }
 
         public bool HasHelpMenuTutorial
         {
-            get { return wAHsouDqiM; }
-            private set { wAHsouDqiM = value; }
+            get { return _hasHelpMenuTutorial; }
+            private set { _hasHelpMenuTutorial = value; }
         }
 
         public string HelpMenuHeaderTutorial
         {
-            get { return yk5sGYUZiw; }
-            private set { yk5sGYUZiw = value; }
+            get { return _helpMenuHeaderTutorial; }
+            private set { _helpMenuHeaderTutorial = value; }
         }
 
         public string HelpMenuCommandParamTutorial
         {
-            get { return GcVs8oXMO7; }
-            private set { GcVs8oXMO7 = value; }
+            get { return _helpMenuCommandParamTutorial; }
+            private set { _helpMenuCommandParamTutorial = value; }
         }
 
         public ImageSource HelpMenuImageSourceTutorial
         {
-            get { return d93srF9ZjC; }
-            private set { d93srF9ZjC = value; }
+            get { return _helpMenuImageSourceTutorial; }
+            private set { _helpMenuImageSourceTutorial = value; }
         }
 
         public bool HasHelpMenuEconData
         {
-            get { return mFjs6f7emH; }
-            private set { mFjs6f7emH = value; }
+            get { return _hasHelpMenuEconData; }
+            private set { _hasHelpMenuEconData = value; }
         }
 
         public string HelpMenuHeaderEconData
         {
-            get { return NqFs5iP82O; }
-            private set { NqFs5iP82O = value; }
+            get { return _helpMenuHeaderEconData; }
+            private set { _helpMenuHeaderEconData = value; }
         }
 
         public string HelpMenuCommandParamEconData
         {
-            get { return JS0s432Dif; }
-            private set { JS0s432Dif = value; }
+            get { return _helpMenuCommandParamEconData; }
+            private set { _helpMenuCommandParamEconData = value; }
         }
 
         public ImageSource HelpMenuImageSourceEconData
         {
-            get { return AOVsa5bJ6X; }
-            private set { AOVsa5bJ6X = value; }
+            get { return _helpMenuImageSourceEconData; }
+            private set { _helpMenuImageSourceEconData = value; }
         }
 
         public bool HasHelpMenuContactUs
         {
-            get { return GwgsbvWYt0; }
-            private set { GwgsbvWYt0 = value; }
+            get { return _hasHelpMenuContactUs; }
+            private set { _hasHelpMenuContactUs = value; }
         }
 
         public string HelpMenuHeaderContactUs
         {
-            get { return xEAsuNksNI; }
-            private set { xEAsuNksNI = value; }
+            get { return _helpMenuHeaderContactUs; }
+            private set { _helpMenuHeaderContactUs = value; }
         }
 
         public string HelpMenuCommandParamContactUs
         {
-            get { return F1vsjkC4BZ; }
-            private set { F1vsjkC4BZ = value; }
+            get { return _helpMenuCommandParamContactUs; }
+            private set { _helpMenuCommandParamContactUs = value; }
         }
 
         public ImageSource HelpMenuImageSourceContactUs
         {
-            get { return aRRsCqPh11; }
-            private set { aRRsCqPh11 = value; }
+            get { return _helpMenuImageSourceContactUs; }
+            private set { _helpMenuImageSourceContactUs = value; }
         }
 
         /// <summary>
@@ -126,11 +126,11 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool HasDepositFunction
         {
-            get { return IrOxyFD4FD; }
+            get { return _hasDepositFunction; }
             set
             {
-                if (value == IrOxyFD4FD) return;
-                IrOxyFD4FD = value;
+                if (value == _hasDepositFunction) return;
+                _hasDepositFunction = value;
                 // The name passed here must match the property name exactly, or bindings on
                 // HasDepositFunction will not update.
                 OnPropertyChanged("HasDepositFunction");
@@ -139,55 +139,55 @@ namespace GALNOTIA.ViewModels
 
         public int DepositWebMode
         {
-            get { return ULpxZ4Umvn; }
+            get { return _depositWebMode; }
             set
             {
-                if (value == ULpxZ4Umvn) return;
-                ULpxZ4Umvn = value;
+                if (value == _depositWebMode) return;
+                _depositWebMode = value;
                 OnPropertyChanged("DepositWebMode");
             }
         }
 
         public string DepositUrl
         {
-            get { return SRkxmDK58F; }
+            get { return _depositUrl; }
             set
             {
-                if (value == SRkxmDK58F) return;
-                SRkxmDK58F = value;
+                if (value == _depositUrl) return;
+                _depositUrl = value;
                 OnPropertyChanged("DepositUrl");
             }
         }
 
         public bool HasWithdrawalFunction
         {
-            get { return wSexEehWOJ; }
+            get { return _hasWithdrawalFunction; }
             set
             {
-                if (value == wSexEehWOJ) return;
-                wSexEehWOJ = value;
+                if (value == _hasWithdrawalFunction) return;
+                _hasWithdrawalFunction = value;
                 OnPropertyChanged("HasWithdrawalFunction");
             }
         }
 
         public int WithdrawalWebMode
         {
-            get { return IgTxPteQvU; }
+            get { return _withdrawalWebMode; }
             set
             {
-                if (value == IgTxPteQvU) return;
-                IgTxPteQvU = value;
+                if (value == _withdrawalWebMode) return;
+                _withdrawalWebMode = value;
                 OnPropertyChanged("WithdrawalWebMode");
             }
         }
 
         public string WithdrawalUrl
         {
-            get { return p7SxfhuShX; }
+            get { return _withdrawalUrl; }
             set
             {
-                if (value == p7SxfhuShX) return;
-                p7SxfhuShX = value;
+                if (value == _withdrawalUrl) return;
+                _withdrawalUrl = value;
                 OnPropertyChanged("WithdrawalUrl");
             }
         }
@@ -198,11 +198,11 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool HasDepositWithdrawalFunction
         {
-            get { return YVwxJOKegE; }
+            get { return _hasDepositWithdrawalFunction; }
             set
             {
-                if (value == YVwxJOKegE) return;
-                YVwxJOKegE = value;
+                if (value == _hasDepositWithdrawalFunction) return;
+                _hasDepositWithdrawalFunction = value;
                 OnPropertyChanged("HasDepositWithdrawalFunction");
             }
         }
@@ -261,22 +261,22 @@ namespace GALNOTIA.ViewModels
 
         public bool IsAccountExpanded
         {
-            get { return XWRxS23L05; }
+            get { return _isAccountExpanded; }
             set
             {
-                if (value == XWRxS23L05) return;
-                XWRxS23L05 = value;
+                if (value == _isAccountExpanded) return;
+                _isAccountExpanded = value;
                 OnPropertyChanged("IsAccountExpanded");
             }
         }
 
         public string AppTitle
         {
-            get { return vYlxU1RQnH; }
+            get { return _appTitle; }
             private set
             {
-                if (value == vYlxU1RQnH) return;
-                vYlxU1RQnH = value;
+                if (value == _appTitle) return;
+                _appTitle = value;
                 OnPropertyChanged("AppTitle");
             }
         }
@@ -287,22 +287,22 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsWaiting
         {
-            get { return TvhxTDsf4b; }
+            get { return _isWaiting; }
             private set
             {
-                if (value == TvhxTDsf4b) return;
-                TvhxTDsf4b = value;
+                if (value == _isWaiting) return;
+                _isWaiting = value;
                 OnPropertyChanged("IsWaiting");
             }
         }
 
         public string WaitingMessage
         {
-            get { return IjMxXcVkZM; }
+            get { return _waitingMessage; }
             private set
             {
-                if (value == IjMxXcVkZM) return;
-                IjMxXcVkZM = value;
+                if (value == _waitingMessage) return;
+                _waitingMessage = value;
                 OnPropertyChanged("WaitingMessage");
             }
         }
@@ -312,11 +312,11 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public bool IsLockScreen
         {
-            get { return MigxlfU5gZ; }
+            get { return _isLockScreen; }
             set
             {
-                if (value == MigxlfU5gZ) return;
-                MigxlfU5gZ = value;
+                if (value == _isLockScreen) return;
+                _isLockScreen = value;
                 OnPropertyChanged("IsLockScreen");
             }
         }
@@ -327,11 +327,11 @@ namespace GALNOTIA.ViewModels
 
         public int ScrollValue
         {
-            get { return lc5xY8EBDu; }
+            get { return _scrollValue; }
             set
             {
-                if (value == lc5xY8EBDu) return;
-                lc5xY8EBDu = value;
+                if (value == _scrollValue) return;
+                _scrollValue = value;
                 OnPropertyChanged("ScrollValue");
             }
         }
@@ -347,8 +347,8 @@ namespace GALNOTIA.ViewModels
 
         public ICommand FastTradingCommand
         {
-            get { return XIMspw1Xn8; }
-            private set { XIMspw1Xn8 = value; }
+            get { return _fastTradingCommand; }
+            private set { _fastTradingCommand = value; }
         }
 
         /// <summary>
@@ -357,66 +357,66 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public int SessionTime
         {
-            get { return Ejvx1Dqw6y; }
+            get { return _sessionTime; }
             private set
             {
-                if (value == Ejvx1Dqw6y) return;
-                Ejvx1Dqw6y = value;
+                if (value == _sessionTime) return;
+                _sessionTime = value;
                 OnPropertyChanged("SessionTime");
             }
         }
 
         public int SessionTimeout
         {
-            get { return NO3xcAOCYv; }
+            get { return _sessionTimeout; }
             private set
             {
-                if (value == NO3xcAOCYv) return;
-                NO3xcAOCYv = value;
+                if (value == _sessionTimeout) return;
+                _sessionTimeout = value;
                 OnPropertyChanged("SessionTimeout");
             }
         }
 
         public int SessionTimeoutAlert
         {
-            get { return sh6xFqXDwh; }
+            get { return _sessionTimeoutAlert; }
             private set
             {
-                if (value == sh6xFqXDwh) return;
-                sh6xFqXDwh = value;
+                if (value == _sessionTimeoutAlert) return;
+                _sessionTimeoutAlert = value;
                 OnPropertyChanged("SessionTimeoutAlert");
             }
         }
 
         public bool IsConnected
         {
-            get { return Yl1xNMDHDw; }
+            get { return _isConnected; }
             private set
             {
-                if (value == Yl1xNMDHDw) return;
-                Yl1xNMDHDw = value;
+                if (value == _isConnected) return;
+                _isConnected = value;
                 OnPropertyChanged("IsConnected");
             }
         }
 
         public bool IsManualConnected
         {
-            get { return f8IxvBfgjT; }
+            get { return _isManualConnected; }
             private set
             {
-                if (value == f8IxvBfgjT) return;
-                f8IxvBfgjT = value;
+                if (value == _isManualConnected) return;
+                _isManualConnected = value;
                 OnPropertyChanged("IsManualConnected");
             }
         }
 
         public bool IsPathConnected
         {
-            get { return bhoxnrRe0t; }
+            get { return _isPathConnected; }
             private set
             {
-                if (value == bhoxnrRe0t) return;
-                bhoxnrRe0t = value;
+                if (value == _isPathConnected) return;
+                _isPathConnected = value;
                 OnPropertyChanged("IsPathConnected");
             }
         }
@@ -427,11 +427,11 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public DateTime TradeDate
         {
-            get { return TRjxQpCmrN; }
+            get { return _tradeDate; }
             private set
             {
-                if (value == TRjxQpCmrN) return;
-                TRjxQpCmrN = value;
+                if (value == _tradeDate) return;
+                _tradeDate = value;
                 OnPropertyChanged("TradeDate");
             }
         }
@@ -457,38 +457,38 @@ namespace GALNOTIA.ViewModels
 
         public ObservableCollection<IMenuItemViewModel> ConnectionPathMenuItems
         {
-            get { return vDZxAD1NTa; }
+            get { return _connectionPathMenuItems; }
             private set
             {
                 // Compared by reference, not by contents: replacing the collection with a new
                 // instance that holds the same items still notifies the view, while changes inside
                 // the same instance are reported only by the collection itself.
-                if (ReferenceEquals(value, vDZxAD1NTa)) return;
-                vDZxAD1NTa = value;
+                if (ReferenceEquals(value, _connectionPathMenuItems)) return;
+                _connectionPathMenuItems = value;
                 OnPropertyChanged("ConnectionPathMenuItems");
             }
         }
 
         public string CurrentConnectionPath
         {
-            get { return j7Uxiy0dtg; }
+            get { return _currentConnectionPath; }
             set
             {
                 // Strings are compared by value, so assigning an equal path raises no event; null
                 // is accepted.
-                if (value == j7Uxiy0dtg) return;
-                j7Uxiy0dtg = value;
+                if (value == _currentConnectionPath) return;
+                _currentConnectionPath = value;
                 OnPropertyChanged("CurrentConnectionPath");
             }
         }
 
         public bool ShowChangeConnectionMenu
         {
-            get { return CTyxVGe73W; }
+            get { return _showChangeConnectionMenu; }
             set
             {
-                if (value == CTyxVGe73W) return;
-                CTyxVGe73W = value;
+                if (value == _showChangeConnectionMenu) return;
+                _showChangeConnectionMenu = value;
                 OnPropertyChanged("ShowChangeConnectionMenu");
             }
         }
@@ -505,8 +505,8 @@ namespace GALNOTIA.ViewModels
         {
             // Raises no change event; whoever saves the layout must read this delegate at save
             // time, and it returns null if nothing was assigned.
-            get { return c8ysL6fUps; }
-            set { c8ysL6fUps = value; }
+            get { return _layoutSaveRequired; }
+            set { _layoutSaveRequired = value; }
         }
 
         /// <summary>
@@ -517,8 +517,8 @@ namespace GALNOTIA.ViewModels
         {
             // Raises no change event; it is null until assigned, so a caller must check for null
             // before invoking it.
-            get { return sK4sRoHZea; }
-            set { sK4sRoHZea = value; }
+            get { return _layoutLoadRequired; }
+            set { _layoutLoadRequired = value; }
         }
 
         /// <summary>
@@ -528,8 +528,8 @@ namespace GALNOTIA.ViewModels
         public Func<string, object, object> LayoutItemResolver
         {
             // The private setter means only this class can supply the resolver.
-            get { return mt1szifMuB; }
-            private set { mt1szifMuB = value; }
+            get { return _layoutItemResolver; }
+            private set { _layoutItemResolver = value; }
         }
 
         #endregion ILayoutProvider Members

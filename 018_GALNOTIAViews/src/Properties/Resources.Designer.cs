@@ -18,7 +18,7 @@ namespace GALNOTIA.Views.Properties {
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
-        private static global::System.Globalization.CultureInfo TfOBkB0dhv { get { return resourceCulture; } }
+        private static global::System.Globalization.CultureInfo LookupCulture { get { return resourceCulture; } }
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
         internal Resources() {

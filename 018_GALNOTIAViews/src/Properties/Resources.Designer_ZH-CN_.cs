@@ -14,7 +14,7 @@ namespace GALNOTIA.Views.Properties {
                 // manager uses the thread's current UI culture. When the key is found in neither
                 // the requested culture nor any fallback culture, GetString returns null rather
                 // than throwing, so callers that bind this text should tolerate a null label.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21232), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21232), LookupCulture);
             }
         }
 
@@ -27,7 +27,7 @@ namespace GALNOTIA.Views.Properties {
                 // the same order as the properties. Reordering the properties is harmless, but
                 // copying a getter and forgetting to change its number makes two labels show the
                 // same text.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21268), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21268), LookupCulture);
             }
         }
 
@@ -39,7 +39,7 @@ namespace GALNOTIA.Views.Properties {
                 // The lookup runs on every read and nothing is cached here. A change of display
                 // language takes effect on the next read, provided the culture argument follows
                 // that change.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21314), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21314), LookupCulture);
             }
         }
 
@@ -51,7 +51,7 @@ namespace GALNOTIA.Views.Properties {
                 // This text is the same as several other "Contract:" labels further down, yet it
                 // has its own number and key. Each view can therefore be translated on its own,
                 // and merging them would tie all those screens to one entry.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21360), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21360), LookupCulture);
             }
         }
 
@@ -63,7 +63,7 @@ namespace GALNOTIA.Views.Properties {
                 // Column header for when a position was opened. The value shown in the summary is
                 // only the default-culture text, and other languages come from satellite resources
                 // under the same key.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21402), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21402), LookupCulture);
             }
         }
 
@@ -75,7 +75,7 @@ namespace GALNOTIA.Views.Properties {
                 // Header for floating profit and loss. Like every getter here, it returns whatever
                 // the resource holds, so any formatting of the number beside it happens in the
                 // view.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21452), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21452), LookupCulture);
             }
         }
 
@@ -86,7 +86,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The open-positions limit-price header and the pending-orders one further down
                 // share wording but not keys.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21498), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21498), LookupCulture);
             }
         }
 
@@ -97,7 +97,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Lots header. The unit is part of the translated text itself, so a language that
                 // needs another unit changes only its resource entry.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21554), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21554), LookupCulture);
             }
         }
 
@@ -106,7 +106,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OPV_COLLBL_OpenPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21588), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21588), LookupCulture);
             }
         }
 
@@ -117,7 +117,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The summary shows English text for this entry, which means the default resource
                 // still holds untranslated wording here. Lookup behaviour is the same either way.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21632), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21632), LookupCulture);
             }
         }
 
@@ -126,7 +126,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OPV_COLLBL_RunningPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21676), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21676), LookupCulture);
             }
         }
 
@@ -137,7 +137,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The buy and sell wording is in one entry, so a translation must keep both words
                 // in a single string.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21726), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21726), LookupCulture);
             }
         }
 
@@ -146,7 +146,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OPV_COLLBL_StopOrderPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21766), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21766), LookupCulture);
             }
         }
 
@@ -156,7 +156,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPV_COLLBL_TrailingStopPips {
             get {
                 // Header for trailing-stop distance measured in pips.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21820), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21820), LookupCulture);
             }
         }
 
@@ -166,7 +166,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPV_COLLBL_TransactionRef {
             get {
                 // The trailing ":." is part of the stored text and is returned as it stands.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21878), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21878), LookupCulture);
             }
         }
 
@@ -176,7 +176,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPV_COLLBL_Trigger {
             get {
                 // Header naming how a pending order is triggered.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21932), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21932), LookupCulture);
             }
         }
 
@@ -186,7 +186,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPV_LBL_Total {
             get {
                 // Total row label for the open-positions view.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21972), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(21972), LookupCulture);
             }
         }
 
@@ -197,7 +197,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Title of the one-time-password window. The keys from here to the batch-cancel
                 // entry form that window's labels.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22002), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22002), LookupCulture);
             }
         }
 
@@ -206,7 +206,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OTPV_LBL_Contract {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22024), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22024), LookupCulture);
             }
         }
 
@@ -217,7 +217,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The contact labels in this window (email, mobile) are separate keys, so a
                 // language can relabel one without touching the other.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22062), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22062), LookupCulture);
             }
         }
 
@@ -226,7 +226,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OTPV_LBL_Instruction {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22094), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22094), LookupCulture);
             }
         }
 
@@ -235,7 +235,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OTPV_LBL_Mobile {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22138), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22138), LookupCulture);
             }
         }
 
@@ -244,7 +244,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OTPV_LBL_Note {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22172), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22172), LookupCulture);
             }
         }
 
@@ -255,7 +255,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Button text for requesting another one-time password. Sending it is handled
                 // elsewhere, and this property only returns the caption.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22202), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22202), LookupCulture);
             }
         }
 
@@ -264,7 +264,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string OTPV_LBL_Validate {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22242), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22242), LookupCulture);
             }
         }
 
@@ -274,7 +274,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OV_MNU_BatchCancel {
             get {
                 // Menu text for cancelling several orders at once in the orders view.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22280), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22280), LookupCulture);
             }
         }
 
@@ -285,7 +285,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The price-alert view's keys start here. "Type" below has the same text as the
                 // chart price-style "Type" but its own key.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22320), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22320), LookupCulture);
             }
         }
 
@@ -294,7 +294,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAV_COLLBL_AlertPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22358), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22358), LookupCulture);
             }
         }
 
@@ -303,7 +303,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAV_COLLBL_GoodTill {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22404), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22404), LookupCulture);
             }
         }
 
@@ -312,7 +312,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAV_COLLBL_Type {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22446), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22446), LookupCulture);
             }
         }
 
@@ -321,7 +321,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAV_CurrentPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22480), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22480), LookupCulture);
             }
         }
 
@@ -330,7 +330,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAV_PriceAlert {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22516), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22516), LookupCulture);
             }
         }
 
@@ -341,7 +341,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The two payment-method entries differ only in their number. Their summaries show
                 // different texts, so swapping the numbers would swap the labels on screen.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22548), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22548), LookupCulture);
             }
         }
 
@@ -350,7 +350,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PAYMENT_METHOD_CRYPTO {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22590), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22590), LookupCulture);
             }
         }
 
@@ -359,7 +359,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_Amount {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22636), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22636), LookupCulture);
             }
         }
 
@@ -368,7 +368,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_CancelOrder {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22674), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22674), LookupCulture);
             }
         }
 
@@ -377,7 +377,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_Contract {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22722), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22722), LookupCulture);
             }
         }
 
@@ -386,7 +386,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_CurrentPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22764), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22764), LookupCulture);
             }
         }
 
@@ -395,7 +395,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_GoodTill {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22814), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22814), LookupCulture);
             }
         }
 
@@ -404,7 +404,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_LimitOrderPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22856), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22856), LookupCulture);
             }
         }
 
@@ -413,7 +413,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_Lots {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22912), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22912), LookupCulture);
             }
         }
 
@@ -425,7 +425,7 @@ namespace GALNOTIA.Views.Properties {
                 // Label used when one order reference spans several contracts. It pairs with the
                 // trade-window checkbox text of the same name further down, which is stored under
                 // its own key.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22946), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(22946), LookupCulture);
             }
         }
 
@@ -434,7 +434,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_OCORef {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23016), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23016), LookupCulture);
             }
         }
 
@@ -443,7 +443,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_OrderRef {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23054), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23054), LookupCulture);
             }
         }
 
@@ -452,7 +452,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_RequestPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23096), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23096), LookupCulture);
             }
         }
 
@@ -461,7 +461,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_RequestTime {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23146), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23146), LookupCulture);
             }
         }
 
@@ -470,7 +470,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_SellBuy {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23194), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23194), LookupCulture);
             }
         }
 
@@ -479,7 +479,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_StopOrderPrice {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23234), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23234), LookupCulture);
             }
         }
 
@@ -488,7 +488,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_COLLBL_TrailingStopPips {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23288), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23288), LookupCulture);
             }
         }
 
@@ -499,7 +499,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The liquidation-method caption, followed by its two choices. A view listing the
                 // choices should read all three, since each comes from its own key.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23346), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23346), LookupCulture);
             }
         }
 
@@ -508,7 +508,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_LIQ_METHOD_ENTRY_ORDER {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23378), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23378), LookupCulture);
             }
         }
 
@@ -517,7 +517,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_LIQ_METHOD_LIQUIDATION_ORDER {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23434), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23434), LookupCulture);
             }
         }
 
@@ -526,7 +526,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string POV_OPEN_ORDER_REF {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23502), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23502), LookupCulture);
             }
         }
 
@@ -537,7 +537,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The chart price-style labels start here: box size, line-break count, reversal
                 // and type.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23542), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23542), LookupCulture);
             }
         }
 
@@ -546,7 +546,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PRICE_STYLE_LBL_LINE_BREAK {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23594), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23594), LookupCulture);
             }
         }
 
@@ -555,7 +555,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PRICE_STYLE_LBL_REVERSAL {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23650), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23650), LookupCulture);
             }
         }
 
@@ -564,7 +564,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string PRICE_STYLE_LBL_TYPE {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23702), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23702), LookupCulture);
             }
         }
 
@@ -574,7 +574,7 @@ namespace GALNOTIA.Views.Properties {
         public static string PRICE_STYLE_TITLE {
             get {
                 // Window title for choosing the chart price style.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23746), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23746), LookupCulture);
             }
         }
 
@@ -583,7 +583,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string RESPWDV_BTN_Submit {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23784), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23784), LookupCulture);
             }
         }
 
@@ -592,7 +592,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string RESPWDV_LBL_IDPassport {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23824), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23824), LookupCulture);
             }
         }
 
@@ -601,7 +601,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string RESPWDV_LBL_UserName {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23872), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23872), LookupCulture);
             }
         }
 
@@ -612,7 +612,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The sample password shown on the reset window is stored as ordinary resource
                 // text, so each language may supply its own sample.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23916), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23916), LookupCulture);
             }
         }
 
@@ -623,7 +623,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Title of the password-reset window. The submit caption here and the statement
                 // window's submit caption are separate keys.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23968), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23968), LookupCulture);
             }
         }
 
@@ -632,7 +632,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string SETV_Title {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23998), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(23998), LookupCulture);
             }
         }
 
@@ -641,7 +641,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string STV_BTN_Close {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24022), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24022), LookupCulture);
             }
         }
 
@@ -650,7 +650,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string STV_BTN_Print {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24052), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24052), LookupCulture);
             }
         }
 
@@ -659,7 +659,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string STV_BTN_Submit {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24082), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24082), LookupCulture);
             }
         }
 
@@ -668,7 +668,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string STV_LBL_EndDate {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24114), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24114), LookupCulture);
             }
         }
 
@@ -677,7 +677,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string STV_LBL_StartDate {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24148), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24148), LookupCulture);
             }
         }
 
@@ -688,7 +688,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Statement window title. The wording is fixed in resources, so a different
                 // heading needs only a resource edit.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24186), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24186), LookupCulture);
             }
         }
 
@@ -699,7 +699,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // The trade-window checkbox captions start here. Each one only labels a checkbox,
                 // and turning the feature on or off happens outside this class.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24208), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24208), LookupCulture);
             }
         }
 
@@ -708,7 +708,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_CHK_MultipleContractOCORef {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24248), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24248), LookupCulture);
             }
         }
 
@@ -719,7 +719,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // Caption for the slippage option. It is paired with the deal-range label below,
                 // which is where the allowed deviation is entered.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24312), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24312), LookupCulture);
             }
         }
 
@@ -728,7 +728,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_CHK_StopOrder {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24348), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24348), LookupCulture);
             }
         }
 
@@ -737,7 +737,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_CHK_TrailingStop {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24386), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24386), LookupCulture);
             }
         }
 
@@ -746,7 +746,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_CHK_TrueMarket {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24430), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24430), LookupCulture);
             }
         }
 
@@ -757,7 +757,7 @@ namespace GALNOTIA.Views.Properties {
             get {
                 // In the trade window the amount label reads as volume, which differs from the
                 // pending-orders amount header even though the property names match.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24470), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24470), LookupCulture);
             }
         }
 
@@ -766,7 +766,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_Contract {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24502), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24502), LookupCulture);
             }
         }
 
@@ -775,7 +775,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_DealRange {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24538), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24538), LookupCulture);
             }
         }
 
@@ -784,7 +784,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_EXEC_Price {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24576), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24576), LookupCulture);
             }
         }
 
@@ -796,7 +796,7 @@ namespace GALNOTIA.Views.Properties {
                 // The trade window's good-till label has different wording from the good-till
                 // column headers in the order and alert views, and each is stored under its own
                 // key.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24616), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24616), LookupCulture);
             }
         }
 
@@ -805,7 +805,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_InputBy {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24652), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24652), LookupCulture);
             }
         }
 
@@ -817,7 +817,7 @@ namespace GALNOTIA.Views.Properties {
                 // The limit-order pips label and the profit label after it sit side by side in the
                 // trade window. The profit figure next to them is computed elsewhere, and this
                 // text is only its caption.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24686), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24686), LookupCulture);
             }
         }
 
@@ -826,7 +826,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_LimitOrderPL {
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24734), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY(24734), LookupCulture);
             }
         }
     }

@@ -3,499 +3,499 @@ namespace GALNOTIA.Views.Properties {
         
         public static string LWV_LBL_GoodTill {
             get {
-                return ResourceManager.GetString("LWV_LBL_GoodTill", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_GoodTill", LookupCulture);
             }
         }
         
         public static string LWV_LBL_InputBy {
             get {
-                return ResourceManager.GetString("LWV_LBL_InputBy", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_InputBy", LookupCulture);
             }
         }
         
         public static string LWV_LBL_LotSize {
             get {
-                return ResourceManager.GetString("LWV_LBL_LotSize", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_LotSize", LookupCulture);
             }
         }
         
         public static string LWV_LBL_OrderType {
             get {
-                return ResourceManager.GetString("LWV_LBL_OrderType", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_OrderType", LookupCulture);
             }
         }
         
         public static string LWV_LBL_Pips {
             get {
-                return ResourceManager.GetString("LWV_LBL_Pips", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_Pips", LookupCulture);
             }
         }
         
         public static string LWV_LBL_Price {
             get {
-                return ResourceManager.GetString("LWV_LBL_Price", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_Price", LookupCulture);
             }
         }
         
         public static string LWV_LBL_ProfitLoss {
             get {
-                return ResourceManager.GetString("LWV_LBL_ProfitLoss", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_ProfitLoss", LookupCulture);
             }
         }
         
         public static string LWV_LBL_ProjectPL {
             get {
-                return ResourceManager.GetString("LWV_LBL_ProjectPL", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_ProjectPL", LookupCulture);
             }
         }
         
         public static string LWV_LBL_Range {
             get {
-                return ResourceManager.GetString("LWV_LBL_Range", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_Range", LookupCulture);
             }
         }
         
         public static string LWV_LBL_Ticket {
             get {
-                return ResourceManager.GetString("LWV_LBL_Ticket", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_Ticket", LookupCulture);
             }
         }
         
         public static string LWV_LBL_TrailingStopPips {
             get {
-                return ResourceManager.GetString("LWV_LBL_TrailingStopPips", TfOBkB0dhv);
+                return ResourceManager.GetString("LWV_LBL_TrailingStopPips", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_Calculator {
             get {
-                return ResourceManager.GetString("MAINV_BTN_Calculator", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_Calculator", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_Chart {
             get {
-                return ResourceManager.GetString("MAINV_BTN_Chart", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_Chart", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_EntryOrder {
             get {
-                return ResourceManager.GetString("MAINV_BTN_EntryOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_EntryOrder", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_Liquidation {
             get {
-                return ResourceManager.GetString("MAINV_BTN_Liquidation", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_Liquidation", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_LiquidationOrder {
             get {
-                return ResourceManager.GetString("MAINV_BTN_LiquidationOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_LiquidationOrder", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_MarketOrder {
             get {
-                return ResourceManager.GetString("MAINV_BTN_MarketOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_MarketOrder", LookupCulture);
             }
         }
         
         public static string MAINV_BTN_Statement {
             get {
-                return ResourceManager.GetString("MAINV_BTN_Statement", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_BTN_Statement", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_Account {
             get {
-                return ResourceManager.GetString("MAINV_LBL_Account", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_Account", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctBalance {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctBalance", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctBalance", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctCallMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctCallMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctCallMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctCredit {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctCredit", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctCredit", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctCurrency {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctCurrency", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctCurrency", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctEquity {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctEquity", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctEquity", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctFloatingPL {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctFloatingPL", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctFloatingPL", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctFreeLot {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctFreeLot", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctFreeLot", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctNonTradCredit {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctNonTradCredit", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctNonTradCredit", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctNonTradMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctNonTradMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctNonTradMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctRealizedPL {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctRealizedPL", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctRealizedPL", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctTradMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctTradMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctTradMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctUsableMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctUsableMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctUsableMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctUsableMargin2 {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctUsableMargin2", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctUsableMargin2", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_AcctUsedMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_AcctUsedMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_AcctUsedMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_ConnectionStatus {
             get {
-                return ResourceManager.GetString("MAINV_LBL_ConnectionStatus", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_ConnectionStatus", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_ExposureLimit {
             get {
-                return ResourceManager.GetString("MAINV_LBL_ExposureLimit", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_ExposureLimit", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_OperateMargin {
             get {
-                return ResourceManager.GetString("MAINV_LBL_OperateMargin", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_OperateMargin", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_RiskLevel {
             get {
-                return ResourceManager.GetString("MAINV_LBL_RiskLevel", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_RiskLevel", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_ScreenIsLocked {
             get {
-                return ResourceManager.GetString("MAINV_LBL_ScreenIsLocked", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_ScreenIsLocked", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_ServerTime {
             get {
-                return ResourceManager.GetString("MAINV_LBL_ServerTime", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_ServerTime", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_SlideToUnlock {
             get {
-                return ResourceManager.GetString("MAINV_LBL_SlideToUnlock", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_SlideToUnlock", LookupCulture);
             }
         }
         
         public static string MAINV_LBL_TradeDate {
             get {
-                return ResourceManager.GetString("MAINV_LBL_TradeDate", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_LBL_TradeDate", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_About {
             get {
-                return ResourceManager.GetString("MAINV_MNU_About", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_About", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Account {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Account", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Account", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_AddIndicator {
             get {
-                return ResourceManager.GetString("MAINV_MNU_AddIndicator", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_AddIndicator", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Announcement {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Announcement", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Announcement", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ArrowDown {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ArrowDown", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ArrowDown", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ArrowUp {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ArrowUp", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ArrowUp", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_BuySymbol {
             get {
-                return ResourceManager.GetString("MAINV_MNU_BuySymbol", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_BuySymbol", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Calculator {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Calculator", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Calculator", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_CancelledOrder {
             get {
-                return ResourceManager.GetString("MAINV_MNU_CancelledOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_CancelledOrder", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangeColorTheme {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangeColorTheme", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangeColorTheme", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangeDefaultSettings {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangeDefaultSettings", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangeDefaultSettings", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangePassword {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangePassword", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangePassword", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangePriceTheme {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangePriceTheme", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangePriceTheme", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangeTheme {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangeTheme", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangeTheme", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChangeWatchList {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChangeWatchList", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChangeWatchList", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Channels {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Channels", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Channels", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChannelsChannel {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChannelsChannel", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChannelsChannel", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChannelsRaffRegression {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChannelsRaffRegression", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChannelsRaffRegression", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Chart {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Chart", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Chart", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChartObjectsList {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChartObjectsList", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChartObjectsList", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChartReset {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChartReset", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChartReset", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChartSettings {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChartSettings", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChartSettings", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChartSettingsNew {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChartSettingsNew", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChartSettingsNew", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ChartStyle_Settings {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ChartStyle_Settings", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ChartStyle_Settings", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Deposit {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Deposit", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Deposit", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Disclaimers {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Disclaimers", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Disclaimers", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_ExecutedEntryOrders {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ExecutedEntryOrders", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ExecutedEntryOrders", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Exit {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Exit", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Exit", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Fibonacci {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Fibonacci", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Fibonacci", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_FibonacciArcs {
             get {
-                return ResourceManager.GetString("MAINV_MNU_FibonacciArcs", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_FibonacciArcs", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_FibonacciFan {
             get {
-                return ResourceManager.GetString("MAINV_MNU_FibonacciFan", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_FibonacciFan", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_FibonacciRetracements {
             get {
-                return ResourceManager.GetString("MAINV_MNU_FibonacciRetracements", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_FibonacciRetracements", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_FibonacciTimeZones {
             get {
-                return ResourceManager.GetString("MAINV_MNU_FibonacciTimeZones", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_FibonacciTimeZones", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_FONT_SIZE {
             get {
-                return ResourceManager.GetString("MAINV_MNU_FONT_SIZE", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_FONT_SIZE", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_GannFan {
             get {
-                return ResourceManager.GetString("MAINV_MNU_GannFan", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_GannFan", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Grid {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Grid", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Grid", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_GridShowXGrid {
             get {
-                return ResourceManager.GetString("MAINV_MNU_GridShowXGrid", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_GridShowXGrid", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_GridShowYGrid {
             get {
-                return ResourceManager.GetString("MAINV_MNU_GridShowYGrid", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_GridShowYGrid", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Help {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Help", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Help", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Indicators {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Indicators", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Indicators", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_IndicatorsList {
             get {
-                return ResourceManager.GetString("MAINV_MNU_IndicatorsList", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_IndicatorsList", LookupCulture);
             }
         }
         
         public static string MAINV_MNU_Information {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Information", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Information", LookupCulture);
             }
         }
     }

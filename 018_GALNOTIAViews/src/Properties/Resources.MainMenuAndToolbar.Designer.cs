@@ -10,499 +10,499 @@ namespace GALNOTIA.Views.Properties {
 
         public static string MAINV_MNU_Insert {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Insert", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Insert", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Journal {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Journal", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Journal", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Language {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Language", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Language", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Lines {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Lines", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Lines", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LinesHorizontalLine {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LinesHorizontalLine", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LinesHorizontalLine", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LinesSpeedLines {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LinesSpeedLines", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LinesSpeedLines", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LinesTrendLine {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LinesTrendLine", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LinesTrendLine", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LinesVerticalLine {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LinesVerticalLine", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LinesVerticalLine", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LiquidatedPosition {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LiquidatedPosition", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LiquidatedPosition", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LiquidatePosition {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LiquidatePosition", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LiquidatePosition", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LoadDefaultWorkspace {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LoadDefaultWorkspace", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LoadDefaultWorkspace", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LoadTemplate {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LoadTemplate", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LoadTemplate", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LoadWorkspace {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LoadWorkspace", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LoadWorkspace", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_LockScreen {
             get {
-                return ResourceManager.GetString("MAINV_MNU_LockScreen", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_LockScreen", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Logout {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Logout", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Logout", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_NewChart {
             get {
-                return ResourceManager.GetString("MAINV_MNU_NewChart", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_NewChart", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_News {
             get {
-                return ResourceManager.GetString("MAINV_MNU_News", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_News", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_OpenPositions {
             get {
-                return ResourceManager.GetString("MAINV_MNU_OpenPositions", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_OpenPositions", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Orders {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Orders", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Orders", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PendingOrder {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PendingOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PendingOrder", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Periodicity {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Periodicity", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Periodicity", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityD1 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityD1", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityD1", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityD7 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityD7", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityD7", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityH1 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityH1", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityH1", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityH4 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityH4", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityH4", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityM1 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityM1", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityM1", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityM15 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityM15", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityM15", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityM30 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityM30", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityM30", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityM5 {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityM5", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityM5", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PeriodicityMN {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PeriodicityMN", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PeriodicityMN", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PlaceOrder {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PlaceOrder", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PlaceOrder", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Positions {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Positions", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Positions", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PositionsSummary {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PositionsSummary", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PositionsSummary", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceAlert {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceAlert", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceAlert", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceAlertHistory {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceAlertHistory", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceAlertHistory", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyle {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyle", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyle", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleBar {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleBar", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleBar", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleBarHLC {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleBarHLC", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleBarHLC", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleCandle {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleCandle", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleCandle", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleHeikinAshi {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleHeikinAshi", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleHeikinAshi", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleKagi {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleKagi", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleKagi", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleLine {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleLine", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleLine", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStylePointNFigure {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStylePointNFigure", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStylePointNFigure", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleRenko {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleRenko", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleRenko", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_PriceStyleThreeLineBreak {
             get {
-                return ResourceManager.GetString("MAINV_MNU_PriceStyleThreeLineBreak", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_PriceStyleThreeLineBreak", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_QuadrantLines {
             get {
-                return ResourceManager.GetString("MAINV_MNU_QuadrantLines", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_QuadrantLines", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Refresh {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Refresh", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Refresh", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_SaveTemplate {
             get {
-                return ResourceManager.GetString("MAINV_MNU_SaveTemplate", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_SaveTemplate", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_SaveWorkspace {
             get {
-                return ResourceManager.GetString("MAINV_MNU_SaveWorkspace", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_SaveWorkspace", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_SellSymbol {
             get {
-                return ResourceManager.GetString("MAINV_MNU_SellSymbol", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_SellSymbol", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Settings {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Settings", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Settings", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Shapes {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Shapes", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Shapes", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_ShapesEllipse {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ShapesEllipse", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ShapesEllipse", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_ShapesRectangle {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ShapesRectangle", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ShapesRectangle", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_SoundAlert {
             get {
-                return ResourceManager.GetString("MAINV_MNU_SoundAlert", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_SoundAlert", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Text {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Text", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Text", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_TironeLevels {
             get {
-                return ResourceManager.GetString("MAINV_MNU_TironeLevels", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_TironeLevels", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_WatchList {
             get {
-                return ResourceManager.GetString("MAINV_MNU_WatchList", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_WatchList", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Withdrawal {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Withdrawal", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Withdrawal", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_WithdrawHistory {
             get {
-                return ResourceManager.GetString("MAINV_MNU_WithdrawHistory", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_WithdrawHistory", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Workspace {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Workspace", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Workspace", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_Zoom {
             get {
-                return ResourceManager.GetString("MAINV_MNU_Zoom", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_Zoom", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_ZoomIn {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ZoomIn", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ZoomIn", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_ZoomOut {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ZoomOut", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ZoomOut", LookupCulture);
             }
         }
 
         public static string MAINV_MNU_ZoomReset {
             get {
-                return ResourceManager.GetString("MAINV_MNU_ZoomReset", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_MNU_ZoomReset", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ArrowDown {
             get {
-                return ResourceManager.GetString("MAINV_TB_ArrowDown", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ArrowDown", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ArrowUp {
             get {
-                return ResourceManager.GetString("MAINV_TB_ArrowUp", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ArrowUp", LookupCulture);
             }
         }
 
         public static string MAINV_TB_BuySymbol {
             get {
-                return ResourceManager.GetString("MAINV_TB_BuySymbol", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_BuySymbol", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ChannelsChannel {
             get {
-                return ResourceManager.GetString("MAINV_TB_ChannelsChannel", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ChannelsChannel", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ChannelsRaffRegression {
             get {
-                return ResourceManager.GetString("MAINV_TB_ChannelsRaffRegression", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ChannelsRaffRegression", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ChartObjectsList {
             get {
-                return ResourceManager.GetString("MAINV_TB_ChartObjectsList", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ChartObjectsList", LookupCulture);
             }
         }
 
         public static string MAINV_TB_ChartSettings {
             get {
-                return ResourceManager.GetString("MAINV_TB_ChartSettings", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_ChartSettings", LookupCulture);
             }
         }
 
         public static string MAINV_TB_CrossHair {
             get {
-                return ResourceManager.GetString("MAINV_TB_CrossHair", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_CrossHair", LookupCulture);
             }
         }
 
         public static string MAINV_TB_Cursor {
             get {
-                return ResourceManager.GetString("MAINV_TB_Cursor", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_Cursor", LookupCulture);
             }
         }
 
         public static string MAINV_TB_FibonacciArcs {
             get {
-                return ResourceManager.GetString("MAINV_TB_FibonacciArcs", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_FibonacciArcs", LookupCulture);
             }
         }
 
         public static string MAINV_TB_FibonacciFan {
             get {
-                return ResourceManager.GetString("MAINV_TB_FibonacciFan", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_FibonacciFan", LookupCulture);
             }
         }
 
         public static string MAINV_TB_FibonacciRetracements {
             get {
-                return ResourceManager.GetString("MAINV_TB_FibonacciRetracements", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_FibonacciRetracements", LookupCulture);
             }
         }
 
         public static string MAINV_TB_FibonacciTimeZones {
             get {
-                return ResourceManager.GetString("MAINV_TB_FibonacciTimeZones", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_FibonacciTimeZones", LookupCulture);
             }
         }
 
         public static string MAINV_TB_FixedYAxis {
             get {
-                return ResourceManager.GetString("MAINV_TB_FixedYAxis", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_FixedYAxis", LookupCulture);
             }
         }
 
         public static string MAINV_TB_GannFan {
             get {
-                return ResourceManager.GetString("MAINV_TB_GannFan", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_GannFan", LookupCulture);
             }
         }
 
         public static string MAINV_TB_Journal {
             get {
-                return ResourceManager.GetString("MAINV_TB_Journal", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_Journal", LookupCulture);
             }
         }
 
         public static string MAINV_TB_LinesHorizontalLine {
             get {
-                return ResourceManager.GetString("MAINV_TB_LinesHorizontalLine", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_LinesHorizontalLine", LookupCulture);
             }
         }
 
         public static string MAINV_TB_LinesSpeedLines {
             get {
-                return ResourceManager.GetString("MAINV_TB_LinesSpeedLines", TfOBkB0dhv);
+                return ResourceManager.GetString("MAINV_TB_LinesSpeedLines", LookupCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_LimitOrderPrice {
             get {
-                return ResourceManager.GetString("TWV_LBL_LimitOrderPrice", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_LimitOrderPrice", LookupCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_LotSize {
             get {
-                return ResourceManager.GetString("TWV_LBL_LotSize", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_LotSize", LookupCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_OCORef {
             get {
-                return ResourceManager.GetString("TWV_LBL_OCORef", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_OCORef", LookupCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_OCORefMultiple {
             get {
-                return ResourceManager.GetString("TWV_LBL_OCORefMultiple", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_OCORefMultiple", LookupCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_OrderType {
             get {
-                return ResourceManager.GetString("TWV_LBL_OrderType", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_OrderType", LookupCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_Pips {
             get {
-                return ResourceManager.GetString("TWV_LBL_Pips", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_Pips", LookupCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_Price {
             get {
-                return ResourceManager.GetString("TWV_LBL_Price", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_Price", LookupCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_ProfitLoss {
             get {
-                return ResourceManager.GetString("TWV_LBL_ProfitLoss", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_ProfitLoss", LookupCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_Range {
             get {
-                return ResourceManager.GetString("TWV_LBL_Range", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_Range", LookupCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_SellBuy {
             get {
-                return ResourceManager.GetString("TWV_LBL_SellBuy", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_SellBuy", LookupCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_StopOrderPips {
             get {
-                return ResourceManager.GetString("TWV_LBL_StopOrderPips", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_StopOrderPips", LookupCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_StopOrderPL {
             get {
-                return ResourceManager.GetString("TWV_LBL_StopOrderPL", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_StopOrderPL", LookupCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_StopOrderPrice {
             get {
-                return ResourceManager.GetString("TWV_LBL_StopOrderPrice", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_StopOrderPrice", LookupCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_LBL_TrailingStopPips {
             get {
-                return ResourceManager.GetString("TWV_LBL_TrailingStopPips", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_LBL_TrailingStopPips", LookupCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_MSG_InvalidInteger {
             get {
-                return ResourceManager.GetString("TWV_MSG_InvalidInteger", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_MSG_InvalidInteger", LookupCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_MSG_InvalidNumber {
             get {
-                return ResourceManager.GetString("TWV_MSG_InvalidNumber", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_MSG_InvalidNumber", LookupCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_OCO_ORDER {
             get {
-                return ResourceManager.GetString("TWV_OCO_ORDER", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_OCO_ORDER", LookupCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_RDO_Buy {
             get {
-                return ResourceManager.GetString("TWV_RDO_Buy", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_RDO_Buy", LookupCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string TWV_RDO_Sell {
             get {
-                return ResourceManager.GetString("TWV_RDO_Sell", TfOBkB0dhv);
+                return ResourceManager.GetString("TWV_RDO_Sell", LookupCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_COLLBL_Contract {
             get {
-                return ResourceManager.GetString("USDV_COLLBL_Contract", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_COLLBL_Contract", LookupCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_COLLBL_LotSize {
             get {
-                return ResourceManager.GetString("USDV_COLLBL_LotSize", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_COLLBL_LotSize", LookupCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_COLLBL_Slippage {
             get {
-                return ResourceManager.GetString("USDV_COLLBL_Slippage", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_COLLBL_Slippage", LookupCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_COLLBL_StopLoss {
             get {
-                return ResourceManager.GetString("USDV_COLLBL_StopLoss", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_COLLBL_StopLoss", LookupCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_COLLBL_TakeProfit {
             get {
-                return ResourceManager.GetString("USDV_COLLBL_TakeProfit", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_COLLBL_TakeProfit", LookupCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string USDV_Title {
             get {
-                return ResourceManager.GetString("USDV_Title", TfOBkB0dhv);
+                return ResourceManager.GetString("USDV_Title", LookupCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_BOXLBL_Buy {
             get {
-                return ResourceManager.GetString("WATCHV_BOXLBL_Buy", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_BOXLBL_Buy", LookupCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_BOXLBL_High {
             get {
-                return ResourceManager.GetString("WATCHV_BOXLBL_High", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_BOXLBL_High", LookupCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_BOXLBL_Low {
             get {
-                return ResourceManager.GetString("WATCHV_BOXLBL_Low", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_BOXLBL_Low", LookupCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_BOXLBL_Sell {
             get {
-                return ResourceManager.GetString("WATCHV_BOXLBL_Sell", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_BOXLBL_Sell", LookupCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_BOXLBL_Spread {
             get {
-                return ResourceManager.GetString("WATCHV_BOXLBL_Spread", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_BOXLBL_Spread", LookupCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LBL_BoxView {
             get {
-                return ResourceManager.GetString("WATCHV_LBL_BoxView", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LBL_BoxView", LookupCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LBL_ListView {
             get {
-                return ResourceManager.GetString("WATCHV_LBL_ListView", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LBL_ListView", LookupCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LBL_OrderBook {
             get {
-                return ResourceManager.GetString("WATCHV_LBL_OrderBook", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LBL_OrderBook", LookupCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Buy {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Buy", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Buy", LookupCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_BuyInterest {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_BuyInterest", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_BuyInterest", LookupCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Contract {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Contract", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Contract", LookupCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_High {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_High", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_High", LookupCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_LotSize {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_LotSize", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_LotSize", LookupCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Low {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Low", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Low", LookupCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Sell {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Sell", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Sell", LookupCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_SellInterest {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_SellInterest", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_SellInterest", LookupCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Spread {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Spread", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Spread", LookupCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WATCHV_LSTCOL_Time {
             get {
-                return ResourceManager.GetString("WATCHV_LSTCOL_Time", TfOBkB0dhv);
+                return ResourceManager.GetString("WATCHV_LSTCOL_Time", LookupCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_Amount {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_Amount", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_Amount", LookupCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_BankAccount {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_BankAccount", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_BankAccount", LookupCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_BankName {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_BankName", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_BankName", LookupCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_Operator {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_Operator", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_Operator", LookupCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_Ref {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_Ref", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_Ref", LookupCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_RequestDate {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_RequestDate", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_RequestDate", LookupCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_Status {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_Status", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_Status", LookupCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace GALNOTIA.Views.Properties {
         /// </summary>
         public static string WHV_COLLBL_UpdateDate {
             get {
-                return ResourceManager.GetString("WHV_COLLBL_UpdateDate", TfOBkB0dhv);
+                return ResourceManager.GetString("WHV_COLLBL_UpdateDate", LookupCulture);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace GALNOTIA.Views.Properties {
                 // GetString(string, CultureInfo) falls back through parent cultures to the neutral
                 // resources and returns null if no set holds the key. Bindings that show this
                 // value can therefore get null, not an empty string.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17552)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17552)), LookupCulture);
             }
         }
         
@@ -24,7 +24,7 @@ namespace GALNOTIA.Views.Properties {
                 // The numeric argument to the key lookup differs for every property. Copying a
                 // getter without changing the number makes the new property return the copied
                 // text.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17602)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17602)), LookupCulture);
             }
         }
         
@@ -35,14 +35,14 @@ namespace GALNOTIA.Views.Properties {
         public static string MAINV_TB_LoadTemplate {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17658)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17658)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_News {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17704)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17704)), LookupCulture);
             }
         }
         
@@ -56,56 +56,56 @@ namespace GALNOTIA.Views.Properties {
                 // The numeric arguments rise in the same order as the property names sort. A
                 // property added out of order does not need to follow this, but the number it
                 // passes must be one the key lookup accepts.
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17734)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17734)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityD7 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17782)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17782)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityH1 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17830)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17830)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityH4 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17878)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17878)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityM1 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17926)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17926)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityM15 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17974)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((17974)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityM30 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18024)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18024)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_PeriodicityM5 {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18074)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18074)), LookupCulture);
             }
         }
         
@@ -116,63 +116,63 @@ namespace GALNOTIA.Views.Properties {
         public static string MAINV_TB_PeriodicityMN {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18122)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18122)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_QuadrantLines {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18170)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18170)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ResetChart {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18218)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18218)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_SaveTemplate {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18260)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18260)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_SellSymbol {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18306)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18306)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ShapesEllipse {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18348)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18348)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ShapesRectangle {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18396)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18396)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ShowPosition {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18448)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18448)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_Text {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18494)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18494)), LookupCulture);
             }
         }
         
@@ -183,35 +183,35 @@ namespace GALNOTIA.Views.Properties {
         public static string MAINV_TB_TironeLevels {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18524)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18524)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_WatchList {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18570)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18570)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ZoomIn {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18610)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18610)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ZoomOut {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18644)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18644)), LookupCulture);
             }
         }
         
         public static string MAINV_TB_ZoomReset {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18680)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18680)), LookupCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace GALNOTIA.Views.Properties {
         public static string MNU_CancelOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18720)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18720)), LookupCulture);
             }
         }
         
@@ -234,56 +234,56 @@ namespace GALNOTIA.Views.Properties {
         public static string MNU_Chart_DeletePendingOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18754)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18754)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_EditPendingOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18814)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18814)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_LiquidatePosition {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18870)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18870)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_NewBuyEntryOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18928)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18928)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_NewBuyMarketOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18984)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((18984)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_NewSellEntryOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19042)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19042)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_NewSellMarketOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19100)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19100)), LookupCulture);
             }
         }
         
         public static string MNU_Chart_TradeRecord {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19160)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19160)), LookupCulture);
             }
         }
         
@@ -294,28 +294,28 @@ namespace GALNOTIA.Views.Properties {
         public static string MNU_CloseAll {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19206)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19206)), LookupCulture);
             }
         }
         
         public static string MNU_CloseBuy {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19234)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19234)), LookupCulture);
             }
         }
         
         public static string MNU_ClosePosition {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19262)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19262)), LookupCulture);
             }
         }
         
         public static string MNU_CloseSell {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19300)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19300)), LookupCulture);
             }
         }
         
@@ -326,63 +326,63 @@ namespace GALNOTIA.Views.Properties {
         public static string MNU_ModifyLimitOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19330)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19330)), LookupCulture);
             }
         }
         
         public static string MNU_ModifyOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19374)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19374)), LookupCulture);
             }
         }
         
         public static string MNU_ModifyOrderLimitPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19408)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19408)), LookupCulture);
             }
         }
         
         public static string MNU_ModifyOrderStopPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19462)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19462)), LookupCulture);
             }
         }
         
         public static string MNU_ModifyStopOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19514)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19514)), LookupCulture);
             }
         }
         
         public static string MNU_NewBuyEntryOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19556)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19556)), LookupCulture);
             }
         }
         
         public static string MNU_NewBuyMarketOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19600)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19600)), LookupCulture);
             }
         }
         
         public static string MNU_NewSellEntryOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19646)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19646)), LookupCulture);
             }
         }
         
         public static string MNU_NewSellMarketOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19692)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19692)), LookupCulture);
             }
         }
         
@@ -393,7 +393,7 @@ namespace GALNOTIA.Views.Properties {
         public static string MWV_CHK_LimitOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19740)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19740)), LookupCulture);
             }
         }
         
@@ -404,49 +404,49 @@ namespace GALNOTIA.Views.Properties {
         public static string MWV_CHK_Slippage {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19780)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19780)), LookupCulture);
             }
         }
         
         public static string MWV_CHK_StopOrder {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19816)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19816)), LookupCulture);
             }
         }
         
         public static string MWV_COLLBL_Lots {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19854)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19854)), LookupCulture);
             }
         }
         
         public static string MWV_COLLBL_Ticket {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19888)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19888)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_Contract {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19926)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19926)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_DealRange {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19962)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((19962)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_LiquidateLot {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20000)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20000)), LookupCulture);
             }
         }
         
@@ -458,49 +458,49 @@ namespace GALNOTIA.Views.Properties {
         public static string MWV_LBL_LiquidateNotice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20044)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20044)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_LiquidationMethod {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20094)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20094)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_Positions {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20148)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20148)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_ProjectPL {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20186)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20186)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_Range {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20224)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20224)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_SellBuy {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20254)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20254)), LookupCulture);
             }
         }
         
         public static string MWV_LBL_Slippage {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20288)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20288)), LookupCulture);
             }
         }
         
@@ -511,14 +511,14 @@ namespace GALNOTIA.Views.Properties {
         public static string MWV_RDO_All {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20324)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20324)), LookupCulture);
             }
         }
         
         public static string MWV_RDO_Buy {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20350)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20350)), LookupCulture);
             }
         }
         
@@ -529,21 +529,21 @@ namespace GALNOTIA.Views.Properties {
         public static string MWV_RDO_FIFO {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20376)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20376)), LookupCulture);
             }
         }
         
         public static string MWV_RDO_LIFO {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20404)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20404)), LookupCulture);
             }
         }
         
         public static string MWV_RDO_Sell {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20432)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20432)), LookupCulture);
             }
         }
         
@@ -553,21 +553,21 @@ namespace GALNOTIA.Views.Properties {
         public static string NEWSV_COLLBL_News {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20460)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20460)), LookupCulture);
             }
         }
         
         public static string NEWSV_COLLBL_Time {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20498)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20498)), LookupCulture);
             }
         }
         
         public static string NEWSV_Title {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20536)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20536)), LookupCulture);
             }
         }
         
@@ -578,42 +578,42 @@ namespace GALNOTIA.Views.Properties {
         public static string OPSV_COLLBL_AverageBuyPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20562)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20562)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_AverageFloatingPL {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20620)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20620)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_AverageSellPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20682)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20682)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_CloseBuyPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20742)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20742)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_CloseSellPrice {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20796)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20796)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_Contract {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20852)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20852)), LookupCulture);
             }
         }
         
@@ -623,35 +623,35 @@ namespace GALNOTIA.Views.Properties {
         public static string OPSV_COLLBL_Net {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20896)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20896)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_TotalBoughtAmount {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20930)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20930)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_TotalBoughtLots {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20992)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((20992)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_TotalSoldAmount {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21050)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21050)), LookupCulture);
             }
         }
         
         public static string OPSV_COLLBL_TotalSoldLots {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21108)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21108)), LookupCulture);
             }
         }
         
@@ -662,7 +662,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPSV_LBL_Total {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21162)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21162)), LookupCulture);
             }
         }
         
@@ -673,7 +673,7 @@ namespace GALNOTIA.Views.Properties {
         public static string OPV_COLLBL_Amount {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21194)), TfOBkB0dhv);
+                return ResourceManager.GetString(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.l70jrHdDGY((21194)), LookupCulture);
             }
         }
     }

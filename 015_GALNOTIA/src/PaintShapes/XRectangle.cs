@@ -5,7 +5,7 @@ using AbauLY4MAlxmoLF2sVD;
 using GALNOTIA.StockChartX.PaintObjects.Types;
 using Shape = System.Windows.Shapes.Shape;
 
-namespace wpbm904w8oOwXURUx0A
+namespace PaintShapes
 {
     /// <summary>
     /// Transparent rectangle framed by four one-pixel lines: top and left use one brush, bottom and
