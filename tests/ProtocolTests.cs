@@ -163,6 +163,21 @@ namespace GALNOTIA.Tests
             }
         }
 
+        [Fact]
+        public void NewsRecordWithoutAnIdIsSkippedAndTheOthersDelivered()
+        {
+            var queue = new BlockingCollection<UpdateMessage>();
+            var accounts = new ConcurrentDictionary<string, FxServerAccountInfo>();
+            accounts["demo"] = new FxServerAccountInfo(queue, "demo", "", "", "", "", "k", "1", "", "", new List<string>(), new List<string>(), MessageProtocolVersion.VERSION_18);
+            string shown = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            var response = new FxResponse(11, 1, 0, "NewsRecord\u00112\u0012news1newsShown\u0011" + shown + "\u0012news1Action\u00110\u0012"
+                + "news2newsid\u00117\u0012news2newsShown\u0011" + shown + "\u0012news2Action\u00110\u0012", null, MessageProtocolVersion.VERSION_18);
+
+            response.ProcessResponse(accounts, false, queue);
+
+            Assert.Equal(7, queue.Single(m => m.type == UpdateMessage.UpdateType.NewsMessage).newsMessageList.Single().NewsID);
+        }
+
         private static List<byte> Frame(byte serviceCode, byte functionCode, string key, params KeyValuePair<string, string>[] pairs)
         {
             var message = new FxServerCustomMsg(key, serviceCode, functionCode, MessageProtocolVersion.VERSION_18);

@@ -145,6 +145,15 @@ namespace GALNOTIA.Tests
             Assert.DoesNotContain(_core.CodeManager.CustomIndicators, i => i.Name == name);
         }
 
+        [Fact]
+        public void ArraySearchLooksFromStartToEnd()
+        {
+            var bars = new Array<int>(new[] { 1, 3, 5, 7, 9 });
+
+            Assert.Equal(3, bars.BinarySearch(2, 5, 7, Comparer<int>.Default));
+            Assert.True(bars.BinarySearch(2, 5, 3, Comparer<int>.Default) < 0);
+        }
+
         private CompilerResults Build(string directory, string name, string code)
         {
             string file = Path.Combine(directory, name + _core.UserCodeFileExt);
