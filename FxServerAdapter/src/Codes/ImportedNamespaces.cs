@@ -1,4 +1,4 @@
-// Namespaces that FxResponse.12 and FxResponse.14 import and use nothing from.
+// Namespaces that FxResponse.MtReplies and FxResponse.PendingDeals import and use nothing from.
 namespace MtFinanceModels
 {
 }
