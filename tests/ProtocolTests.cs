@@ -178,6 +178,23 @@ namespace GALNOTIA.Tests
             Assert.Equal(7, queue.Single(m => m.type == UpdateMessage.UpdateType.NewsMessage).newsMessageList.Single().NewsID);
         }
 
+        [Fact]
+        public void LoginReplyWithAPriceDepthThatIsNoWholeNumberIsStillDelivered()
+        {
+            var queue = new BlockingCollection<UpdateMessage>();
+            var accounts = new ConcurrentDictionary<string, FxServerAccountInfo>();
+            accounts["demo"] = new FxServerAccountInfo(queue, "demo", "", "", "", "", "k", "1", "", "", new List<string>(), new List<string>(), MessageProtocolVersion.VERSION_18);
+            var response = new FxResponse(IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, 0,
+                lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(25140) + "\u0011demo\u0012" + lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554) + "\u00111.5\u0012",
+                null, MessageProtocolVersion.VERSION_18);
+
+            response.ProcessResponse(accounts, false, queue);
+
+            Assert.Contains(queue, m => m.type == UpdateMessage.UpdateType.LogonReply);
+            Assert.True(accounts["demo"].bLoginSuccess);
+            Assert.False(accounts["demo"].viewPriceDepth);
+        }
+
         private static List<byte> Frame(byte serviceCode, byte functionCode, string key, params KeyValuePair<string, string>[] pairs)
         {
             var message = new FxServerCustomMsg(key, serviceCode, functionCode, MessageProtocolVersion.VERSION_18);

@@ -118,7 +118,7 @@ namespace FxServerAdapter
                     bool passwd_allow_reuse = false;
                     // int.MaxValue stands for no maximum age when the rule is not sent.
                     int passwd_max_age = int.MaxValue;
-                    int priceDepth;
+                    int priceDepth = 0;
 
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(31926)))
                     {
@@ -385,10 +385,10 @@ namespace FxServerAdapter
 
                                 if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)))
                                 {
-                                    // Only the value 1 turns price depth on; any other number
-                                    // turns it off. The earlier TryParse into priceDepth only logs
-                                    // a bad value, so a bad value still throws here.
-                                    account.viewPriceDepth = (int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554)]) == 1);
+                                    // Only the value 1 turns price depth on; any other value
+                                    // turns it off. A bad value was logged by the earlier
+                                    // TryParse, which left priceDepth at 0.
+                                    account.viewPriceDepth = (priceDepth == 1);
                                     _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53276), account.viewPriceDepth));
                                 }
 

@@ -77,9 +77,11 @@ namespace GALNOTIA.Chart
             indicator.ChartPanel = newIndicatorPanel;
             // Number counts up from the highest Number already used under this name, not from how
             // many there are. With instances 1 and 3 present, the next one gets 4, so series names
-            // never collide even after a middle instance is removed. This read runs without the
-            // lock, while the Add below takes it.
-            List<IIndicator> indicators = _indicators.Where(x => (x.Name == indicator.Name)).ToList(); 
+            // never collide even after a middle instance is removed. The list is read under the
+            // same lock as the Add below.
+            List<IIndicator> indicators;
+            lock (_indicators)
+                indicators = _indicators.Where(x => (x.Name == indicator.Name)).ToList(); 
             indicator.Number = indicators.Count != 0 ? indicators.Max(x => x.Number) + 1 : 1;
 
             // Each indicator series is added to the chart under the full name built from indicator

@@ -228,9 +228,12 @@ namespace GALNOTIA.Chart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool SaveScreenToFile(string filename)
         {
-            // The file name is joined to the screenshot directory, so a rooted name given by the
-            // script replaces that directory.
-            var file = Path.Combine(_iCore.FolderManager.ScreenshotDirectory, filename);
+            // The file name is joined to the screenshot directory; a rooted or parent-relative name
+            // that leads out of that directory is refused.
+            var folder = Path.GetFullPath(_iCore.FolderManager.ScreenshotDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            var file = Path.GetFullPath(Path.Combine(folder, filename));
+            if (!file.StartsWith(folder, StringComparison.OrdinalIgnoreCase))
+                return false;
             try
             {
                 // The screenshot is taken and written on the dispatcher thread; any failure is

@@ -228,17 +228,17 @@ namespace GALNOTIA.Chart
         {
             Dispatcher.Invoke(delegate
                             {
-                                // Matches by panel and type only, not by name; the first such
-                                // object is copied under a temporary name.
-                                var o = ChartObjects.FirstOrDefault(p => p.ChartPanelNumber == panel && p.Type == type);
+                                // The named object of that type on the panel is copied under a
+                                // temporary name.
+                                var o = ChartObjects.FirstOrDefault(p => p.Name == name && p.ChartPanelNumber == panel && p.Type == type);
                                 if (o == null) return;
                                 CopyObject(o.Name, "tmp_" + name);
                                 // Removal happens before the next search, so that search no longer
                                 // finds the object under name.
                                 RemoveObject(name);
-                                // Looks for any object of the type on any panel; its removal after
-                                // the copy leaves only the restored name.
-                                var o1 = ChartObjects.FirstOrDefault(p => p.Type == type);
+                                // The temporary copy is found, copied back under name and removed,
+                                // which leaves only the restored name.
+                                var o1 = ChartObjects.FirstOrDefault(p => p.Name == "tmp_" + name && p.Type == type);
                                 if (o1 == null) return;
                                 CopyObject("tmp_" + name, name);
                                 RemoveObject(o1.Name);

@@ -56,12 +56,11 @@ public void PrepareSettings(ICodeSettings settings)
 
         if (prop.Name.Equals(DefaultPropertyNames.Author))
             prop.Value = "\"" + prop.Value + "\"";
-
-        if (prop.Name.Equals(DefaultPropertyNames.Link))
+        else if (prop.Name.Equals(DefaultPropertyNames.Link))
             prop.Value = "\"" + prop.Value + "\"";
-
-        // Runs after quoting, so author and link text are lower-cased inside their quotes too.
-        prop.Value = prop.Value.ToLowerInvariant();
+        // Author and link text keep their case; the other values (flags, numbers) are lower-cased.
+        else
+            prop.Value = prop.Value.ToLowerInvariant();
     }
 }
 	}

@@ -223,11 +223,10 @@ public void PrepareSettings(ICodeSettings settings)
 
         if (prop.Name.Equals(DefaultPropertyNames.Author))
             prop.Value = "\"" + prop.Value + "\"";
-
-        if (prop.Name.Equals(DefaultPropertyNames.Link))
+        else if (prop.Name.Equals(DefaultPropertyNames.Link))
             prop.Value = "\"" + prop.Value + "\"";
-
-        prop.Value = prop.Value.ToLowerInvariant();
+        else
+            prop.Value = prop.Value.ToLowerInvariant();
     }
 }
 

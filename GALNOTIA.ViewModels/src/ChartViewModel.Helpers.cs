@@ -235,13 +235,13 @@ namespace GALNOTIA.ViewModels
                 {
                     try
                     {
-                        // Any exception from the broker is swallowed here, so a failed delete
-                        // shows no message from this method.
+                        // An exception from the broker is logged and shown to the user.
                         core.Broker.DeleteOrder(clickedOrderRef);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // ignore
+                        logger.Log(NLog.LogLevel.Error, ex, "Failed to delete the order");
+                        MessageDialogViewModel.DisplayMessage(core, ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
                     }
                 }
             }

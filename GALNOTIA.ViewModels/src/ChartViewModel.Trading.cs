@@ -142,7 +142,7 @@ namespace GALNOTIA.ViewModels
             trade.BuySell = TradeSide.Sell;
 
             trade.Symbol = this.Symbol;
-            trade.RequestedLot = this.contractSetting.LotSize * inst.ContractSize;
+            trade.RequestedLot = this.contractSetting.LotSize;
             trade.Quantity = this.contractSetting.LotSize * inst.ContractSize;
             trade.ContractSize = inst.ContractSize;
             
@@ -177,7 +177,7 @@ namespace GALNOTIA.ViewModels
             trade.SLOrderPips = this.contractSetting.SLOrderPipsApplied ? this.contractSetting.SLOrderPips : 0;
             trade.TPOrderPips = this.contractSetting.TPOrderPipsApplied ? this.contractSetting.TPOrderPips : 0;
 
-            mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, false));
+            mFViewModelBase.DisplayView(this.core, new PlaceModifyTradeViewModel(this.core, trade, false, this.core.Broker.IsFastTrading));
         }
 
         /// <summary>

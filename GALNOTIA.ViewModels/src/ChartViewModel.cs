@@ -134,9 +134,8 @@ namespace GALNOTIA.ViewModels
             };
             ChartX.StaticYAxis = FxConstants.DefaultChartStaticYAxisEnable;
 
-            // Buy and sell market commands use the current Symbol and Quantity when they run. Any
-            // exception from verification or placement is swallowed, so a rejected order leaves no
-            // trace here.
+            // Buy and sell market commands use the current Symbol and Quantity when they run. An
+            // exception from verification or placement is logged and shown to the user.
             FastTradingBuyMarket = new Command(() =>
             {
                 try
@@ -144,9 +143,10 @@ namespace GALNOTIA.ViewModels
                     VerifyOrder(TradeSide.Buy);
                     core.Broker.PlaceMarketOrder(TradeSide.Buy, Symbol, Quantity);
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    logger.Log(LogLevel.Error, ex, "Failed to place the market buy order");
+                    MessageDialogViewModel.DisplayMessage(core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
                 }
             });
 
@@ -157,8 +157,10 @@ namespace GALNOTIA.ViewModels
                     VerifyOrder(TradeSide.Sell);
                     core.Broker.PlaceMarketOrder(TradeSide.Sell, Symbol, Quantity);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    logger.Log(LogLevel.Error, ex, "Failed to place the market sell order");
+                    MessageDialogViewModel.DisplayMessage(core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
                 }
             });
 
@@ -240,9 +242,10 @@ namespace GALNOTIA.ViewModels
                     VerifyOrder(TradeSide.Buy);
                     core.Broker.PlaceMarketOrder(TradeSide.Buy, Symbol, Quantity);
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    logger.Log(LogLevel.Error, ex, "Failed to place the market buy order");
+                    MessageDialogViewModel.DisplayMessage(core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
                 }
             });
 
@@ -253,8 +256,10 @@ namespace GALNOTIA.ViewModels
                     VerifyOrder(TradeSide.Sell);
                     core.Broker.PlaceMarketOrder(TradeSide.Sell, Symbol, Quantity);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    logger.Log(LogLevel.Error, ex, "Failed to place the market sell order");
+                    MessageDialogViewModel.DisplayMessage(core, zaldeMex.Languages.ViewNamesTitles.MSGBOX_ErrorMsg, ex.Message, MessageBoxButtonEnum.Ok);
                 }
             });
         
@@ -337,9 +342,8 @@ namespace GALNOTIA.ViewModels
         /// </summary>
         public Instrument Instrument
         {
-            // Resolved lazily and cached on first use with a non-empty Symbol. Once cached it is
-            // not cleared by this getter, so it stays as it is when Symbol changes later. A null
-            // result from the provider is retried on the next read.
+            // Resolved lazily and cached on first use with a non-empty Symbol; the Symbol setter
+            // clears the cache. A null result from the provider is retried on the next read.
             get
             {
                 if (instrument == null && !string.IsNullOrEmpty(Symbol))
@@ -388,7 +392,9 @@ namespace GALNOTIA.ViewModels
                 if (!core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(value, out contractSetting))
                     contractSetting = core.UserSettings.GetDefaultContractSetting(value);
 
-                // Instrument is announced as changed, but its cached value is not cleared here.
+                // The cached instrument belongs to the old symbol, so it is cleared before
+                // Instrument is announced as changed.
+                instrument = null;
                 OnPropertyChanged("Instrument");
                 OnPropertyChanged("Symbol");
               

@@ -117,9 +117,8 @@ namespace GALNOTIA.ViewModels
 
             _core = core;
             DisplayMultiplier = _core.Broker.AccountInfo.DisplayMultiplier;
-            // The lambda captures this view model, so the settings object keeps it alive for as
-            // long as the subscription lasts.
-            _core.Settings.PriceThemeChanged += (c, d) => OnPropertyChanged("CurrentPriceTheme");
+            // Released in Dispose, so the settings object does not keep a disposed row alive.
+            _core.Settings.PriceThemeChanged += OnPriceThemeChanged;
             // Must run before LotSizeDigits is computed, because that step dereferences Instrument
             // and would throw if no instrument matches the symbol.
             Instrument = _core.DataProvider.GetInstrumentBySymbol(liquidation.Symbol);
@@ -137,7 +136,13 @@ namespace GALNOTIA.ViewModels
                 if (_core != null && _core.DataProvider != null) 
                 {
                 }
+                _core.Settings.PriceThemeChanged -= OnPriceThemeChanged;
             }
+        }
+
+        private void OnPriceThemeChanged(object sender, GALNOTIA.Common.EventArgs<GALNOTIA.UserSettings.PriceThemeEnum> e)
+        {
+            OnPropertyChanged("CurrentPriceTheme");
         }
     }
 }

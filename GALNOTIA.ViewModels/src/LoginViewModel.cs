@@ -551,6 +551,8 @@ namespace GALNOTIA.ViewModels
             catch(System.Exception e)
             {
                 logger.Log(LogLevel.Error, e, "Exception while getting the server addresses and ports at login", new object[0]);
+                // The caller waits for this event, so a failed fetch releases it too.
+                this.fetchAdminResultReady.Set();
             }
         }
         private void LockMultipleServers()

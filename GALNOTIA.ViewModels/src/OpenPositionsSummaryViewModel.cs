@@ -230,14 +230,19 @@ namespace GALNOTIA.ViewModels
         }
 
         /// <summary>
-        /// Only the timer is released here; the event handlers stay attached unless IsSelected last
-        /// changed to false.
+        /// Releases the timer and detaches the broker and quote handlers.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
             if (disposing)
+            {
+                _core.DataProvider.NewQuote -= OnNewQuote;
+                _core.Broker.OpenPositionsUpdated -= BrokerOnOpenPositionsUpdated;
+                _core.Broker.AccountUpdate -= OnAccountUpdate;
+                _core.Broker.PriceSettingUpdateEvent -= OnPriceSettingUpdateEvent;
                 itc.Dispose();
+            }
         }
 
         /// <summary>

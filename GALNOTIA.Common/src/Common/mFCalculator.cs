@@ -71,9 +71,9 @@ namespace GALNOTIA.Common
                 closePrice += openPrice;
             }
             decimal result = (decimal)Util.roundToDouble((double)closePrice, decimalPlaces, decimalPlaces);
-            // Rounding may land on a price just short of the target. Stepping one unit of the last
-            // decimal, 0.001 at 3 places, makes the rounded price reach the target in its
-            // direction: further for profit, no earlier for loss.
+            // Rounding may land beyond the target. Stepping back one unit of the last decimal,
+            // 0.001 at 3 places, keeps the rounded price between the open price and the target, so
+            // neither a profit nor a loss exceeds the one asked for.
             if (isBuy)
             {
                 if (result < closePrice && expectedProfitLoss < new decimal(0))

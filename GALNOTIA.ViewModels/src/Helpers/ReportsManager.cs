@@ -96,8 +96,8 @@ namespace GALNOTIA.ViewModels.Helpers
                 int currentRow = 1;
                 int col = 1;
 
-                // The first header has no matching value column; data rows start with order.Id in
-                // column 1, so each value sits one column left of its header's name.
+                // Data rows start with the row number under "№", so each value sits under its
+                // header's name.
                 worksheet.Cell(currentRow, col++).Value = "№";
                 worksheet.Cell(currentRow, col++).Value = "Ticket";
                 worksheet.Cell(currentRow, col++).Value = "Open Time";
@@ -126,6 +126,7 @@ namespace GALNOTIA.ViewModels.Helpers
 
                     Order order = orders[i];
 
+                    worksheet.Cell(currentRow, col++).Value = i + 1;
                     worksheet.Cell(currentRow, col++).Value = order.ServerOrderRef;
                     worksheet.Cell(currentRow, col++).Value = order.OpenDate;
                     worksheet.Cell(currentRow, col++).Value = order.Type.ToString();
@@ -149,30 +150,30 @@ namespace GALNOTIA.ViewModels.Helpers
                 // The totals block sits one blank row below the last order, so with 3 orders (rows
                 // 2-4) the labels land on row 6 and the sums on row 7.
                 currentRow = currentRow + 2;
-                // Columns 13 to 16 are Trade Commission, Agent Commission, Swap and Profit in the
+                // Columns 14 to 17 are Trade Commission, Agent Commission, Swap and Profit in the
                 // header above; reordering the headers means moving these indexes too.
-                worksheet.Cell(currentRow, 13).Value = "Totals: ";
                 worksheet.Cell(currentRow, 14).Value = "Totals: ";
                 worksheet.Cell(currentRow, 15).Value = "Totals: ";
                 worksheet.Cell(currentRow, 16).Value = "Totals: ";
+                worksheet.Cell(currentRow, 17).Value = "Totals: ";
                 currentRow++;
 
                 // With no orders, zeros are written so the totals row always holds numbers under
                 // its labels.
                 if (orders.Count > 0)
                 {
-                    worksheet.Cell(currentRow, 13).Value = orders.Sum(c => c.TradeCommission);
-                    worksheet.Cell(currentRow, 14).Value = orders.Sum(c => c.AgentCommission);
-                    worksheet.Cell(currentRow, 15).Value = orders.Sum(c => c.Swap);
-                    worksheet.Cell(currentRow, 16).Value = orders.Sum(c => c.Profit);
+                    worksheet.Cell(currentRow, 14).Value = orders.Sum(c => c.TradeCommission);
+                    worksheet.Cell(currentRow, 15).Value = orders.Sum(c => c.AgentCommission);
+                    worksheet.Cell(currentRow, 16).Value = orders.Sum(c => c.Swap);
+                    worksheet.Cell(currentRow, 17).Value = orders.Sum(c => c.Profit);
 
                 }
                 else
                 {
-                    worksheet.Cell(currentRow, 13).Value = 0;
                     worksheet.Cell(currentRow, 14).Value = 0;
                     worksheet.Cell(currentRow, 15).Value = 0;
                     worksheet.Cell(currentRow, 16).Value = 0;
+                    worksheet.Cell(currentRow, 17).Value = 0;
 
                 }
 

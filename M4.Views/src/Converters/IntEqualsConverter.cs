@@ -30,9 +30,9 @@ namespace GALNOTIA.Views.Converters
         public override object ConvertBack(object value, Type targetType, object parameter,
                                            System.Globalization.CultureInfo culture)
         {
-            // ConvertBack runs the same comparison on the incoming bool, which never equals the
-            // int Value, so Equals yields false and NotEquals yields true.
-            return Convert(value, targetType, parameter, culture);
+            // A bool that says the comparison holds gives back Value (true for Equals, false for
+            // NotEquals); the other bool leaves the source unchanged.
+            return object.Equals(value, Operation == EqualsOp.Equals) ? (object)Value : Binding.DoNothing;
         }
 
         #endregion Methods
