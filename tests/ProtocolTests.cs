@@ -179,13 +179,14 @@ namespace GALNOTIA.Tests
         }
 
         [Fact]
-        public void LoginReplyWithAPriceDepthThatIsNoWholeNumberIsStillDelivered()
+        public void LoginReplyWithValuesThatAreNoWholeNumbersIsStillDeliveredWithItsDefaults()
         {
             var queue = new BlockingCollection<UpdateMessage>();
             var accounts = new ConcurrentDictionary<string, FxServerAccountInfo>();
             accounts["demo"] = new FxServerAccountInfo(queue, "demo", "", "", "", "", "k", "1", "", "", new List<string>(), new List<string>(), MessageProtocolVersion.VERSION_18);
             var response = new FxResponse(IDDictionary.TRADER_LOGIN_SERVICE_TYPE, IDDictionary.TRADER_REQUEST_LOGIN_RETURN, 0,
-                lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(25140) + "\u0011demo\u0012" + lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554) + "\u00111.5\u0012",
+                lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(25140) + "\u0011demo\u0012" + lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52554) + "\u00111.5\u0012"
+                + lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278) + "\u0011rate\u0012" + lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53082) + "\u0011soon\u0012",
                 null, MessageProtocolVersion.VERSION_18);
 
             response.ProcessResponse(accounts, false, queue);
@@ -193,6 +194,8 @@ namespace GALNOTIA.Tests
             Assert.Contains(queue, m => m.type == UpdateMessage.UpdateType.LogonReply);
             Assert.True(accounts["demo"].bLoginSuccess);
             Assert.False(accounts["demo"].viewPriceDepth);
+            Assert.Equal(1m, accounts["demo"].conversionRate);
+            Assert.Equal(0, accounts["demo"].sesstimeoutalert);
         }
 
         private static List<byte> Frame(byte serviceCode, byte functionCode, string key, params KeyValuePair<string, string>[] pairs)

@@ -147,16 +147,18 @@ namespace FxServerAdapter
                         displayCurrency = ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52252)];
                     }
                     // A failed TryParse resets the out value to zero, so a malformed rate or
-                    // leverage replaces the 1.0 default with 0 rather than keeping it.
+                    // leverage is logged and set back to its 1.0 default.
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)) && !decimal.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)], out conversionRate))
                     {
                         _logger.Log(LogLevel.Error,
                                 lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52300) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52278)]);
+                        conversionRate = 1.0m;
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)) && !decimal.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)], out leverage))
                     {
                         _logger.Log(LogLevel.Error,
                                 lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52360) + ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52340)]);
+                        leverage = 1.0m;
                     }
                     if (ContentPairs.Keys.Contains(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(52398)))
                     {
@@ -370,16 +372,15 @@ namespace FxServerAdapter
 
                                 if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53082)))
                                 {
-                                    // int.Parse throws on a malformed value, which aborts the rest
-                                    // of this account's update, including the notify, and is only
-                                    // logged by the outer catch.
-                                    account.sesstimeoutalert = int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53082)]);
+                                    // A malformed value leaves the timeout at 0, which turns the
+                                    // session countdown off, and the update goes on.
+                                    int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53082)], out account.sesstimeoutalert);
                                     _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53118), account.sesstimeoutalert));
                                 }
 
                                 if (ContentPairs.ContainsKey(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53172)))
                                 {
-                                    account.sesstimeoutdisconn = int.Parse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53172)]);
+                                    int.TryParse(ContentPairs[lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53172)], out account.sesstimeoutdisconn);
                                     _logger.Log(LogLevel.Trace, string.Format(lH2Ocn1cv4LJWPa6Bi.sOM6XgHTsofAi9eKnx.GHkRvHVHQ1(53212), account.sesstimeoutdisconn));
                                 }
 

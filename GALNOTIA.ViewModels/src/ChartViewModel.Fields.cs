@@ -28,6 +28,8 @@ namespace GALNOTIA.ViewModels
         private int _sellPriceDirection;
         private CancellationTokenSource _buyColorResetCts;
         private CancellationTokenSource _sellColorResetCts;
+        private EventHandler isFastTradingUpdated;
+        private EventHandler<EventArgs> settingChanged;
         private readonly Queue<Action> _positionActionQueue = new Queue<Action>();
         private readonly object _chartUpdateLock = new object();
         private readonly object _syncRoot = new object();

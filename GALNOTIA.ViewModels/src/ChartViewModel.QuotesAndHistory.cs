@@ -163,6 +163,10 @@ namespace GALNOTIA.ViewModels
                     core.Broker.OpenPositionsUpdated -= BrokerOpenPositionsUpdated;
 
                     this.core.Broker.MarketEventRecordUpdateEvent -= DataProviderOnEventDataReceived;
+
+                    DetachFastTradingUpdated(isFastTradingUpdated);
+
+                    DetachContractDefaultSettingsChanged(settingChanged);
                 }
             }
         }

@@ -167,7 +167,7 @@ namespace GALNOTIA.ViewModels
         
             // When fast trading turns on, chart object editing is turned off, and it is turned
             // back on when fast trading ends.
-            EventHandler isFastTradingUpdated = (sender, args) =>
+            isFastTradingUpdated = (sender, args) =>
             {
                 ChartX.StockChartXTheme.FastTradingEnabled = this.core.Broker.IsFastTrading;
                 if(this.core.Broker.IsFastTrading)
@@ -176,8 +176,7 @@ namespace GALNOTIA.ViewModels
                     ChartX.SetChartObjectsEditingIsEnable (true);
             };
 
-            // The handler stays subscribed for the life of the broker, which keeps this view model
-            // reachable from it.
+            // The handler is kept in a field so that Dispose can detach it from the broker.
             core.Broker.IsFastTradingUpdated += isFastTradingUpdated;
 
             // Queued so the theme is synced with the broker's fast-trading state once the chart
@@ -189,7 +188,7 @@ namespace GALNOTIA.ViewModels
 
             // Order quantity follows the general contract defaults, not the per-symbol
             // contractSetting.
-            EventHandler<EventArgs> settingChanged = (sender, args) =>
+            settingChanged = (sender, args) =>
             {
                 ChartX.DefaultOrderQuantity = core.UserSettings.ContractDefaultSettings.DefaultOrderQuantity;
                 ChartX.SetOrderQuantitySettings(core.UserSettings.GetOrderQuantitySettings());
@@ -263,7 +262,7 @@ namespace GALNOTIA.ViewModels
                 }
             });
         
-            EventHandler isFastTradingUpdated = (sender, args) =>
+            isFastTradingUpdated = (sender, args) =>
             {
                 ChartX.StockChartXTheme.FastTradingEnabled = this.core.Broker.IsFastTrading;
                 if(this.core.Broker.IsFastTrading)
@@ -284,7 +283,7 @@ namespace GALNOTIA.ViewModels
             if (!core.UserSettings.GetContractDefaultSettingsDictionary().TryGetValue(symbol, out contractSetting))
                 contractSetting = core.UserSettings.GetDefaultContractSetting(symbol);
 
-            EventHandler<EventArgs> settingChanged = (sender, args) =>
+            settingChanged = (sender, args) =>
             {
                 ChartX.DefaultOrderQuantity = core.UserSettings.ContractDefaultSettings.DefaultOrderQuantity;
                 ChartX.SetOrderQuantitySettings(core.UserSettings.GetOrderQuantitySettings());

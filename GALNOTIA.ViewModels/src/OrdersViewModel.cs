@@ -184,12 +184,15 @@ namespace GALNOTIA.ViewModels
                 // Matches on ServerOrderRef, so the list is expected to hold at most one view
                 // model per server reference; SingleOrDefault throws if two share one.
                 var existentOrder = this.Orders.SingleOrDefault(vm => vm.Order.ServerOrderRef == args.Order.ServerOrderRef);
-                if (existentOrder == null && args.Order.IsActiveTrade())
+                // The same filter as the full listing: OCO entry legs and received liquidation
+                // orders are not listed.
+                var listed = args.Order.IsActiveTrade() && (args.Order.LiquidationRef == "" || args.Order.Status != OrderStatus.Received) && args.Order.OrderType != TradeType.OrderOCOEntry;
+                if (existentOrder == null && listed)
                 {
                     this.Orders.Add(new OrderViewModel(this.core, args.Order));
                 }
                 else
-                    if (args.Order.IsActiveTrade())
+                    if (listed)
                     {
                         // An active order that is already listed is replaced at the same index, so
                         // its row keeps its place in the list instead of moving to the end.
